@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+public class UiWinPopUpDailyStageSelectionRemainTimeControl
+{
+    private gartaVel.Engine.Time.UTCDateTime midNight;
+    private UILabel remainTimeLabel;
+
+    public UiWinPopUpDailyStageSelectionRemainTimeControl(UILabel timeLabel)
+    {
+        remainTimeLabel = timeLabel;
+        midNight = TimeManager.GetMidnightOfToday();
+
+        GameInstance.Instance.RealTimeEventManager.RegisterPermanentEvent(TimeManager.Now(), TimeSpan.FromSeconds(1), SetRemainTimeUI);
+    }
+
+    private void SetRemainTimeUI()
+    {
+        gartaVel.Engine.Time.UTCDateTime _now = TimeManager.Now();
+        TimeSpan remainTime = midNight - _now;
+
+        if (midNight < _now)
+        {
+            remainTime = TimeSpan.Zero;
+            remainTimeLabel.color = Color.red;
+        }
+
+        remainTimeLabel.text = string.Format("{0:00}:{1:00}:{2:00}", Math.Floor(remainTime.TotalHours), remainTime.Minutes, remainTime.Seconds);
+    }
+
+    public bool IsTimeRemaining
+    {
+        get
+        {
+            return (midNight > TimeManager.Now());
+        }
+    }
+}

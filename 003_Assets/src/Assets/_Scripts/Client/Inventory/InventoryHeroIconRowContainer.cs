@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class InventoryHeroIconRowContainer : SubPanelBase
+{
+    public List<InventoryHeroIconHandler> Icons;
+}

@@ -1,0 +1,7 @@
+public class LavaCave01_04_ActorBoxConnector : LevelActorBoxConnector
+{
+    public override void InitializeBoxConnectorByExport()
+    {
+        base.InitializeBoxConnectorByExport();
+    }
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Inn.Client.Network;
+using Inn.Network.API.Definitions;
+using Inn.Network.API.Definitions.ItemGen;
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Spec;
+using Inn.Network.API.Definitions.Spec.Battle;
+using Inn.Network.API.Definitions.Spec.Battle.Stage;
+using Inn.Network.API.Definitions.Types;
+using Spec = Inn.Network.API.Definitions.Spec;
+
+public class UIWinPopUpDungeonAdventPartyControl : UIWinPopUpDungeonControlInterface
+{
+    private Spec.Battle.Stage.AdventDungeonStageSpec targetStageSpec;
+
+    public UIWinPopUpDungeonAdventPartyControl(Spec.Battle.Stage.StageSpec spec)
+    {
+        targetStageSpec = spec as Spec.Battle.Stage.AdventDungeonStageSpec;
+    }
+
+    /// <summary>
+    /// 선택적 던전 입장 로직 처리
+    /// </summary>
+    /// <param name="enteredPartyList"></param>
+    public void EnterDungeonRequest(List<HeroData> enteredPartyList, long formID, bool isUseTicket, ItemInstance helpItem = null, bool isInvokedFromTutorial = false)
+    {
+        DungeonBottomMenu dungeonMenu = GameInstance.Instance.GlobalObjects.DungeonBottomMenu;
+        dungeonMenu.HideBottomMenu();
+
+        ItemGenBaseSpec itemBaseSpec = null;
+        if (helpItem != null)
+        {
+            itemBaseSpec = helpItem.BaseSpec;
+        }
+
+        var party = GameInstance.Instance.PlayerData.PartyManager.CreateParty(0, PartyType.Adventure, enteredPartyList, targetStageSpec, 0, formID, helpItem: itemBaseSpec);
+        if (party == null)
+        {
+            // An error occurred while creating a new party.
+            return;
+        }
+
+        // dungeon enter request with usePartyMembers
+        AdventDungeonEnterInfo enterInfo = new AdventDungeonEnterInfo
+        {
+            PartyMembers = party.HeroInstanceIdList,
+            TargetStageSpec = targetStageSpec.UniqueName,
+            IsUseTicket = isUseTicket,
+            HelpItemUniqueIndex = (itemBaseSpec == null ? 0 : itemBaseSpec.UniqueIndex)
+        };
+
+        GameInstance.Instance.Network.AdventDungeon.Enter(enterInfo, (AdventDungeonEnterPermitInfo info) =>
+        {
+            party.SetInstanceID(info.PartyID);
+            DungeonEnter(party);
+            if (isUseTicket)
+            {
+                GameInstance.Instance.PlayerData.AccountData.UseAdventTicket(this.targetStageSpec.RequireActingticket);
+            }
+            else
+            {
+                AccountProcedure.Pay(CostType.ActingPower, this.targetStageSpec.RequireActingpower);
+            }
+
+            if (helpItem != null)
+            {
+                GameInstance.Instance.PlayerData.InventoryData.RemoveMiscItem(itemBaseSpec.UniqueIndex, 1);
+            }
+        });
+    }
+
+    // 던전 입장 후 데이터 초기화 처리
+    private void DungeonEnter(PartyData party)
+    {
+        List<long> heroInstanceIdList = party.HeroInstanceIdList;
+        for (int i = 0, iCount = heroInstanceIdList.Count; i < iCount; ++i)
+        {
+            long heroInstanceId = heroInstanceIdList[i];
+            HeroData hData = GameInstance.Instance.PlayerData.HeroManager.FindById(heroInstanceId);
+            hData.ActionType.AddActionType(HeroActionType.Dungeon);
+        }
+
+        party.UpdateDungeonTime();
+        GameInstance.Instance.AdventDungeonController.StartCoroutine(StartDungeonAndTerminateUICoroutine(party));
+    }
+
+    private IEnumerator StartDungeonAndTerminateUICoroutine(PartyData partyData)
+    {
+        MainUiConnector.Instance.WindowStack.CloseAllWindowStack();
+
+        WinPopUp2C1.CreateC1WithoutTimer(ConstString.UI_ScenarioDungeon_EnterWaitTitle, ConstString.UI_ScenarioDungeon_EnterWatingMsg,
+            ConstString.UI_ScenarioDungeon_EnterWatingDoneMsg, IsStageReady);
+
+        yield return GameInstance.Instance.AdventDungeonController.StartCoroutine(GameInstance.Instance.AdventDungeonController
+            .CreateDungeonAndAssignHeroes(partyData, false));
+    }
+
+    private bool IsStageReady()
+    {
+        return GameInstance.Instance.AdventDungeonController.IsStageReady;
+    }
+}

@@ -1,0 +1,154 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+using Inn.Network.API.Definitions.ItemGen;
+
+public class WinPopUpItemReinforceSelectionMaterialControl : MonoBehaviour
+{
+    public event Action<ItemInstance, int> OnItemCountChanged;
+
+    public StandardIconDefaultHolder IconHandler;
+    public UISprite UseButtonSprite;
+    public UISprite RestoreButtonSprite;
+    public UILabel UsedCountLabel;
+
+    private bool usable;
+    private bool restorable;
+    private int usedCount;
+    private int stackCount;
+
+    private ItemInstance item;
+
+    public void Init(ItemGenBaseSpec spec, WinPopUpItemReinforceInfo reinforceInfo)
+    {
+        if (spec == null)
+        {
+            IconHandler.Icon.ClearAndShowBaseBackgroundImage();
+            UsedCountLabel.text = string.Empty;
+            DisableUse();
+            DisableRestore();
+            return;
+        }
+
+        List<ItemInstance> itemList = GameInstance.Instance.PlayerData.InventoryData.FindMiscItems(spec.UniqueIndex);
+        stackCount = 0;
+        for (int i = 0; i < itemList.Count; i++)
+        {
+            stackCount += itemList[i].StackCount;
+        }
+        if (itemList.Count > 0)
+        {
+            item = itemList[0];
+        }
+        IconHandler.Icon.UpdateFrom(spec);
+        IconHandler.Icon.MiscItemIconControl.SetCountLabelColor(Color.white);
+        IconHandler.Icon.MiscItemIconControl.SetCustomCount(stackCount);
+        if (stackCount <= 0)
+        {
+            DisableUse();
+        }
+        else
+        {
+            EnableUse();
+        }
+        DisableRestore();
+        usedCount = 0;
+        UsedCountLabel.text = string.Format(ConstString.UI_Count, usedCount);
+
+        reinforceInfo.OnMaxLevelReached += OnMaxLevelReached;
+        reinforceInfo.OnLevelDecreasedFromMax += OnLevelDecreasedFromMax;
+    }
+
+    private void UseItem()
+    {
+        usedCount++;
+        UsedCountLabel.text = string.Format(ConstString.UI_Count, usedCount);
+        EnableRestore();
+        IconHandler.Icon.MiscItemIconControl.SetCountLabelColor(Color.red);
+
+        if (usedCount >= stackCount)
+        {
+            DisableUse();
+        }
+
+        RefreshItemCount();
+
+        if (OnItemCountChanged != null)
+        {
+            OnItemCountChanged(item, usedCount);
+        }
+    }
+    private void RestoreItem()
+    {
+        usedCount--;
+        UsedCountLabel.text = string.Format(ConstString.UI_Count, usedCount);
+        EnableUse();
+        if (usedCount <= 0)
+        {
+            IconHandler.Icon.MiscItemIconControl.SetCountLabelColor(Color.white);
+            DisableRestore();
+        }
+        RefreshItemCount();
+
+        if (OnItemCountChanged != null)
+        {
+            OnItemCountChanged(item, usedCount);
+        }
+    }
+
+    private void RefreshItemCount()
+    {
+        int remainNumber = (stackCount - usedCount);
+        IconHandler.Icon.MiscItemIconControl.SetCustomCount(remainNumber);
+    }
+
+    public void OnUseButtonClicked()
+    {
+        if (usable)
+        {
+            UseItem();
+        }
+    }
+    public void OnRestoreButtonClicked()
+    {
+        if (restorable)
+        {
+            RestoreItem();
+        }
+    }
+
+    private void EnableUse()
+    {
+        usable = true;
+        ButtonSpriteProcedure.SetTopbarBuyButtonSprite(UseButtonSprite);
+    }
+    private void DisableUse()
+    {
+        usable = false;
+        ButtonSpriteProcedure.SetTopbarBuyButtonDisableSprite(UseButtonSprite);
+    }
+
+    private void EnableRestore()
+    {
+        restorable = true;
+        ButtonSpriteProcedure.SetSubtractionButtonSprite(RestoreButtonSprite);
+    }
+    private void DisableRestore()
+    {
+        restorable = false;
+        ButtonSpriteProcedure.SetSubtractionButtonDisableSprite(RestoreButtonSprite);
+    }
+
+    private void OnMaxLevelReached()
+    {
+        DisableUse();
+    }
+    private void OnLevelDecreasedFromMax()
+    {
+        if (usedCount < stackCount)
+        {
+            EnableUse();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UiWinAdvanceHeroMultiResult : MonoBehaviour
+{
+    public AdvenceListContent ItemList;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ColliderTransform
+{
+	public Vector3			Center;
+	public Vector3			Size;
+	public GameObject		ColliderObject;
+}

@@ -1,0 +1,9 @@
+namespace Inn.Network.API.Definitions.Spec
+{
+    public class HonorArenaPointRewardSpec
+    {
+        public int Point;
+        public string RankIcon;
+        public int HonorPointReward;
+    }
+}

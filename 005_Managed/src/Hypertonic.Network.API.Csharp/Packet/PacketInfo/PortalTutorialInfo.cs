@@ -1,0 +1,12 @@
+namespace Inn.Network.API.Definitions.PacketInfo
+{
+    public class FinishPortalTutorialRequestInfo
+    {
+        public string TutorialName;
+    }
+
+    public class PortalTutorialResultInfo
+    {
+        public string NewTutorialName;
+    }
+}

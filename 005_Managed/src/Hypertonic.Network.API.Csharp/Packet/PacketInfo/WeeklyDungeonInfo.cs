@@ -1,0 +1,3 @@
+namespace Inn.Network.API.Definitions.PacketInfo
+{
+}

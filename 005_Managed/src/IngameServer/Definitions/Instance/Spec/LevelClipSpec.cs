@@ -1,0 +1,8 @@
+namespace Inn.Network.API.Definitions.Spec
+{
+    public class LevelClipSpec
+    {
+        public bool IsLooping;
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace Inn.Network.API.Definitions.Spec
+{
+    public class LobbySpec
+    {
+        public int LobbyLevel;
+        public int AddFriendsLimit;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Inn.Network.API.Definitions.Spec
+{
+    public class SwearWordSpec
+    {
+        public string Word;
+    }
+}

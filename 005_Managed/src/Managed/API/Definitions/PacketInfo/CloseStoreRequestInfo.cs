@@ -1,0 +1,7 @@
+namespace Inn.Network.API.Definitions.PacketInfo
+{
+    public class CloseStoreRequestInfo
+    {
+        public long StoreLevelId;
+    }
+}

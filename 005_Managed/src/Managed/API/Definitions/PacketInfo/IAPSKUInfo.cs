@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Inn.Network.API.Definitions.PacketInfo
+{
+    public class IAPSKUInfo
+    {
+        public int Count;
+        public Dictionary<int, string> SKU;
+        public string GooglePublicKey;
+    }
+}

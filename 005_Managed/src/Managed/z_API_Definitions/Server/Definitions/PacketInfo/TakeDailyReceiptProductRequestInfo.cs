@@ -1,0 +1,7 @@
+namespace Server.Definitions.PacketInfo
+{    
+    public class TakeDailyReceiptProductRequestInfo
+    {
+        public int ProductIndex;
+    }
+}
