@@ -109,6 +109,9 @@ namespace Inn.Network.API.Definitions.ItemGen
 		HpRune = 5,
 		MAX = 6,
 		NoEquip = 7,
+		Helmet = 8,
+		Gloves = 9,
+		Boots = 10,
 	}
 
 	public enum ItemSourceType : int
@@ -1002,6 +1005,7 @@ namespace Inn.Network.API.Definitions.Types
 	{
 		Rank = 0,
 		Percentage = 1,
+		Last = Rank,
 	}
 
 	public enum Rarity : int

@@ -488,5 +488,13 @@ namespace Inn.Network.API.Definitions.Types
 		AccountLinkFailed,
 
 		InvalidStaminaRefillRequest,
+
+		ClientTimeout,
+		LoginFailureInvalidApikey,
+
+		#region other names of the members above
+		FriendShipNotEnoughPoints = NotEnoughFriendShipPoint,
+		FriendNotEnoughDeleteCount = NotEnoughFriendDeleteCount,
+		#endregion
 	}
 }

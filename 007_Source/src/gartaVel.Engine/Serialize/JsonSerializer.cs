@@ -58,7 +58,7 @@ namespace gartaVel.Engine.Serialize
 			return JsonMapper.ToJson( value );
 		}
 
-		public static object ParseJsonData( JsonData jsonData, System.Type type )
+		public static object ParseJsonData( this JsonData jsonData, System.Type type )
 		{
 			object castedData = jsonData.GetValue( type );
 			
@@ -70,7 +70,7 @@ namespace gartaVel.Engine.Serialize
 			return Deserialize( jsonData.ToJson(), type );
 		}
 
-		public static T ParseJsonData<T>( JsonData jsonData )
+		public static T ParseJsonData<T>( this JsonData jsonData )
 		{
 			object castedData = ParseJsonData( jsonData, typeof( T ) );
 			

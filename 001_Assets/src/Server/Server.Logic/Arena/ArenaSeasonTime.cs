@@ -23,7 +23,6 @@ using Inn.Network.API.Definitions.PacketInfo.Client.Struct.ShopMercenary;
 using Inn.Network.API.Definitions.PacketInfo.Client.Struct.SkillEnhancement;
 using Inn.Network.API.Definitions.PacketInfo.Client.Struct.CashShop;
 using Inn.Network.API.Definitions.PacketInfo.Client.Struct.Advertisement;
-using Inn.Network.API.Definitions.PacketInfo.Server;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.Types.Item;
@@ -45,7 +44,6 @@ using Server.Data;
 using Server.Data.Level;
 using Server.Data.Skill;
 using Server.Data.Item.Recipe;
-using InnSpecificMap = Server.Data.InnSpecificMap;
 using Server.Data.Stage;
 using Server.Data.Spec;
 

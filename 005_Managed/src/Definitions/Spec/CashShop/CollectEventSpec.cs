@@ -25,8 +25,8 @@ namespace Inn.Network.API.Definitions.Spec
         public Types.CostType RewardType;               // 재화 타입
         public int RewardAmount;                        // 수량
 
-        public ItemGen.ItemCategory RewardItemCategory; // 보상이 아이템일 경우 아이템 카테고리
-        public ItemGen.ItemSubCategory RewardItemSubCategory;// 보상이 아이템일 경우 아이템 서브 카테고리
+        public Definitions.ItemGen.ItemCategory RewardItemCategory; // 보상이 아이템일 경우 아이템 카테고리
+        public Definitions.ItemGen.ItemSubCategory RewardItemSubCategory;// 보상이 아이템일 경우 아이템 서브 카테고리
         public Types.Rarity RewardItemRarity;           // 보상이 아이템일 경우 등급
         public Types.HeroGrade RewardHeroGrade;         // 보상이 영웅일 경우 등급
         public bool RewardHonorHero;                    // 보상이 영웅일 경우 명예의 전당 여부

@@ -11,7 +11,7 @@ namespace Inn.Network.API.Definitions.Spec
         public EventRewardConditionType ConditionType;
         public Types.CostType RewardType;
         public int RewardAmount;
-        public ItemGen.ItemSubCategory RewardItemSubCategory;
+        public Definitions.ItemGen.ItemSubCategory RewardItemSubCategory;
         public Types.Rarity RewardItemRarity;
         public Types.HeroGrade RewardHeroGrade;
         public bool RewardHonorHero;

@@ -9,7 +9,7 @@ namespace Inn.Network.API.Definitions.Spec
     {
         public Types.HeroGrade HeroGrade;           // 영웅 성급
         public int EvolutionLevel;					// 진화레벨
-        public ItemGen.ClassType HeroClassType;		// 직업 타입
+        public Definitions.ItemGen.ClassType HeroClassType;		// 직업 타입
         public int Material1;						// 소비 Material
         public int Quantity1;						// 필요 개수
         public int Material2;						// 소비 Material
