@@ -1,0 +1,221 @@
+// Stand-in for Unity (UnityEngine.Resources): what the game's Resources folders held, read from Resources/ beside the program.
+// A prefab is Resources/<path>.prefab in its plainest form: the first line lists the root's component types; each further
+// line "Child/Path: Type Type [click=Method]" adds a child with those components, click=Method wiring its tap to that method
+// of the root's component that has it. A public GameObject or Component field of those components that is still null gets a
+// new child named after the field, holding that component (this stands in for the inspector's wiring).
+// Text assets are Resources/<path>.json, .txt or .bytes. Art of any other type is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        private static readonly Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
+        private static readonly string[] textExtensions = { ".json", ".txt", ".bytes", ".csv", ".xml" };
+
+        private static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path))
+                return null;
+            path = path.Replace('\\', '/');
+
+            bool wantsPrefab = systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
+            if (wantsPrefab)
+            {
+                GameObject prefab = LoadPrefab(path);
+                if (prefab != null)
+                    return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
+            }
+            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
+            {
+                foreach (string extension in textExtensions)
+                {
+                    string file = Path.Combine(Root, path + extension);
+                    if (File.Exists(file))
+                        return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                }
+            }
+            if (wantsPrefab || systemTypeInstance == typeof(TextAsset) || systemTypeInstance.IsAbstract)
+                return null;
+
+            var placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
+            placeholder.name = Path.GetFileName(path);
+            return placeholder;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string folder = Path.Combine(Root, path);
+            if (!Directory.Exists(folder))
+                return new Object[0];
+            return Directory.GetFiles(folder)
+                .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance))
+                .Where(o => o != null).Distinct().ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
+
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type); }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+
+        #region Prefabs
+        private static GameObject LoadPrefab(string path)
+        {
+            GameObject prefab;
+            if (prefabs.TryGetValue(path, out prefab))
+                return prefab;
+            string file = Path.Combine(Root, path + ".prefab");
+            if (!File.Exists(file))
+                return null;
+
+            string[] lines = File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+            var root = new GameObject(Path.GetFileName(path), true);
+            var built = new List<Component>();
+            if (lines.Length > 0)
+                foreach (string typeName in lines[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    built.Add(AddComponent(root, typeName, file));
+
+            foreach (string line in lines.Skip(1))
+            {
+                int colon = line.IndexOf(':');
+                string childPath = colon < 0 ? line : line.Substring(0, colon).Trim();
+                GameObject child = FindOrCreateChild(root, childPath);
+                if (colon < 0)
+                    continue;
+                foreach (string token in line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    if (token.StartsWith("click="))
+                    {
+                        var click = child.AddComponent<PrefabClick>();
+                        click.target = root;
+                        click.method = token.Substring("click=".Length);
+                    }
+                    else
+                    {
+                        built.Add(child.GetComponent(ResolveType(token, file)) ?? AddComponent(child, token, file));
+                    }
+                }
+            }
+
+            foreach (Component component in built)
+                FillNullFields(component);
+
+            prefabs[path] = root;
+            return root;
+        }
+
+        private static Component AddComponent(GameObject go, string typeName, string file)
+        {
+            Type type = ResolveType(typeName, file);
+            return type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
+        }
+
+        private static GameObject FindOrCreateChild(GameObject root, string childPath)
+        {
+            Transform current = root.transform;
+            foreach (string part in childPath.Split('/'))
+            {
+                Transform next = current.Find(part);
+                if (next == null)
+                {
+                    next = new GameObject(part, true).transform;
+                    next.SetParent(current, false);
+                }
+                current = next;
+            }
+            return current.gameObject;
+        }
+
+        private static void FillNullFields(Component component)
+        {
+            foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type type = field.FieldType;
+                bool isGameObject = type == typeof(GameObject);
+                if (!isGameObject && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface))
+                    continue;
+                if (field.GetValue(component) as Object != null)
+                    continue;
+                Transform existing = component.transform.Find(field.Name);
+                GameObject child = existing != null ? existing.gameObject : FindOrCreateChild(component.gameObject, field.Name);
+                object value = isGameObject ? (object)child : type == typeof(Transform) ? child.transform : (child.GetComponent(type) ?? child.AddComponent(type));
+                field.SetValue(component, value);
+            }
+        }
+
+        private static Type ResolveType(string name, string file)
+        {
+            Type type;
+            if (componentTypes.TryGetValue(name, out type))
+                return type;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                type = types.FirstOrDefault(t => (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t));
+                if (type != null)
+                    break;
+            }
+            if (type == null)
+                throw new InvalidOperationException("Unknown component type '" + name + "' in " + file);
+            componentTypes[name] = type;
+            return type;
+        }
+        #endregion
+    }
+
+    // A child's tap (the OnClick message), wired to the method of the prefab root's component that has it.
+    internal sealed class PrefabClick : MonoBehaviour
+    {
+        public GameObject target;
+        public string method;
+
+        private void OnClick()
+        {
+            foreach (Component c in target.GetComponents<Component>())
+                if (Messages.Invoke(c, method, null))
+                    return;
+            Debug.LogError("No method " + method + " on " + target.name);
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal ResourceRequest(Object asset) { this.asset = asset; }
+        public Object asset { get; private set; }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly byte[] data;
+
+        public TextAsset() : this(new byte[0]) { }
+        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
+        internal TextAsset(byte[] data) { this.data = data; }
+
+        public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+}
