@@ -984,6 +984,11 @@ namespace Inn.Network.API.Definitions.Types
 		GOOGLE = 1,
 		APPLE = 2,
 		FACEBOOK = 3,
+		Test = DEV,
+		Local = DEV,
+		Google = GOOGLE,
+		Apple = APPLE,
+		Facebook = FACEBOOK,
 	}
 
 	public enum ProductType : int

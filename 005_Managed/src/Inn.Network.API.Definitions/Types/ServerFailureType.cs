@@ -491,6 +491,8 @@ namespace Inn.Network.API.Definitions.Types
 
 		ClientTimeout,
 		LoginFailureInvalidApikey,
+		LoginFailure,
+		UserNameExists,
 
 		#region other names of the members above
 		FriendShipNotEnoughPoints = NotEnoughFriendShipPoint,

@@ -1,0 +1,16 @@
+// Stand-in for the game server: one account and the state the handlers keep for it.
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Types;
+
+namespace GameServer
+{
+    public class ServerAccount
+    {
+        public string AccountID;
+        public PlatformTypes Platform;
+        public string AccessToken;
+        public string ApiKey;
+        public int SessionIndex;
+        public AccountInfo Info;
+    }
+}
