@@ -4,7 +4,7 @@ using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.PacketInfo;
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.MailBox

@@ -1,6 +1,6 @@
 using Inn.Client.Network.Definitions;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 using System.Collections.Generic;
 using Assets._02.Scripts.MailBox;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System;
-using LinqTools;
+using System.Linq;
 using Inn.Client.Network.Definitions;
 using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.PacketInfo;

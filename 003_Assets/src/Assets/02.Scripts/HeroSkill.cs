@@ -1,7 +1,7 @@
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using gartaVel.Engine.Log;
-using LinqTools;
+using System.Linq;
 using System.Collections.Generic;
 
 public class HeroSkill

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.Arena
 {

@@ -12,6 +12,26 @@ namespace Inn.Client.Network.RawClients
         NONE,
         Retry,
         RunDefaultFailover,
+
+        #region other names the handlers use
+        // the handler has dealt with it: nothing more is done
+        NoOperation = NONE,
+        Nothing = NONE,
+        Ignore = NONE,
+        Handled = NONE,
+        Called = NONE,
+        Terminate = NONE,
+        Reject = NONE,
+        FO_RESCUE = NONE,
+        FO_DISMISS = NONE,
+        // the handler leaves it to the default failover
+        Unhandled = RunDefaultFailover,
+        NotHandled = RunDefaultFailover,
+        DefaultProcess = RunDefaultFailover,
+        Process = RunDefaultFailover,
+        Undecideable = RunDefaultFailover,
+        ExitTheSystem = RunDefaultFailover,
+        #endregion
     }
 
     public delegate void CallbackDelegate();

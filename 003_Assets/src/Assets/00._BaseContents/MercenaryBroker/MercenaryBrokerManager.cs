@@ -2,7 +2,7 @@ using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets._02.Scripts.UI2.Win.WinIventory;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.HeroManagement
 {

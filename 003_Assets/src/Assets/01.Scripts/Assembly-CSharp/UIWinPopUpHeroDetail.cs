@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using Assets._02.Scripts.HeroManagement;
 using Assets._02.Scripts.UI2.Win.WinIventory;

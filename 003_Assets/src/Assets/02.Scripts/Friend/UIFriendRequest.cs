@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using Inn.Network.API.Definitions.PacketInfo;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Friend

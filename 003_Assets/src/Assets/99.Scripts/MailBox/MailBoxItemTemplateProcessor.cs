@@ -3,7 +3,7 @@ using Assets._10.Shared.Scripts.Spec.JsonSpecLoader;
 using Inn.Network.API.Definitions.PacketInfo;
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using Beebyte.Obfuscator;
 
 namespace Assets._02.Scripts.MailBox

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 
 using gartaVel.Engine.Gacha;
 using Inn.Base.Common;

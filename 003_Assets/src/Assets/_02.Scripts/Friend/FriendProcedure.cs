@@ -4,7 +4,7 @@ using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
 using System;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.Friend
 {

@@ -1,7 +1,7 @@
 using Assets._02.Scripts;
 using Inn.Network.API.Definitions.PacketInfo;
 using System;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Friend

@@ -2,7 +2,7 @@ using Assets._02.Scripts;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using System;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Friend

@@ -2,7 +2,7 @@ using Assets._02.Scripts.MailBox;
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.PacketInfo;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Friend

@@ -5,7 +5,7 @@ using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
 using System;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Friend

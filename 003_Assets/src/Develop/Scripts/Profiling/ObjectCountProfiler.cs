@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;

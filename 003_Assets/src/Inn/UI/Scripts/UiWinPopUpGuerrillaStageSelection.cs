@@ -2,7 +2,7 @@ using Inn.Client;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
-using LinqTools;
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

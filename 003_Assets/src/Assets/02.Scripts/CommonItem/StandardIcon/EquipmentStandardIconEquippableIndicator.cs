@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using Assets._02.Scripts.HeroManagement;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Spec;

@@ -1,7 +1,7 @@
 using System;
 using Holoville.HOTween;
 using albeza;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using Assets._02.Scripts.Main;
 using Assets._02.Scripts.MailBox;

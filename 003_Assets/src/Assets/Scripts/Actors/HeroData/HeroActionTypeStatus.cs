@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.Types;
 using System;
-using LinqTools;
+using System.Linq;
 
 public class HeroActionTypeStatus
 {

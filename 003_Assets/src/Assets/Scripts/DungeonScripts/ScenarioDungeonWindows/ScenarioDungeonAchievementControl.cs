@@ -2,7 +2,7 @@ using gartaVel.Engine.Log;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class ScenarioDungeonAchievementControl : MonoBehaviour {

@@ -1,5 +1,5 @@
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class ScenarioDungeonDifficultyControl : MonoBehaviour {

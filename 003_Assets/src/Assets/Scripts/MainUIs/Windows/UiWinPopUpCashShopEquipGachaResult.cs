@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using Inn.Network.API.Definitions.Spec;
 

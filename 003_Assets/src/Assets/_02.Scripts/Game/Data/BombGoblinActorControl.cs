@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.Spec;
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 
 public static class BombGoblinActorControl
 {

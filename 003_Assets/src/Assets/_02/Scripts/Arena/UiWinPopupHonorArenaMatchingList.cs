@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using Assets._02.Scripts.Arena;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;

@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.PacketInfo;
 using System;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class UiWinPopupHonorArenaResult : UiWindow

@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.Arena
 {

@@ -3,7 +3,7 @@ using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using System;
 using System.Collections.Generic;
 

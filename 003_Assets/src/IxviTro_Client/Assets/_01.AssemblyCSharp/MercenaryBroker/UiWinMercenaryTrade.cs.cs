@@ -4,7 +4,7 @@ using Assets._02.Scripts.UI2.Win.WinIventory;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class UiWinMercenaryTrade : UiWindow

@@ -1,6 +1,6 @@
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces
 {
-    using LinqTools;
+    using System.Linq;
     using gartaVel.Engine.Time;
     using Inn.Client.Network.RawClients;
     using Inn.Network.API.Definitions;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.Spec;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets._02.Scripts.UI2.Win.WinIventory;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI

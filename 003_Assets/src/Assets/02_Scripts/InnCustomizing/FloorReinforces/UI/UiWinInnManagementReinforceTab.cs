@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 {

@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 {

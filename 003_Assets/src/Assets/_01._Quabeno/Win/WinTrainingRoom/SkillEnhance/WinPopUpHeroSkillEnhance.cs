@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
 using UnityEngine;
 
 public class WinPopUpHeroSkillEnhance : UiWindow

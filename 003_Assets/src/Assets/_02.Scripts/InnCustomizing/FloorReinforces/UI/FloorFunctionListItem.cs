@@ -1,6 +1,6 @@
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 {
-    using LinqTools;
+    using System.Linq;
     using Inn.Network.API.Definitions.Spec;
     using Inn.Network.API.Definitions.Types;
     using System;

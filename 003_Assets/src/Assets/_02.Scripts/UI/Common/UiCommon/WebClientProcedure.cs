@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using BestHTTP;
 using System;
-using LinqTools;
+using System.Linq;
 
 public class WebClient : MonoBehaviour, IWebClient
 {

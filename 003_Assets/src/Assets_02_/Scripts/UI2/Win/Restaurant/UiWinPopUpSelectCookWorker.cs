@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using Assets._02.Scripts.HeroManagement;
 using Inn.Client.Network;
 using Inn.Client.Network.RawClients;

@@ -1,5 +1,5 @@
 using Inn.Network.API.Definitions.Spec;
-using LinqTools;
+using System.Linq;
 using System;
 using UnityEngine;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Text;
 using Inn.Network.API.Definitions.PatchInfo;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class ResourceManager : MonoBehaviour

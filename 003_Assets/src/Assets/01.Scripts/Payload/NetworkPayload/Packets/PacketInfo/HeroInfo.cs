@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 
 namespace Inn.Network.API.Definitions.PacketInfo
 {

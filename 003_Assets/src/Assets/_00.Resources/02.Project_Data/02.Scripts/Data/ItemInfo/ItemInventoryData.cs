@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 using Inn.Network.API.Definitions.Spec;
 
 public class ItemInventoryData

@@ -1,5 +1,5 @@
 using Assets._02.Scripts.UI2.Win.WinIventory;
-using LinqTools;
+using System.Linq;
 using System.Collections.Generic;
 
 public class InventoryRowHero : BaseListItem

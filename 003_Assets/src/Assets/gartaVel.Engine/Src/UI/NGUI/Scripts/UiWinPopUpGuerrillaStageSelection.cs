@@ -1,5 +1,5 @@
 using System;
-using LinqTools;
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using gartaVel.Engine.Time;

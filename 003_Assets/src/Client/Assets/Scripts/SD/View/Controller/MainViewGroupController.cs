@@ -183,7 +183,7 @@ public class MainViewTargetGroupController : MonoBehaviour
 
     public void OnViewChanged(ViewBase view)
     {
-        var viewType = LinqTools.Enumerable.First(screenTypeViewMap, x => x.Value == view).Key;
+        var viewType = System.Linq.Enumerable.First(screenTypeViewMap, x => x.Value == view).Key;
         {
             MainUiConnector.Instance.CurrentView = viewType;
             {

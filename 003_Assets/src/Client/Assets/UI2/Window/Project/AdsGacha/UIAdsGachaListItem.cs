@@ -1,5 +1,5 @@
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 
 public class UIAdsGachaListItem : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using Assets._02.Scripts.HeroManagement;
 using Assets._02.Scripts.UI2.Win.WinIventory.FilterControllers;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class InventoryControllerHero : MonoBehaviour, Assets._02.Scripts.UI2.Win.WinIventory.FilterControllers.IHasFilter<HeroData>

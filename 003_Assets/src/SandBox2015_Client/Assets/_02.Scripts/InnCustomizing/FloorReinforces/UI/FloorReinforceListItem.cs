@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using gartaVel.Engine.Time;
 using Inn.Network.API.Definitions;

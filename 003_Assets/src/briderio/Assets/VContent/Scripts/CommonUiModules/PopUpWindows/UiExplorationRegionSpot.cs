@@ -10,7 +10,7 @@ using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class UiExplorationRegionSpot : MonoBehaviour

@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using Inn.Network.API.Definitions.Types;
 using Assets._02.Scripts.UI2.Win.WinIventory;

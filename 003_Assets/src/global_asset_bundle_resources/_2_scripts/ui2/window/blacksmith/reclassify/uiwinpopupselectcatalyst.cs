@@ -1,6 +1,6 @@
 using UnityEngine;
 using Inn.Network.API.Definitions.Types;
-using LinqTools;
+using System.Linq;
 using System;
 using Assets._02.Scripts.UI2.Win.WinIventory;
 

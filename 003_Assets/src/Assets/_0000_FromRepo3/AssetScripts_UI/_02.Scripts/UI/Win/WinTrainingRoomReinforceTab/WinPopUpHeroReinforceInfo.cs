@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Spec;
-using LinqTools;
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Inn.Network.API.Definitions.ItemGen;
-using LinqTools;
+using System.Linq;
 
 namespace Assets._02.Scripts.UI2.Win.WinIventory.FilterControllers
 {

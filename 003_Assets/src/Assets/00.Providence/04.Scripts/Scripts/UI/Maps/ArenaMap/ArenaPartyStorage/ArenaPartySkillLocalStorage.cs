@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using gartaVel.Engine.Serialize;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets._02.Scripts.Arena

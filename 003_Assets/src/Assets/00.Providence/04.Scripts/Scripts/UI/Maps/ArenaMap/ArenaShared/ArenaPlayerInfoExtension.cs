@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using Inn.Network.API.Definitions.PacketInfo;
 
 namespace Inn.Network.API.Definitions.PacketInfo

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.ItemGen;
 

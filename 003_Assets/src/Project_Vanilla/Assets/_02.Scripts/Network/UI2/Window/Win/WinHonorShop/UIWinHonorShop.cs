@@ -1,7 +1,7 @@
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.Spec;
 using gartaVel.Engine.Time;
-using LinqTools;
+using System.Linq;
 using System.Collections.Generic;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.ResultData;

@@ -1,6 +1,6 @@
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.PacketInfo;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class UiWinArena : UiWindow

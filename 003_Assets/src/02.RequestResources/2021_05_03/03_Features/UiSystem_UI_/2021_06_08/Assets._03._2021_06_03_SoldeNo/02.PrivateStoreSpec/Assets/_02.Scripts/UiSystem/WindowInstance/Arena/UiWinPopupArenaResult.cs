@@ -1,6 +1,6 @@
 using Inn.Network.API.Definitions.PacketInfo;
 using Assets._02.Scripts.Arena;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 public class UiWinPopupArenaResult : UiWindow

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using System;
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 
 public class UiWinPopUpDailyStageListController : MonoBehaviour
 {
