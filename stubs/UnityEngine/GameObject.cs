@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return active && !destroyed && (transformComponent == null || transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }

@@ -53,6 +53,9 @@ namespace UnityEngine
             PlayerLoop.ScheduleDestroy(obj, t);
         }
 
+        // Unity's older name for Destroy.
+        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
         public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)

@@ -236,6 +236,7 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) { LookAt(target.position); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)

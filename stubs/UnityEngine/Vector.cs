@@ -97,6 +97,7 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static float SqrMagnitude(Vector3 v) { return v.sqrMagnitude; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Normalize(Vector3 v) { return v.normalized; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -118,6 +119,22 @@ namespace UnityEngine
             Vector3 d = target - current;
             float m = d.magnitude;
             return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
+        }
+
+        // Turns current toward target by at most maxRadiansDelta, its length moving by at most maxMagnitudeDelta.
+        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+        {
+            float from = current.magnitude, to = target.magnitude;
+            if (from < 1E-05f || to < 1E-05f)
+                return MoveTowards(current, target, maxMagnitudeDelta);
+            float length = Mathf.MoveTowards(from, to, maxMagnitudeDelta);
+            Vector3 a = current / from, b = target / to;
+            if (Angle(a, b) * Mathf.Deg2Rad <= maxRadiansDelta)
+                return b * length;
+            Vector3 axis = Cross(a, b);
+            if (axis.sqrMagnitude < 1E-10f)
+                axis = Cross(a, Math.Abs(a.x) < 0.9f ? right : up);
+            return Quaternion.AngleAxis(maxRadiansDelta * Mathf.Rad2Deg, axis) * a * length;
         }
 
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
