@@ -10,7 +10,7 @@ namespace Assets._02.Scripts.Menu
     using Inn.Network.API.Definitions;
     using Inn.Network.API.Definitions.PacketInfo;
 
-    using System.Linq;
+    using global::System.Linq;
 
     using global::System;
     using global::System.Collections.Generic;

@@ -28,7 +28,7 @@ namespace Assets._02.Scripts.CashShops
                             }
                             else
                             {
-                                throw new System.Exception("No enter here!");
+                                throw new global::System.Exception("No enter here!");
                             }
                         }
                     }

@@ -1,6 +1,6 @@
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces
 {
-    using System.Linq;
+    using global::System.Linq;
     using gartaVel.Engine.Time;
     using Inn.Client.Network.RawClients;
     using Inn.Network.API.Definitions;
@@ -9,8 +9,8 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces
     using Inn.Network.API.Definitions.Spec;
     using Inn.Network.API.Definitions.Types;
     using Object = UnityEngine.Object;
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using UnityEngine;
 
     public class FloorReinforce

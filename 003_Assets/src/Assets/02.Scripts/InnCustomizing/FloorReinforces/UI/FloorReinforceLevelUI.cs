@@ -80,11 +80,11 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
             ImmediateButtonObject.SetActive(false);
         }
 
-        private void UpdateProgressLabel(System.TimeSpan time)
+        private void UpdateProgressLabel(global::System.TimeSpan time)
         {
             if (time.TotalDays > 1)
             {
-                ProgressLabel.text = string.Format(ConstString.UI_DayTextFormat, System.Convert.ToInt32(time.TotalDays));
+                ProgressLabel.text = string.Format(ConstString.UI_DayTextFormat, global::System.Convert.ToInt32(time.TotalDays));
             }
             else
             {

@@ -22,7 +22,7 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
             var mascotInfo = GameInstance.Instance.PlayerData.AccountData.AccountMascot;
             if (mascotInfo != null)
             {
-                var heroSpec = System.Linq.Enumerable.First(GameInstance.Instance.HeroSpec.specManager.GetAllSpecList(), r => r.Grade == mascotInfo.Grade && r.SetID == mascotInfo.SetID);
+                var heroSpec = global::System.Linq.Enumerable.First(GameInstance.Instance.HeroSpec.specManager.GetAllSpecList(), r => r.Grade == mascotInfo.Grade && r.SetID == mascotInfo.SetID);
                 GameInstance.Instance.ResourceManager.StartCoroutine(GameInstance.Instance.FaceIconTextureResourceManager.SetTextureCoroutine(Mascot, heroSpec.FaceIconName));
             }
 

@@ -1,10 +1,10 @@
 namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 {
-    using System.Linq;
+    using global::System.Linq;
     using Inn.Network.API.Definitions.Spec;
     using Inn.Network.API.Definitions.Types;
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using UnityEngine;
 
     public class FloorFunctionListItem : BaseListItem
