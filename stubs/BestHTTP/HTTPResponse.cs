@@ -1,0 +1,18 @@
+// Stand-in for BestHTTP (HTTPResponse): what the server answered: status, body and headers (names in lower case).
+using System.Collections.Generic;
+using System.Text;
+
+namespace BestHTTP
+{
+    public class HTTPResponse
+    {
+        public int StatusCode { get; internal set; }
+        public byte[] Data { get; internal set; }
+        public Dictionary<string, List<string>> Headers { get; internal set; }
+
+        public string DataAsText
+        {
+            get { return Data == null ? null : Encoding.UTF8.GetString(Data); }
+        }
+    }
+}
