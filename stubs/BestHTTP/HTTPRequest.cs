@@ -1,7 +1,8 @@
 // Stand-in for BestHTTP (HTTPRequest, HTTPMethods, HTTPRequestStates): a request that System.Net.Http sends in the
-// background. It is an IEnumerator that a coroutine yields on: MoveNext is true while the request is in flight, and the
-// result (State, Response, Exception, OnProgress) is handed over on the frame loop, in MoveNext. Every address goes
-// through StandInServer.Rewrite (the INN_SERVER_URL rule); the request counts as a pending operation until handed over.
+// background. As in BestHTTP, the result (State, Response, Exception) and OnProgress are handed over on the frame
+// loop by HTTPUpdateDelegator; the request is an IEnumerator that a coroutine yields on, MoveNext true while in flight.
+// Every address goes through StandInServer.Rewrite (the INN_SERVER_URL rule). The request is a pending operation from
+// Send until the frame after its hand-over, so that the coroutine waiting on it has resumed when nothing is pending.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ namespace BestHTTP
 
         private readonly Uri uri;
         private readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
-        private bool operationOpen;
+        private bool handedOver;
         private int downloaded;
         private int downloadLength;
         private int reportedDownload;
@@ -80,8 +81,8 @@ namespace BestHTTP
         public HTTPRequest Send()
         {
             State = HTTPRequestStates.Processing;
-            operationOpen = true;
             PlayerLoop.BeginOperation();
+            HTTPUpdateDelegator.Add(this);
             var message = new HttpRequestMessage(MethodType == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, StandInServer.Rewrite(uri));
             if (RawData != null)
                 message.Content = new ByteArrayContent(RawData);
@@ -143,25 +144,9 @@ namespace BestHTTP
             get { return null; }
         }
 
-        // Called on the frame loop: reports progress, and hands the result over once the request is done.
         public bool MoveNext()
         {
-            if (State != HTTPRequestStates.Processing)
-                return false;
-            bool finished = done;
-            int now = Volatile.Read(ref downloaded);
-            if (now != reportedDownload && OnProgress != null)
-            {
-                reportedDownload = now;
-                OnProgress(this, now, downloadLength);
-            }
-            if (!finished)
-                return true;
-            Response = doneResponse;
-            Exception = doneException;
-            State = doneState;
-            EndOperation();
-            return false;
+            return State == HTTPRequestStates.Processing;
         }
 
         public void Reset()
@@ -169,17 +154,35 @@ namespace BestHTTP
             throw new NotSupportedException();
         }
 
+        // Nothing to release: the body is read into a byte array.
         public void Dispose()
         {
-            EndOperation();
         }
 
-        private void EndOperation()
+        // Called each frame by HTTPUpdateDelegator: reports progress, hands the result over once the request is done,
+        // and ends the operation a frame later. Returns true when the request is through.
+        internal bool Update()
         {
-            if (!operationOpen)
-                return;
-            operationOpen = false;
-            PlayerLoop.EndOperation();
+            if (handedOver)
+            {
+                PlayerLoop.EndOperation();
+                return true;
+            }
+            bool finished = done;
+            int now = Volatile.Read(ref downloaded);
+            if (now != reportedDownload && OnProgress != null)
+            {
+                reportedDownload = now;
+                OnProgress(this, now, downloadLength);
+            }
+            if (finished)
+            {
+                Response = doneResponse;
+                Exception = doneException;
+                State = doneState;
+                handedOver = true;
+            }
+            return false;
         }
     }
 }
