@@ -134,6 +134,9 @@ namespace UnityEngine
                     {
                         c.Done = true;
                         coroutines.Remove(c);
+                        // As in Unity, a coroutine that waits for this one goes on in the same frame.
+                        foreach (Coroutine waiting in coroutines.Where(w => w.WaitingOn == c).ToList())
+                            Advance(waiting);
                     }
                     continue;
                 }
