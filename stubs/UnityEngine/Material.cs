@@ -29,6 +29,7 @@ namespace UnityEngine
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name); }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         private T Get<T>(string name)
         {
