@@ -7,6 +7,12 @@ public enum EventRewardConditionType : int
 	TavernLevel = 1,
 	ClearedScenarioDungeonIndex = 2,
 	PackagePurchased = 3,
+
+	#region other names of the members above
+	// names the client code reads for the members above
+	AdventureLevel = TavernLevel,
+	StageClear = ClearedScenarioDungeonIndex,
+	#endregion
 }
 
 public enum ImmuneType : int
@@ -27,6 +33,14 @@ public enum ImmuneType : int
 	ElectricShock = 4096,
 	Frostbite = 8192,
 	Max = 16384,
+
+	#region other names of the members above
+	// names the client code reads for the members above
+	No = None,
+	Petrification = Petrify,
+	Freeze = Freezing,
+	Knockback = KnockDown,
+	#endregion
 }
 
 
@@ -40,6 +54,22 @@ public enum LimitedEventType : int
 	HonorHeroGacha = 5,
 	NewHeroGacha = 6,
 	ItemCollect = 7,
+
+	// further members the client code reads
+	Packages_Ep10 = 8,
+	Reward = 9,
+	GOLDSHOP2x = 10,
+	SUMMON2x = 11,
+	ConquestHuntress = 12,
+
+	#region other names of the members above
+	// names the client code reads for the members above
+	HeroLevelMax = HeroMaxLevel,
+	Packages = GrowthPackage,
+	GuerrillaExpx2 = GuerrillaExp,
+	GuerrillaGoldx2 = GuerrillaGold,
+	ImmortalHeroGacha = HonorHeroGacha,
+	#endregion
 }
 
 public enum MissionType : int
@@ -60,6 +90,9 @@ namespace Inn.Network.API.Definitions.Buff
 		None = 0,
 		Buff = 1,
 		Debuff = 2,
+
+		// further members the client code reads
+		IMMEDIATECOMMON = 3,
 	}
 
 }
@@ -75,6 +108,34 @@ namespace Inn.Network.API.Definitions.ItemGen
 		Archer = 4,
 		Magician = 5,
 		Invalid = 6,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		God = Invalid,
+		Fighter = Dealer,
+		Wizard = Magician,
+		WIZARD = Magician,
+		Vampire = Archer,
+		DEALER = Dealer,
+		Warrior = Dealer,
+		TANKER = Tanker,
+		CL0000 = All,
+		Common = All,
+		KNIGHT = Tanker,
+		ARCHER = Archer,
+		EliteWarrior = Tanker,
+		INVALID = Invalid,
+		MAGICIAN = Magician,
+		Healer = Supporter,
+		Mage = Magician,
+		HEALER = Supporter,
+		CL0006 = Invalid,
+		Priest = Supporter,
+		Knight = Tanker,
+		Cleric = Supporter,
+		CLERIC = Supporter,
+		ASSASSIN = Dealer,
+		#endregion
 	}
 
 	public enum ItemCategory : int
@@ -84,6 +145,20 @@ namespace Inn.Network.API.Definitions.ItemGen
 		Material = 2,
 		Rune = 3,
 		Invalid = 4,
+
+		// further members the client code reads
+		Currency = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		EQUIPMENT = Equipment,
+		Weapon = Equipment,
+		Armor = Equipment,
+		Consumables = Consumable,
+		EQUIPMENT_MATERIAL = Material,
+		Useless = Rune,
+		Guardian = Rune,
+		#endregion
 	}
 
 	public enum ItemOptionTargetType : int
@@ -91,12 +166,28 @@ namespace Inn.Network.API.Definitions.ItemGen
 		Weapon = 0,
 		Armor = 1,
 		Accessory = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Offense = Armor,
+		DefAcc = Accessory,
+		#endregion
 	}
 
 	public enum ItemQuestType : int
 	{
 		Normal = 0,
 		Quest = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		None = Normal,
+		Common = Normal,
+		invalid = Normal,
+		QuestItem = Quest,
+		HT0001 = Quest,
+		MainQuestSelectItem = Quest,
+		#endregion
 	}
 
 	public enum ItemSlotType : int
@@ -112,12 +203,28 @@ namespace Inn.Network.API.Definitions.ItemGen
 		Helmet = 8,
 		Gloves = 9,
 		Boots = 10,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		SubWeapon = Armor,
+		Set_1 = Accessory,
+		Rune_1 = AtkRune,
+		Rune_2 = DefRune,
+		Artifact = HpRune,
+		None = NoEquip,
+		#endregion
 	}
 
 	public enum ItemSourceType : int
 	{
 		Drop = 0,
 		Modify = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		ItemDropSet = Drop,
+		ItemModify = Modify,
+		#endregion
 	}
 
 	public enum ItemSubCategory : int
@@ -146,6 +253,36 @@ namespace Inn.Network.API.Definitions.ItemGen
 		SupporterEvolutionStone = 165,
 		EventItem = 166,
 		Random = 167,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Rune_HP = HpRune,
+		HeroRune2 = DefRune,
+		StatDefense = DefRune,
+		MATERIAL_UNEQUIP = EquipmentCancel,
+		MiscReinforcePowder = ReinforcePowder,
+		Necklace = Accessory,
+		MiscEvolutionItem = EvolutionStone,
+		HeroSubWeapon = Armor,
+		None = Invalid,
+		Default = Invalid,
+		ReinforceMaterial = Material,
+		StatAttack = AtkRune,
+		HeroRune1 = AtkRune,
+		Sword = Weapon,
+		MiscModifyStone = ModifyStone,
+		Fodder = Material,
+		Shield = Armor,
+		HeroSet1 = Accessory,
+		Dungeon_Potion = ExplorationConsumable,
+		Ore = ReinforcePowder,
+		HeroArtifact = HpRune,
+		Rune_Defence = DefRune,
+		HeroWeapon = Weapon,
+		Rune_Attack = AtkRune,
+		Level_0_None = Invalid,
+		StatHelper = HpRune,
+		#endregion
 	}
 
 }
@@ -178,6 +315,14 @@ namespace Inn.Network.API.Definitions.Spec
 	{
 		Base = 0,
 		Rare = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		BaseQuest = Base,
+		GatheringOrder = Base,
+		RareQuest = Rare,
+		ImproveGrade = Rare,
+		#endregion
 	}
 
 	public enum AdventRareQuestMissionType : int
@@ -187,6 +332,17 @@ namespace Inn.Network.API.Definitions.Spec
 		Alchemy = 2,
 		Restaurant = 3,
 		Bedroom = 4,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		ClearDungeon = Dungeon,
+		ClearExploration = Exploration,
+		ProduceItem = Alchemy,
+		CookingFood = Restaurant,
+		ReceiveRowlityFood = Restaurant,
+		Use_Bed = Bedroom,
+		PossesionGem = Bedroom,
+		#endregion
 	}
 
 	public enum AdventRareQuestPlayType : int
@@ -203,6 +359,11 @@ namespace Inn.Network.API.Definitions.Spec
 		Mileage = 3,
 		Hero = 4,
 		Item = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		GenItem = Item,
+		#endregion
 	}
 
 	public enum AdventStatus : int
@@ -210,6 +371,21 @@ namespace Inn.Network.API.Definitions.Spec
 		Invalid = 0,
 		Prepare = 1,
 		Dungeon = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		None = Invalid,
+		Idle = Invalid,
+		Unopened = Invalid,
+		PREPARING = Invalid,
+		Preparing = Prepare,
+		Progressed = Prepare,
+		ENTERING = Prepare,
+		Ing = Dungeon,
+		Open = Dungeon,
+		InviteScene = Dungeon,
+		RUNNING = Dungeon,
+		#endregion
 	}
 
 	public enum AlchemyItemType : int
@@ -239,6 +415,17 @@ namespace Inn.Network.API.Definitions.Spec
 		Month = 3,
 		Year = 4,
 		Once = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Unlimited = None,
+		Daily = Day,
+		Weekly = Week,
+		Monthly = Month,
+		MONTHLY = Month,
+		Yearly = Year,
+		OneTime = Once,
+		#endregion
 	}
 
 	public enum CashShopProductType : int
@@ -250,6 +437,19 @@ namespace Inn.Network.API.Definitions.Spec
 		PremiumEquipGacha = 4,
 		CommonEquipGacha = 5,
 		Package = 6,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		GEM = Gem,
+		CASH = Gold,
+		MULTI_SUMMON_STONE = PremiumHeroGacha,
+		Legendary = PremiumHeroGacha,
+		SINGLE_SUMMON_STONE = CommonHeroGacha,
+		Honor = CommonHeroGacha,
+		MULTI_SUMMON_EQUIP = PremiumEquipGacha,
+		SINGLE_SUMMON_EQUIP = CommonEquipGacha,
+		PACKAGE = Package,
+		#endregion
 	}
 
 	public enum CashShopType : int
@@ -259,12 +459,38 @@ namespace Inn.Network.API.Definitions.Spec
 		GoldShop = 2,
 		DailyShop = 3,
 		PackageShop = 4,
+
+		// further members the client code reads
+		EasyCharge = 5,
+		BlueStarEvent = 6,
+		ScenarioHeroMoney = 7,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		STONE = GachaShop,
+		Dia = GachaShop,
+		GEM = GemShop,
+		Gem = GemShop,
+		RealMoneyGem = GemShop,
+		GOLD = GoldShop,
+		Gold = GoldShop,
+		DAILYGEM = DailyShop,
+		DailyGem = DailyShop,
+		PACKAGE = PackageShop,
+		Package = PackageShop,
+		#endregion
 	}
 
 	public enum EffectHitStartType : int
 	{
 		OnHit = 0,
 		OnBeginning = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		One_Shot = OnBeginning,
+		Projectile = OnBeginning,
+		#endregion
 	}
 
 	public enum GenderType : int
@@ -272,6 +498,13 @@ namespace Inn.Network.API.Definitions.Spec
 		None = 0,
 		Male = 1,
 		Female = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Neutral = None,
+		MALE = Male,
+		FEMALE = Female,
+		#endregion
 	}
 
 	public enum MainQuestDescType : int
@@ -291,12 +524,37 @@ namespace Inn.Network.API.Definitions.Spec
 		QuestVisitExploration = 12,
 		QuestVisitAlchemy = 13,
 		QuestVisitRestaurant = 14,
+
+		// further members the client code reads
+		CommissionContinue = 15,
+		ComissionPending = 16,
+		EndingStart = 17,
+		InnInnDialog = 18,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Dungeon_EnterWithFellows = QuestStageStart,
+		Type11 = QuestVisitBlacksmith,
+		CommissionStart = QuestStart,
+		Complete = QuestComplete,
+		Dungeon_BossMonster = FindBoss,
+		FINISH = QuestConditionComplete,
+		DungeonInnDialog = QuestWorldMap,
+		TutorialR = QuestVisitPub,
+		OpenRestaurant = QuestVisitRestaurant,
+		#endregion
 	}
 
 	public enum MainQuestDropsetType : int
 	{
 		Item = 0,
 		Hero = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		DropDataItem = Item,
+		DropDataHero = Hero,
+		#endregion
 	}
 
 	public enum MainQuestOpenCondition : int
@@ -304,6 +562,14 @@ namespace Inn.Network.API.Definitions.Spec
 		None = 0,
 		QuestStart = 1,
 		QuestComplete = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		START = QuestStart,
+		Start = QuestStart,
+		Complete = QuestComplete,
+		AlwaysPopUp = QuestComplete,
+		#endregion
 	}
 
 	public enum MainQuestOpenContentType : int
@@ -313,6 +579,19 @@ namespace Inn.Network.API.Definitions.Spec
 		Exploration = 2,
 		Floor = 3,
 		LockContent = 4,
+
+		// further members the client code reads
+		Character = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		ScenarioDungen = Scenario,
+		Stage = Scenario,
+		ExpDungeon = Exploration,
+		STAGE = Exploration,
+		Level = Floor,
+		Contents = Floor,
+		#endregion
 	}
 
 	public enum NoticeType : int
@@ -340,6 +619,21 @@ namespace Inn.Network.API.Definitions.Spec
 		Armor = 12,
 		Accessory = 13,
 		Catalyst = 14,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		VampireHeroClassStone = ArcherStone,
+		HERO11 = Hero,
+		PriestHeroClassStone = SupporterStone,
+		HERO5 = Hero,
+		WEAPON = Weapon,
+		WarriorHeroClassStone = DealerStone,
+		WizardHeroClassStone = MagicianStone,
+		GOLD = Gold,
+		JEWEL = Gem,
+		EliteWarriorHeroClassStone = TankerStone,
+		UNIQUE_2 = Catalyst,
+		#endregion
 	}
 
 	public enum PackageType : int
@@ -348,12 +642,32 @@ namespace Inn.Network.API.Definitions.Spec
 		TranscendPackage = 1,
 		GrowthPackage = 2,
 		CatalystPackage = 3,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		monthly = MonthlyPackage,
+		HERO = MonthlyPackage,
+		transcend = TranscendPackage,
+		SUMMON = TranscendPackage,
+		growth = GrowthPackage,
+		Gem = GrowthPackage,
+		catalyst = CatalystPackage,
+		AUTOBATTLE = CatalystPackage,
+		#endregion
 	}
 
 	public enum PassiveSkillType : int
 	{
 		Normal = 0,
 		Advanced = 1,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Standard = Normal,
+		Instant = Normal,
+		HeroActionHunger = Advanced,
+		PartyBuff = Advanced,
+		#endregion
 	}
 
 	public enum PubEmergencyRequestMissionType : int
@@ -363,6 +677,13 @@ namespace Inn.Network.API.Definitions.Spec
 		FixRoom = 2,
 		TouchHero = 3,
 		TouchTrash = 4,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Defeat = SpawnInn,
+		HiddenHero = TouchHero,
+		ClearPropClick = TouchTrash,
+		#endregion
 	}
 
 	public enum PubEmergencyRequestPlayType : int
@@ -397,6 +718,44 @@ namespace Inn.Network.API.Definitions.Spec
 		HonorShop = 13,
 		PVP = 14,
 		RemoveItem = 15,
+
+		// further members the client code reads
+		BattleNumber = 16,
+		DefeatBoss = 17,
+		HeroCreateHero = 18,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		TakeOffEquipment = RemoveItem,
+		Evolution = Blacksmith,
+		DeclearExploration = Exploration,
+		SkillEnhance = Training,
+		BattleSpecific = Dungeon,
+		UseBed = Bedroom,
+		CookingFood = Restaurant,
+		FunctionUnlock = Blacksmith,
+		CITY = Exploration,
+		ActiavateFloor = FloorReinforce,
+		ItemDisassemble = Blacksmith,
+		MercenaryTrade = ReturnHero,
+		Explore = Exploration,
+		CHALLENGE = Exploration,
+		Reinforce = Blacksmith,
+		MY_TEAM_LEVEL_RISING = FloorReinforce,
+		SUMMON_SUCCESS = CashShop,
+		ExchangeWithMileage = HonorShop,
+		InnSpecReinforcement = FloorReinforce,
+		PRRMT_USE_HELPITEM = UsePotion,
+		LevelGuideMessageClick = Training,
+		HeroReinforce = Training,
+		ItemMake = Training,
+		STAGE = Dungeon,
+		MODIFY = Blacksmith,
+		ScenarioStageClear = Dungeon,
+		Mercenary_Voluteer = ReturnHero,
+		UseItem = Blacksmith,
+		OrderDishes = Restaurant,
+		#endregion
 	}
 
 	public enum PubRareRequestPlayType : int
@@ -404,6 +763,21 @@ namespace Inn.Network.API.Definitions.Spec
 		Invalid = 0,
 		DungeonClear = 1,
 		InnSuccess = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Battle = DungeonClear,
+		Main = DungeonClear,
+		EXPLORATION = DungeonClear,
+		Complicated = InnSuccess,
+		DefaultMode = InnSuccess,
+		InNPlay = InnSuccess,
+		Heroes = InnSuccess,
+		TrainingRoomLevelUp = InnSuccess,
+		MercenaryBroker = InnSuccess,
+		SUMMON = InnSuccess,
+		SimpleHunting = InnSuccess,
+		#endregion
 	}
 
 	public enum PubRequestAppearType : int
@@ -413,6 +787,14 @@ namespace Inn.Network.API.Definitions.Spec
 		StageClear = 2,
 		UniqueMainScenario = 3,
 		UniqueStageClear = 4,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Immediately = MainScenario,
+		IMMEDIATE = MainScenario,
+		ReachStage = StageClear,
+		STAGE = StageClear,
+		#endregion
 	}
 
 	public enum PubRequestType : int
@@ -422,6 +804,29 @@ namespace Inn.Network.API.Definitions.Spec
 		Acting = 2,
 		Playing = 3,
 		QuestItem = 4,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		MainQuestItem = QuestItem,
+		Collection = Collecting,
+		HeroCollecting = Collecting,
+		ITEM = Collecting,
+		ACTING = Acting,
+		Exploration = Acting,
+		GrowthLevel = Acting,
+		AcquireResource = Playing,
+		QuestItemRequest = QuestItem,
+		EMERGENCYQUEST = Playing,
+		EmergencyQuest = Playing,
+		EXPLORE = Playing,
+		HIGHSCORE = Acting,
+		MONSTER = Playing,
+		PLAYING = Playing,
+		QUESTITEM = QuestItem,
+		QUEST_ITEM = QuestItem,
+		COLLECTING = Collecting,
+		CampaignMissionClear = QuestItem,
+		#endregion
 	}
 
 	public enum SkillChainCategory : int
@@ -443,6 +848,19 @@ namespace Inn.Network.API.Definitions.Spec
 		LeapAttack = 5,
 		StraightPiercingProjectile = 6,
 		FingerKick = 7,
+
+		// further members the client code reads
+		StatChange = 8,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		None = NONE,
+		Attack = LogicalHitOnTarget,
+		Projectile = StraightProjectile,
+		AttackArea = WhirlWind,
+		Circle = WhirlWind,
+		PiercingProjectile = StraightPiercingProjectile,
+		#endregion
 	}
 
 	public enum SkillHitEffectType : int
@@ -450,6 +868,12 @@ namespace Inn.Network.API.Definitions.Spec
 		Trailing = 0,
 		FixedCenter = 1,
 		FixedOnCollider = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Trail = Trailing,
+		CenterAlignedHitting = FixedCenter,
+		#endregion
 	}
 
 	public enum SkillKnockBackType : int
@@ -490,12 +914,33 @@ namespace Inn.Network.API.Definitions.Spec
 		PartyAll = 3,
 		Self = 4,
 		Invalid = 5,
+
+		// further members the client code reads
+		Position = 6,
+		SelfArea = 7,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		AttackTargetEnemySingle = Enemy,
+		AttackTargetEnemyAll = EnemyAll,
+		#endregion
 	}
 
 	public enum SkillType : int
 	{
 		Base = 0,
 		Active = 1,
+
+		// further members the client code reads
+		Passive = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		BaseAttack = Base,
+		Basic = Base,
+		ForceSkill = Active,
+		Uniqueness = Active,
+		#endregion
 	}
 
 	public enum SuperArmorType : int
@@ -504,6 +949,13 @@ namespace Inn.Network.API.Definitions.Spec
 		IgnoreDamage = 1,
 		IgnoreKnockBackPoint = 2,
 		IgnoreBoth = 3,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Defence = IgnoreDamage,
+		Deflect = IgnoreKnockBackPoint,
+		Both = IgnoreBoth,
+		#endregion
 	}
 
 }
@@ -515,6 +967,14 @@ namespace Inn.Network.API.Definitions.Spec.Battle.Stage
 		Invalid = 0,
 		Gold = 1,
 		HeroExp = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		GOLD = Gold,
+		Scroll = Gold,
+		Exp = HeroExp,
+		EXP = HeroExp,
+		#endregion
 	}
 
 }
@@ -538,6 +998,33 @@ namespace Inn.Network.API.Definitions.Types
 		User = 5,
 		DeliveryMan = 6,
 		QuestHero = 7,
+
+		// further members the client code reads
+		UNIDENTIFIED_HERO = 8,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Entering = NPC,
+		Foe_Citizen = Citizen,
+		Ally = Friend,
+		Neutral = NPC,
+		Party = Friend,
+		FRIEND = Friend,
+		Hero = Friend,
+		ENEMY = Enemy,
+		enemy = Enemy,
+		Friendly = Friend,
+		Foe = Enemy,
+		Monster = Enemy,
+		InnMonster = Enemy,
+		Foe_Enemy = Enemy,
+		Foe_Npc = NPC,
+		Foe_Friend = Friend,
+		Foe_Noblesse = Noblesse,
+		event_ = NPC,
+		Normal = Enemy,
+		Player = Friend,
+		#endregion
 	}
 
 	public enum ActorSize : int
@@ -592,6 +1079,35 @@ namespace Inn.Network.API.Definitions.Types
 		FriendshipPoint = 10,
 		Rune = 11,
 		None = 12,
+
+		// further members the client code reads
+		Item = 13,
+		Mail = 14,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		GEM = Gem,
+		Money = Gold,
+		CG = Gold,
+		HeroStamina = Stamina,
+		JEWEL = Gem,
+		MILEAGE = Mileage,
+		HonorPoint = Mileage,
+		FREE = FreePurchase,
+		SPECIALTICKET = Mileage,
+		gold = Gold,
+		GOLD = Gold,
+		MasterRune = Gem,
+		CT_CR = Gem,
+		Jewel = Gem,
+		HEART = Stamina,
+		Equip = Equipment,
+		HONORHERO = Hero,
+		STAMINA = Stamina,
+		ActingPower = Stamina,
+		FreeProduct = FreePurchase,
+		ITEM = Cash,
+		#endregion
 	}
 
 	public enum DungeonAttributeType : int
@@ -619,6 +1135,24 @@ namespace Inn.Network.API.Definitions.Types
 		Type = 10,
 		Quest = 11,
 		Invalid = 12,
+
+		// further members the client code reads
+		LuckValueBased = 13,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Rarity = Grade,
+		PhysicalDefence = PhysicalAC,
+		DefenseValueBased = PhysicalAC,
+		AttackValueBased = PhysicalAtk,
+		MagicalDefence = MagicalAC,
+		EvasionValueBased = Evade,
+		SubType = Type,
+		MagicalAttack = MagicalAtk,
+		HpValueBased = HP,
+		PhysicalAttack = PhysicalAtk,
+		CriticalValueBased = Critical,
+		#endregion
 	}
 
 	public enum FloorBonusType : int
@@ -669,6 +1203,34 @@ namespace Inn.Network.API.Definitions.Types
 		TrainingHeroCount = 15,
 		DisassembleItemGain = 16,
 		None = 17,
+
+		// further members the client code reads
+		BlackSUnlockPossibility = 18,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Friend = FriendsAddLimit,
+		DefASpeedVal = BuffAbilityDefense,
+		Item = CookRecipe,
+		PubRequestGem = SubQuestRewardGem,
+		TrainingExp = TrainingGainExp,
+		AlchemyMenuOpenCount = AlchemyRecipe,
+		ChangeModelVal = BuffAbilityAttack,
+		PubRequestSP = SubQuestRewardStamina,
+		RestaurantMenuOpenCount = CookRecipe,
+		AddFriendsLimit = FriendsAddLimit,
+		BedroomEffect = BuffAbilityAttackAndDefense,
+		FloorReinforce = FloorUpgradeLimit,
+		PubRequestGold = SubQuestRewardGold,
+		PubRequest = MaxSubQuestCount,
+		Equip = BlackSUnlockPossibility,
+		AlchemyGridCount = AlchemyRecipe,
+		FloorReinforceLevelLimit = FloorUpgradeLimit,
+		PubRequestHonorPoint = SubQuestRewardHonor,
+		TrainingRoom = TrainingGainExp,
+		TrainingRoomHero = TrainingHeroCount,
+		PubRequestCount = MaxSubQuestCount,
+		#endregion
 	}
 
 	public enum HeroEffectSoundType : int
@@ -698,6 +1260,27 @@ namespace Inn.Network.API.Definitions.Types
 		COUNT = 9,
 		Random = 10,
 		Invalid = 11,
+
+		// further members the client code reads
+		Grade0 = 12,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		UNIQUE = Grade5,
+		PRECIOUS = Grade4,
+		SuperS = Grade5,
+		Rare = Grade2,
+		NormalA = Grade3,
+		GradeNone = Invalid,
+		NormalB = Grade2,
+		Max = Invalid,
+		Honor = Grade3,
+		PERFECT = Grade3,
+		Normal = Grade1,
+		NORMAL = Grade1,
+		NormalS = Grade4,
+		NormalC = Grade1,
+		#endregion
 	}
 
 	public enum HeroMasteryType : int
@@ -708,6 +1291,15 @@ namespace Inn.Network.API.Definitions.Types
 		Build = 3,
 		Exploration = 4,
 		None = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		MASTERY_ALCHEMY = Alchemy,
+		MASTERY_BLACKSMITH = Blacksmith,
+		MASTERY_COOK = Cook,
+		MASTERY_CONISIDER = Build,
+		MASTERY_EXPLORATION = Exploration,
+		#endregion
 	}
 
 	public enum HeroSortingType : int
@@ -730,6 +1322,35 @@ namespace Inn.Network.API.Definitions.Types
 		MasteryExploration = 15,
 		ActionType = 16,
 		Invalid = 17,
+
+		// further members the client code reads
+		Rarity = 18,
+		Critical = 19,
+		Hit = 20,
+		Evasion = 21,
+		Next = 22,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		MagicalAttack = MagicalAtk,
+		PAR = PhysicalAtk,
+		BuildPoint = MasteryBuild,
+		DoNothing = ActionType,
+		MAR = MagicalAtk,
+		Evolution = EvolutionLevel,
+		PhysicalAttack = PhysicalAtk,
+		Attack = PhysicalAtk,
+		Magic = MagicalAtk,
+		PhysicalDefence = PhysicalAC,
+		CookPoint = MasteryCook,
+		Type = Class,
+		Resist = MagicalAC,
+		Armor = PhysicalAC,
+		AlchemyPoint = MasteryAlchemy,
+		MagicalDefence = MagicalAC,
+		BlacksmithPoint = MasteryBlacksmith,
+		ExplorationPoint = MasteryExploration,
+		#endregion
 	}
 
 	public enum HeroType : int
@@ -737,6 +1358,25 @@ namespace Inn.Network.API.Definitions.Types
 		Invalid = 0,
 		Physical = 1,
 		Magical = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Normal = Physical,
+		Physchics = Physical,
+		HeroTypePhysical = Physical,
+		ATT = Physical,
+		Dealer = Physical,
+		Archer = Physical,
+		PLAYER = Physical,
+		MAGIC = Magical,
+		Magic = Magical,
+		Mage = Magical,
+		HeroTypeMagic = Magical,
+		MAT = Magical,
+		Wizard = Magical,
+		Tanker = Magical,
+		PET = Magical,
+		#endregion
 	}
 
 	public enum InterruptType : int
@@ -753,6 +1393,19 @@ namespace Inn.Network.API.Definitions.Types
 		Hero = 0,
 		Equipment = 1,
 		Miscellaneous = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		HERO = Hero,
+		ARMY = Hero,
+		Equip = Equipment,
+		EQUIP = Equipment,
+		EquipItem = Equipment,
+		Misc = Miscellaneous,
+		MiscItem = Miscellaneous,
+		Consumable = Miscellaneous,
+		ConsumablesInventory = Miscellaneous,
+		#endregion
 	}
 
 	public enum ItemInnerGrade : int
@@ -764,6 +1417,20 @@ namespace Inn.Network.API.Definitions.Types
 		Grade4 = 4,
 		Grade5 = 5,
 		Grade6 = 6,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Maximum = Grade6,
+		Normal = Grade1,
+		B = Grade6,
+		G = Grade1,
+		SR = Grade6,
+		None = Invalid,
+		F = Grade2,
+		C = Grade5,
+		D = Grade4,
+		E = Grade3,
+		#endregion
 	}
 
 	public enum ItemMainValueType : int
@@ -792,6 +1459,22 @@ namespace Inn.Network.API.Definitions.Types
 		HP = 21,
 		Food = 22,
 		Invalid = 23,
+
+		// further members the client code reads
+		Accuracy = 24,
+		heroOptionPower = 25,
+		ItemGrade = 26,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Evade = Dodge,
+		MagicalAttack = MagicalAtk,
+		PhysicalDefence = PhysicalAC,
+		PhysicalAttack = PhysicalAtk,
+		Crit = Critical,
+		MagicalDefence = MagicalAC,
+		CritRateBonus = CriticalRatio,
+		#endregion
 	}
 
 	public enum LanguageType : int
@@ -801,6 +1484,37 @@ namespace Inn.Network.API.Definitions.Types
 		Chinese = 2,
 		Japanese = 3,
 		Indonesian = 4,
+
+		// further members the client code reads
+		ES = 5,
+		FR = 6,
+		RU = 7,
+		Ger = 8,
+		Kakao = 9,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		Jpn = Japanese,
+		LanguageTypeKorean = Korean,
+		LanguageTypeChinese = Chinese,
+		Eng = English,
+		China = Chinese,
+		KO = Korean,
+		KR = Korean,
+		EN = English,
+		Cht = Chinese,
+		KOREAN = Korean,
+		Kor = Korean,
+		Indonesia = Indonesian,
+		KoreanStyle = Korean,
+		JAPANESE = Japanese,
+		CHINESE = Chinese,
+		LanguageTypeJapanese = Japanese,
+		ENGLISH = English,
+		LanguageTypeIndonesian = Indonesian,
+		INDONESIAN = Indonesian,
+		LanguageTypeEnglish = English,
+		#endregion
 	}
 
 	public enum LevelActorGroupType : int
@@ -808,6 +1522,13 @@ namespace Inn.Network.API.Definitions.Types
 		Inn = 0,
 		FloorDungeon = 1,
 		LargeDungeon = 2,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		LevelActorGroup_InnGroup = Inn,
+		LevelActorGroup_Adventure = FloorDungeon,
+		LevelActorGroup_Battle = LargeDungeon,
+		#endregion
 	}
 
 	public enum LevelEffectSoundType : int
@@ -828,6 +1549,21 @@ namespace Inn.Network.API.Definitions.Types
 		FusionL = 7,
 		FusionR = 8,
 		COUNT = 9,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		EventStatic = Door,
+		FeatureHeroInnBagru = SleepL,
+		GENUINE_FUSION = GenuineFusion,
+		Furniture_Sit = Sit,
+		Normal = Door,
+		FUSION_RIGHT = FusionR,
+		FUSION_LEFT = FusionL,
+		DOOR = Door,
+		FUSION_MAIN = Fusion,
+		BedL = SleepL,
+		BedR = SleepR,
+		#endregion
 	}
 
 	public enum LevelType : int
@@ -847,6 +1583,61 @@ namespace Inn.Network.API.Definitions.Types
 		PvP = 12,
 		Decoration = 13,
 		None = 14,
+
+		// further members the client code reads
+		BASEMENT = 15,
+		DUNGEON_SECTION = 16,
+		DUNGEON_SHOP = 17,
+		PVE = 18,
+		PLANTATION = 19,
+		CARPENTRY = 20,
+		FLOORREINFORCE = 21,
+		LIBRARY = 22,
+		Plaza = 23,
+		Forest = 24,
+		LastLevel = 25,
+		Event = 26,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		BedRoom = Bedroom,
+		Inn = InnOwnerRoom,
+		ALCHEMY_ROOM = Shop,
+		MainRoom = InnOwnerRoom,
+		FusionRoom = TrainingRoom,
+		Arena = PvP,
+		Inn_LivingRoom = InnOwnerRoom,
+		INN = InnOwnerRoom,
+		ALCHEMYROOM = Shop,
+		SummonersKitchen = Pub,
+		TrainningRoom = TrainingRoom,
+		Laboratory = Shop,
+		HeadHunt = Bedroom,
+		BEDROOM = Bedroom,
+		RESTAURANT = Restaurant,
+		FoodMarket = Restaurant,
+		Training = TrainingRoom,
+		Inn_Pub = Pub,
+		DungeonInn = FloorDungeon,
+		Castle_Training_Room = TrainingRoom,
+		Alchemy = Shop,
+		PUB = Pub,
+		GAME_ROOM = GameRoom,
+		BlacksmithInn = Blacksmith,
+		Dungeon = ModuleDungeon,
+		LOBBY = Lobby,
+		Tavern = InnOwnerRoom,
+		Cooking = Restaurant,
+		BlackSmith = Blacksmith,
+		StandEmployee = InnOwnerRoom,
+		Quest = Pub,
+		BlacksmithRoom = Blacksmith,
+		Deco = Decoration,
+		HeroGym = TrainingRoom,
+		BLACKSMITH = Blacksmith,
+		AccountLevel = Lobby,
+		TRAINING_ROOM = TrainingRoom,
+		#endregion
 	}
 
 	public enum MailActionTypes : int
@@ -857,6 +1648,14 @@ namespace Inn.Network.API.Definitions.Types
 		IssueMiscItemAction = 3,
 		IssueHeroAction = 4,
 		FriendRequest = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		TakeMoney = IssueMoney,
+		TakeEquipItem = IssueEquipmentItemAction,
+		TakeMiscItem = IssueMiscItemAction,
+		TakeHero = IssueHeroAction,
+		#endregion
 	}
 
 	public enum MarketTypes : int
@@ -891,6 +1690,54 @@ namespace Inn.Network.API.Definitions.Types
 		HeroMinLevel = 20,
 		All = 21,
 		None = 22,
+
+		// further members the client code reads
+		GrowthRankEarlyAbove = 23,
+		GrowthRankMidAbove = 24,
+		GrowthRankLateAbove = 25,
+		ConditionEvilAbove = 26,
+		ConditionGoodAbove = 27,
+		ConditionLawfulAbove = 28,
+		STRAbove = 29,
+		AGIAbove = 30,
+		VITAbove = 31,
+		INTAbove = 32,
+		PriestType = 33,
+		RegendaryRequirement = 34,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		MaleGender = SexMale,
+		FemaleHero = SexFemale,
+		HPAbove = StatHP,
+		ArcherJob = ClassArcher,
+		FemaleGender = SexFemale,
+		WizardJob = ClassMagician,
+		WarriorJob = ClassDealer,
+		HonorRequirement = HonorMaxLevel,
+		ArcaneDefence = StatMagicalAC,
+		Attack = StatSumAtk,
+		KnightJob = ClassTanker,
+		AlchemistClass = MasteryAlchemy,
+		Accuracy = StatHit,
+		MageType = ClassMagician,
+		CookClass = MasteryCook,
+		MaxHP = StatHP,
+		AgilityPoint = StatDodge,
+		ClericType = ClassSupporter,
+		TradeByLevelAbove = HeroMinLevel,
+		DoNotCare = All,
+		Level = HeroMinLevel,
+		Level_ArenaScore = HeroMinLevel,
+		ArcherType = ClassArcher,
+		PhysicalDefence = StatPhysicalAC,
+		ExploreClass = MasteryExploration,
+		BlacksmithClass = MasteryBlacksmith,
+		ClericJob = ClassSupporter,
+		MaleHero = SexMale,
+		BuildClass = MasteryBuild,
+		FighterType = ClassDealer,
+		#endregion
 	}
 
 	public enum MiscSortingType : int
@@ -899,6 +1746,12 @@ namespace Inn.Network.API.Definitions.Types
 		Grade = 1,
 		Quest = 2,
 		Invalid = 3,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		SubType = Type,
+		Rarity = Grade,
+		#endregion
 	}
 
 	public enum MoneyTypes : int
@@ -909,6 +1762,12 @@ namespace Inn.Network.API.Definitions.Types
 		Mileage = 3,
 		Stamina = 4,
 		FriendshipPoint = 5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		CompensationMileage = Mileage,
+		FriendShipPoint = FriendshipPoint,
+		#endregion
 	}
 
 	public enum ParamType : int
@@ -948,6 +1807,148 @@ namespace Inn.Network.API.Definitions.Types
 		Exploration_AddItem = 32,
 		MAX = 33,
 		Invalid = 34,
+
+		// further members the client code reads
+		STR = 35,
+		AGI = 36,
+		VIT = 37,
+		INT = 38,
+		GrowthRank_Early = 39,
+		GrowthRank_Mid = 40,
+		GrowthRank_Late = 41,
+		Condition_Evil = 42,
+		Condition_Good = 43,
+		Condition_Lawful = 44,
+		BattlePower = 45,
+		UseSkill = 46,
+		AdDeckPoint = 47,
+		PAR = 48,
+		MAR = 49,
+		DamageByAttacker = 50,
+		DamageFromAttacker = 51,
+		FinalDamageByAttacker = 52,
+		FinalDamageFromAttacker = 53,
+		DamageByCoercionRateByAttacker = 54,
+		TargetCount = 55,
+		SpeedRaiseRate = 56,
+		HealRateMpGaugeValue = 57,
+		FixedDot = 58,
+		Speed = 59,
+		SkillAtk = 60,
+		SkillAtkRate = 61,
+		CDR = 62,
+		SortItemEquipLuckForAll = 63,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		ParamParry = Block,
+		ParamAttack = SumAtk,
+		ParamDrainLife = DrainLife,
+		Attack = PhysicalAtk,
+		EvadeRate = Dodge,
+		Accuracy = Hit,
+		AttackPower = PhysicalAtk,
+		PDF = PhysicalAC,
+		HeroBuildPoint = BuildPoint,
+		PhysicAtk = PhysicalAtk,
+		Mana = ManaMax,
+		ResistPower = MagicalAtk,
+		ParamDefense = SumAC,
+		HpMax = HP,
+		HeroBPAccuracy = Hit,
+		ParamAccuracy = Hit,
+		HeroBPBombCriDamage = CriticalDmg,
+		HeroBPArcherAttack = PhysicalAtk,
+		PhysicalDefence = PhysicalAC,
+		BlockReduceDamage = BlockDmg,
+		MDF = MagicalAC,
+		MagicalDefence = MagicalAC,
+		HeroBPHealthPoint = HP,
+		HPMax = HP,
+		HeroBPCritical = Critical,
+		HeroAlchemyPoint = AlchemyPoint,
+		AP = HP,
+		DealingPower = PhysicalAtk,
+		HPDrain = DrainLife,
+		Max = MAX,
+		MagicDefense = MagicalAC,
+		FixedHeal = Regeneration,
+		ReflectDamageRatio = ReflectDamage,
+		MagicalDef = MagicalAC,
+		BlockChance = Block,
+		HeroBPManaGain = ManaGain,
+		HitChance = Hit,
+		CriticalDamage = CriticalDmg,
+		HeroBPBlockReduce = BlockDmg,
+		ParamPhysicalAttack = PhysicalAtk,
+		Cook = CookPoint,
+		DEF = PhysicalAC,
+		HeroBPMana = ManaMax,
+		__INVALID__ = Invalid,
+		Heal = Regeneration,
+		HeroExplorationPoint = ExplorationPoint,
+		ParamEvasion = Dodge,
+		Resist = MagicalAC,
+		ParamFindCount = Exploration_AddItem,
+		MagicalAttack = MagicalAtk,
+		ParamMaxHP = HP,
+		PhysicalAttack = PhysicalAtk,
+		CriticalRate = Critical,
+		ATK = PhysicalAtk,
+		HeroBPArcherDef = PhysicalAC,
+		ParamUnknown = Invalid,
+		Magic = MagicalAtk,
+		ParamMagicalDefense = MagicalAC,
+		CriticalDamageRatio = CriticalDmg,
+		ParamHeroExp = Exploration_HeroExp,
+		Evade = Dodge,
+		BP = PhysicalAtk,
+		Evasion = Dodge,
+		HeroBPAttack = PhysicalAtk,
+		DurabilityPower = PhysicalAC,
+		HeroBPWizardDef = MagicalAC,
+		Blacksmith = BlacksmithPoint,
+		ParamMaxMana = ManaMax,
+		CriticalRateBonus = Critical,
+		DotHPRatio = DeBuffDamageRatio,
+		HeroBPDodge = Dodge,
+		HeroBPBlockRate = Block,
+		HeroCookPoint = CookPoint,
+		Defence = PhysicalAC,
+		CriticalDMG = CriticalDmg,
+		HeroBPWizardAttack = MagicalAtk,
+		ParamCriticalRate = Critical,
+		CriticalDmgBonus = CriticalDmg,
+		HitRateBonus = Hit,
+		MaxHp = HP,
+		CriticalChance = Critical,
+		Alchemy = AlchemyPoint,
+		Build = BuildPoint,
+		PhysicalDef = PhysicalAC,
+		Defense = PhysicalAC,
+		ParamCriticalDamageRate = CriticalDmg,
+		ReduceDamage = BlockDmg,
+		SortItemEquipDefenceForAll = PhysicalAC,
+		SortItemEquipCriticalForAll = Critical,
+		Drain = DrainLife,
+		SortItemEquipAttackForAll = PhysicalAtk,
+		SortItemEquipEvasionForAll = Dodge,
+		PP = MagicalAtk,
+		Exploration = ExplorationPoint,
+		ParamPhysicalDefense = PhysicalAC,
+		MaxHP = HP,
+		Hero_blacksmith_point = BlacksmithPoint,
+		HeroBlacksmithPoint = BlacksmithPoint,
+		HitRate = Hit,
+		Armor = PhysicalAC,
+		ParamMagicalAttack = MagicalAtk,
+		DodgeChance = Dodge,
+		MagicAttack = MagicalAtk,
+		SortItemEquipHpForAll = HP,
+		ParamManaRegen = ManaGain,
+		BlockDmgReduction = BlockDmg,
+		MAK = MagicalAtk,
+		#endregion
 	}
 
 	public enum PartyType : int
@@ -959,6 +1960,19 @@ namespace Inn.Network.API.Definitions.Types
 		AdventDungeon = 4,
 		Pvp = 5,
 		Exploration = 6,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Scenario = ScenarioDungeon,
+		DungeonRun = ScenarioDungeon,
+		Party = ScenarioDungeon,
+		Weekly = WeeklyDungeon,
+		Daily = WeeklyDungeon,
+		Guerrilla = GuerrillaDungeon,
+		GUERRILLA = GuerrillaDungeon,
+		ADVENT = AdventDungeon,
+		Adventure = AdventDungeon,
+		#endregion
 	}
 
 	public enum PassiveSkillGrade : int
@@ -989,6 +2003,14 @@ namespace Inn.Network.API.Definitions.Types
 		Google = GOOGLE,
 		Apple = APPLE,
 		Facebook = FACEBOOK,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		GooglePlayStore = GOOGLE,
+		AND_In = GOOGLE,
+		AppStore = APPLE,
+		IOS_In = APPLE,
+		#endregion
 	}
 
 	public enum ProductType : int
@@ -998,6 +2020,13 @@ namespace Inn.Network.API.Definitions.Types
 		Accessory = 2,
 		LifeConsumable = 3,
 		CombatConsumable = 4,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Equipment = Accessory,
+		Consumable = LifeConsumable,
+		Battle_Consumable = CombatConsumable,
+		#endregion
 	}
 
 	public enum PropEffectSoundType : int
@@ -1011,6 +2040,12 @@ namespace Inn.Network.API.Definitions.Types
 		Rank = 0,
 		Percentage = 1,
 		Last = Rank,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		EXACT = Rank,
+		RankingRawData = Rank,
+		#endregion
 	}
 
 	public enum Rarity : int
@@ -1026,6 +2061,32 @@ namespace Inn.Network.API.Definitions.Types
 		Grade9 = 8,
 		COUNT = 9,
 		Random = 10,
+
+		#region other names of the members above
+		// names the client code reads; this order keeps ToString() giving the names above
+		D = Grade4,
+		R1 = Grade1,
+		Legend = Grade4,
+		PRECIOUS = Grade4,
+		Epic = Grade3,
+		S = Grade5,
+		R2 = Grade2,
+		Legendary = Grade4,
+		R3 = Grade3,
+		Rare = Grade2,
+		F = Grade2,
+		G = Grade1,
+		Transcendent = Grade5,
+		R4 = Grade4,
+		BRARITY_MAX = Grade9,
+		Unique = Grade5,
+		C = Grade5,
+		E = Grade3,
+		PERFECT = Grade3,
+		UNIQUE = Grade5,
+		Normal = Grade1,
+		R5 = Grade5,
+		#endregion
 	}
 
 	public enum RetryDungeonType : int
@@ -1035,6 +2096,13 @@ namespace Inn.Network.API.Definitions.Types
 		GuerrillaDungeon = 2,
 		Arena = 3,
 		HonorArena = 4,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Scenario = ScenarioDungeon,
+		Weekly = WeeklyDungeon,
+		Guerrilla = GuerrillaDungeon,
+		#endregion
 	}
 
 	public enum RewardType : int

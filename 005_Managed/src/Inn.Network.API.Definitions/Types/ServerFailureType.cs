@@ -494,9 +494,34 @@ namespace Inn.Network.API.Definitions.Types
 		LoginFailure,
 		UserNameExists,
 
+		// further members the client code reads
+		Account_PlatformResetFailed,
+
 		#region other names of the members above
 		FriendShipNotEnoughPoints = NotEnoughFriendShipPoint,
 		FriendNotEnoughDeleteCount = NotEnoughFriendDeleteCount,
+		// names the client code reads; this order keeps ToString() giving the names above
+		WrongPacketTimestamp = BinaryVersionVerification,
+		InventoryExpanded_Equip = NoEquipmentInventorySpace,
+		InventoryExpanded_Misc = NoMiscInventorySpace,
+		NotExistQuest = NotYet,
+		ShortageMailBox = AlreadySendFriendRequest,
+		GuerrillaUnableStatusTimeOver = GuerrillaDungeon_NotOpenedDungeon,
+		InvalidTradeTime = MercenaryBroker_NeedUpdateList,
+		InvalidRarity = InvalidTargetRarity,
+		NotEnoughPayBalance = InnCustomize_NotEnoughCompleteCost,
+		SFT_NOT_ENOUGH_TICKET = NotEnoughArenaTicket,
+		FriendRequestCandidateOverflow = MaxFriendRequestCandidateOverFlow,
+		FindingUserFailed = FriendNonExistence,
+		ItemWrongSpec = NoSpec,
+		NotExistAccountMail = NonexistentAccount,
+		DailyFriendDeleteLimitOverflow = NotEnoughFriendDeleteCount,
+		CannotFreePurchase = CashShop_CannotFreePurchase,
+		AlreadyBeingFriend = AlreadyFriend,
+		GemNotEnough = NotEnoughGem,
+		HeroNotMatchedForTradeMercenaryBroker = MercenaryBroker_NotMatchedHero,
+		ServerTimeout = ClientTimeout,
+		FriendOverflow = MaxFriendCountOverFlow,
 		#endregion
 	}
 }

@@ -5,6 +5,14 @@ public enum DifficultyType : int
     Normal,
     Hard, //== BossBattle
     VeryHard,
+
+    #region other names of the members above
+    // names the client code reads for the members above
+    EASY = Easy,
+    Heroic = Hard,
+    Epic = VeryHard,
+    HIGHEST = VeryHard,
+    #endregion
 };
 
 public enum BoostWorkType : int
@@ -13,7 +21,12 @@ public enum BoostWorkType : int
     Alchemy,
     Cook,
     FloorReinforce,
-    ItemModify 
+    ItemModify,
+
+    #region other names of the members above
+    // names the client code reads for the members above
+    ModifyItem = ItemModify,
+    #endregion
 }
 
 public enum AdsRewardType : int

@@ -69,6 +69,58 @@ namespace Inn.Network.API.Definitions.Spec
             RestaurantLaborAccelerationCount = 39,  // 식당 초고속 횟수
             AlchemyLaborPlayCount = 40,             // 연금 제작 횟수
             PvpPlayCount = 41,                      // Pvp 참여 횟수
+
+            // further members the client code reads
+            InnRankUpgrade = 42,
+            LevelUpHeroes = 43,
+            LevelUpHeroesGreaterThan30 = 44,
+            LevelUpHeroesGreaterThan50 = 45,
+            LevelUpHeroesGreaterThan60 = 46,
+            LevelUpHeroesGreaterThan70 = 47,
+            LevelUpHeroesGreaterThan90 = 48,
+            LevelUpHeroesGreaterThan100 = 49,
+            DiscardHeroes = 50,
+            ItemEnhance = 51,
+            ItemCraft = 52,
+            ACSPCHECK = 53,
+
+            #region other names of the members above
+            // names the client code reads; this order keeps ToString() giving the names above
+            IncreseHeroReinforceLevelXTimes = HeroReinforcingPlayCount,
+            Stage = ScenarioDungeonPlayCount,
+            COMPLETE_PUB_REQ = CompletedPubRequestCount,
+            SkillEnhance = SkillTrainingPlayCount,
+            Item_Equip = EquipCount,
+            ScenarioChapterClear3 = ChapterClearHard,
+            TOTAL_HERO_DEATH = DeadHeroCount,
+            FloorReinforceMax = MaxLevelFloorCount,
+            ScenarioChapterClear = ChapterClearEasy,
+            ExplorationScenario = ClearedScenarioDungeonStageIndex,
+            HERO_GACHA = NewGainedHeroCount,
+            MODIFY = EquipmentModificationPlayCount,
+            CLEAR_DAILY = CompletedDailyMissionCount,
+            EXPLORATION = CompletedExplorationCount,
+            MainQuest_Equipment = NewGainedEquipmentCount,
+            AcquireMileage = AcquiredMileageAmount,
+            REQUEST_MISSION_ARENA_PLAY_COUNT = PvpPlayCount,
+            Explore = CompletedExplorationCount,
+            AcquireResource = AcquiredGoldAmount,
+            InnLevelUpgrade = InnLevel,
+            SpeedUp = RestaurantLaborAccelerationCount,
+            LevelUp = InnLevel,
+            IN_GAME_ITEM_EVOLUTION = EquipmentEvolutionPlayCount,
+            ScenarioChapterClear2 = ChapterClearNormal,
+            MINI_GAME = CompletedUsingBedCount,
+            CookingFoodCount = RestaurantLaborPlayCount,
+            ItemReinforce = EquipmentReinforcingPlayCount,
+            CLEAR_WEEKLY = CompletedWeeklyMissionCount,
+            LEVEL_UP = MaxLevelHeroCount,
+            DisassembleItem = EquipmentDisassemblyPlayCount,
+            UseResource = UsedStaminaAmount,
+            OutbreakCountDailyDungeon = GuerrillaDungeonPlayCount,
+            UseActingPower = DailyDungeonPlayCount,
+            Reinforce = EquipmentReinforcingPlayCount,
+            #endregion
         }
 
         public enum RewardTypes // 값이 변경 되면 안됨
@@ -89,6 +141,15 @@ namespace Inn.Network.API.Definitions.Spec
             EquipmentAccessory = 10,
 
             ConsumableItem = 11,
+
+            #region other names of the members above
+            // names the client code reads for the members above
+            GoldReward = Gold,
+            Money = Gold,
+            GemReward = Gem,
+            MileageReward = Mileage,
+            StaminaReward = Stamina,
+            #endregion
         }
 
         public enum Types
@@ -97,6 +158,15 @@ namespace Inn.Network.API.Definitions.Spec
             DailyMission = 1,                       // 일일미션
             WeeklyMission = 2,                      // 주간미션
             ChapterClearMission = 3,                // 캠페인 클리어 미션
+
+            #region other names of the members above
+            // names the client code reads for the members above
+            ACHIEVEMENT = Achievement,
+            DAILY = DailyMission,
+            Daily = DailyMission,
+            WEEKLY = WeeklyMission,
+            Weekly = WeeklyMission,
+            #endregion
         }
     }
 }

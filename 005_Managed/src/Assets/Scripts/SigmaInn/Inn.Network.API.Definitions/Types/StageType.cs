@@ -37,5 +37,29 @@ namespace Inn.Network.API.Definitions.Types
 		/// 강림
 		/// </summary>
 		Advent,
+
+		// further members the client code reads
+		ISLAND,
+		Boss,
+		BossStage,
+		EventBoss,
+		NormalBossEvent,
+		Stage3,
+		Stage5,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		SCENARIO_DUNGEON = Scenario,
+		Dungeon = Scenario,
+		BATTLE = Scenario,
+		Normal = Scenario,
+		WeeklyDungeon = Weekly,
+		GuerrillaDungeon = Guerrilla,
+		ArenaBattle = Pvp,
+		ARENA = Pvp,
+		PvPDungeon = Pvp,
+		AdventDungeon = Advent,
+		Expedition = Advent,
+		#endregion
 	}
 }

@@ -17,5 +17,11 @@ namespace Inn.Network.API.Definitions.Types
 		/// 젬 반회복
 		/// </summary>
 		HalfGem,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Gem = FullGem,
+		StaminaCapsule = FullFriendshipPoint,
+		#endregion
 	}
 }

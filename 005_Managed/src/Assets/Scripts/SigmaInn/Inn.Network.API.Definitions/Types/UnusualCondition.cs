@@ -18,5 +18,17 @@ namespace Inn.Network.API.Definitions.Types
 		Aggro = 1 << 9, //도발
 		ClearAggro = 1 << 10, //도발해제
 		Max = 1 << 11,
+
+		// further members the client code reads
+		Invincibility = 1 << 12,
+		MANACUTTED = 1 << 13,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		Petrification = Petrify,
+		Freeze = Freezing,
+		Reflect = Thorn,
+		AntiCondition = Max,
+		#endregion
 	}
 }

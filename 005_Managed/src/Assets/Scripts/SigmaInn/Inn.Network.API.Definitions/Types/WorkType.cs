@@ -37,5 +37,20 @@ namespace Inn.Network.API.Definitions.Types
 		/// 전투
 		/// </summary>
 		Exploration = 7,
+
+		// further members the client code reads
+		GiantStone = 8,
+		EnhanceStone = 9,
+
+		#region other names of the members above
+		// names the client code reads for the members above
+		FloorReinforce = Build,
+		Reinforce = Build,
+		Cooking = Cook,
+		Bedroom = Bed,
+		HeroSkill = Training,
+		BlacksmithModify = Modify,
+		Enhance = Modify,
+		#endregion
 	}
 }
