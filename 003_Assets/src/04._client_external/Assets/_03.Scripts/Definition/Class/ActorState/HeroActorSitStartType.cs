@@ -1,0 +1,6 @@
+public enum HeroActorSitStartType
+{
+	Start,
+	Loop,
+	End,
+}

@@ -1,0 +1,4 @@
+public class AggroPointControl
+{
+	public AggroPointControl(HeroActor a) { }
+}

@@ -1,0 +1,4 @@
+public class HeroActorEffectManager
+{
+	public HeroActorEffectManager(HeroActor a) { }
+}

@@ -1,0 +1,6 @@
+public enum LimitedAction
+{
+	Move,
+	BaseAttack,
+	Skill,
+}

@@ -1,0 +1,4 @@
+public class ActiveSkillController
+{
+	public ActiveSkillController(HeroData h) { }
+}

@@ -1,0 +1,6 @@
+public enum FusionType
+{
+	Main,
+	Left,
+	Right,
+}

@@ -1,0 +1,2 @@
+// Join: ActionProc* name TacticsActionProcessor.Return as Return.
+global using Return = TacticsActionProcessor.Return;

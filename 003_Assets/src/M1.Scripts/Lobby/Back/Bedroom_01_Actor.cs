@@ -1,0 +1,3 @@
+public class Bedroom_01_Actor : LevelActor
+{
+}

@@ -1,0 +1,3 @@
+public class BlacksmithRoom_01_Actor : LevelActor
+{
+}

@@ -1,0 +1,4 @@
+public class DustControl
+{
+	public DustControl(LevelActor a) { }
+}

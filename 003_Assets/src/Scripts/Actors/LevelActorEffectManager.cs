@@ -1,0 +1,4 @@
+public class LevelActorEffectManager
+{
+	public LevelActorEffectManager(LevelActor a) { }
+}

@@ -1,0 +1,7 @@
+public enum DamageContextType
+{
+	Ignored,
+	Evaded,
+	Critical,
+	Blocked,
+}

@@ -1,0 +1,7 @@
+public enum HeroLaborEventType
+{
+	CookingFood,
+	ModifyingItem,
+	FloorReinforce,
+	AlchemyItem,
+}

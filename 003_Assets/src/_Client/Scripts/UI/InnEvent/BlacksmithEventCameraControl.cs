@@ -1,0 +1,4 @@
+public class BlacksmithEventCameraControl
+{
+	public BlacksmithEventCameraControl(InnEventCameraControl c) { }
+}

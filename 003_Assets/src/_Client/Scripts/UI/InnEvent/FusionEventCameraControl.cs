@@ -1,0 +1,4 @@
+public class FusionEventCameraControl
+{
+	public FusionEventCameraControl(InnEventCameraControl c) { }
+}

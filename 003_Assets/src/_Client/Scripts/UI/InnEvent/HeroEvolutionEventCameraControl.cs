@@ -1,0 +1,4 @@
+public class HeroEvolutionEventCameraControl
+{
+	public HeroEvolutionEventCameraControl(InnEventCameraControl c) { }
+}

@@ -1,0 +1,4 @@
+public class HeroReinforceEventCameraControl
+{
+	public HeroReinforceEventCameraControl(InnEventCameraControl c) { }
+}

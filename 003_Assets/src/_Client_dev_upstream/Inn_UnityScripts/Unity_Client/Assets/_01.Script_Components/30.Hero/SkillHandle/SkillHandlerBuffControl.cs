@@ -1,0 +1,4 @@
+public class SkillHandlerBuffControl
+{
+	public SkillHandlerBuffControl(HeroActor a) { }
+}

@@ -1,0 +1,7 @@
+namespace Inn.Network.API.Definitions.Types
+{
+	public enum HeroActionType
+	{
+		DoNothing = 0,
+	}
+}
