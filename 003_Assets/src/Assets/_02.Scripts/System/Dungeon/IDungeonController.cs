@@ -2,9 +2,15 @@ using UnityEngine;
 
 namespace Assets._02.Scripts.System.Dungeon.ModuleDungeonControl
 {
-	public interface IDungeonController
-	{
-		ModuleDungeonUIController GetUIController();
-		MonoBehaviour GetMonoBehaviour();
-	}
+    /// <summary>
+    /// A dungeon being played (scenario, weekly, guerrilla, advent, arena ...), as the actors and the UI reach it.
+    /// </summary>
+    public interface IDungeonController
+    {
+        ModuleDungeonUIController GetUIController();
+
+        MonoBehaviour GetMonoBehaviour();
+
+        void ResetDeathFlag(bool fromRebirth);
+    }
 }
