@@ -1,7 +1,13 @@
-public enum DamageContextType
+namespace LathGames.Scripts.BattleProcedure
 {
-	Ignored,
-	Evaded,
-	Critical,
-	Blocked,
+    /// <summary>
+    /// What happened to a hit (BattleProcedure.DamageContext). Bit values, as they are kept in a Flag.
+    /// </summary>
+    public enum DamageContextType
+    {
+        Ignored = 1 << 0,
+        Evaded = 1 << 1,
+        Critical = 1 << 2,
+        Blocked = 1 << 3,
+    }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Inn.Network.API.Definitions.Spec;
+using LathGames.Scripts.BattleProcedure;
 
 /// <summary>
 /// The hit of a skill on its targets: the damage (BattleProcedure), the hit effect and sound,
