@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Inn.Network.API.Definitions.Spec.Grid;
+using Inn.Network.API.Definitions.Spec;
 
 public class PropActorMoveControl : ActorMoveControl
 {
