@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.PacketInfo;
+using PacketInfo = Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using Inn.Network.API.Definitions.Types;
 

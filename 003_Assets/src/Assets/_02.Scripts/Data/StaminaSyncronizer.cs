@@ -1,0 +1,6 @@
+namespace Assets._02.Scripts.Data
+{
+    public class StaminaSyncronizer
+    {
+    }
+}

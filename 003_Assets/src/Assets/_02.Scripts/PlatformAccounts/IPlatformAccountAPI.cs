@@ -1,0 +1,6 @@
+namespace Assets._02.Scripts.PlatformAccounts
+{
+    public interface IPlatformAccountAPI
+    {
+    }
+}
