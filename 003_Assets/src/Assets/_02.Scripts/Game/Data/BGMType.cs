@@ -1,0 +1,5 @@
+public enum BGMType
+{
+    Invalid = 0,
+    Tavern = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds an effect sound a coroutine has made
+/// </summary>
+public class EffectSoundSourceContainer
+{
+    public EffectSoundSource EffectSoundSource;
+}
