@@ -1,0 +1,15 @@
+/// <summary>
+/// A row of the story script table: one line of a story script, played in Order from its entry point.
+/// </summary>
+public class StoryScriptSpec
+{
+    public string ScriptName;
+    public StoryEntryPoint EntryPoint;
+    public int Order;
+
+    public string SpeakerActorName;
+    public string FaceIconName;
+
+    // LangSpecStoryScript text id
+    public string ScriptTextId;
+}
