@@ -8,7 +8,7 @@ public class SpeechGenerator
 {
     public const int NoSpeech = -1;
 
-    public class Speech
+    private class Speech
     {
         public int Index;
         public HeroActor Actor;
@@ -18,14 +18,6 @@ public class SpeechGenerator
 
     private int lastIndex;
     private Dictionary<int, Speech> runningSpeeches = new Dictionary<int, Speech>();
-
-    /// <summary>
-    /// The lines being said now
-    /// </summary>
-    public IEnumerable<Speech> RunningSpeeches
-    {
-        get { return runningSpeeches.Values; }
-    }
 
     /// <summary>
     /// The actor starts a state: maybe starts a line. Returns the speech's index, or NoSpeech.
