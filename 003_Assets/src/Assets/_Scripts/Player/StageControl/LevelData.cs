@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Inn.Network.API.Definitions;
 using UnityEngine;
-using LevelActorSpec = Inn.Network.API.Definitions.Types.LevelActorSpec;
 using LevelType = Inn.Network.API.Definitions.Types.LevelType;
 using LevelFeatureType = Inn.Network.API.Definitions.Types.LevelFeatureType;
 using ActorFoeType = Inn.Network.API.Definitions.Types.ActorFoeType;

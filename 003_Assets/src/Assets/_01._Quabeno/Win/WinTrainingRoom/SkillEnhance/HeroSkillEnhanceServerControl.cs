@@ -1,6 +1,6 @@
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.PacketInfo;
-using Inn.Network.API.Definitions.Spec.QuestSpec;
+using static Inn.Network.API.Definitions.Spec.QuestSpec;
 using Inn.Network.API.Definitions.Types;
 
 /// <summary>

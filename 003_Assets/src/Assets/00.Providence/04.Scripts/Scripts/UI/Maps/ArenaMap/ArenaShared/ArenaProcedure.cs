@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.Contents.PVP.PvPIndividual;
 using Inn.Network.API.Definitions.PacketInfo;
-using Inn.Network.API.Definitions.Spec.QuestSpec;
+using static Inn.Network.API.Definitions.Spec.QuestSpec;
 using Inn.Network.API.Definitions.Spec.PubRareRequestMissionConfigSpec;
 using Inn.Network.API.Definitions.Spec.RaidSpec;
 using Inn.Network.API.Definitions.Status;
