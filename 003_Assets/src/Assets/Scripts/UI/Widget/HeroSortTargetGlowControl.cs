@@ -1,5 +1,5 @@
 using UnityEngine;
-using Debug = hcg.Debug;
+using Debug = DebugLath;
 
 public class HeroSortTargetGlowControl : MonoBehaviour
 {

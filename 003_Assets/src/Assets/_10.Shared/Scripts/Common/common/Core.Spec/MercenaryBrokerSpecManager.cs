@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Inn.Network.API.Definitions.Spec;
 using Assets._10.Shared.Scripts.Spec.SpecLoader;
 using gartaVel.Engine.Gacha;
-using gartaVel.Engine.Random;
+using gartaVel.Engine.Randoms;
 
 public class MercenaryBrokerSpecManager
 {
