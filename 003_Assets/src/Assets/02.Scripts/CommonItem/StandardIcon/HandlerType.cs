@@ -1,0 +1,12 @@
+// What a standard icon shows.
+public enum HandlerType
+{
+    None,
+    Hero,
+    Equipment,
+    Consumable,
+    Gold,
+    Gem,
+    Mileage,
+    Stamina,
+}

@@ -1,0 +1,6 @@
+// How a checked standard icon is marked.
+public enum StandardIconCheckType
+{
+    Checked,
+    Dot,
+}
