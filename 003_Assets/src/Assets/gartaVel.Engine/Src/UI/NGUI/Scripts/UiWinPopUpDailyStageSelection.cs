@@ -107,7 +107,7 @@ public class UiWinPopUpDailyStageSelection : UiWindow
             }
 
             Rewards[i].Icon.UpdateFrom(rewards[i]);
-            Rewards[i].Icon.SetClickHandlerType(Inn.Client.RawClients.StandardIconClickHandler.NoClick);
+            Rewards[i].Icon.SetClickHandlerType(StandardIconClickHandler.NoClick);
         }
     }
 
