@@ -1,5 +1,6 @@
 using Assets._02.Scripts.HeroManagement;
 using Assets._02.Scripts.UI2.Win;
+using WinIventory = Assets._02.Scripts.UI2.Win.WinIventory;
 using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
 using System.Collections.Generic;

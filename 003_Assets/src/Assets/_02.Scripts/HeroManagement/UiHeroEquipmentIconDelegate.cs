@@ -1,0 +1,4 @@
+namespace Assets._02.Scripts.HeroManagement
+{
+    public delegate void UiHeroEquipmentIconDelegate(UiHeroEquipmentIcon icon, bool isLongPress);
+}

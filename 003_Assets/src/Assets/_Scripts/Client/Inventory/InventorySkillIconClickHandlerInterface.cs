@@ -1,0 +1,5 @@
+// Whoever answers the taps on skill icons of an inventory list.
+public interface InventorySkillIconClickHandlerInterface
+{
+    bool CanClickSkillButton(InventorySkillIconHandler icon);
+}

@@ -1,0 +1,12 @@
+// What the consumable inventory may be filtered by.
+public enum MiscFilteringType
+{
+    All,
+    Consumable,
+    Food,
+    Material,
+    ReinforcePowder,
+    EvolutionPowder,
+    EvolutionStone,
+    ModifyStone,
+}
