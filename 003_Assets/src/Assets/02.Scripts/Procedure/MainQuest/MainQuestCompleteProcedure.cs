@@ -96,7 +96,7 @@ public class MainQuestCompleteProcedure
         GameInstance.Instance.PlayerData.MainQuestDataManager.DialogShownLogClear();
 
         //메인 퀘스트 메뉴 알림 비우기
-        GameInstance.Instance.GlobalObjects.InnBottomMenu.ClearNewEvent(Assets._02.Scripts.Menu.MenuItemType.Pub);
+        GameInstance.Instance.GlobalObjects.InnBottomMenu.ClearNewEvent(MenuItemType.Pub);
         
         if (callback != null) { callback(); }
     }

@@ -1,0 +1,4 @@
+// The bottom menu of the dungeon screen.
+public class DungeonBottomMenu : BottomMenuBase
+{
+}
