@@ -1,0 +1,10 @@
+// The tips of the growth tip window.
+public enum GrowthTipType
+{
+    EnhanceHero,
+    TranscendHero,
+    SkillUpHero,
+    EnhanceEquip,
+    EvolveEquip,
+    ModifyEquip,
+}
