@@ -54,13 +54,7 @@ public class StandardIconHandler : MonoBehaviour
 
     public static StandardIconHandler CreateIconObjectUnder(GameObject parent)
     {
-        var icon = CommonProcedure.CreateInstanceUnder<StandardIconHandler>(parent, prefabPath);
-        if (icon == null)
-            return null;
-
-        icon.transform.localScale = Vector3.one;
-        icon.transform.localPosition = Vector3.zero;
-        return icon;
+        return StandardIconProcedure.CreateUnder<StandardIconHandler>(parent, prefabPath);
     }
 
     private void Awake()

@@ -19,13 +19,7 @@ public class StandardPassiveSkillIconHandler : MonoBehaviour
 
     public static StandardPassiveSkillIconHandler CreateIconObjectUnder(GameObject parent)
     {
-        var icon = CommonProcedure.CreateInstanceUnder<StandardPassiveSkillIconHandler>(parent, prefabPath);
-        if (icon == null)
-            return null;
-
-        icon.transform.localScale = Vector3.one;
-        icon.transform.localPosition = Vector3.zero;
-        return icon;
+        return StandardIconProcedure.CreateUnder<StandardPassiveSkillIconHandler>(parent, prefabPath);
     }
 
     // forDisplay: shown only, a tap opens nothing; enabled: false grays the skill out.

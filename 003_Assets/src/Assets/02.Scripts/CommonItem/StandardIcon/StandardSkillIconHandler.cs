@@ -14,13 +14,7 @@ public class StandardSkillIconHandler : MonoBehaviour
 
     public static StandardSkillIconHandler CreateIconObjectUnder(GameObject parent)
     {
-        var icon = CommonProcedure.CreateInstanceUnder<StandardSkillIconHandler>(parent, prefabPath);
-        if (icon == null)
-            return null;
-
-        icon.transform.localScale = Vector3.one;
-        icon.transform.localPosition = Vector3.zero;
-        return icon;
+        return StandardIconProcedure.CreateUnder<StandardSkillIconHandler>(parent, prefabPath);
     }
 
     public void UpdateFrom(SkillSpec skill, int skillLevel)
