@@ -1,0 +1,10 @@
+public enum ButtonIndicatorType
+{
+	BoostAlchemy,
+	BoostCook,
+	BoostFloorReinforce,
+	BoostModifyItem,
+	HonorArenaWinner,
+	HonorArenaEmptyWinner,
+	MercenaryTrade,
+}

@@ -1,0 +1,10 @@
+public enum NotificationEffectType
+{
+	LevelUp,
+	GainExp,
+	UseGold,
+	EnhancingLevel,
+	LaborAlchemy,
+	LaborBlacksmith,
+	LaborRestaurant,
+}
