@@ -1,12 +1,13 @@
 // Stand-in for LitJson (not served by NuGet): a parsed JSON value, held as a Newtonsoft.Json token.
 using System;
+using System.Collections;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace LitJson
 {
     [JsonConverter(typeof(JsonDataConverter))]
-    public class JsonData
+    public class JsonData : IEnumerable
     {
         private readonly JToken token;
 
@@ -28,6 +29,13 @@ namespace LitJson
         public JsonData this[int index]
         {
             get { return Wrap(token[index]); }
+        }
+
+        // The elements of an array, or the values of an object's members.
+        public IEnumerator GetEnumerator()
+        {
+            foreach (JToken child in token is JObject ? ((JObject)token).PropertyValues() : token.Children())
+                yield return new JsonData(child);
         }
 
         public string ToJson()

@@ -42,12 +42,15 @@ namespace gartaVel.Engine.Time
         public int Second { get { return value.Second; } }
         public DayOfWeek DayOfWeek { get { return value.DayOfWeek; } }
         public long Ticks { get { return value.Ticks; } }
+        public int DayOfYear { get { return value.DayOfYear; } }
 
         public UTCDateTime Add(TimeSpan timeSpan) { return new UTCDateTime(value.Add(timeSpan)); }
         public UTCDateTime AddDays(double days) { return new UTCDateTime(value.AddDays(days)); }
         public UTCDateTime AddHours(double hours) { return new UTCDateTime(value.AddHours(hours)); }
         public UTCDateTime AddMinutes(double minutes) { return new UTCDateTime(value.AddMinutes(minutes)); }
         public UTCDateTime AddSeconds(double seconds) { return new UTCDateTime(value.AddSeconds(seconds)); }
+        public UTCDateTime AddMilliseconds(double milliseconds) { return new UTCDateTime(value.AddMilliseconds(milliseconds)); }
+        public TimeSpan Subtract(UTCDateTime other) { return value - other.value; }
 
         public static UTCDateTime Parse(string text)
         {
