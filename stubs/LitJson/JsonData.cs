@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 namespace LitJson
 {
     [JsonConverter(typeof(JsonDataConverter))]
-    public class JsonData : IEnumerable
+    public class JsonData
     {
         private readonly JToken token;
 
@@ -31,11 +31,13 @@ namespace LitJson
             get { return Wrap(token[index]); }
         }
 
-        // The elements of an array, or the values of an object's members.
-        public IEnumerator GetEnumerator()
+        // The members of an object, each a DictionaryEntry of its name and value.
+        public IDictionaryEnumerator GetEnumerator()
         {
-            foreach (JToken child in token is JObject ? ((JObject)token).PropertyValues() : token.Children())
-                yield return new JsonData(child);
+            var members = new System.Collections.Generic.Dictionary<string, JsonData>();
+            foreach (JProperty property in ((JObject)token).Properties())
+                members[property.Name] = new JsonData(property.Value);
+            return ((IDictionary)members).GetEnumerator();
         }
 
         public string ToJson()
