@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// Unity's part for a scene: opens it (instantiates the scene's prefabs, Resources/Scenes/NAME*.prefab, in order),
+    /// runs frames of the player loop, delivers taps and text through NGUI, and reads the visible labels.
+    /// </summary>
+    public class Host
+    {
+        public bool QuitRequested { get; private set; }
+
+        public Host()
+        {
+            Application.quitting += () => QuitRequested = true;
+        }
+
+        public void OpenScene(string scene)
+        {
+            Debug.Log("Opening scene " + scene);
+            for (int part = 0; ; ++part)
+            {
+                var prefab = Resources.Load<GameObject>("Scenes/" + scene + (part == 0 ? "" : "." + part));
+                if (prefab == null)
+                {
+                    if (part == 0)
+                        throw new ArgumentException("No scene " + scene);
+                    break;
+                }
+                var instance = UnityEngine.Object.Instantiate(prefab);
+                instance.name = prefab.name;
+            }
+        }
+
+        /// <summary>Runs frames: a number of them, or by default until nothing is pending (at least two seconds).</summary>
+        public void Wait(int? frames = null)
+        {
+            if (frames.HasValue)
+            {
+                for (int i = 0; i < frames.Value && !QuitRequested; ++i)
+                    Frame();
+                return;
+            }
+            int idle = 0;
+            for (int i = 0; i < 9000 && !QuitRequested && (i < 60 || idle < 3); ++i)
+            {
+                Frame();
+                idle = PlayerLoop.Pending ? 0 : idle + 1;
+            }
+        }
+
+        public void Frame()
+        {
+            PlayerLoop.RunFrame();
+            if (PlayerLoop.Pending)
+                System.Threading.Thread.Sleep(1);
+        }
+
+        /// <summary>The active object of that name (or path A/B/C); the newest one when several have it.</summary>
+        public GameObject Find(string name)
+        {
+            GameObject found = null;
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (Path(t).EndsWith("/" + name.TrimStart('/')) && (found == null || t.gameObject.GetInstanceID() > found.GetInstanceID()))
+                    found = t.gameObject;
+            }
+            return found;
+        }
+
+        public bool Tap(string name)
+        {
+            GameObject target = Find(name);
+            if (target == null)
+                return false;
+            UICamera.Notify(target, "OnPress", true);
+            UICamera.Notify(target, "OnPress", false);
+            UICamera.Notify(target, "OnClick", null);
+            Wait();
+            return true;
+        }
+
+        public bool Type(string name, string text)
+        {
+            GameObject target = Find(name);
+            UIInput input = target != null ? target.GetComponentInChildren<UIInput>() : null;
+            if (input == null)
+                return false;
+            input.value = text;
+            input.Submit();
+            Wait();
+            return true;
+        }
+
+        /// <summary>The text of every active, visible label, grouped under its window.</summary>
+        public List<KeyValuePair<string, List<string>>> Show()
+        {
+            var groups = new List<KeyValuePair<string, List<string>>>();
+            foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+            {
+                if (!label.isVisible || string.IsNullOrEmpty(label.text))
+                    continue;
+                string window = WindowOf(label.transform);
+                int index = groups.FindIndex(g => g.Key == window);
+                if (index < 0)
+                {
+                    groups.Add(new KeyValuePair<string, List<string>>(window, new List<string>()));
+                    index = groups.Count - 1;
+                }
+                groups[index].Value.Add(label.name + ": " + label.text);
+            }
+            return groups;
+        }
+
+        // The nearest object up the hierarchy with a window script (a UiWindow), else the root.
+        private static string WindowOf(Transform t)
+        {
+            for (Transform p = t; p != null; p = p.parent)
+                if (p.GetComponents<MonoBehaviour>().Any(IsWindow))
+                    return p.name;
+            return t.root.name;
+        }
+
+        private static bool IsWindow(MonoBehaviour behaviour)
+        {
+            for (Type type = behaviour.GetType(); type != null; type = type.BaseType)
+                if (type.Name == "UiWindow")
+                    return true;
+            return false;
+        }
+
+        private static string Path(Transform t)
+        {
+            return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name;
+        }
+    }
+}
