@@ -174,6 +174,13 @@ public class ClientConstants
                                                     , "SkillStart_03_event", "SkillLoop_03_event", "SkillEnd_03_event", "BattleCryEnd_01_event", "BattleCryLoop_01_event", "BattleCryStart_01_event", "FusionLoop_01_event", "FusionStart_01_event"
                                                     , "MineStart_01_event", "MineLoop_01_event", "MineEnd_01_event", "Stun_01_event", "MakingWalk_01_event", "Die_01_event",  "GetEng_01_event", "GiveEng_01_event", "Rank1SitLoop_01_event", "None" };   //see: the enum AnimationName in AssetBundleClipsAboutAnimationApplyingUtilModule.cs
 
+    // the lobby NPC's animations, as indexes into CharacterAnimationNames
+    public enum CharacterAnimation
+    {
+        LobbyPopupWaving = (int)HeroAnimationType.SKILLSTART_01,
+        LobbyPopupIdle = (int)HeroAnimationType.SKILLLOOP_01,
+    }
+
     public const string MaterialLocation = "/Materials/";
     public const string LevelActorPrefabLocationForEditor = "Assets/03.Prefabs/Level/";
     public const string LevelActorPrefabLocation = "Assets/13.DynamicResources/Prefabs/Level/";
@@ -226,6 +233,9 @@ public class ClientConstants
     public const float InnBottomDecoLevelHeight = 7.2f;
 
     public static Vector3 InnLevelCenterOffset = new Vector3(0f, InnLevelHeight / 2f, 0f);
+
+    public const Inn.Network.API.Definitions.Types.LevelType LevelType_Inn = Inn.Network.API.Definitions.Types.LevelType.Inn;
+    public const Inn.Network.API.Definitions.Types.LevelType LevelType_CasinoRoom = Inn.Network.API.Definitions.Types.LevelType.GameRoom;
 
     //=== Dungeon Common ===
     public const float DungeonFrameHeight = 0.5f;
