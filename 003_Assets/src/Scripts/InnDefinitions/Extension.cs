@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class Extension
 {
@@ -8,5 +9,11 @@ public static class Extension
         {
             list.Add(default(T));
         }
+    }
+
+    // Puts child under this object (see CommonProcedure.SetParent).
+    public static void SetParent(this GameObject parent, GameObject child)
+    {
+        CommonProcedure.SetParent(parent, child);
     }
 }
