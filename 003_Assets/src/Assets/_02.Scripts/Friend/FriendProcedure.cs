@@ -18,14 +18,14 @@ namespace Assets._02.Scripts.Friend
         {
             if ( string.IsNullOrEmpty( userName ) )
             {
-                UiWinSimpleNotification.Create( ConstString.UI_PleaseInputName );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_PleaseInputName );
                 return;
             }
 
             PlayerData playerData = GameInstance.Instance.PlayerData;
             if ( playerData.AccountData.UserName == userName )
             {
-                UiWinSimpleNotification.Create( ConstString.UI_CannotTryFindSelf );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_CannotTryFindSelf );
                 return;
             }
 
@@ -35,7 +35,7 @@ namespace Assets._02.Scripts.Friend
             },
             ( failureType ) =>
             {
-                UiWinSimpleNotification.Create( ConstString.UI_CannotFindUser );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_CannotFindUser );
                 return FailoverActions.Called;
 
             } );
@@ -51,7 +51,7 @@ namespace Assets._02.Scripts.Friend
 
             if ( friendCount >= friendLimit )
             {
-                UiWinSimpleNotification.Create( ConstString.UI_Friend_CannotAcceptMore );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_CannotAcceptMore );
                 return;
             }
 
@@ -64,7 +64,7 @@ namespace Assets._02.Scripts.Friend
                     {
                         GameInstance.Instance.PlayerData.AccountData.FriendSyncronizer.SyncToServer( ( ) =>
                         {
-                            UiWinSimpleNotification.Create( ConstString.UI_Friend_SendRequestDone );
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_SendRequestDone );
                             if ( callback != null )
                             {
                                 callback( );
@@ -75,26 +75,26 @@ namespace Assets._02.Scripts.Friend
                     {
                         if ( failureType == ServerFailureType.FriendRequestCandidateOverflow )
                         {
-                            UiWinSimpleNotification.Create( ConstString.UI_MaxFriendRequestCandidateOverFlow );
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_MaxFriendRequestCandidateOverFlow );
                         }
                         else if ( failureType == ServerFailureType.AlreadyBeingFriend )
                         {
-                            UiWinSimpleNotification.Create( ConstString.UI_AlreadyFriend );
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_AlreadyFriend );
                         }
                         else if ( failureType == ServerFailureType.ShortageMailBox )
                         {
-                            UiWinSimpleNotification.Create( ConstString.UI_AlreadySendFriendRequest );
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_AlreadySendFriendRequest );
                         }
                         else
                         {
-                            UiWinSimpleNotification.Create( ConstString.ServerResponseFailed );
+                            UiWinSimpleNotification.CreateA1( ConstString.ServerResponseFailed );
                         }
                         return FailoverActions.Called;
                     }
                 );
             };
 
-            UiWinSimpleConfirm.Create
+            UiWinSimpleConfirm.CreateB1
             (
                 ConstString.UI_AreYouReallyFriendRequest.Replace( "{userName}", userInfo.UserName ),
                 confirm
@@ -126,7 +126,7 @@ namespace Assets._02.Scripts.Friend
                     },
                     ( failOver ) =>
                     {
-                        UiWinSimpleNotification.Create( ConstString.UI_FailureText );
+                        UiWinSimpleNotification.CreateA1( ConstString.UI_FailureText );
                         GameInstance.Instance.PlayerData.AccountData.FriendSyncronizer.SyncToServer( ( ) =>
                         {
                         } );
@@ -136,7 +136,7 @@ namespace Assets._02.Scripts.Friend
             }
             else
             {
-                UiWinSimpleNotification.Create( ConstString.UI_NoTargetSendFriendShipPoint );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_NoTargetSendFriendShipPoint );
             }
         }
 
@@ -175,7 +175,7 @@ namespace Assets._02.Scripts.Friend
                     {
                         GameInstance.Instance.PlayerData.AccountData.FriendSyncronizer.SyncToServer( ( ) =>
                         {
-                            UiWinSimpleNotification.Create( ConstString.UI_Friend_DeleteDone, ( ) =>
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_DeleteDone, ( ) =>
                             {
                                 callback( );
                             } );
@@ -188,11 +188,11 @@ namespace Assets._02.Scripts.Friend
                          {
                              if ( failureType == ServerFailureType.DailyFriendDeleteLimitOverflow )
                              {
-                                 UiWinSimpleNotification.Create( ConstString.UI_OverflowFriendDeleteLimit );
+                                 UiWinSimpleNotification.CreateA1( ConstString.UI_OverflowFriendDeleteLimit );
                              }
                              else
                              {
-                                 UiWinSimpleNotification.Create( ConstString.UI_FailureText );
+                                 UiWinSimpleNotification.CreateA1( ConstString.UI_FailureText );
                              }
                          } );
                         return FailoverActions.Called;
@@ -200,7 +200,7 @@ namespace Assets._02.Scripts.Friend
                 );
             };
 
-            UiWinSimpleConfirm.Create
+            UiWinSimpleConfirm.CreateB1
             (
                 string.Format( ConstString.UI_AreYouDeleteFriend_Modified.Replace( "{userName}", deleteTargetInfo.UserName ), 10 ),
                 confirm

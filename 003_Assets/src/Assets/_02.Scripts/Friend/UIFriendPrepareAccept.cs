@@ -86,7 +86,7 @@ namespace Assets._02.Scripts.Friend
             }
             if ( deleteIDList.Count == 0 )
             {
-                UiWinSimpleNotification.Create( ConstString.UI_Frined_NoFriendsRequests );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_Frined_NoFriendsRequests );
                 return;
             }
 
@@ -96,7 +96,7 @@ namespace Assets._02.Scripts.Friend
                 ( ) =>
                 {
                     Init();
-                    UiWinSimpleNotification.Create(ConstString.UI_DeleteAllFriendRequestsMsg);
+                    UiWinSimpleNotification.CreateA1(ConstString.UI_DeleteAllFriendRequestsMsg);
                 }
             );
         }

@@ -36,7 +36,7 @@ namespace Assets._02.Scripts.Friend
 
             if ( friendCount >= friendLimit )
             {
-                UiWinSimpleNotification.Create( ConstString.UI_Friend_CannotAcceptMore );
+                UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_CannotAcceptMore );
                 return;
             }
 
@@ -59,12 +59,12 @@ namespace Assets._02.Scripts.Friend
                     switch ( failureType )
                     {
                         case ServerFailureType.FriendOverflow:
-                            UiWinSimpleNotification.Create( ConstString.UI_FriendCountMaxCount );
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_FriendCountMaxCount );
                             return FailoverActions.Called;
 
                         case ServerFailureType.FindingUserFailed:
                         case ServerFailureType.NotExistAccountMail:
-                            UiWinSimpleNotification.Create( ConstString.UI_CannotFindUser, ( ) =>
+                            UiWinSimpleNotification.CreateA1( ConstString.UI_CannotFindUser, ( ) =>
                                 {
                                     var mailInfoList = GameInstance.Instance.PlayerData.MailBox.MailList.FindAll( x => x.SenderName == connectedData.SenderName );
                                     var mailIDList = mailInfoList.Select(x => x.ID).ToArray();
@@ -93,7 +93,7 @@ namespace Assets._02.Scripts.Friend
 
         private void OnAcceptDone( )
         {
-            UiWinSimpleNotification.Create( ConstString.UI_Friend_AcceptDone, ( ) =>
+            UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_AcceptDone, ( ) =>
             {
                 if ( OnFriendAccepted != null )
                 {
@@ -117,7 +117,7 @@ namespace Assets._02.Scripts.Friend
                             GameInstance.Instance.PlayerData.MailBox.UpdateNow(
                                 ( ) =>
                                 {
-                                    UiWinSimpleNotification.Create( ConstString.UI_Friend_DeclineDone, ( ) =>
+                                    UiWinSimpleNotification.CreateA1( ConstString.UI_Friend_DeclineDone, ( ) =>
                                     {
                                         if ( OnFriendDeclined != null )
                                         {
@@ -131,7 +131,7 @@ namespace Assets._02.Scripts.Friend
                 );
             };
 
-            UiWinSimpleConfirm.Create
+            UiWinSimpleConfirm.CreateB1
             (
                 ConstString.UI_Friend_Decline,
                 confirm,
