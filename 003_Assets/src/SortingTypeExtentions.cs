@@ -82,7 +82,7 @@ public static class SortingTypeExtentions
 		}
 	}
 
-	public static List<HeroSortingType> SortingMethodPhases(HeroSortingType type, bool actionTypeFirst)
+	public static List<HeroSortingType> SortingMethodPhases(this HeroSortingType type, bool actionTypeFirst)
 	{
 		List<HeroSortingType> list = new List<HeroSortingType>();
 		list.Add(HeroSortingType.Rarity);
@@ -110,7 +110,7 @@ public static class SortingTypeExtentions
 		return list;
 	}
 
-	public static List<EquipSortingType> SortingMethodPhases(EquipSortingType type)
+	public static List<EquipSortingType> SortingMethodPhases(this EquipSortingType type)
 	{
 		List<EquipSortingType> list = new List<EquipSortingType>();
 		list.Add(EquipSortingType.Rarity);
@@ -126,7 +126,7 @@ public static class SortingTypeExtentions
 		return list;
 	}
 
-	public static List<MiscSortingType> SortingMethodPhases(MiscSortingType type)
+	public static List<MiscSortingType> SortingMethodPhases(this MiscSortingType type)
 	{
 		List<MiscSortingType> list = new List<MiscSortingType>();
 		list.Add(MiscSortingType.SubType);
@@ -144,7 +144,7 @@ public static class SortingTypeExtentions
 		Invalid
 	}
 
-	public static float GetValue(HeroSortingType type, HeroData heroData, bool isAscending = false)
+	public static float GetValue(this HeroSortingType type, HeroData heroData, bool isAscending = false)
 	{
 		float result = 0f;
 		switch (type)
@@ -218,7 +218,7 @@ public static class SortingTypeExtentions
 		return result;
 	}
 
-	public static float GetValue(EquipSortingType type, ItemInstance itemInstance, bool isAscending = false)
+	public static float GetValue(this EquipSortingType type, ItemInstance itemInstance, bool isAscending = false)
 	{
 		float result = 0f;
 		switch (type)
@@ -270,7 +270,7 @@ public static class SortingTypeExtentions
 		return result;
 	}
 
-	public static float GetValue(MiscSortingType type, ItemInstance itemInstance, bool isAscending = false)
+	public static float GetValue(this MiscSortingType type, ItemInstance itemInstance, bool isAscending = false)
 	{
 		float result = 0f;
 		switch (type)
