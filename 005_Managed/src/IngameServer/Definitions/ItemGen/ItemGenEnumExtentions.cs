@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Inn.Network.API.Definitions.Types;
 
 namespace Inn.Network.API.Definitions.ItemGen
 {
@@ -39,6 +40,28 @@ namespace Inn.Network.API.Definitions.ItemGen
             }
 
             return ItemSlotType.NoEquip;
+        }
+
+        // main value as the item windows show it: ratios as percent
+        public static string GetValueStringForUI(this ItemMainValueType type, float value)
+        {
+            switch (type)
+            {
+                case ItemMainValueType.BlockChance:
+                case ItemMainValueType.EvadeChance:
+                case ItemMainValueType.CriticalRatio:
+                case ItemMainValueType.CriticalDamageRatio:
+                case ItemMainValueType.Critical:
+                case ItemMainValueType.CriticalDmg:
+                case ItemMainValueType.Dodge:
+                case ItemMainValueType.Block:
+                case ItemMainValueType.Accuracy:
+                case ItemMainValueType.heroOptionPower:
+                case ItemMainValueType.ItemGrade:
+                    return string.Format("{0:0.0#}%", value * 100f);
+            }
+
+            return value.ToString("0.##");
         }
 
     }

@@ -17,5 +17,25 @@ namespace Inn.Network.API.Definitions.ItemGen
         public float        ValueMax    = 0f;
 
         public string           UiDescriptionId;
+
+        // option value as the item windows show it: ratios as percent
+        public string GetValueStringForUI(float value)
+        {
+            switch (TargetParam)
+            {
+                case ParamType.Hit:
+                case ParamType.Dodge:
+                case ParamType.Critical:
+                case ParamType.CriticalDmg:
+                case ParamType.Block:
+                case ParamType.BlockDmg:
+                case ParamType.DeBuffDamageRatio:
+                case ParamType.ReflectDamage:
+                case ParamType.DrainLife:
+                    return string.Format("{0:0.0#}%", value * 100f);
+            }
+
+            return value.ToString("0.##");
+        }
     }
 }

@@ -59,7 +59,7 @@ public class UiWinPopUpEquipDetailItemInfo : MonoBehaviour
         Icon.Icon.UpdateFrom(item, false);
 
         var mainValueType = item.BaseSpec.MainValueType;
-        string mainValueName = StatProcedure.ConvertParamTypeToUiNameString(mainValueType.ConvertToParamType());
+        string mainValueName = StatProcedure.ConvertParamTypeToUiNameString(StatProcedure.ConvertToParamType(mainValueType));
 
         int index = 0;
         for (int i = 0; i < item.Options.Length; i++)
@@ -87,7 +87,7 @@ public class UiWinPopUpEquipDetailItemInfo : MonoBehaviour
     void SetMainStat(ItemInstance item)
     {
         var mainValueType = item.BaseSpec.MainValueType;
-        string mainValueName = StatProcedure.ConvertParamTypeToUiNameString(mainValueType.ConvertToParamType());
+        string mainValueName = StatProcedure.ConvertParamTypeToUiNameString(StatProcedure.ConvertToParamType(mainValueType));
 
         if (item.InnerGrade != ItemInnerGrade.None)
         {
