@@ -68,7 +68,7 @@ public class ActorSoundControl : MonoBehaviour
         {					
             for ( int i = 0; i < soundCount; ++i )
             {
-                if ( soundNames[i].isNone() ) continue;
+                if ( CommonCalculator.IsEmptyOrNoneString( soundNames[i] ) ) continue;
 
                 EffectSoundSourceContainer soundSourceContainer = new EffectSoundSourceContainer();
                 yield return StartCoroutine( soundController.effectSoundManager.InitEffectSoundSource( SoundEffectObject, soundNames[i], soundSourceContainer ) );

@@ -59,7 +59,7 @@ public class UiWinPopUpSelectBedroomUser : UiWindow {
         var passiveId = bedroomSpec.PassiveID;
         var skillSpec = GameInstance.Instance.PassiveSkillSpec.GetSpecByIdAndLevel(passiveId, 0);
 
-        BedroomEffectDescLabel.text = GameInstance.Instance.SkillDescLangSpec.FindByName(skillSpec.UiDescriptionId).RemoveBBCode();
+        BedroomEffectDescLabel.text = BBCodeProcedure.RemoveBBCode(GameInstance.Instance.SkillDescLangSpec.FindByName(skillSpec.UiDescriptionId));
         BedroomEffectDurationLabel.text = string.Format(ConstString.UI_Bedroom_EffectDuration, (int)TimeSpan.FromSeconds(bedroomSpec.MaintainTimeSec).TotalMinutes);
 
         var timeSpan = System.TimeSpan.FromSeconds(bedroomSpec.RunningTimeSec);
