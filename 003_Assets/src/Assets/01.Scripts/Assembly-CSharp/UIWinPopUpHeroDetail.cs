@@ -31,7 +31,7 @@ public class UIWinPopUpHeroDetail : UiWindow
     
     private bool isHeroTextureLoadDone;
 
-    public static void CreateWithIcons(HeroData heroData, InventoryIconContext<HeroData>[] heroes)
+    public static void CreateWithIcons(HeroData heroData, InventoryIconContext<HeroData>[] heroes = null)
     {
         if (heroes != null)
         {
