@@ -262,7 +262,7 @@ public class ActorParameter
 		return result;
 	}
 
-	public float MaxHP(bool heroOnly)
+	public float MaxHP(bool heroOnly = false)
 	{
 		float num = 0f;
 		float hPMax = heroData.HeroSpec.HPMax;
@@ -496,7 +496,7 @@ public class ActorParameter
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.ManaMax);
 	}
 
-	public float ExplorationPoint(bool heroOnly)
+	public float ExplorationPoint(bool heroOnly = false)
 	{
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.ExplorationPoint);
 	}
@@ -506,7 +506,7 @@ public class ActorParameter
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.ExplorationMax);
 	}
 
-	public float BlacksmithPoint(bool heroOnly)
+	public float BlacksmithPoint(bool heroOnly = false)
 	{
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.BlacksmithPoint);
 	}
@@ -516,7 +516,7 @@ public class ActorParameter
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.BlacksmithMax);
 	}
 
-	public float CookPoint(bool heroOnly)
+	public float CookPoint(bool heroOnly = false)
 	{
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.CookPoint);
 	}
@@ -526,7 +526,7 @@ public class ActorParameter
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.CookMax);
 	}
 
-	public float AlchemyPoint(bool heroOnly)
+	public float AlchemyPoint(bool heroOnly = false)
 	{
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.AlchemyPoint);
 	}
@@ -536,7 +536,7 @@ public class ActorParameter
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.AlchemyMax);
 	}
 
-	public float BuildPoint(bool heroOnly)
+	public float BuildPoint(bool heroOnly = false)
 	{
 		return GetAbsoluteValueCommon(heroOnly, Inn.Network.API.Definitions.Types.ParamType.BuildPoint);
 	}

@@ -105,19 +105,19 @@ public class HeroSortTargetPointLabelControl : MonoBehaviour
 						SortTargetIcon.spriteName = "ui_img_mastery_exploration";
 						break;
 				case ParamType.ATK:
-						SortTargetPointLabel.text = ((int)hero.Parameters.Attack ()).ToString ();
+						SortTargetPointLabel.text = ((int)hero.Parameters.Attack (false, HeroType.Physical)).ToString ();
 						SortTargetIcon.spriteName = "ui_img_working_atk";
 						break;
 				case ParamType.MAK:
-						SortTargetPointLabel.text = ((int)hero.Parameters.Attack (Inn.Network.API.Definitions.Types.HeroType.MAGIC)).ToString ();
+						SortTargetPointLabel.text = ((int)hero.Parameters.Attack (false, Inn.Network.API.Definitions.Types.HeroType.MAGIC)).ToString ();
 						SortTargetIcon.spriteName = "ui_img_working_matk";
 						break;
 				case ParamType.DEF:
-						SortTargetPointLabel.text = ((int)hero.Parameters.Defence ()).ToString ();
+						SortTargetPointLabel.text = ((int)hero.Parameters.Defence (false, HeroType.Physical)).ToString ();
 						SortTargetIcon.spriteName = "ui_img_working_def";
 						break;
 				case ParamType.MDF:
-						SortTargetPointLabel.text = ((int)hero.Parameters.Defence (Inn.Network.API.Definitions.Types.HeroType.MAGIC)).ToString ();
+						SortTargetPointLabel.text = ((int)hero.Parameters.Defence (false, Inn.Network.API.Definitions.Types.HeroType.MAGIC)).ToString ();
 						SortTargetIcon.spriteName = "ui_img_working_mdef";
 						break;
 				case ParamType.MaxHP:
