@@ -55,7 +55,7 @@ public class ItemNameLangSpecManager
     return name;
   }
 
-  private string FindByName(string uniqueName)
+  public string FindByName(string uniqueName)
   {
     try
     {
