@@ -153,7 +153,7 @@ public class PubRequestDataManager
                 foreach (var item in response.RewardItems)
                 {
                     var itemInstance = item.Unpack();
-                    GameInstance.Instance.PlayerData.InventoryData.AddItem(itemInstance);
+                    GameInstance.Instance.PlayerData.InventoryData.AddItem(itemInstance, true);
 
                     rewardItems.Add(itemInstance);
                 }

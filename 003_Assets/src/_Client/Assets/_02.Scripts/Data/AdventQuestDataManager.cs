@@ -121,7 +121,7 @@ public class AdventQuestDataManager
 
                 foreach (var reward in response.Rewards)
                 {
-                    GameInstance.Instance.PlayerData.InventoryData.AddItem(reward.Unpack());    
+                    GameInstance.Instance.PlayerData.InventoryData.AddItem(reward.Unpack(), true);    
                 }
                 ClearedQuestList.Add(CurrentQuestIndex);
                 CurrentQuestIndex = 0;

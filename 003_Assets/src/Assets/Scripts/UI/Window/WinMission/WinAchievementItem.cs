@@ -190,7 +190,7 @@ public class UiWinAchievementItem : BaseListItem
                                                               {
                                                                   var consumable = responseInfo.RewardItem.Unpack();
 
-                                                                  GameInstance.Instance.PlayerData.InventoryData.AddItem(consumable);
+                                                                  GameInstance.Instance.PlayerData.InventoryData.AddItem(consumable, true);
 
                                                                   UiWinPopUpConsumableDetail.Create(consumable);
 
@@ -201,7 +201,7 @@ public class UiWinAchievementItem : BaseListItem
                                                               {
                                                                   var equip = responseInfo.RewardItem.Unpack();
 
-                                                                  GameInstance.Instance.PlayerData.InventoryData.AddItem(equip);
+                                                                  GameInstance.Instance.PlayerData.InventoryData.AddItem(equip, true);
 
                                                                   UiWinPopUpEquipDetail.Create(equip);
 

@@ -184,7 +184,7 @@ namespace Assets._02.Scripts.UI2.Win.WinItemManagement
             else
             {
                 inventoryData.RemoveItem(item);
-                inventoryData.AddItem(newItem);
+                inventoryData.AddItem(newItem, false);
             }
 
             GameInstance.Instance.PlayerData.MissionManager.AddMissionCount(Inn.Network.API.Definitions.Spec.QuestSpec.MissionTypes.IN_GAME_ITEM_EVOLUTION, 1);

@@ -29,7 +29,7 @@ public class UiWinPopUpSelectCatalystServerControl
 		else
 		{
 			inventory.RemoveItem(item);
-			inventory.AddItem(newItem);
+			inventory.AddItem(newItem, false);
 		}
 
 		var eventController = GameInstance.Instance.BlacksmithEventControl;
