@@ -61,7 +61,7 @@ public class UiWinPopUpSelectCatalystServerControl
 		var hero = GameInstance.Instance.PlayerData.HeroManager.FindById(heroID);
 		if (hero != null)
 		{
-			hero.EquipItem(newItem, oldItem.EquippedSlotIndex);
+			HeroProcedure.EquipItem(hero, newItem, oldItem.EquippedSlotIndex);
 		}
 	}
 }
