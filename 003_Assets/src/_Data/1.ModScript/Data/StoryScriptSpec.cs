@@ -8,6 +8,8 @@ public class StoryScriptSpec
     public int Order;
 
     public string SpeakerActorName;
+    // LangSpecStoryScript id of the speaker's shown name
+    public string SpeakerNameId;
     public string FaceIconName;
 
     // LangSpecStoryScript text id

@@ -48,7 +48,7 @@ public class UiWinStoryPlayer : UiWindow
 
         var script = scriptList[currentIndex];
         SpeakerNameLabel.text = GameInstance.Instance.StoryScriptLang.FindByName(script.SpeakerNameId);
-        ScriptLabel.text = GameInstance.Instance.StoryScriptLang.FindByName(script.ScriptId);
+        ScriptLabel.text = GameInstance.Instance.StoryScriptLang.FindByName(script.ScriptTextId);
     }
 
     // A tap on the window shows the next line.
