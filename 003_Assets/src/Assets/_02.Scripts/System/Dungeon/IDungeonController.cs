@@ -12,5 +12,9 @@ namespace Assets._02.Scripts.System.Dungeon.ModuleDungeonControl
         MonoBehaviour GetMonoBehaviour();
 
         void ResetDeathFlag(bool fromRebirth);
+
+        void SendReturnToInnInfo();
+
+        void OpenRewardPopUp();
     }
 }
