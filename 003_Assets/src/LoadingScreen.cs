@@ -29,7 +29,7 @@ public class LoadingScreen : MonoBehaviour
         loadedCount = 0;
     }
 
-    public void AddCurrentLoadingValue(int value)
+    public void AddCurrentLoadingValue(int value = 1)
     {
         loadedCount += value;
     }
