@@ -17,7 +17,7 @@ public class UiWinSimpleConfirmUseGem : UiWindow
     private CallbackDelegate okHandler;
     private CallbackDelegate cancelHandler;
 
-    public static UiWinSimpleConfirmUseGem Create(int cost, string message, CallbackDelegate okHandler, CallbackDelegate cancelHandler)
+    public static UiWinSimpleConfirmUseGem Create(int cost, string message, CallbackDelegate okHandler, CallbackDelegate cancelHandler = null)
     {
         return Create(cost, message, okHandler, cancelHandler, false);
     }
