@@ -29,7 +29,7 @@ public class UiWinPopUpAdventDungeonResult : UiWinPopUpResultBase
         this.targetStage = targetStage;
 
         PartyData party = GameInstance.Instance.PlayerData.PartyManager.FindByID(info.PartyID);
-        InitBase(party.HeroInstanceIdList);
+        InitBase(party.HeroInstanceIdList, new System.Collections.Generic.List<ItemInfo>()); // advent stages give no items
         SetButtonLabels();
     }
 
