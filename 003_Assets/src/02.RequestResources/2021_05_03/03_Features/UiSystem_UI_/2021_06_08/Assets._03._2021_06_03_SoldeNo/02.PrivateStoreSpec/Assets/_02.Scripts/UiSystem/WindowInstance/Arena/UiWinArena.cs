@@ -87,7 +87,7 @@ public class UiWinArena : UiWindow
 
     private void Init()
     {
-        ArenaInfoUpdator.UpdateForm(currentStatus);
+        ArenaInfoUpdator.UpdateForm(currentStatus, false);
         ArenaKeyInfoUpdator.UpdateForm(currentStatus);
 
         InitializeRanker();
