@@ -188,7 +188,7 @@ public class UiWinPopupArenaResult : UiWindow
         playerInfo.Rank = currentStatus.Rank;
         playerInfo.Score = currentStatus.Score;
 
-        ArenaProcedure.EnterArenaProcess(currentStatus, playerInfo, false);
+        ArenaProcedure.EnterArenaProcess(currentStatus, playerInfo, false, null, false, null);
     }
 
     public void OnClickGoToArena()
