@@ -166,13 +166,20 @@ public class ClientConstants
                                                     , "TurnL_01", "TurnR_01", "SleepLEnd_01", "SleepLLoop_01", "SleepLStart_01", "SleepREnd_01", "SleepRLoop_01", "SleepRStart_01"
                                                     , "Drinking_01", "Skill_01", "Skill_02", "Skill_03", "Skill_04", "Skill_05", "SkillStart_01", "SkillLoop_01", "SkillEnd_01", "SkillStart_02", "SkillLoop_02", "SkillEnd_02"
                                                     , "SkillStart_03", "SkillLoop_03", "SkillEnd_03", "BattleCryEnd_01", "BattleCryLoop_01", "BattleCryStart_01", "FusionLoop_01", "FusionStart_01"
-                                                    , "MineStart_01", "MineLoop_01", "MineEnd_01", "Stun_01", "MakingWalk_01", "Die_01",  "GetEng_01", "GiveEng_01", "Rank1SitLoop_01", "None" };   //see: the enum AnimationName in AssetBundleClipsAboutAnimationApplyingUtilModule.cs
+                                                    , "MineStart_01", "MineLoop_01", "MineEnd_01", "Stun_01", "MakingWalk_01", "Die_01",  "GetEng_01", "GiveEng_01", "Rank1SitLoop_01", "None", "LobbyPopupWaving_01", "LobbyPopupIdle_01" };   //see: the enum AnimationName in AssetBundleClipsAboutAnimationApplyingUtilModule.cs
     public static string[] CharacterEventAnimationNames = { "Attack_01_event", "Attack_02_event", "BStand_01_event", "DownEnd_01_event", "DownLoop_01_event", "DownStart_01_event", "Hit_01_event", "Idle_01_event", "Run_01_event", "Run_02_event"
                                                     , "SitEnd_01_event", "SitLoop_01_event", "SitStart_01_event", "Stand_01_event", "Walk_01_event", "Walk_02_event", "Teleport_01_event"
                                                     , "TurnL_01_event", "TurnR_01_event", "SleepLEnd_01_event", "SleepLLoop_01_event", "SleepLStart_01_event", "SleepREnd_01_event", "SleepRLoop_01_event", "SleepRStart_01_event"
                                                     , "Drinking_01_event", "Skill_01_event", "Skill_02_event", "Skill_03_event", "Skill_04_event", "Skill_05_event", "SkillStart_01_event", "SkillLoop_01_event", "SkillEnd_01_event", "SkillStart_02_event", "SkillLoop_02_event", "SkillEnd_02_event"
                                                     , "SkillStart_03_event", "SkillLoop_03_event", "SkillEnd_03_event", "BattleCryEnd_01_event", "BattleCryLoop_01_event", "BattleCryStart_01_event", "FusionLoop_01_event", "FusionStart_01_event"
                                                     , "MineStart_01_event", "MineLoop_01_event", "MineEnd_01_event", "Stun_01_event", "MakingWalk_01_event", "Die_01_event",  "GetEng_01_event", "GiveEng_01_event", "Rank1SitLoop_01_event", "None" };   //see: the enum AnimationName in AssetBundleClipsAboutAnimationApplyingUtilModule.cs
+
+    // clips of the lobby pop-up NPCs (the mercenary broker), at the end of CharacterAnimationNames
+    public enum CharacterAnimation
+    {
+        LobbyPopupWaving = 55,
+        LobbyPopupIdle = 56,
+    }
 
     public const string MaterialLocation = "/Materials/";
     public const string LevelActorPrefabLocationForEditor = "Assets/03.Prefabs/Level/";
@@ -226,6 +233,9 @@ public class ClientConstants
     public const float InnBottomDecoLevelHeight = 7.2f;
 
     public static Vector3 InnLevelCenterOffset = new Vector3(0f, InnLevelHeight / 2f, 0f);
+
+    public const Inn.Network.API.Definitions.Types.LevelType LevelType_Inn = Inn.Network.API.Definitions.Types.LevelType.Inn;
+    public const Inn.Network.API.Definitions.Types.LevelType LevelType_CasinoRoom = Inn.Network.API.Definitions.Types.LevelType.GameRoom;
 
     //=== Dungeon Common ===
     public const float DungeonFrameHeight = 0.5f;
