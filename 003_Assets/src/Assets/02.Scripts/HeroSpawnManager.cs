@@ -59,17 +59,17 @@ public class HeroSpawnManager : MonoBehaviour
         {
             if (throughLeftDoor == true)
             {
-                lvData.AddEnteringHeroFromDoor(heroData, foeType, "NewlyActivatedHeroFromLeft", 0);
+                lvData.AddEnteringHeroFromDoor(heroData, foeType, "NewlyActivatedHeroFromLeft", 0, false);
             }
 
             else
             {
-                lvData.AddEnteringHeroFromDoor(heroData, foeType, "NewlyActivatedHeroFromRight", 1);
+                lvData.AddEnteringHeroFromDoor(heroData, foeType, "NewlyActivatedHeroFromRight", 1, false);
             }
         }
         else
         {
-            lvData.AddActor(heroData.Actor, foeType, ClientConstants.CameraInvisiblePosition, Vector3.zero);
+            lvData.AddActor(heroData.Actor, foeType, ClientConstants.CameraInvisiblePosition, Vector3.zero, false);
         }
 
         if (foeType == ActorFoeType.Hero)
@@ -87,7 +87,7 @@ public class HeroSpawnManager : MonoBehaviour
 
         float yRot = Random.value * 255;
 
-        level.AddEnteringHeroFromPos(heroData, ActorFoeType.Citizen, heroData.HeroSpec.NPCTacticsOnInit, level.GenRandomSpawnPosition(), new Vector3(0, yRot, 0));
+        level.AddEnteringHeroFromPos(heroData, ActorFoeType.Citizen, heroData.HeroSpec.NPCTacticsOnInit, level.GenRandomSpawnPosition(), new Vector3(0, yRot, 0), false);
         List<SpawnedHeroData> spawnedHeros = SpawnedHeros;
         SpawnedHeroData spawnedHeroData = new SpawnedHeroData();
         spawnedHeroData.HeroDataInstanceID = heroData.InstanceID;
