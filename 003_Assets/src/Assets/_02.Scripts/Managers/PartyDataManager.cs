@@ -144,9 +144,10 @@ public class PartyDataManager
     }
 
     // 지역 던전, 매몰지 던전 사용
-    public PartyData CreateParty(long instanceID, PartyType partyType, List<HeroData> heroes, StageSpec stageSpec, int dungeonTrackIndex, long formationInstanceID = 0, ItemGenBaseSpec itemBaseSpec = null)
+    // dungeonTrackIndex < 0: the first free track
+    public PartyData CreateParty(long instanceID, PartyType partyType, List<HeroData> heroes, StageSpec stageSpec, int dungeonTrackIndex = -1, long formationID = 0, ItemGenBaseSpec helpItem = null)
     {
-        PartyData party = CreateParty(instanceID, partyType, dungeonTrackIndex, formationInstanceID);
+        PartyData party = CreateParty(instanceID, partyType, dungeonTrackIndex, formationID);
         if (party == null)
         {
             return null;
@@ -166,11 +167,11 @@ public class PartyDataManager
                 }
                 
                 heroes[i].Parameters.SetPartyBuffPassiveSkillValue(heroes);
-                heroes[i].Parameters.SetItemBuff(itemBaseSpec);
+                heroes[i].Parameters.SetItemBuff(helpItem);
             }
         }
 
-        if (itemBaseSpec != null)
+        if (helpItem != null)
         {
             MainQuestProcedure.UpdateQuestProgress(Inn.Network.API.Definitions.Spec.PubRareRequestMissionType.Dungeon, "Dungeon");
         }
