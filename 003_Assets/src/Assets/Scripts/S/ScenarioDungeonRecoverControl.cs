@@ -11,7 +11,7 @@ public static class ScenarioDungeonRecoverControl
 
         var helpItem = GenItemSpec(info.HelpItemUniqueIndex);
         PartyData party = GameInstance.Instance.PlayerData.PartyManager.CreateParty(info.PartyID, Inn.Network.API.Definitions.Types.PartyType.Scenario, heroes, stage, formationID: info.FormID, helpItem: helpItem);
-        UIWinPopUpDungeonScenarioPartyControl.DungeonEnter(party, isLocalPartyHelper: false);
+        UIWinPopUpDungeonScenarioPartyControl.DungeonEnter(party, false);
         GameInstance.Instance.PlayerData.RecentlyEnteredDungeonDataManager.SetRecentlyEnteredScenarioDungeon(stage);
     }
 
