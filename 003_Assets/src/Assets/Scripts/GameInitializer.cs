@@ -210,7 +210,7 @@ public class GameInitializer : MonoBehaviour
         yield return StartCoroutine(GameInstance.Instance.GlobalObjects.SkillRangeProjector.initialize());
         GameInstance.Instance.GlobalObjects.MainUiConnector.LoadingScreen.AddCurrentLoadingValue(1);
 
-        MainUiConnector.Instance.CameraDragHandler.CheckVisibleLevelsForMainCamera(immediatelyFocus: true);
+        MainUiConnector.Instance.CameraDragHandler.CheckVisibleLevelsForMainCamera(true);
 
         //레벨데이터에서 처리해야 하지만 아직 ߱이벤트 및 방면움직임 패킷 처리관련  이벤트 처리에서 전체 레벨 때문에 문제가 생김 .
         // 이벤트에서 전체 레벨데이터를 조회 하는 시점이 와서 방문님이 들어오기전에 이벤트가 레벨데이터에서 처리되는 문제 때문에 여기에서 처리.

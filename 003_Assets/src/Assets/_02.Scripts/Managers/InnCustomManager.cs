@@ -32,7 +32,7 @@ public class InnCustomManager
 
         if (showBuilding)
         {
-            MainUiConnector.Instance.CameraDragHandler.CheckVisibleLevelsForMainCamera(immediatelyFocus: true);
+            MainUiConnector.Instance.CameraDragHandler.CheckVisibleLevelsForMainCamera(true);
         }
 
         AfterAddOrEnhanceLevel(lvData);
