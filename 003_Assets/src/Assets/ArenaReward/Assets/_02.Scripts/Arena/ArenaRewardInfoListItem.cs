@@ -42,7 +42,7 @@ namespace Assets._02.Scripts.Arena
         public void InitRankingRewardData(RankingRewardData rewardData)
         {
             this.CompleteFader.SetActive(false);
-            var nextRankingData = GameInstance.Instance.ArenaRankRewardSpecManager.TryGetNextRankingData(rewardData);
+            var nextRankingData = GameInstance.Instance.ArenaRankRewardSpecManager.TryGetNextRankingData(rewardData, this.status.TotalRank);
             
             var labelText = string.Empty;
             labelText = string.Format(ConstString.UI_Pvp_RankFormat, rewardData.Ranking);
