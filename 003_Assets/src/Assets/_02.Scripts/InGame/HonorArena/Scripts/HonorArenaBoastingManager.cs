@@ -67,7 +67,7 @@ public class HonorArenaBoastingManager
 
     private IEnumerator CreateCharacter(string uniqueName)
     {
-        heroData = GameInstance.Instance.PlayerData.HeroManager.CreateHeroDataWithActor(uniqueName, ClientConstants.GenerateTempID(), 1, 0L);
+        heroData = GameInstance.Instance.PlayerData.HeroManager.CreateHeroDataWithActor(uniqueName, ClientConstants.GenerateTempID(), 1, 0L, 0, 0, null, false, 0, 0, 0, 0, 0);
         yield return GameInstance.Instance.ActorController.StartCoroutine(
             GameInstance.Instance.PlayerData.HeroManager.WaitForActorCreationgDone(heroData)
             );

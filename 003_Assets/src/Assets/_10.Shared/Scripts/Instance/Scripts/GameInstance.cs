@@ -1701,7 +1701,7 @@ public class GameInstance : MonoBehaviour
     public void CreateUserActor()
     {
         User = PlayerData.HeroManager.CreateHeroDataWithActor(
-            HeroSpec.UserSpec.UniqueName, ClientConstants.GenerateTempID(), 1, 0, 0, 0, null);
+            HeroSpec.UserSpec.UniqueName, ClientConstants.GenerateTempID(), 1, 0, 0, 0, null, false, 0, 0, 0, 0, 0);
      }
 
      public IEnumerator WaitForUserActorCreationAndFinalizeStatus()
