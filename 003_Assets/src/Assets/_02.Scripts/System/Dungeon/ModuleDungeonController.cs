@@ -389,7 +389,7 @@ public abstract class ModuleDungeonControllerBase : MonoBehaviour, Assets._02.Sc
         var heroActorList = new List<HeroActor>();
         yield return StartCoroutine(HeroProcedure.WaitCreatingHeroActorsOfParty(heroDataList, heroActorList));
 
-        HeroProcedure.AssignActorsTo(stage.LevelData, heroActorList);
+        HeroProcedure.AssignActorsTo(stage.LevelData, heroActorList, ActorFoeType.Player, LevelActorConnectorType.SpawnPc);
 
         // 요상한 코드 : 10.07
         // 어떻게 하더라도 Collider 처리가 불가능하여 강제로 처리합니다.
@@ -408,7 +408,7 @@ public abstract class ModuleDungeonControllerBase : MonoBehaviour, Assets._02.Sc
         StartCoroutine(CameraPositionUpdator());
 
         OnStageInit();
-        UIController.InitUI(stage);
+        UIController.InitUI(stage, true);
         UIController.PlayingUI.SetWaveMonsterCount(
             WaveMonsterCountProcedure.GetMonsterCountInWave(waveList[0]),
             WaveMonsterCountProcedure.GetMaxMonsterCount(stage));
@@ -480,7 +480,7 @@ public abstract class ModuleDungeonControllerBase : MonoBehaviour, Assets._02.Sc
         GameInstance.Instance.GlobalObjects.MainUiConnector.LoadingScreen.AddCurrentLoadingValue();
         yield return StartCoroutine(HeroProcedure.WaitCreatingHeroActorsOfParty(heroDataList, heroActorList));
 
-        HeroProcedure.AssignActorsTo(stage.LevelData, heroActorList);
+        HeroProcedure.AssignActorsTo(stage.LevelData, heroActorList, ActorFoeType.Player, LevelActorConnectorType.SpawnPc);
 
         // 요상한 코드 : 10.07
         // 어떻게 하더라도 Collider 처리가 불가능하여 강제로 처리합니다.
@@ -506,7 +506,7 @@ public abstract class ModuleDungeonControllerBase : MonoBehaviour, Assets._02.Sc
         StartCoroutine(CameraPositionUpdator());
 
         OnStageInit();
-        UIController.InitUI(stage);
+        UIController.InitUI(stage, true);
         UIController.PlayingUI.SetWaveMonsterCount(
             WaveMonsterCountProcedure.GetMonsterCountInWave(waveList[0]),
             WaveMonsterCountProcedure.GetMaxMonsterCount(stage));
