@@ -5,7 +5,7 @@ using UnityEngine;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.Spec;
 
-public delegate void BattleProcedureDamageEventDelegate(HeroData attacker, HeroData defender, float damage);
+public delegate void BattleProcedureDamageEventDelegate(HeroData attacker, HeroData defender, int damage);
 
 public class BattleProcedure {
 
