@@ -360,7 +360,7 @@ public class UIWinPopUpPartyModification : UiWindow
         }
 
         //캐릭터 리스트에 있는 영웅을 찾아와서 선택해제하고 파티에서도 데이터 삭제
-        for (int i = 0; i < HeroController.IconDataList.Count; i++)
+        for (int i = 0; i < HeroController.IconDataList.Length; i++)
         {
             if (HeroController.IconDataList[i].TargetData != icon.HeroIconControl.TargetHeroData)
             {
