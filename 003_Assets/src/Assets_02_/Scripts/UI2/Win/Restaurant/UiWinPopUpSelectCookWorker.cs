@@ -152,7 +152,7 @@ public class UiWinPopUpSelectCookWorker : UiWindow
         {
             if (spec.MaterialId[i] != ItemGenBaseSpec.InvalidIndex)
             {
-                NecessaryMaterials.UpdateFrom(item.spec);
+                NecessaryMaterials.UpdateFrom(item.spec, false);
             }
         }
 
