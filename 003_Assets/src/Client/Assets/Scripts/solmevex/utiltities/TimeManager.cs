@@ -59,7 +59,7 @@ public class TimeManager
 
     public static UTCDateTime GetMidnightOfToday()
     {
-        return new UTCDateTime(Now().Year, Now().Month, Now().Day).AddDays(1);
+        return new UTCDateTime(Now().Year, Now().Month, Now().Day, 0, 0, 0).AddDays(1);
     }
 
     public static string GenTimeStringFromTimeSpan(TimeSpan time)
