@@ -4,6 +4,7 @@ using UnityEngine.Purchasing;
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.PacketInfo;
+using ProductType = UnityEngine.Purchasing.ProductType;
 
 public class Purchaser : MonoBehaviour, IStoreListener
 {
