@@ -31,7 +31,7 @@ public class SubPanelContainer : MonoBehaviour
     public void AppendSubPanel(SubPanelBase infoBase)
     {
         SubPanelList.Add(infoBase);
-        ContentsBase.SetParent(infoBase.gameObject);
+        CommonProcedure.SetParent(ContentsBase, infoBase.gameObject);
         infoBase.transform.localPosition = new Vector3(0, -CurrentSubPanelHeight, 0);
         CurrentSubPanelHeight += infoBase.Height;
     }
