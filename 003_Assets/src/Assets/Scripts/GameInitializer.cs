@@ -5,6 +5,7 @@ using Assets._02.Scripts.InnCustomizing.FloorReinforces;
 using gartaVel.Engine.Time;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
+using Inn.Network.API.Definitions.Types;
 using UnityEngine;
 
 public class GameInitializer : MonoBehaviour

@@ -23,6 +23,6 @@ public static class GuerrillaDungeonListItemSettingProcedure
 
     public static TimeSpan GetRemainTimeInfo(GuerrillaDungeonStageSpec stageSpec)
     {
-        return GameInstance.Instance.GuerrillaDungeonDataManager.GetCloseTime(stageSpec).Subtract(gartaVel.Engine.Time.TimeManager.Now());
+        return GameInstance.Instance.GuerrillaDungeonDataManager.GetCloseTime(stageSpec).Subtract(TimeManager.Now());
     }
 }

@@ -89,7 +89,7 @@ public class UiWinPopUpGuerrillaStageSelection : UiWindow
                     break;
                 }
 
-                var heroData = new Inn.Client.HeroData(enemies[i]);
+                var heroData = new HeroData(enemies[i], null);
                 heroData.CurrentLevel = targetStageSpec.StageLevel + enemies[i].LevelMod;
                 Enemies[i].Icon.UpdateFrom(heroData);
             }

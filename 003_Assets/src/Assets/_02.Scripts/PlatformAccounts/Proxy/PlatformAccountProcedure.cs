@@ -52,7 +52,7 @@ public class PlatformAccountProcedure
     {
         UiWinSimpleNotification.CreateA1(ConstString.UI_LogoutAccountCompleteMsg, () =>
         {
-            GameInstance.Instance.GlobalObjects.SettingHolder.SetSettingValue(SettingDataLocalStorage.SettingTypes.LoginType, (long)LoginTypes.NULL);
+            GameInstance.Instance.GlobalObjects.SettingHolder.SetSettingValue(SettingDataLocalStorage.SettingTypes.LoginType, (long)SettingDataLocalStorage.LoginType.Invalid);
 
             googleAccountAPI.Logout();
 

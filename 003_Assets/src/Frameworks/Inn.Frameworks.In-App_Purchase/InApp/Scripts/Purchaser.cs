@@ -4,6 +4,7 @@ using UnityEngine.Purchasing;
 using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Spec;
 
 public class Purchaser : MonoBehaviour, IStoreListener
 {

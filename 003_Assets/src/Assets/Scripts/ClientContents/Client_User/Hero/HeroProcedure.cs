@@ -43,7 +43,7 @@ public class HeroProcedure
         equipment.OwnerHeroInstanceId = heroData.InstanceID;
         equipment.EquippedSlotIndex = index;
 
-        InventoryData inventoryData = GameInstance.Instance.PlayerData.InventoryData;
+        ItemInventoryData inventoryData = GameInstance.Instance.PlayerData.InventoryData;
         inventoryData.RemoveItem(equipment);
 
         StatProcedure.Refresh(heroData);
@@ -55,7 +55,7 @@ public class HeroProcedure
         item.OwnerHeroInstanceId = 0;
         item.EquippedSlotIndex = 0;
 
-        InventoryData inventoryData = GameInstance.Instance.PlayerData.InventoryData;
+        ItemInventoryData inventoryData = GameInstance.Instance.PlayerData.InventoryData;
         inventoryData.AddItem(item, false);
 
         heroData.Equipments[index] = null;

@@ -10,6 +10,7 @@ using Inn.Network.API.Definitions.Spec.Battle;
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using Inn.Network.API.Definitions.Types;
 using Spec = Inn.Network.API.Definitions.Spec;
+using RawClients = Inn.Client.Network.RawClients;
 
 /// <summary>
 /// Guerrilla(약탈) 던전 Party 설정 클래스

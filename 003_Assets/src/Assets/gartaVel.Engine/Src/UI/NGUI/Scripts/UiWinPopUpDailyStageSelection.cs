@@ -93,7 +93,7 @@ public class UiWinPopUpDailyStageSelection : UiWindow
                 break;
             }
 
-            var heroData = new Inn.Client.HeroData(enemies[i]);
+            var heroData = new HeroData(enemies[i], null);
             heroData.CurrentLevel = targetStageSpec.StageLevel + enemies[i].LevelMod;
             Enemies[i].Icon.UpdateFrom(heroData);
         }

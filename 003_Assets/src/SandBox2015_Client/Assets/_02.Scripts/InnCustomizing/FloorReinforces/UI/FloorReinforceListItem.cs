@@ -87,7 +87,7 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
                 StartButtonMainQuestNotiIcon.SetActive(false);
                 if ( curSpec.FloorLevelType == LevelType.InnOwnerRoom &&
                      MainQuestNotifyIconChecker.NeedMainQuestNotification(PubRareRequestPlayType.SimpleHunting, 
-                                                                          Spec.PubRareRequestMissionType.FloorReinforce, 
+                                                                          PubRareRequestMissionType.FloorReinforce, 
                                                                           "InnOwnerRoom" ) )
                 {
                     StartButtonMainQuestNotiIcon.SetActive(true);

@@ -58,7 +58,7 @@ public class UiExplorationRegionSpotGuerrillaInfo : MonoBehaviour
 			return;
 		}
 
-		gartaVel.Engine.Time.UTCDateTime currentTime = gartaVel.Engine.Time.TimeManager.Now();
+		gartaVel.Engine.Time.UTCDateTime currentTime = TimeManager.Now();
 		gartaVel.Engine.Time.UTCDateTime eventEndTime = guerrillaGold.GMTEndTime;
 
 		if (currentTime > eventEndTime)
@@ -85,7 +85,7 @@ public class UiExplorationRegionSpotGuerrillaInfo : MonoBehaviour
 			return;
 		}
 
-		gartaVel.Engine.Time.UTCDateTime currentTime = gartaVel.Engine.Time.TimeManager.Now();
+		gartaVel.Engine.Time.UTCDateTime currentTime = TimeManager.Now();
 		gartaVel.Engine.Time.UTCDateTime eventEndTime = guerrillaExp.GMTEndTime;
 
 		if (currentTime > eventEndTime)

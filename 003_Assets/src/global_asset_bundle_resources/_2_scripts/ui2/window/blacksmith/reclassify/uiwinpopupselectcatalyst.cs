@@ -96,7 +96,7 @@ public class UiWinPopUpSelectCatalyst : UiWindow
 
     private bool FilterItem(ItemInstance itemInstance)
     {
-        if (itemInstance.BaseSpec.ItemSubCategory == ItemSubcategory.Catalyst)
+        if (itemInstance.BaseSpec.ItemSubCategory == Inn.Network.API.Definitions.ItemGen.ItemSubCategory.Catalyst)
             return true;
 
         return false;

@@ -6,6 +6,7 @@ using System.Linq;
 using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.ItemGen;
 using Inn.Network.API.Definitions.Spec;
+using Inn.Network.API.Definitions.Spec.ItemGen;
 
 public class WinPopUpItemReinforceInfo : MonoBehaviour
 {
