@@ -5,6 +5,7 @@ using Inn.Client.Network.RawClients;
 using Inn.Network.API.Definitions.Types;
 using Inn.Network.API.Definitions.PacketInfo;
 using ProductType = UnityEngine.Purchasing.ProductType;
+using Inn.Network.API.Definitions.Spec;
 
 public class Purchaser : MonoBehaviour, IStoreListener
 {
