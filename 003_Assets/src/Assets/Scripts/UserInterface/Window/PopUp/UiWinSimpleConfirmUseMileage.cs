@@ -18,7 +18,7 @@ public class UiWinSimpleConfirmUseMileage : UiWindow
     private CallbackDelegate cancelHandler;
 
 
-    public static UiWinSimpleConfirmUseMileage Create(int cost, string message, CallbackDelegate okHandler, CallbackDelegate cancelHandler)
+    public static UiWinSimpleConfirmUseMileage Create(int cost, string message, CallbackDelegate okHandler, CallbackDelegate cancelHandler = null)
     {
         var window = MainUiConnector.Instance.WindowStack.PushWindow("UI2/Window/PopUp/WinSimpleConfirmUseMileage") as UiWinSimpleConfirmUseMileage;
         window.transform.localScale = Vector3.one;
