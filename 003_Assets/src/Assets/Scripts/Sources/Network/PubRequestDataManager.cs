@@ -172,7 +172,7 @@ public class PubRequestDataManager
 
                 GameInstance.Instance.PlayerData.MissionManager.AddMissionCount(QuestSpec.MissionTypes.COMPLETE_PUB_REQ, 1);
 
-                UiSysMsgRequestClear.CreateAndPushMessage(UIString.instance.GetString("MainUI_CompletedCommission"));
+                UiSysMsgRequestClear.CreateAndPushMessage(ConstString.UI_CompletedCommission);
                 
                 if (response.NextRequestInstanceID != 0)
                 {

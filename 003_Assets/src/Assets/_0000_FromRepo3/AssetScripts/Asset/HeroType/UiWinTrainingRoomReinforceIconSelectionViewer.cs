@@ -58,7 +58,7 @@ public class UiIconSelectionViewer : MonoBehaviour
 
 		var icons = SelectedIconHolders.Icons;
 		int count = 0;
-		if (SelectedData.IconType == ReinforceMaterialIconType.Hero)
+		if (SelectedData.IconType == HandlerType.Hero)
 		{
 			var list = SelectedData.SelectedHeroList;
 			count = list.Count;
