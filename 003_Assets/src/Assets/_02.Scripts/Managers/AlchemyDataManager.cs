@@ -36,6 +36,43 @@ public class AlchemyDataManager
         return new AlchemyLabor(info.InstanceID, workerHeros, info.StartTime, info.FinishTime, info.SpecIndex);
     }
 
+    // Starts the work on the server; the materials and gold it costs are taken once the server has started it.
+    public void AddWork(AlchemyLabor work, Inn.Client.Network.RawClients.CallbackDelegate<AlchemyLabor> callback)
+    {
+        StartAlchemyProductionRequestInfo request = new StartAlchemyProductionRequestInfo();
+        request.SpecIndex = work.SpecIndex;
+        request.WorkersID = new List<long>();
+        for (int i = 0; i < work.Workers.Count; i++)
+        {
+            request.WorkersID.Add(work.Workers[i].InstanceID);
+        }
+
+        GameInstance.Instance.Network.Alchemy.StartProduction(request,
+            (AlchemyProductionInfo response) =>
+            {
+                AlchemyLabor startedWork = this.CreateAlchemyFromInfo(response);
+                this.alchemyWorkList.Add(startedWork);
+                GameInstance.Instance.ActorController.StartCoroutine(this.AddLaborParty(startedWork));
+
+                AlchemySpec spec = startedWork.Spec;
+                for (int i = 0; i < spec.MaterialId.Count; i++)
+                {
+                    if (spec.MaterialId[i] != Inn.Network.API.Definitions.ItemGen.ItemGenBaseSpec.InvalidIndex)
+                    {
+                        GameInstance.Instance.PlayerData.InventoryData.RemoveMiscItem(spec.MaterialId[i], spec.Quantity[i]);
+                    }
+                }
+
+                AccountProcedure.Pay(CostType.Gold, spec.RequireGold);
+
+                GameInstance.Instance.PlayerData.MissionManager.AddMissionCount(QuestSpec.MissionTypes.AlchemyLaborPlayCount, 1);
+
+                MenuItemNewIconControlProcedure.UpdateShop();
+
+                if (callback != null) callback(startedWork);
+            });
+    }
+
     public void CompleteWork(AlchemyLabor work, CallbackDelegate callback)
     {
         CompleteAlchemyProductionRequestInfo request = new CompleteAlchemyProductionRequestInfo();
