@@ -110,7 +110,7 @@ public class UIWinPopUpArenaPartySelection : UiWindow
 
     public void OnPartyModifyButtonClicked()
     {
-        var window = UIWinPopUpPartyModification.Create(currentParty, true, HeroGrade.Max);
+        var window = UIWinPopUpPartyModification.Create(currentParty, true, HeroGrade.GradeNone);
         window.OnClosed += UpdatePartyInfo;
     }
 
