@@ -168,14 +168,26 @@ namespace UnityEngine
             Type type;
             if (componentTypes.TryGetValue(name, out type))
                 return type;
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            // As Unity loads every script assembly at start, the program folder's assemblies are loaded for a name not found yet.
+            for (int pass = 0; type == null && pass < 2; ++pass)
             {
-                Type[] types;
-                try { types = assembly.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                type = types.FirstOrDefault(t => (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t));
-                if (type != null)
-                    break;
+                if (pass == 1)
+                {
+                    foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                    {
+                        try { Assembly.LoadFrom(dll); }
+                        catch (Exception) { }
+                    }
+                }
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type[] types;
+                    try { types = assembly.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    type = types.FirstOrDefault(t => (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t));
+                    if (type != null)
+                        break;
+                }
             }
             if (type == null)
                 throw new InvalidOperationException("Unknown component type '" + name + "' in " + file);
