@@ -35,7 +35,7 @@ namespace Example
             }
         }
 
-        /// <summary>Runs frames: a number of them, or by default until nothing is pending (at least two seconds).</summary>
+        /// <summary>Runs frames: a number of them, or by default until nothing has been pending for two seconds (at least three seconds in all).</summary>
         public void Wait(int? frames = null)
         {
             if (frames.HasValue)
@@ -45,7 +45,7 @@ namespace Example
                 return;
             }
             int idle = 0;
-            for (int i = 0; i < 9000 && !QuitRequested && (i < 60 || idle < 3); ++i)
+            for (int i = 0; i < 9000 && !QuitRequested && (i < 90 || idle < 60); ++i)
             {
                 Frame();
                 idle = PlayerLoop.Pending ? 0 : idle + 1;
@@ -76,9 +76,12 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
-            UICamera.Notify(target, "OnPress", true);
-            UICamera.Notify(target, "OnPress", false);
-            UICamera.Notify(target, "OnClick", null);
+            Deliver(() =>
+            {
+                UICamera.Notify(target, "OnPress", true);
+                UICamera.Notify(target, "OnPress", false);
+                UICamera.Notify(target, "OnClick", null);
+            });
             Wait();
             return true;
         }
@@ -89,10 +92,26 @@ namespace Example
             UIInput input = target != null ? target.GetComponentInChildren<UIInput>() : null;
             if (input == null)
                 return false;
-            input.value = text;
-            input.Submit();
+            Deliver(() =>
+            {
+                input.value = text;
+                input.Submit();
+            });
             Wait();
             return true;
+        }
+
+        // As in Unity, an exception in a script the input reaches is logged and the game goes on.
+        private static void Deliver(Action input)
+        {
+            try
+            {
+                input();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         /// <summary>The text of every active, visible label, grouped under its window.</summary>

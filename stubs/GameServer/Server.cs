@@ -195,6 +195,9 @@ namespace GameServer
 
         private static void Reply(HttpListenerContext context, int status, string text, Dictionary<string, string> headers)
         {
+            string failure;
+            Console.WriteLine("[GameServer] " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + status
+                + (headers != null && headers.TryGetValue("failuretype", out failure) ? " " + failure : ""));
             try
             {
                 context.Response.StatusCode = status;

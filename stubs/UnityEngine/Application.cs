@@ -56,8 +56,20 @@ namespace UnityEngine
         internal static void RaiseLogMessage(string condition, string stackTrace, LogType type)
         {
             LogCallback handler = logMessageReceived;
-            if (handler != null)
-                handler(condition, stackTrace, type);
+            if (handler == null)
+                return;
+            // As in Unity, a listener that throws doesn't stop the game.
+            foreach (LogCallback listener in handler.GetInvocationList())
+            {
+                try
+                {
+                    listener(condition, stackTrace, type);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Exception in a log listener: " + e);
+                }
+            }
         }
     }
 

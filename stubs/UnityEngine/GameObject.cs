@@ -88,11 +88,43 @@ namespace UnityEngine
                         AddComponent(required);
 
             var component = (Component)Activator.CreateInstance(componentType, true);
+            SetSerializedDefaults(component, 0);
             component.AttachTo(this);
             components.Add(component);
             if (!isAsset && activeInHierarchy)
                 component.OnBecameActive();
             return component;
+        }
+
+        // As Unity's serialization does, a serialized field left null is an empty array, list or string, or a new
+        // instance of a [Serializable] class.
+        internal static void SetSerializedDefaults(object target, int depth)
+        {
+            if (depth > 3)
+                return;
+            for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.IsStatic || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || field.IsDefined(typeof(NonSerializedAttribute), false))
+                        continue;
+                    if (field.GetValue(target) != null)
+                        continue;
+                    Type t = field.FieldType;
+                    if (t == typeof(string))
+                        field.SetValue(target, "");
+                    else if (t.IsArray && t.GetArrayRank() == 1)
+                        field.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                        field.SetValue(target, Activator.CreateInstance(t));
+                    else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(t);
+                        SetSerializedDefaults(value, depth + 1);
+                        field.SetValue(target, value);
+                    }
+                }
+            }
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -1,8 +1,10 @@
 // Stand-in for Unity (UnityEngine.Resources): what the game's Resources folders held, read from Resources/ beside the program.
 // A prefab is Resources/<path>.prefab in its plainest form: the first line lists the root's component types; each further
-// line "Child/Path: Type Type [click=Method]" adds a child with those components, click=Method wiring its tap to that method
-// of the root's component that has it. A public GameObject or Component field of those components that is still null gets a
-// new child named after the field, holding that component (this stands in for the inspector's wiring).
+// line "Child/Path: Type Type [click=Method] [inactive]" adds a child with those components, click=Method wiring its tap
+// to that method of the root's component that has it, inactive leaving it inactive (as a saved scene or prefab may).
+// A public GameObject or Component field of those components that is still null is wired as the inspector would have:
+// to a component of its type on the object or above it, else to a new child named after the field, holding that
+// component; an empty array or list of components gets one such child.
 // Text assets are Resources/<path>.json, .txt or .bytes. Art of any other type is a blank placeholder.
 using System;
 using System.Collections.Generic;
@@ -104,7 +106,11 @@ namespace UnityEngine
                     continue;
                 foreach (string token in line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    if (token.StartsWith("click="))
+                    if (token == "inactive")
+                    {
+                        child.SetActive(false);
+                    }
+                    else if (token.StartsWith("click="))
                     {
                         var click = child.AddComponent<PrefabClick>();
                         click.target = root;
@@ -146,21 +152,59 @@ namespace UnityEngine
             return current.gameObject;
         }
 
+        // Fills the component's null GameObject and Component fields: with a component of that type on the object or
+        // above it in the prefab (a reference back up), else with a new child named after the field.
         private static void FillNullFields(Component component)
         {
             foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type type = field.FieldType;
+                if (FillEmptyList(component, field))
+                    continue;
                 bool isGameObject = type == typeof(GameObject);
                 if (!isGameObject && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface))
                     continue;
                 if (field.GetValue(component) as Object != null)
                     continue;
+                Component above = isGameObject || type == typeof(Transform) ? null : component.GetComponentInParent(type);
+                if (above != null)
+                {
+                    field.SetValue(component, above);
+                    continue;
+                }
                 Transform existing = component.transform.Find(field.Name);
                 GameObject child = existing != null ? existing.gameObject : FindOrCreateChild(component.gameObject, field.Name);
                 object value = isGameObject ? (object)child : type == typeof(Transform) ? child.transform : (child.GetComponent(type) ?? child.AddComponent(type));
                 field.SetValue(component, value);
             }
+        }
+
+        // An empty array or list of components (or GameObjects) gets one element: a new child named after the field.
+        private static bool FillEmptyList(Component component, FieldInfo field)
+        {
+            Type type = field.FieldType;
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            Type element = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : null;
+            if (element == null || !(element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element) && !element.IsAbstract))
+                return element != null;
+            var current = field.GetValue(component) as System.Collections.ICollection;
+            if (current != null && current.Count > 0)
+                return true;
+            GameObject child = FindOrCreateChild(component.gameObject, field.Name);
+            object value = element == typeof(GameObject) ? (object)child : element == typeof(Transform) ? child.transform : (child.GetComponent(element) ?? child.AddComponent(element));
+            if (isList)
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
+                list.Add(value);
+                field.SetValue(component, list);
+            }
+            else
+            {
+                Array array = Array.CreateInstance(element, 1);
+                array.SetValue(value, 0);
+                field.SetValue(component, array);
+            }
+            return true;
         }
 
         private static Type ResolveType(string name, string file)
