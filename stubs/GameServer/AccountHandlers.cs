@@ -36,6 +36,7 @@ namespace GameServer
                     throw new Refusal(ServerFailureType.LoginFailure);
                 account.ApiKey = Guid.NewGuid().ToString("N");
                 account.SessionIndex = ++lastSessionIndex;
+                account.LastLoginTime = UTCDateTime.Now;
                 return new AuthLoginToClient
                 {
                     AccountID = account.AccountID,

@@ -63,6 +63,8 @@ namespace GameServer
             listener.Prefixes.Add(BaseUrl);
             RegisterStartHandlers();
             RegisterAccountHandlers();
+            RegisterFriendHandlers();
+            RegisterAttendHandlers();
         }
 
         public void Start()

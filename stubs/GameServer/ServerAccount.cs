@@ -12,5 +12,9 @@ namespace GameServer
         public string ApiKey;
         public int SessionIndex;
         public AccountInfo Info;
+        public FriendSystemData Friends = new FriendSystemData();
+        public System.Collections.Generic.List<long> FriendUserIDs = new System.Collections.Generic.List<long>();
+        public gartaVel.Engine.Time.UTCDateTime LastLoginTime;
+        public AttendInfo Attend = new AttendInfo { RewardList = new System.Collections.Generic.List<AttendRewardInfo>() };
     }
 }

@@ -7,6 +7,11 @@ namespace UnityEngine
 {
     internal static class Messages
     {
+        internal static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
         private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
         private static MethodInfo[] Find(Type type, string name)
@@ -58,6 +63,9 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
+                var component = target as Component;
+                if (component != null && component.gameObject != null)
+                    Console.WriteLine("In " + Path(component.transform) + " (" + target.GetType().Name + "." + methods[0].Name + "):");
                 Debug.LogException(e.InnerException);
                 return null;
             }

@@ -1,7 +1,8 @@
 // Stand-in for Unity (UnityEngine.Resources): what the game's Resources folders held, read from Resources/ beside the program.
 // A prefab is Resources/<path>.prefab in its plainest form: the first line lists the root's component types; each further
 // line "Child/Path: Type Type [click=Method] [inactive]" adds a child with those components, click=Method wiring its tap
-// to that method of the root's component that has it, inactive leaving it inactive (as a saved scene or prefab may).
+// to that method of the root's component that has it, inactive leaving it inactive (as a saved scene or prefab may);
+// "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself).
 // A public GameObject or Component field of those components that is still null is wired as the inspector would have:
 // to a component of its type on the object or above it, else to a new child named after the field, holding that
 // component; an empty array or list of components gets one such child.
@@ -97,10 +98,16 @@ namespace UnityEngine
                 foreach (string typeName in lines[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                     built.Add(AddComponent(root, typeName, file));
 
+            var leftNull = new HashSet<string>();
             foreach (string line in lines.Skip(1))
             {
                 int colon = line.IndexOf(':');
                 string childPath = colon < 0 ? line : line.Substring(0, colon).Trim();
+                if (colon >= 0 && line.Substring(colon + 1).Trim() == "null")
+                {
+                    leftNull.Add(childPath);
+                    continue;
+                }
                 GameObject child = FindOrCreateChild(root, childPath);
                 if (colon < 0)
                     continue;
@@ -124,7 +131,7 @@ namespace UnityEngine
             }
 
             foreach (Component component in built)
-                FillNullFields(component);
+                FillNullFields(component, leftNull);
 
             prefabs[path] = root;
             return root;
@@ -154,7 +161,7 @@ namespace UnityEngine
 
         // Fills the component's null GameObject and Component fields: with a component of that type on the object or
         // above it in the prefab (a reference back up), else with a new child named after the field.
-        private static void FillNullFields(Component component)
+        private static void FillNullFields(Component component, HashSet<string> leftNull)
         {
             foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
@@ -164,7 +171,7 @@ namespace UnityEngine
                 bool isGameObject = type == typeof(GameObject);
                 if (!isGameObject && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface))
                     continue;
-                if (field.GetValue(component) as Object != null)
+                if (field.GetValue(component) as Object != null || leftNull.Contains(PathIn(component.gameObject, field.Name)))
                     continue;
                 Component above = isGameObject || type == typeof(Transform) ? null : component.GetComponentInParent(type);
                 if (above != null)
@@ -177,6 +184,15 @@ namespace UnityEngine
                 object value = isGameObject ? (object)child : type == typeof(Transform) ? child.transform : (child.GetComponent(type) ?? child.AddComponent(type));
                 field.SetValue(component, value);
             }
+        }
+
+        // The path of a field's child under the prefab's root ("A/B/Field").
+        private static string PathIn(GameObject go, string fieldName)
+        {
+            string path = fieldName;
+            for (Transform t = go.transform; t.parent != null; t = t.parent)
+                path = t.name + "/" + path;
+            return path;
         }
 
         // An empty array or list of components (or GameObjects) gets one element: a new child named after the field.
