@@ -65,7 +65,19 @@ namespace GameServer
             RegisterAccountHandlers();
             RegisterFriendHandlers();
             RegisterAttendHandlers();
+            RegisterTitleAndLobbyHandlers();
+            RegisterMailAndQuestHandlers();
+            RegisterHeroAndItemHandlers();
+            RegisterInnHandlers();
+            RegisterBattleAndShopHandlers();
         }
+
+        // Each area's handlers, in its own file.
+        partial void RegisterTitleAndLobbyHandlers();
+        partial void RegisterMailAndQuestHandlers();
+        partial void RegisterHeroAndItemHandlers();
+        partial void RegisterInnHandlers();
+        partial void RegisterBattleAndShopHandlers();
 
         public void Start()
         {

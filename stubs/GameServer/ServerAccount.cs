@@ -1,10 +1,10 @@
-// Stand-in for the game server: one account and the state the handlers keep for it.
+// Stand-in for the game server: one account and the state the handlers keep for it (each area's in its own file).
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Types;
 
 namespace GameServer
 {
-    public class ServerAccount
+    public partial class ServerAccount
     {
         public string AccountID;
         public PlatformTypes Platform;
