@@ -11,7 +11,7 @@ namespace Inn.Client.Network.Services {
         /// 튜토리얼 전투가 종료되었음을 서버에게 알림
         /// </summary>
         public void Battle(CallbackDelegate callback) {
-            client.RequestWithLoading("/intro/battle", callback);
+            client.Request("/intro/battle", new object(), callback);
         }
 
         public void SawSynopsis(FailoverDelegate failover) {
