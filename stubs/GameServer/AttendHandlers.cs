@@ -1,6 +1,9 @@
-// Stand-in for the game server: the monthly attendance check (/attendcheck/...).
+// Stand-in for the game server: the monthly attendance check (/attendcheck/...) and its rewards by mail.
+using System.Collections.Generic;
+using System.Linq;
 using gartaVel.Engine.Time;
 using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Spec;
 
 namespace GameServer
 {
@@ -24,11 +27,23 @@ namespace GameServer
                 return attend;
             };
 
-            // The days checked in and not rewarded yet are rewarded now.
+            // The days checked in and not rewarded yet are rewarded now: the n-th check-in of the month gets the reward of
+            // AttendSpec Day n by mail (a day the spec has no reward for gets none).
             handlers["/attendcheck/trysendrewardmail"] = request =>
             {
-                foreach (AttendRewardInfo day in request.RequireAccount().Attend.RewardList)
-                    day.IsReceived = true;
+                ServerAccount account = request.RequireAccount();
+                List<AttendRewardInfo> days = account.Attend.RewardList;
+                List<AttendSpec> specs = MailAndQuestSpecs.All<AttendSpec>("AttendSpec_Data");
+                for (int i = 0; i < days.Count; ++i)
+                {
+                    if (days[i].IsReceived)
+                        continue;
+                    AttendSpec spec = specs.FirstOrDefault(s => s.Day == i + 1);
+                    if (spec != null)
+                        SendRewardMail(account, AttendRewardMail, spec.RewardType, spec.RewardCount, spec.RewardItemSubCategory,
+                            spec.RewardItemRarity, spec.RewardHeroGrade);
+                    days[i].IsReceived = true;
+                }
                 return null;
             };
         }
