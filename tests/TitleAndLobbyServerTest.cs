@@ -137,5 +137,66 @@ namespace Program.Tests
             Assert.AreEqual(SharedConstants.InitialGemAmount + pub.RewardGemCount, info.cash);
             Assert.AreEqual("", info.CurrentTutorialName);
         }
+
+        [Test]
+        public void StaminaIsSuppliedUpToTheLevelsMaxAndRefilledForItsCost()
+        {
+            GameServer.ServerAccount me = SignIn("Innkeeper");
+            UpdateStaminaResultInfo stamina = Call<UpdateStaminaResultInfo>(done => s.Network.Stamina.UpdateAndGetStamina(done));
+            Assert.AreEqual(30, stamina.Stamina);
+            Refused(ServerFailureType.InvalidStaminaRefillRequest, () => s.Network.Stamina.RefillStamina(StaminaRefillType.FullGem, r => { }));
+
+            // Spent 11 minutes ago: two supplies since.
+            me.Info.stamina = 10;
+            me.Info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes - 11);
+            Assert.AreEqual(12, Call<UpdateStaminaResultInfo>(done => s.Network.Stamina.UpdateAndGetStamina(done)).Stamina);
+
+            Refused(ServerFailureType.NotEnoughFriendShipPoint, () => s.Network.Stamina.RefillStamina(StaminaRefillType.FullFriendshipPoint, r => { }));
+            stamina = Call<UpdateStaminaResultInfo>(done => s.Network.Stamina.RefillStamina(StaminaRefillType.FullGem, done));
+            Assert.AreEqual(new object[] { 30, CostType.Gem, SharedConstants.StaminaRefillGemCost, 0L },
+                new object[] { stamina.Stamina, stamina.PurchasedCostType, stamina.PurchasedAmount, me.Info.cash });
+            me.Info.stamina = 0;
+            Refused(ServerFailureType.NotEnoughGem, () => s.Network.Stamina.RefillStamina(StaminaRefillType.HalfGem, r => { }));
+        }
+
+        [Test]
+        public void TouchEventsGiveGoldAndGemsInTheirRange()
+        {
+            AccountInfo info = SignIn("Innkeeper").Info;
+            int gold = Call<int>(done => s.Network.TouchEvent.GetGold(done));
+            int gem = Call<int>(done => s.Network.TouchEvent.GetGem(done));
+            Assert.That(gold, Is.InRange(SharedConstants.MinGoldGainByTouchHero, SharedConstants.MaxGoldGainByTouchHero));
+            Assert.That(gem, Is.InRange(SharedConstants.MinGemGainByTouchHero, SharedConstants.MaxGemGainByTouchHero));
+            Assert.AreEqual(new[] { SharedConstants.InitialGoldAmount + gold, SharedConstants.InitialGemAmount + gem }, new[] { info.gold, info.cash });
+        }
+
+        [Test]
+        public void MaintenanceExpenseIsEarnedByTheHourAFloorWaited()
+        {
+            AccountInfo info = SignIn("Innkeeper").Info;
+            Refused(ServerFailureType.AutoEarning_InvalidLevel, () => s.Network.AutoEarning.HarvestMaintenanceExpense(7, r => { }));
+            info.LevelInventory["7"] = new LevelInfo { InstanceID = 7, Level = 2 };
+            Assert.AreEqual(0, Call<EarnedMaintenanceExpenseInfo>(done => s.Network.AutoEarning.HarvestMaintenanceExpense(7, done)).EarnedGoldAmount);
+            Refused(ServerFailureType.AP_GenerationTimeIsNotYetCome, () => s.Network.AutoEarning.HarvestMaintenanceExpense(7, r => { }));
+
+            info.MaintenanceExpenses["7"] = UTCDateTime.Now.AddMinutes(-190);
+            EarnedMaintenanceExpenseInfo earned = Call<EarnedMaintenanceExpenseInfo>(done => s.Network.AutoEarning.HarvestMaintenanceExpense(7, done));
+            Assert.AreEqual(3 * 2 * GameServer.Server.MaintenanceExpenseGoldPerLevelHour, earned.EarnedGoldAmount);
+            Assert.AreEqual(SharedConstants.InitialGoldAmount + earned.EarnedGoldAmount, info.gold);
+            Assert.That((UTCDateTime.Now - earned.NewGainTime).TotalMinutes, Is.InRange(9.0, 11.0));
+        }
+
+        [Test]
+        public void HotkeysChangeTheAccountOrAreRefused()
+        {
+            SignIn("Innkeeper");
+            var hotkey = new HotkeyForTestInfo { command = HotkeyForTestInfo.CommandType.GetGold, value = 500 };
+            Assert.AreEqual(SharedConstants.InitialGoldAmount + 500, Call<AccountInfo>(done => s.Network.Hotkey.Command(hotkey, done)).gold);
+            hotkey.command = HotkeyForTestInfo.CommandType.AccountLevelUp;
+            Assert.AreEqual(2, Call<AccountInfo>(done => s.Network.Hotkey.Command(hotkey, done)).level);
+            Refused(ServerFailureType.InvalidLevel, () => s.Network.Hotkey.Command(hotkey));
+            hotkey.command = HotkeyForTestInfo.CommandType.GetAllHero;
+            Refused(ServerFailureType.NoHotkeyFunction, () => s.Network.Hotkey.Command(hotkey));
+        }
     }
 }

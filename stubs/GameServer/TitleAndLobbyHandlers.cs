@@ -37,6 +37,7 @@ namespace GameServer
         partial void RegisterTitleAndLobbyHandlers()
         {
             RegisterTitleHandlers();
+            RegisterLobbyHandlers();
         }
 
         private void RegisterTitleHandlers()
