@@ -101,22 +101,6 @@ namespace GameServer
                 }
                 return null;
             };
-
-            handlers["/account/enquiryaccountbyname"] = request =>
-            {
-                ServerAccount found = FindAccountByName(request.Read<string>());
-                if (found == null)
-                    throw new Refusal(ServerFailureType.FindingUserFailed);
-                return Enquiry(found);
-            };
-
-            handlers["/account/enquiryaccountbyid"] = request =>
-            {
-                ServerAccount found = FindUser(request.Read<long>());
-                if (found == null)
-                    throw new Refusal(ServerFailureType.FindingUserFailed);
-                return Enquiry(found);
-            };
         }
 
         private ServerAccount FindUser(long userID)
