@@ -94,8 +94,8 @@ namespace GameServer
                 UniqueName = uniqueName,
                 CurrentLevel = 1,
                 InstanceID = account.NewInstanceID(),
-                HiredTimeStampString = UTCDateTime.Now.ToString(),
-                LastDungeonTimeString = UTCDateTime.Now.ToString(),
+                HiredTimeStampString = UTCDateTime.Now.ToString(ClientTimeFormat),
+                LastDungeonTimeString = UTCDateTime.Now.ToString(ClientTimeFormat),
                 EquipmentsPacked = new List<ItemInfo>(new ItemInfo[EquipmentSlotCount]),
                 HeroSkill = SkillOf(spec, 1),
             };
@@ -106,6 +106,9 @@ namespace GameServer
         }
 
         private const int EquipmentSlotCount = 6;
+
+        /// <summary>The format of the client's TimeManager.ToString.</summary>
+        private const string ClientTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss.FFFFFFFK";
 
         /// <summary>A hero's skills at a skill level: the spec's active skills, its passives from evolution level 2 and 4 on.</summary>
         private static SkillInfo SkillOf(HeroSpec spec, int skillLevel)
@@ -244,13 +247,13 @@ namespace GameServer
             return CommonCalculator.GetImmediatelyCompleteGemCost(type, (int)(finishTime - now).TotalSeconds, Math.Max(totalSeconds, 1));
         }
 
-        /// <summary>Pays a finish-now the client offered: at least the cost the work has now, refused when the offer is lower.</summary>
+        /// <summary>Pays the gems the client offers to finish a work now (and deducts itself): refused below the cost it has now.</summary>
         private static void PayFinishNow(ServerAccount account, int offeredGems, WorkType type, UTCDateTime startTime, UTCDateTime finishTime)
         {
             int cost = GemCostToFinishNow(type, finishTime, (int)(finishTime - startTime).TotalSeconds);
             if (offeredGems < cost)
                 throw new Refusal(ServerFailureType.TooLowGemCostToImmediatelyComplete);
-            PayGem(account, cost == 0 ? 0 : offeredGems);
+            PayGem(account, offeredGems);
         }
 
         private static int MiscCount(ServerAccount account, int baseIndex)
