@@ -107,6 +107,60 @@ namespace Program.Tests
         }
 
         [Test]
+        public void PubRequestIsListedTakenAndCompletedForItsRewards()
+        {
+            AddLevel(LevelType.Pub, 12, 1);
+            RefreshPubRequestResultInfo list = Refresh(0);
+            CollectionAssert.AreEquivalent(new[] { 101, 201 }, list.CommissionList.Values);
+            long id = list.CommissionList.First(p => p.Value == 101).Key;
+            Assert.AreEqual(id, StartRequest(id, 101).InstanceID);
+            AddItem(300001, 3);
+
+            CompletePubRequestResultInfo done = Ask<CompletePubRequestResultInfo>(cb => s.Network.PubRequest.CompletePubRequest(new CompletePubRequestInfo { InstanceID = id }, cb));
+            Assert.AreEqual(350, done.RewardMoneys[CostType.GOLD], "300 and the pub level's 50");
+            Assert.AreEqual(300002, done.RewardItems.Single().BaseItemIndex);
+            Assert.AreEqual(102, done.NextRequestSpecIndex, "the next request of the group takes its place");
+            Assert.AreEqual(SharedConstants.InitialGoldAmount + 350, info.gold);
+            Assert.AreEqual(300002, info.MiscItemInventory.Values.Single().BaseItemIndex, "the collected items are taken");
+        }
+
+        [Test]
+        public void PubRequestIsTakenOnceAndCompletedOnlyWhenItsConditionHolds()
+        {
+            AddLevel(LevelType.Pub, 12, 1);
+            Dictionary<long, int> list = Refresh(0).CommissionList;
+            long collecting = list.First(p => p.Value == 101).Key, acting = list.First(p => p.Value == 201).Key;
+
+            Refused(ServerFailureType.HaveNotStartedYet, () => Complete(collecting));
+            Refused(ServerFailureType.PubRequest_WrongCommissionSpec, () => StartRequest(acting, 101));
+            StartRequest(collecting, 101);
+            Refused(ServerFailureType.AlreadyStarted, () => StartRequest(collecting, 101));
+            Refused(ServerFailureType.PubRequestNotCleared, () => Complete(collecting));
+            Assert.IsNotNull(Ask<CompletePubRequestResultInfo>(cb => s.Network.PubRequest.CancelPubRequest(new CompletePubRequestInfo { InstanceID = collecting }, cb)));
+            Assert.IsNotNull(StartRequest(collecting, 101), "a cancelled request can be taken again");
+
+            StartRequest(acting, 201);
+            Refused(ServerFailureType.PubRequestNotCleared, () => Complete(acting));
+            info.LevelInventory["12"].Level = 2;
+            Assert.AreEqual(20, Complete(acting).RewardMoneys[CostType.MILEAGE]);
+        }
+
+        [Test]
+        public void PubRequestListIsRefreshedFreeOnceADayAndOnceForGems()
+        {
+            AddLevel(LevelType.Pub, 12, 1);
+            Refresh(0);
+            Refused(ServerFailureType.NotYet, () => Refresh(0));
+
+            info.PubRequestInfo.ClearedUniqueRequests.Add(201);
+            info.ClearedScenarioDungeonStageNames.Add("Stage_01_01");
+            CollectionAssert.AreEquivalent(new[] { 101, 301 }, Refresh(SharedConstants.PubRequestRefreshGemCost).CommissionList.Values,
+                "no unique request cleared; the stage's request once the stage is cleared");
+            Assert.AreEqual(SharedConstants.InitialGemAmount - SharedConstants.PubRequestRefreshGemCost, info.cash);
+            Refused(ServerFailureType.PubRequest_AlreadyRefreshed, () => Refresh(SharedConstants.PubRequestRefreshGemCost));
+        }
+
+        [Test]
         public void GameRoomGamblerLeavesItsPersonalitysGold()
         {
             AddLevel(LevelType.GameRoom, 13, 1);
