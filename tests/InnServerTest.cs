@@ -161,6 +161,42 @@ namespace Program.Tests
         }
 
         [Test]
+        public void MercenaryBrokerOffersAreDrawnAndHeroesTradedForTheirRewards()
+        {
+            for (long id = 1; id <= 6; id++)
+                AddHero("Knight_01", id);
+            info.PartyInfo[1] = new PartyInfo(1, new Dictionary<int, long> { { 0, 1 }, { 1, 3 } });
+
+            MercenaryBrokerUpdatePermitInfo update = Ask<MercenaryBrokerUpdatePermitInfo>(cb => s.Network.MercenaryBroker.Update(0, cb));
+            CollectionAssert.AreEquivalent(new[] { 2, 3 }, update.Info.TradeIds);
+
+            MercenaryTradeResultInfo trade = Ask<MercenaryTradeResultInfo>(cb => s.Network.MercenaryBroker.Trade(2, new List<long> { 1, 2 }, cb, Fail));
+            Assert.AreEqual(new[] { 600, 20, 10 }, new[] { trade.HonorPoint, trade.Gem, trade.Stamina });
+            Assert.AreEqual(300002, trade.AdditionalRewards.Single().BaseItemIndex);
+            Assert.AreEqual(SharedConstants.InitialGemAmount + 20, info.cash);
+            Assert.AreEqual(600, info.mileage);
+            CollectionAssert.AreEquivalent(new long[] { 3, 4, 5, 6 }, info.HeroInventory.Values.Select(h => h.InstanceID));
+            CollectionAssert.AreEqual(new long[] { 3 }, info.PartyInfo[1].HeroList.Values);
+        }
+
+        [Test]
+        public void MercenaryTradeNeedsAnOfferOfTheDayMatchingHeroesAndFourHeroesStaying()
+        {
+            for (long id = 1; id <= 4; id++)
+                AddHero("Knight_01", id);
+            AddHero("Archer_01", 5);
+            Ask<MercenaryBrokerUpdatePermitInfo>(cb => s.Network.MercenaryBroker.Update(0, cb));
+            Refused(ServerFailureType.MercenaryBroker_WrongGemForUpdate, () => Ask<MercenaryBrokerUpdatePermitInfo>(cb => s.Network.MercenaryBroker.Update(0, cb)));
+
+            Refused(ServerFailureType.MercenaryBroker_InvalidTradeId, () => Trade(9, 1));
+            Refused(ServerFailureType.HeroNotMatchedForTradeMercenaryBroker, () => Trade(2, 5));
+            Refused(ServerFailureType.MercenaryBroker_MinimumHeroCountLimit, () => Trade(2, 1, 2));
+            info.MercenaryBroker.NextUpdateTime = UTCDateTime.Now.AddSeconds(-1);
+            Refused(ServerFailureType.InvalidTradeTime, () => Trade(2, 1));
+            Assert.AreEqual(500, Trade(1, 5).Gold, "the offer always on the list");
+        }
+
+        [Test]
         public void GameRoomGamblerLeavesItsPersonalitysGold()
         {
             AddLevel(LevelType.GameRoom, 13, 1);

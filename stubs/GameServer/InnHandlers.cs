@@ -1,5 +1,5 @@
-// Stand-in for the game server: the inn (/inncustomize/... floor reinforce, /gameroom/...); the pub's requests are in
-// PubRequestHandlers.cs, the rules they share in InnRules below.
+// Stand-in for the game server: the inn (/inncustomize/... floor reinforce, /gameroom/...); the pub's requests and the
+// mercenary broker are in PubRequestHandlers.cs and MercenaryBrokerHandlers.cs, the rules they share in InnRules below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,7 @@ namespace GameServer
             RegisterFloorReinforceHandlers();
             RegisterGameRoomHandlers();
             RegisterPubRequestHandlers();
+            RegisterMercenaryBrokerHandlers();
         }
 
         private void RegisterFloorReinforceHandlers()
