@@ -20,6 +20,21 @@ namespace UnityEngine.Purchasing
     public static class StandInStore
     {
         private static readonly List<string> paid = new List<string>();
+        // The receipts this store issued: purchase token, its order and product (what a store's server-side check reads).
+        private static readonly Dictionary<string, KeyValuePair<string, string>> issued = new Dictionary<string, KeyValuePair<string, string>>();
+
+        /// <summary>
+        /// The store's side of a receipt check (as a store's server API answers a game server): whether it issued this
+        /// receipt, of this order, for this product.
+        /// </summary>
+        public static bool IsIssued(string productId, string orderId, string purchaseToken)
+        {
+            lock (issued)
+            {
+                KeyValuePair<string, string> receipt;
+                return purchaseToken != null && issued.TryGetValue(purchaseToken, out receipt) && receipt.Key == orderId && receipt.Value == productId;
+            }
+        }
 
         /// <summary>For tests only: the next purchase of this product is paid (once).</summary>
         public static void SetPaid(string productId)
@@ -71,6 +86,8 @@ namespace UnityEngine.Purchasing
                 // A paid purchase carries a receipt in Unity IAP's Google Play form, for the game's server to verify.
                 string token = Guid.NewGuid().ToString("N");
                 product.transactionID = "GPA.standin-" + token;
+                lock (issued)
+                    issued[token] = new KeyValuePair<string, string>(product.transactionID, product.definition.id);
                 string json = JsonConvert.SerializeObject(new Dictionary<string, string>
                 {
                     { "orderId", product.transactionID },
