@@ -106,6 +106,9 @@ namespace GameServer
                 if (!inParty)
                     throw new Refusal(ServerFailureType.PartyInfoInvalid);
                 CountMission(account, QuestSpec.MissionTypes.TOTAL_HERO_DEATH, 1);
+                // A hero dead in the dungeon the party is in gets no reward at the party's return.
+                if (account.PartyInDungeon != null && account.PartyInDungeon.PartyID == death.PartyID)
+                    account.PartyInDungeon.DeadHeroIDs.Add(death.HeroID);
                 return null;
             };
         }
