@@ -8,6 +8,7 @@ using gartaVel.Engine.Time;
 using gartaVel.Engine.UserNameVerification;
 using Inn.Base.Common.Constant;
 using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Spec;
 using Inn.Network.API.Definitions.Types;
 
 namespace GameServer
@@ -17,6 +18,7 @@ namespace GameServer
         public readonly Dictionary<string, ServerAccount> Accounts = new Dictionary<string, ServerAccount>();
         private long lastUserID = 1000;
         private int lastSessionIndex;
+        private long lastLevelID = 5000;
 
         // The same rule the client checks a name with (AccountAPIs).
         private static readonly UserNameVerifier nameVerifier = new UserNameVerifier(new UserNameVerifierOptions
@@ -153,7 +155,32 @@ namespace GameServer
             info.gold = SharedConstants.InitialGoldAmount;
             info.cash = SharedConstants.InitialGemAmount;
             info.ShowSynopsisFlag = true;
+            info.stamina = MaxStamina(info.level);
+            info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
+            info.MercenaryBroker = null;    // the broker comes by later, not at the start
+            info.LevelInventory = NewLevelInventory(info.level);
             return info;
+        }
+
+        // The inn a new player starts with: the first class of each floor type open at the player's level, floors from 1 up in
+        // the order of InnManagementSpec_Data.
+        private Dictionary<string, LevelInfo> NewLevelInventory(int accountLevel)
+        {
+            var levels = new Dictionary<string, LevelInfo>();
+            foreach (InnManagementSpec spec in InnManagementSpec.GetSortedAll())
+            {
+                if (spec.Class != 1 || spec.PlayerLevelToAppear > accountLevel)
+                    continue;
+                var level = new LevelInfo
+                {
+                    InstanceID = ++lastLevelID,
+                    SpecName = CommonCalculator.GetLevelSpecNameFromInnLevelType(spec.FloorLevelType),
+                    floor = levels.Count + 1,
+                    Level = spec.Class,
+                };
+                levels[level.InstanceID.ToString()] = level;
+            }
+            return levels;
         }
 
         // A new packet object whose lists, dictionaries and packet members are empty rather than null.

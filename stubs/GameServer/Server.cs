@@ -65,6 +65,11 @@ namespace GameServer
             RegisterAccountHandlers();
             RegisterFriendHandlers();
             RegisterAttendHandlers();
+            RegisterHonorShopHandlers();
+            RegisterHonorArenaHandlers();
+            RegisterMailBoxHandlers();
+            RegisterCashShopHandlers();
+            RegisterStaminaHandlers();
         }
 
         public void Start()

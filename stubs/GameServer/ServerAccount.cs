@@ -15,6 +15,8 @@ namespace GameServer
         public FriendSystemData Friends = new FriendSystemData();
         public System.Collections.Generic.List<long> FriendUserIDs = new System.Collections.Generic.List<long>();
         public gartaVel.Engine.Time.UTCDateTime LastLoginTime;
+        public ArenaStatusInfo HonorArena;
+        public System.Collections.Generic.List<MailInfoViewOnly> Mails = new System.Collections.Generic.List<MailInfoViewOnly>();
         public AttendInfo Attend = new AttendInfo { RewardList = new System.Collections.Generic.List<AttendRewardInfo>() };
     }
 }

@@ -2,10 +2,13 @@
 // A prefab is Resources/<path>.prefab in its plainest form: the first line lists the root's component types; each further
 // line "Child/Path: Type Type [click=Method] [inactive]" adds a child with those components, click=Method wiring its tap
 // to that method of the root's component that has it, inactive leaving it inactive (as a saved scene or prefab may);
-// "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself).
-// A public GameObject or Component field of those components that is still null is wired as the inspector would have:
-// to a component of its type on the object or above it, else to a new child named after the field, holding that
-// component; an empty array or list of components gets one such child.
+// "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
+// wires it to the object at Other/Path (or its component of the field's type).
+// A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
+// the inspector would have: to a component of its type on the object or above it, else to a new child named after the
+// field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
+// an empty array or list of components gets that child's children named 0, 1 ... ("Field/1: Type" makes element 1), else
+// that child alone.
 // Text assets are Resources/<path>.json, .txt or .bytes. Art of any other type is a blank placeholder.
 using System;
 using System.Collections.Generic;
@@ -99,6 +102,7 @@ namespace UnityEngine
                     built.Add(AddComponent(root, typeName, file));
 
             var leftNull = new HashSet<string>();
+            var links = new Dictionary<string, string>();
             foreach (string line in lines.Skip(1))
             {
                 int colon = line.IndexOf(':');
@@ -106,6 +110,11 @@ namespace UnityEngine
                 if (colon >= 0 && line.Substring(colon + 1).Trim() == "null")
                 {
                     leftNull.Add(childPath);
+                    continue;
+                }
+                if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("@"))
+                {
+                    links[childPath] = line.Substring(colon + 1).Trim().Substring(1);
                     continue;
                 }
                 GameObject child = FindOrCreateChild(root, childPath);
@@ -131,7 +140,7 @@ namespace UnityEngine
             }
 
             foreach (Component component in built)
-                FillNullFields(component, leftNull);
+                FillNullFields(component, leftNull, links, root);
 
             prefabs[path] = root;
             return root;
@@ -161,15 +170,27 @@ namespace UnityEngine
 
         // Fills the component's null GameObject and Component fields: with a component of that type on the object or
         // above it in the prefab (a reference back up), else with a new child named after the field.
-        private static void FillNullFields(Component component, HashSet<string> leftNull)
+        private static void FillNullFields(Component component, HashSet<string> leftNull, Dictionary<string, string> links, GameObject root)
         {
+            foreach (var link in links.Where(l => l.Key.StartsWith(PathIn(component.gameObject, ""))))
+            {
+                FieldInfo linked = component.GetType().GetField(link.Key.Substring(link.Key.LastIndexOf('/') + 1));
+                if (linked == null || PathIn(component.gameObject, linked.Name) != link.Key)
+                    continue;
+                GameObject target = FindOrCreateChild(root, link.Value);
+                bool toObject = linked.FieldType == typeof(GameObject);
+                linked.SetValue(component, toObject ? (object)target : linked.FieldType == typeof(Transform) ? target.transform
+                    : target.GetComponent(linked.FieldType) ?? target.AddComponent(linked.FieldType));
+            }
             foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type type = field.FieldType;
+                if (field.IsDefined(typeof(HideInInspector), true))
+                    continue;
                 if (FillEmptyList(component, field))
                     continue;
                 bool isGameObject = type == typeof(GameObject);
-                if (!isGameObject && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface))
+                if (!isGameObject && !typeof(Component).IsAssignableFrom(type) && !type.IsInterface)
                     continue;
                 if (field.GetValue(component) as Object != null || leftNull.Contains(PathIn(component.gameObject, field.Name)))
                     continue;
@@ -177,6 +198,14 @@ namespace UnityEngine
                 if (above != null)
                 {
                     field.SetValue(component, above);
+                    continue;
+                }
+                if (type.IsAbstract || type.IsInterface)
+                {
+                    // only a child of the field's name that a line gave a component of a concrete type
+                    Transform named = component.transform.Find(field.Name);
+                    if (named != null && named.GetComponent(type) != null)
+                        field.SetValue(component, named.GetComponent(type));
                     continue;
                 }
                 Transform existing = component.transform.Find(field.Name);
@@ -195,7 +224,8 @@ namespace UnityEngine
             return path;
         }
 
-        // An empty array or list of components (or GameObjects) gets one element: a new child named after the field.
+        // An empty array or list of components (or GameObjects) gets the children "0", "1" ... of the child named after the
+        // field as its elements, else one element: that child.
         private static bool FillEmptyList(Component component, FieldInfo field)
         {
             Type type = field.FieldType;
@@ -207,17 +237,23 @@ namespace UnityEngine
             if (current != null && current.Count > 0)
                 return true;
             GameObject child = FindOrCreateChild(component.gameObject, field.Name);
-            object value = element == typeof(GameObject) ? (object)child : element == typeof(Transform) ? child.transform : (child.GetComponent(element) ?? child.AddComponent(element));
+            var elements = new List<GameObject>();
+            for (Transform numbered; (numbered = child.transform.Find(elements.Count.ToString())) != null; )
+                elements.Add(numbered.gameObject);
+            if (elements.Count == 0)
+                elements.Add(child);
+            var values = elements.Select(e => element == typeof(GameObject) ? (object)e : element == typeof(Transform) ? e.transform : (e.GetComponent(element) ?? e.AddComponent(element))).ToList();
             if (isList)
             {
                 var list = (System.Collections.IList)Activator.CreateInstance(type);
-                list.Add(value);
+                values.ForEach(v => list.Add(v));
                 field.SetValue(component, list);
             }
             else
             {
-                Array array = Array.CreateInstance(element, 1);
-                array.SetValue(value, 0);
+                Array array = Array.CreateInstance(element, values.Count);
+                for (int i = 0; i < values.Count; ++i)
+                    array.SetValue(values[i], i);
                 field.SetValue(component, array);
             }
             return true;

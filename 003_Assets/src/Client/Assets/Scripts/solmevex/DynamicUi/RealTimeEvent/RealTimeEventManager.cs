@@ -160,7 +160,6 @@ public class RealTimeEventManager : MonoBehaviour
         lock (this)
         {
             ReadyToFireEvents.Enqueue(timeEvent);
-            timeEvent.Timer.Dispose();
             timeEvent.Timer.Stop();
 
             if (timeEvent.IsInstant)
