@@ -2,7 +2,8 @@
 // background. As in BestHTTP, the result (State, Response, Exception) and OnProgress are handed over on the frame
 // loop by HTTPUpdateDelegator; the request is an IEnumerator that a coroutine yields on, MoveNext true while in flight.
 // Every address goes through StandInServer.Rewrite (the INN_SERVER_URL rule). The request is a pending operation from
-// Send until the frame after its hand-over, so that the coroutine waiting on it has resumed when nothing is pending.
+// Send until the frame after its hand-over, so that the coroutine waiting on it has resumed when nothing is pending; a
+// request the server holds longer than two seconds (a long poll, as the chat's) stops counting as pending then.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,11 +36,14 @@ namespace BestHTTP
 
     public class HTTPRequest : IEnumerator, IDisposable
     {
+        private static readonly TimeSpan LongPoll = TimeSpan.FromSeconds(2);
         private static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
         private readonly Uri uri;
         private readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
         private bool handedOver;
+        private bool released;
+        private readonly System.Diagnostics.Stopwatch sent = new System.Diagnostics.Stopwatch();
         private int downloaded;
         private int downloadLength;
         private int reportedDownload;
@@ -82,6 +86,7 @@ namespace BestHTTP
         {
             State = HTTPRequestStates.Processing;
             PlayerLoop.BeginOperation();
+            sent.Start();
             HTTPUpdateDelegator.Add(this);
             var message = new HttpRequestMessage(MethodType == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, StandInServer.Rewrite(uri));
             if (RawData != null)
@@ -163,10 +168,13 @@ namespace BestHTTP
         // and ends the operation a frame later. Returns true when the request is through.
         internal bool Update()
         {
-            if (handedOver)
+            if (handedOver || !released && sent.Elapsed > LongPoll)
             {
-                PlayerLoop.EndOperation();
-                return true;
+                if (!released)
+                    PlayerLoop.EndOperation();
+                released = true;
+                if (handedOver)
+                    return true;
             }
             bool finished = done;
             int now = Volatile.Read(ref downloaded);
