@@ -170,6 +170,9 @@ namespace GameServer
                 request.Content = packet["Content"];
                 request.Version = packet["Version"] == null ? null : JsonSerializer.ParseJsonData<VersionInfo>(packet["Version"]);
 
+                if (MaintenanceEndTime > UTCDateTime.Now && !maintenancePaths.Contains(path))
+                    throw new Refusal(ServerFailureType.ServerIsMaintenance);
+
                 Func<Request, object> handler;
                 if (!handlers.TryGetValue(path, out handler))
                 {

@@ -15,6 +15,9 @@ namespace GameServer
         /// <summary>Protocol CRCs of the client versions this server still accepts as old ones ("OLD").</summary>
         public readonly Dictionary<long, string> OldVersions = new Dictionary<long, string>();
 
+        /// <summary>Protocol CRCs of client versions not released yet (a build in Apple's review): this server does not list them.</summary>
+        public readonly HashSet<long> UnreleasedVersions = new HashSet<long>();
+
         /// <summary>Whether the server is the one Apple's review uses.</summary>
         public bool AppleReview;
 
@@ -23,15 +26,24 @@ namespace GameServer
 
         public readonly List<LogContent> ErrorLog = new List<LogContent>();
 
+        /// <summary>The paths of the patch lists asked for, in order.</summary>
+        public readonly List<string> PatchListRequests = new List<string>();
+
+        // What the game may still ask while the server is in maintenance; it refuses the rest with ServerIsMaintenance.
+        private static readonly HashSet<string> maintenancePaths = new HashSet<string>
+        {
+            "/maintenancestatus/getstatus", "/compatibleversion/getversionsinfo", "/applereviewstatus/getstatus",
+        };
+
         private void RegisterStartHandlers()
         {
             handlers["/maintenancestatus/getstatus"] = request => MaintenanceEndTime;
             handlers["/applereviewstatus/getstatus"] = request => AppleReview;
             handlers["/compatibleversion/getversionsinfo"] = request =>
             {
-                // The client's own version is the current one; the old ones are kept as they were set.
+                // The client's own version is the current one, unless it is an old or an unreleased one.
                 var versions = new Dictionary<long, string>(OldVersions);
-                if (request.Version != null)
+                if (request.Version != null && !versions.ContainsKey(request.Version.ProtocolCRC) && !UnreleasedVersions.Contains(request.Version.ProtocolCRC))
                     versions[request.Version.ProtocolCRC] = SharedVersionNew;
                 return versions;
             };
@@ -48,7 +60,10 @@ namespace GameServer
         private string Get(string path)
         {
             if (path.EndsWith(".txt") && path.Contains("patchlist_client_"))
+            {
+                PatchListRequests.Add(path);
                 return PatchVersion + "\n";
+            }
             return null;
         }
     }

@@ -264,18 +264,20 @@ namespace UnityEngine
             Type type;
             if (componentTypes.TryGetValue(name, out type))
                 return type;
-            // As Unity loads every script assembly at start, the program folder's assemblies are loaded for a name not found yet.
+            // As Unity loads every script assembly at start, the program folder's assemblies are loaded for a name not found
+            // yet (into this assembly's load context, whose Component the types must derive from).
+            var context = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly);
             for (int pass = 0; type == null && pass < 2; ++pass)
             {
                 if (pass == 1)
                 {
                     foreach (string dll in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
                     {
-                        try { Assembly.LoadFrom(dll); }
+                        try { context.LoadFromAssemblyName(AssemblyName.GetAssemblyName(dll)); }
                         catch (Exception) { }
                     }
                 }
-                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Assembly assembly in context.Assemblies)
                 {
                     Type[] types;
                     try { types = assembly.GetTypes(); }
