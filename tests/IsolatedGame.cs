@@ -14,12 +14,13 @@ namespace Program.Tests
     public sealed class IsolatedGame : IDisposable
     {
         private readonly Context context = new Context();
+        private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
         private readonly Assembly stubs;
         private readonly object host;
 
         public IsolatedGame()
         {
-            Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("inn").FullName);
+            Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
             Call("OpenScene", "Title");
@@ -29,6 +30,7 @@ namespace Program.Tests
         public void Dispose()
         {
             context.Unload();
+            persistentData.Delete(true);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
