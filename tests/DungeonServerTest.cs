@@ -48,6 +48,7 @@ namespace Program.Tests
 
                 Enter("Scenario_01_01");
                 Assert.AreEqual(ServerFailureType.Dungeon_NoParty, s.LastFailure);
+                info.stamina = 0;
                 Enter("Scenario_01_01", hero);
                 Assert.AreEqual(ServerFailureType.NotEnoughStamina, s.LastFailure);
                 info.stamina = 50;

@@ -29,6 +29,7 @@ namespace Program.Tests
             s.RunUntil(() => login != null);
             s.Network.SetAccountID(login.AccountID);
             info = s.Server.Accounts[login.AccountID].Info;
+            info.LevelInventory.Clear();    // each test builds its own inn
         }
 
         [TearDown]

@@ -26,7 +26,7 @@ namespace Program.Tests
         {
             using (var s = new ServerStandIn())
             {
-                WithHero(s.SignUp("Erin")[0]);
+                int stamina = WithHero(s.SignUp("Erin")[0]).Info.stamina;
                 s.Network.DungeonMission.HeroDeath(Death);
                 s.Network.DungeonMission.HeroDeath(Death);
                 Assert.AreEqual(2, s.Get<Dictionary<QuestSpec.MissionTypes, int>>(s.Network.Quest.UpdateDailyStatus)[QuestSpec.MissionTypes.DeadHeroCount]);
@@ -36,7 +36,7 @@ namespace Program.Tests
                 Assert.AreEqual(new[] { 4 }, s.Get<NewWeeklyMissionStateInfo>(s.Network.Quest.ResetWeeklyMission).WeeklyMissionList);
                 Assert.AreEqual(CostType.Stamina, s.Get<QuestRewardInfo>(done => s.Network.Quest.Clear(4, done)).RewardType);
                 AccountInfo info = s.Get<AccountInfo>(s.Network.Account.Retrieve);
-                Assert.AreEqual((SharedConstants.InitialGemAmount + 10, 5, 10L), (info.cash, info.stamina, info.QuestScore));
+                Assert.AreEqual((SharedConstants.InitialGemAmount + 10, stamina + 5, 10L), (info.cash, info.stamina, info.QuestScore));
             }
         }
 

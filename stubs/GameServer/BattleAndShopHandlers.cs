@@ -97,14 +97,14 @@ namespace GameServer
             AddGoods(info, type, -amount);
         }
 
-        /// <summary>Account experience, levelled up as the client does (PlayerExpSpec: the experience of each level).</summary>
+        /// <summary>Account experience, levelled up as the client does (PlayerExpSpec: a level's row holds the experience that reaches it).</summary>
         private void GainAccountExp(AccountInfo info, int exp)
         {
             var levels = SpecRows<PlayerLevelSpec>("PlayerExpSpec_Data");
             info.exp += exp;
-            while (info.level < levels.Count && info.exp >= levels[info.level - 1].Exp)
+            while (info.level < levels.Count && info.exp >= levels[info.level].Exp)
             {
-                info.exp -= levels[info.level - 1].Exp;
+                info.exp -= levels[info.level].Exp;
                 ++info.level;
             }
         }
