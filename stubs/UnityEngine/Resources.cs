@@ -1,7 +1,8 @@
 // Stand-in for Unity (UnityEngine.Resources): what the game's Resources folders held, read from Resources/ beside the program.
 // A prefab is Resources/<path>.prefab in its plainest form: the first line lists the root's component types; each further
 // line "Child/Path: Type Type [click=Method] [inactive]" adds a child with those components, click=Method wiring its tap
-// to that method of the root's component that has it, inactive leaving it inactive (as a saved scene or prefab may);
+// to that method of the nearest component that has it (on the child, else up to the root), inactive leaving it inactive
+// (as a saved scene or prefab may);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
 // wires it to the object at Other/Path (or its component of the field's type).
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
@@ -295,7 +296,8 @@ namespace UnityEngine
         #endregion
     }
 
-    // A child's tap (the OnClick message), wired to the method of the prefab root's component that has it.
+    // A child's tap (the OnClick message), wired to the method of the nearest component that has it, on the child or up
+    // to the prefab's root (target).
     internal sealed class PrefabClick : MonoBehaviour
     {
         public GameObject target;
@@ -303,9 +305,14 @@ namespace UnityEngine
 
         private void OnClick()
         {
-            foreach (Component c in target.GetComponents<Component>())
-                if (Messages.Invoke(c, method, null))
-                    return;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.GetComponents<Component>())
+                    if (!(c is PrefabClick) && Messages.Invoke(c, method, null))
+                        return;
+                if (t.gameObject == target)
+                    break;
+            }
             Debug.LogError("No method " + method + " on " + target.name);
         }
     }
