@@ -13,4 +13,7 @@ public enum MenuItemType
     GameRoom,
     HeroInventory,
     CashShop,
+    Quest,
+    Guild,
+    HonorShop,
 }
