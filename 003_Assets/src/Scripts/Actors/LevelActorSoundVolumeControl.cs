@@ -59,6 +59,14 @@ public class LevelActorSoundVolumeControl
             return;
         }
 
+        // a door sound named for neither (a level's main sound): the door's opening and closing
+        if (soundName.Contains("Door"))
+        {
+            soundDoorOpen = soundDoorOpen ?? soundObj;
+            soundDoorClose = soundDoorClose ?? soundObj;
+            return;
+        }
+
         foreach (PickingHitBox.PickingObjectType type in System.Enum.GetValues(typeof(PickingHitBox.PickingObjectType)))
         {
             if (soundName.EndsWith("_" + type.ToString()))
