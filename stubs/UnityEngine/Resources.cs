@@ -3,6 +3,9 @@
 // line "Child/Path: Type Type [click=Method] [inactive]" adds a child with those components, click=Method wiring its tap
 // to that method of the nearest component that has it (on the child, else up to the root), inactive leaving it inactive
 // (as a saved scene or prefab may);
+// "Child/Path: prefab=Other/Prefab" puts a copy of that prefab there (a nested prefab), before any other line of the path;
+// "Path/Field: asset=Other/Prefab" sets that field to the other prefab itself (or its component of the field's type), as
+// a field may name a prefab asset (a list's row that the script instantiates);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
 // wires it to the object at Other/Path (or its component of the field's type).
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
@@ -113,6 +116,11 @@ namespace UnityEngine
                     leftNull.Add(childPath);
                     continue;
                 }
+                if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("asset="))
+                {
+                    links[childPath] = line.Substring(colon + 1).Trim();
+                    continue;
+                }
                 if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("@"))
                 {
                     links[childPath] = line.Substring(colon + 1).Trim().Substring(1);
@@ -126,6 +134,10 @@ namespace UnityEngine
                     if (token == "inactive")
                     {
                         child.SetActive(false);
+                    }
+                    else if (token.StartsWith("prefab="))
+                    {
+                        child = NestPrefab(child, token.Substring("prefab=".Length));
                     }
                     else if (token.StartsWith("click="))
                     {
@@ -145,6 +157,24 @@ namespace UnityEngine
 
             prefabs[path] = root;
             return root;
+        }
+
+        // Puts a copy of the other prefab's tree in the new child's place, under the child's name.
+        private static GameObject NestPrefab(GameObject child, string path)
+        {
+            GameObject nested = LoadPrefab(path);
+            if (nested == null)
+                throw new InvalidOperationException("No prefab " + path + " to nest at " + child.name);
+            var map = new Dictionary<Object, Object>();
+            GameObject copy = nested.CloneTree(map);
+            foreach (var pair in map.ToArray())
+                if (pair.Key is Component)
+                    Object.CopySerializedFields(pair.Key, pair.Value, map);
+            copy.name = child.name;
+            Transform parent = child.transform.parent;
+            child.transform.SetParent(null, false);
+            copy.transform.SetParent(parent, false);
+            return copy;
         }
 
         private static Component AddComponent(GameObject go, string typeName, string file)
@@ -178,7 +208,9 @@ namespace UnityEngine
                 FieldInfo linked = component.GetType().GetField(link.Key.Substring(link.Key.LastIndexOf('/') + 1));
                 if (linked == null || PathIn(component.gameObject, linked.Name) != link.Key)
                     continue;
-                GameObject target = FindOrCreateChild(root, link.Value);
+                GameObject target = link.Value.StartsWith("asset=") ? LoadPrefab(link.Value.Substring("asset=".Length)) : FindOrCreateChild(root, link.Value);
+                if (target == null)
+                    throw new InvalidOperationException("No prefab " + link.Value.Substring("asset=".Length) + " for " + link.Key);
                 bool toObject = linked.FieldType == typeof(GameObject);
                 linked.SetValue(component, toObject ? (object)target : linked.FieldType == typeof(Transform) ? target.transform
                     : target.GetComponent(linked.FieldType) ?? target.AddComponent(linked.FieldType));
