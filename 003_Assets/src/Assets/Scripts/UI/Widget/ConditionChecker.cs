@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Checks a window's conditions before its action: every active cost (CheckCost) under it must be affordable.
-/// Then the target's ConditionCheckSuccessHandler is called; else the player is told which goods are missing.
+/// Checks a window's conditions before its action: every active cost (CheckCost) under it must be affordable and every
+/// other condition (ConditionBase: materials ...) must pass. Then the target's ConditionCheckSuccessHandler is called
+/// (the checker's own object when a button names none); else the player is told what is missing.
 /// </summary>
 public class ConditionChecker : MonoBehaviour
 {
@@ -18,6 +19,16 @@ public class ConditionChecker : MonoBehaviour
             }
         }
 
-        target.SendMessage("ConditionCheckSuccessHandler");
+        var conditions = GetComponentsInChildren<ConditionBase>();
+        for (int i = 0; i < conditions.Length; i++)
+        {
+            if (conditions[i].CanPass() == false)
+            {
+                conditions[i].AfterFailure();
+                return;
+            }
+        }
+
+        (target ?? gameObject).SendMessage("ConditionCheckSuccessHandler");
     }
 }
