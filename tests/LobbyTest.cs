@@ -48,8 +48,8 @@ namespace Program.Tests
 
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.That(game.Labels(), Has.Member("Title: DisplayNameLabel: Inn management"));
-                // a new inn has no blacksmith yet: its item waits for the floor
-                Assert.That(game.Labels(), Has.No.Member("Title: DisplayNameLabel: Blacksmith"));
+                // a new inn has no restaurant yet: its item waits for the floor
+                Assert.That(game.Labels(), Has.No.Member("Title: DisplayNameLabel: Restaurant"));
 
                 // The inn management window is the inn's; here it is enough that the item's action asks for it.
                 StringAssert.Contains("UiWinInnManagement.Create", LogOf(() => game.Tap("MenuItem_Library")));
