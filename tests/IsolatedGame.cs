@@ -13,13 +13,26 @@ namespace Program.Tests
     /// </summary>
     public sealed class IsolatedGame : IDisposable
     {
-        private readonly Context context = new Context();
         private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
-        private readonly Assembly stubs;
-        private readonly object host;
+        private Context context;
+        private Assembly stubs;
+        private object host;
 
         public IsolatedGame()
         {
+            Start();
+        }
+
+        /// <summary>Quits and starts again with the same PlayerPrefs: a returning player's start.</summary>
+        public void Restart()
+        {
+            context.Unload();
+            Start();
+        }
+
+        private void Start()
+        {
+            context = new Context();
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -36,6 +49,9 @@ namespace Program.Tests
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
+
+        /// <summary>Runs that many frames (for what goes on without anything pending: an event's presentation).</summary>
+        public void Wait(int frames) { Call("Wait", (int?)frames); }
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
