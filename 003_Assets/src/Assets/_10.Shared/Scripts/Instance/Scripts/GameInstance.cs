@@ -1428,13 +1428,13 @@ public class GameInstance : MonoBehaviour
         {
             switch (languageData)
             {
-                case 1:
+                case 0:
                     instance.Language = LanguageType.Eng;
                     break;
                 case 2:
                     instance.Language = LanguageType.Cht;
                     break;
-                case 0:
+                case 1:
                     instance.Language = LanguageType.Kor;
                     break;
                 case 3:
