@@ -37,6 +37,18 @@ namespace Program.Tests
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
+        public void AddComponent(string typeName)
+        {
+            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
+            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
+            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
+            Call("Wait", (object)null);
+        }
+
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
         /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
@@ -56,7 +68,8 @@ namespace Program.Tests
                 return host.GetType().GetMethod(method).Invoke(host, args);
         }
 
-        // Loads the program's own assemblies anew from the test's folder; the framework's are shared.
+        // Loads the program's own assemblies anew from the test's folder; the framework's (and NUnit, so that a test's type
+        // asserts into the running test) are shared.
         private sealed class Context : AssemblyLoadContext
         {
             public Context() : base(true)
@@ -66,7 +79,7 @@ namespace Program.Tests
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+                return File.Exists(path) && name.Name != "nunit.framework" ? LoadFromAssemblyPath(path) : null;
             }
         }
     }

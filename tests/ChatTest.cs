@@ -1,0 +1,243 @@
+using System.Collections.Generic;
+using System.Linq;
+using ChatServer.Client;
+using ChatServer.Client.Base.RawClients;
+using ChatServer.Definition.Packet;
+using gartaVel.Engine.Serialize.SerializerWrapper.LitJson;
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Types;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Program.Tests
+{
+    /// <summary>The chat from the main UI: the chat bar opens the chat window of a new account, signed in to the chat server.</summary>
+    [TestFixture]
+    public class ChatTest
+    {
+        private const string Window = "M01.WinChat(Clone): ";
+
+        [Test]
+        public void TheGameSignsInToChatAfterItsLogin()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                // The chat server's user data gives the channel: the first of the account's language.
+                Assert.That(game.Labels(), Has.Member(Window + "ChannelTextLabel: Channel 1"));
+                Assert.That(game.Labels(), Has.Member(Window + "CurrentSelectedButtonLabel: ENG"));
+                Assert.AreEqual(1f, game.TimeScale);
+            }
+        }
+
+        [Test]
+        public void AMessageGoesToTheChannelAndOthersComeBackThroughTheLongPoll()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                var bob = new OtherPlayer(s, "Bob");
+                Say(game, "hello Bob");
+                Assert.That(game.Labels(), Has.Member(Window + "MessageText: Innkeeper (me): hello Bob"));
+                bob.WaitFor(s, game, 1);
+                Assert.AreEqual("Innkeeper", bob.Received[0].SenderName);
+                Assert.AreEqual("hello Bob", bob.Received[0].MessageParameters["message"]);
+
+                bob.Say(s, "hi Innkeeper");
+                WaitForLabel(s, game, Window + "MessageText: Bob: hi Innkeeper");
+            }
+        }
+
+        [Test]
+        public void ABannedWordShowsFilteredAndAnEmptyMessageIsNotSent()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                var bob = new OtherPlayer(s, "Bob");
+                Say(game, "what the Shit");
+                Assert.That(game.Labels(), Has.Member(Window + "MessageText: Innkeeper (me): what the ♡♡♡♡"));
+                Say(game, "   ");
+                Say(game, "sorry");
+                bob.WaitFor(s, game, 2);
+                CollectionAssert.AreEqual(new[] { "what the Shit", "sorry" }, bob.Received.Select(m => m.MessageParameters["message"]));
+
+                bob.Say(s, "bitch please");
+                WaitForLabel(s, game, Window + "MessageText: Bob: ♡♡♡♡♡ please");
+            }
+        }
+
+        [Test]
+        public void ChangingChannelMovesToItsMessages()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                ChangeChannel(game, "7");
+                Assert.That(game.Labels(), Has.Member(Window + "ChannelTextLabel: Channel 7"));
+                Assert.That(game.Labels(), Has.Member(Window + "MessageText: [ff9c00][Notice] You are in channel 7 (ENG).[-]"));
+
+                var bob = new OtherPlayer(s, "Bob");
+                bob.Say(s, "anyone on channel 1?");
+                bob.ChangeChannel(s, 7);
+                bob.Say(s, "hi on channel 7");
+                WaitForLabel(s, game, Window + "MessageText: Bob: hi on channel 7");
+                Assert.That(game.Labels(), Has.No.Member(Window + "MessageText: Bob: anyone on channel 1?"));
+            }
+        }
+
+        [Test]
+        public void AChannelPastTheLastIsRefused()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                ChangeChannel(game, "200");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Channels go from 0 to 199."));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.That(game.Labels(), Has.Member(Window + "ChannelTextLabel: Channel 1"));
+            }
+        }
+
+        [Test]
+        public void AGameEventShowsInChat()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                var bob = new OtherPlayer(s, "Bob");
+                game.AddComponent(typeof(HeroHiredInCashShop).FullName);
+                Assert.That(game.Labels(), Has.Member(Window + "MessageText: Innkeeper (me): Innkeeper hired Ellicksana (Cash Shop)."));
+                bob.WaitFor(s, game, 1);
+                Assert.AreEqual("take_hero", bob.Received[0].MessageType);
+                Assert.AreEqual("Ellicksana_01", bob.Received[0].MessageParameters["hero_unique_name"]);
+            }
+        }
+
+        [Test]
+        public void TheFirstCommitsChatApiTestPassesAgainstTheStandIn()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                int asserts = TestContext.CurrentContext.AssertCount;
+                game.AddComponent("ChatAPITest");
+                for (int i = 0; i < 100 && TestContext.CurrentContext.AssertCount < asserts + 3; ++i)
+                    game.Wait(10);
+                Assert.AreEqual(asserts + 3, TestContext.CurrentContext.AssertCount, "both echoes answered");
+                Assert.AreEqual(1f, game.TimeScale);
+            }
+        }
+
+        /// <summary>A hero hired in the cash shop, as the shop's gacha result reports it to chat.</summary>
+        public class HeroHiredInCashShop : MonoBehaviour
+        {
+            private void Start()
+            {
+                GameInstance.Instance.Chat.GeneralChannel.NoticeTakedHero(GameInstance.Instance.HeroSpec.FindByName("Ellicksana_01"), "cash_shop");
+            }
+        }
+
+        private static void OpenChat(IsolatedGame game, string name)
+        {
+            TitleTest.NewAccount(game, name);
+            Assert.IsTrue(game.Tap("ChatButton"));
+        }
+
+        private static void Say(IsolatedGame game, string text)
+        {
+            Assert.IsTrue(game.Type("ChatTextInput", text));
+            Assert.IsTrue(game.Tap("SendButton"));
+        }
+
+        private static void ChangeChannel(IsolatedGame game, string channel)
+        {
+            Assert.IsTrue(game.Tap("ChangeChannelButton"));
+            Say(game, channel);
+        }
+
+        // Runs the game and the test's own loop (the other player's) until the label shows.
+        private static void WaitForLabel(ServerStandIn s, IsolatedGame game, string label)
+        {
+            for (int i = 0; i < 300 && !game.Labels().Contains(label); ++i)
+            {
+                game.Wait(5);
+                PlayerLoop.RunFrame();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.That(game.Labels(), Has.Member(label));
+        }
+
+        /// <summary>Another player on chat: a game account signed in to the chat server through the project's ChatAPI.</summary>
+        private sealed class OtherPlayer
+        {
+            public readonly List<ReceiveMessagePacket> Received = new List<ReceiveMessagePacket>();
+            private readonly ChatAPI chat;
+            private readonly string name;
+
+            public OtherPlayer(ServerStandIn s, string name)
+            {
+                this.name = name;
+                AccountInfo info = ServerCalls.SignIn(s, name);
+                chat = new ChatAPI(Channel(), Channel(), new LitJsonSerializerWrapper(), (status, content) => FailoverActions.Quit);
+                bool signedIn = false;
+                chat.Auth.Login(PlatformTypes.Test, "token-" + name, info.userId.ToString(), name, LanguageType.English, halt => signedIn = halt == null);
+                s.RunUntil(() => signedIn);
+                Poll();
+            }
+
+            public void Say(ServerStandIn s, string text)
+            {
+                bool sent = false;
+                chat.GeneralChannel.SendMessage(new SendMessagePacket
+                {
+                    SenderName = name,
+                    MessageType = "general_message",
+                    MessageParameters = new Dictionary<string, string> { { "message", text } },
+                }, halt => sent = true);
+                s.RunUntil(() => sent);
+            }
+
+            public void ChangeChannel(ServerStandIn s, int channel)
+            {
+                bool changed = false;
+                chat.GeneralChannel.ChangeChannel(channel, (done, halt) => changed = done);
+                s.RunUntil(() => changed);
+            }
+
+            public void WaitFor(ServerStandIn s, IsolatedGame game, int count)
+            {
+                for (int i = 0; i < 300 && Received.Count < count; ++i)
+                {
+                    game.Wait(5);
+                    PlayerLoop.RunFrame();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Assert.AreEqual(count, Received.Count);
+            }
+
+            private void Poll()
+            {
+                chat.LongPollingChannel.GetMessage((messages, halt) =>
+                {
+                    if (messages != null)
+                        Received.AddRange(messages.GeneralChannelMessages);
+                    Poll();
+                });
+            }
+
+            private static WebClient Channel()
+            {
+                var channel = new GameObject("ChatChannel").AddComponent<WebClient>();
+                channel.ServerUrl = "http://chatserver.example";
+                return channel;
+            }
+        }
+    }
+}
