@@ -1441,7 +1441,7 @@ public class GameInstance : MonoBehaviour
                     instance.Language = LanguageType.Jpn;
                     break;
                 case 4:
-                    instance.Language = LanguageType.Ger;
+                    instance.Language = LanguageType.Indonesian;
                     break;
                 default:
                     break;
