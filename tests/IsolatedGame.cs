@@ -14,12 +14,20 @@ namespace Program.Tests
     public sealed class IsolatedGame : IDisposable
     {
         private readonly Context context = new Context();
-        private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
+        private readonly DirectoryInfo persistentData;
+        private readonly bool ownsPersistentData;
         private readonly Assembly stubs;
         private readonly object host;
 
-        public IsolatedGame()
+        public IsolatedGame() : this(null)
         {
+        }
+
+        /// <summary>A next start on the same device: with the PlayerPrefs folder of an earlier start (which keeps it).</summary>
+        public IsolatedGame(IsolatedGame earlier)
+        {
+            persistentData = earlier != null ? earlier.persistentData : Directory.CreateTempSubdirectory("inn");
+            ownsPersistentData = earlier == null;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -30,24 +38,13 @@ namespace Program.Tests
         public void Dispose()
         {
             context.Unload();
-            persistentData.Delete(true);
+            if (ownsPersistentData)
+                persistentData.Delete(true);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
-
-        /// <summary>Runs that many frames.</summary>
-        public void Wait(int frames) { Call("Wait", (object)frames); }
-
-        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
-        public void AddComponent(string typeName)
-        {
-            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
-            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
-            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
-            Call("Wait", (object)null);
-        }
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
@@ -59,6 +56,18 @@ namespace Program.Tests
         {
             var windows = (IEnumerable<KeyValuePair<string, List<string>>>)Call("Show");
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
+        }
+
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
+        public void AddComponent(string typeName)
+        {
+            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
+            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
+            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
+            Call("Wait", (object)null);
         }
 
         // Type names the framework resolves (as a TypeConverter attribute's) resolve in the game's context too.

@@ -1,4 +1,7 @@
+using System.Linq;
+using Assets._02.Scripts.InnCustomizing.FloorReinforces.UI;
 using NUnit.Framework;
+using UnityEngine;
 
 namespace Program.Tests
 {
@@ -6,6 +9,193 @@ namespace Program.Tests
     [TestFixture]
     public class TitleTest
     {
+        private const string CreateWindow = "WinCreateACcount(Clone): ";
+
+        [Test]
+        public void TheSecondStartLogsInAsTheSameAccount()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewAccount(game, "Innkeeper");
+                using (var again = new IsolatedGame(game))
+                {
+                    Assert.IsTrue(again.Tap("TouchTheScreenTexture"));
+                    for (int i = 0; i < 100 && !again.Labels().Contains("Title: AccountNameLabel: Innkeeper"); ++i)
+                        again.Wait(30);
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: Innkeeper"));
+                    Assert.That(again.Labels(), Has.No.Member(CreateWindow + "TitleLabel: Create Account"));
+                    Assert.AreEqual(1, s.Server.Accounts.Count);
+                }
+            }
+        }
+
+        [Test]
+        public void ANameIsRefusedWhenEmptyBannedMalformedOrTaken()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerCalls.SignIn(s, "Barkeep");
+                game.Tap("TouchTheScreenTexture");
+                game.Tap("GuestButton");
+                game.Tap("OkButton");
+                Refused(game, "  ", "Please enter a name.");
+                Refused(game, "Shitlord", "That name cannot be used.");
+                Refused(game, "Inn keeper", "That name cannot be used.");
+                Refused(game, "barkeep", "That name is already taken.");
+                Assert.AreEqual(1, s.Server.Accounts.Count);
+                Assert.That(game.Labels(), Has.Member(CreateWindow + "TitleLabel: Create Account"));
+            }
+        }
+
+        [Test]
+        public void TheLanguageChosenOnTheTitleIsTheNextStartsLanguage()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                Assert.IsTrue(game.Tap("ChangeLanguaugeButtonObject"));
+                Assert.That(game.Labels(), Has.Member("WinLangSettingPopup(Clone): TitleLabel: Settings"));
+                Assert.IsTrue(game.Tap("LanguageSprites/1"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: 언어 설정을 변경하기 위해 게임을 재시작해주세요."));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.QuitRequested);
+
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    again.Tap("GuestButton");
+                    again.Tap("OkButton");
+                    Assert.That(again.Labels(), Has.Member(CreateWindow + "TitleLabel: 계정 만들기"));
+                    Assert.IsTrue(again.Type("NameInput", "Innkeeper"));
+                    Assert.AreEqual("Korean", s.Server.Accounts.Values.Single().Info.language);
+                }
+            }
+        }
+
+        [Test]
+        public void ASignInThePlatformRefusesSaysSo()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                foreach (string button in new[] { "GoogleButton", "FacebookButton" })
+                {
+                    Assert.IsTrue(game.Tap("TouchTheScreenTexture"));
+                    Assert.IsTrue(game.Tap(button));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: Could not sign in to the account. Please try again."), button);
+                    Assert.IsTrue(game.Tap("OkButton"));
+                }
+                Assert.IsTrue(game.Tap("TouchTheScreenTexture"));
+                Assert.IsTrue(game.Tap("GuestButton"), "the login choice again");
+                Assert.IsEmpty(s.Server.Accounts);
+            }
+        }
+
+        [Test]
+        public void TheAccountChangesItsName()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewAccount(game, "Innkeeper");
+                game.AddComponent(typeof(ChangeNameButton).FullName);
+                Assert.That(game.Labels(), Has.Member("WinPopupChangeUserName(Clone): TitleLabel: Change Name"));
+                Assert.IsTrue(game.Type("UserNameInput", "Barkeep"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Changing the name costs gems. Change it?"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Barkeep"));
+                Assert.That(game.Labels().Where(l => l.StartsWith("WinPopupChangeUserName")), Is.Empty, "the window closes");
+                Assert.AreEqual("Barkeep", s.Server.Accounts.Values.Single().Info.name);
+            }
+        }
+
+        [Test]
+        public void ANewNameIsRefusedWhenBannedOrTaken()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerCalls.SignIn(s, "Barkeep");
+                NewAccount(game, "Innkeeper");
+                game.AddComponent(typeof(ChangeNameButton).FullName);
+                Assert.IsTrue(game.Type("UserNameInput", "BitchKing"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: That name cannot be used."));
+                Assert.IsTrue(game.Tap("OkButton"));
+
+                Assert.IsTrue(game.Type("UserNameInput", "BARKEEP"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: That name is already taken."));
+                Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Innkeeper"));
+                Assert.That(s.Server.Accounts.Values.Select(a => a.Info.name), Is.EquivalentTo(new[] { "Barkeep", "Innkeeper" }));
+            }
+        }
+
+        [Test]
+        public void LinkingWithoutAPlatformSignInDoesNothing()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewAccount(game, "Innkeeper");
+                game.AddComponent(typeof(SettingButton).FullName);
+                var before = game.Labels();
+                // The sign-in stand-ins report no one signed in: the code asks nothing and shows nothing (it has no message for it).
+                Assert.IsTrue(game.Tap("SocialButton"));
+                Assert.IsTrue(game.Tap("FBButton"));
+                CollectionAssert.AreEqual(before, game.Labels());
+                Assert.AreEqual("DEV:" + s.Server.Accounts.Values.Single().AccessToken, s.Server.Accounts.Keys.Single());
+            }
+        }
+
+        [Test]
+        public void DeletingTheAccountStartsTheNextStartAnew()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewAccount(game, "Innkeeper");
+                game.AddComponent(typeof(SettingButton).FullName);
+                Assert.IsTrue(game.Tap("DeleteButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Delete this account and all its progress?"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The account has been deleted. The game will close."));
+                Assert.IsEmpty(s.Server.Accounts);
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.QuitRequested);
+
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    Assert.IsTrue(again.Tap("GuestButton"), "the login choice: the device's account is gone");
+                    again.Tap("OkButton");
+                    Assert.That(again.Labels(), Has.Member(CreateWindow + "TitleLabel: Create Account"));
+                }
+            }
+        }
+
+        /// <summary>The inn menu's setting button (InnMenu.OnClickSettingButton, area G's): opens the options window.</summary>
+        public class SettingButton : MonoBehaviour
+        {
+            private void Start()
+            {
+                UiWinSettingPopup.Create();
+            }
+        }
+
+        /// <summary>The change-name button of the inn management's user info tab (area L's window).</summary>
+        public class ChangeNameButton : MonoBehaviour
+        {
+            private void Start()
+            {
+                gameObject.AddComponent<UiWinInnManagementUserInfoTab>().OnChangeUserNameButtonClicked();
+            }
+        }
+
         /// <summary>A new guest account of that name, at the main UI with the day's attendance calendar closed.</summary>
         public static void NewAccount(IsolatedGame game, string name)
         {
@@ -13,14 +203,26 @@ namespace Program.Tests
             Assert.IsTrue(game.Tap("GuestButton"));
             Assert.IsTrue(game.Tap("OkButton"));
             Assert.IsTrue(game.Type("NameInput", name));
-            // The loading may outlast the host's wait: the calendar is waited for.
+            WaitForMainUi(game);
+            Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: " + name));
+        }
+
+        // The loading may outlast the host's wait: the day's calendar, its end, is waited for and closed.
+        private static void WaitForMainUi(IsolatedGame game)
+        {
             for (int i = 0; i < 100 && !game.Tap("CloseButton"); ++i)
             {
                 game.Wait(30);
                 System.Threading.Thread.Sleep(20);
             }
-            Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: " + name));
             Assert.That(game.Labels(), Has.No.Member("WinAttendCalendar(Clone): DayLabel: 1"));
+        }
+
+        private static void Refused(IsolatedGame game, string name, string message)
+        {
+            Assert.IsTrue(game.Type("NameInput", name));
+            Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: " + message), name);
+            Assert.IsTrue(game.Tap("OkButton"));
         }
     }
 }
