@@ -43,6 +43,7 @@ namespace Program.Tests
                 Refused(game, "  ", "Please enter a name.");
                 Refused(game, "Shitlord", "That name cannot be used.");
                 Refused(game, "Inn keeper", "That name cannot be used.");
+                Refused(game, new string('n', 25), "That name cannot be used.");
                 Refused(game, "barkeep", "That name is already taken.");
                 Assert.AreEqual(1, s.Server.Accounts.Count);
                 Assert.That(game.Labels(), Has.Member(CreateWindow + "TitleLabel: Create Account"));
@@ -142,7 +143,7 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 NewAccount(game, "Innkeeper");
-                game.AddComponent(typeof(SettingButton).FullName);
+                Assert.IsTrue(game.Tap("SettingButton"));
                 var before = game.Labels();
                 // The sign-in stand-ins report no one signed in: the code asks nothing and shows nothing (it has no message for it).
                 Assert.IsTrue(game.Tap("SocialButton"));
@@ -159,7 +160,7 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 NewAccount(game, "Innkeeper");
-                game.AddComponent(typeof(SettingButton).FullName);
+                Assert.IsTrue(game.Tap("SettingButton"));
                 Assert.IsTrue(game.Tap("DeleteButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Delete this account and all its progress?"));
                 Assert.IsTrue(game.Tap("OkButton"));
@@ -175,15 +176,6 @@ namespace Program.Tests
                     again.Tap("OkButton");
                     Assert.That(again.Labels(), Has.Member(CreateWindow + "TitleLabel: Create Account"));
                 }
-            }
-        }
-
-        /// <summary>The inn menu's setting button (InnMenu.OnClickSettingButton, area G's): opens the options window.</summary>
-        public class SettingButton : MonoBehaviour
-        {
-            private void Start()
-            {
-                UiWinSettingPopup.Create();
             }
         }
 
