@@ -13,26 +13,21 @@ namespace Program.Tests
     /// </summary>
     public sealed class IsolatedGame : IDisposable
     {
-        private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
-        private Context context;
-        private Assembly stubs;
-        private object host;
+        private readonly Context context = new Context();
+        private readonly DirectoryInfo persistentData;
+        private readonly bool ownsPersistentData;
+        private readonly Assembly stubs;
+        private readonly object host;
 
-        public IsolatedGame()
+        public IsolatedGame() : this(null)
         {
-            Start();
         }
 
-        /// <summary>Quits and starts again with the same PlayerPrefs: a returning player's start.</summary>
-        public void Restart()
+        /// <summary>A next start on the same device: with the PlayerPrefs folder of an earlier start (which keeps it).</summary>
+        public IsolatedGame(IsolatedGame earlier)
         {
-            context.Unload();
-            Start();
-        }
-
-        private void Start()
-        {
-            context = new Context();
+            persistentData = earlier != null ? earlier.persistentData : Directory.CreateTempSubdirectory("inn");
+            ownsPersistentData = earlier == null;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -43,15 +38,13 @@ namespace Program.Tests
         public void Dispose()
         {
             context.Unload();
-            persistentData.Delete(true);
+            if (ownsPersistentData)
+                persistentData.Delete(true);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
-
-        /// <summary>Runs that many frames (for what goes on without anything pending: an event's presentation).</summary>
-        public void Wait(int frames) { Call("Wait", (int?)frames); }
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
@@ -65,6 +58,18 @@ namespace Program.Tests
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
+        public void AddComponent(string typeName)
+        {
+            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
+            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
+            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
+            Call("Wait", (object)null);
+        }
+
         // Type names the framework resolves (as a TypeConverter attribute's) resolve in the game's context too.
         private object Call(string method, params object[] args)
         {
@@ -72,7 +77,8 @@ namespace Program.Tests
                 return host.GetType().GetMethod(method).Invoke(host, args);
         }
 
-        // Loads the program's own assemblies anew from the test's folder; the framework's are shared.
+        // Loads the program's own assemblies anew from the test's folder; the framework's (and NUnit, so that a test's type
+        // asserts into the running test) are shared.
         private sealed class Context : AssemblyLoadContext
         {
             public Context() : base(true)
@@ -82,7 +88,7 @@ namespace Program.Tests
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+                return File.Exists(path) && name.Name != "nunit.framework" ? LoadFromAssemblyPath(path) : null;
             }
         }
     }
