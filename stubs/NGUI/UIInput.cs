@@ -1,5 +1,5 @@
 // Stand-in for NGUI (UIInput): a text field that keeps its value, keyboard type and selection, and raises onSubmit when
-// its text is submitted (Submit, as NGUI does on the return key). No keyboard is shown.
+// its text is submitted (Submit, as NGUI does on the return key), showing its value in its label. No keyboard is shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +11,7 @@ public class UIInput : MonoBehaviour
         NumberPad = 4,
     }
 
+    public UILabel label;
     public KeyboardType keyboardType = KeyboardType.Default;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
@@ -20,7 +21,12 @@ public class UIInput : MonoBehaviour
     public string value
     {
         get { return mValue; }
-        set { mValue = value ?? ""; }
+        set
+        {
+            mValue = value ?? "";
+            if (label != null)
+                label.text = mValue;
+        }
     }
 
     public bool isSelected
