@@ -4,7 +4,8 @@
 // to that method of the nearest component that has it (on the child, else up to the root), inactive leaving it inactive
 // (as a saved scene or prefab may);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
-// wires it to the object at Other/Path (or its component of the field's type).
+// wires it to the object at Other/Path (or its component of the field's type); "Path/Field: =Value" sets that serialized
+// field (a number, enum member, string or bool) of the component at Path, as the inspector did.
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
 // the inspector would have: to a component of its type on the object or above it, else to a new child named after the
 // field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
@@ -104,6 +105,7 @@ namespace UnityEngine
 
             var leftNull = new HashSet<string>();
             var links = new Dictionary<string, string>();
+            var values = new Dictionary<string, string>();
             foreach (string line in lines.Skip(1))
             {
                 int colon = line.IndexOf(':');
@@ -111,6 +113,11 @@ namespace UnityEngine
                 if (colon >= 0 && line.Substring(colon + 1).Trim() == "null")
                 {
                     leftNull.Add(childPath);
+                    continue;
+                }
+                if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("="))
+                {
+                    values[childPath] = line.Substring(colon + 1).Trim().Substring(1);
                     continue;
                 }
                 if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("@"))
@@ -142,6 +149,8 @@ namespace UnityEngine
 
             foreach (Component component in built)
                 FillNullFields(component, leftNull, links, root);
+            foreach (var value in values)
+                SetValue(root, value.Key, value.Value, file);
 
             prefabs[path] = root;
             return root;
@@ -214,6 +223,24 @@ namespace UnityEngine
                 object value = isGameObject ? (object)child : type == typeof(Transform) ? child.transform : (child.GetComponent(type) ?? child.AddComponent(type));
                 field.SetValue(component, value);
             }
+        }
+
+        // Sets the field at "A/B/Field" (of a component on A/B) to the value written.
+        private static void SetValue(GameObject root, string fieldPath, string value, string file)
+        {
+            int slash = fieldPath.LastIndexOf('/');
+            GameObject owner = slash < 0 ? root : FindOrCreateChild(root, fieldPath.Substring(0, slash));
+            string name = fieldPath.Substring(slash + 1);
+            foreach (Component component in owner.GetComponents<Component>())
+            {
+                FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (field == null)
+                    continue;
+                Type type = field.FieldType;
+                field.SetValue(component, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+                return;
+            }
+            throw new InvalidOperationException("No field " + fieldPath + " in " + file);
         }
 
         // The path of a field's child under the prefab's root ("A/B/Field").
