@@ -59,16 +59,27 @@ namespace Example
                 System.Threading.Thread.Sleep(1);
         }
 
-        /// <summary>The active object of that name (or path A/B/C); the newest one when several have it.</summary>
+        /// <summary>
+        /// The active object of that name (or path A/B/C); the newest one when several have it, or with "NAME#N" the N-th
+        /// of them, oldest first (as the items of a list).
+        /// </summary>
         public GameObject Find(string name)
         {
-            GameObject found = null;
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out nth))
+                nth = 0;
+            else
+                name = name.Substring(0, hash);
+            var found = new List<GameObject>();
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
-                if (Path(t).EndsWith("/" + name.TrimStart('/')) && (found == null || t.gameObject.GetInstanceID() > found.GetInstanceID()))
-                    found = t.gameObject;
+                if (Path(t).EndsWith("/" + name.TrimStart('/')))
+                    found.Add(t.gameObject);
             }
-            return found;
+            found.Sort((a, b) => a.GetInstanceID().CompareTo(b.GetInstanceID()));
+            if (nth > 0)
+                return nth <= found.Count ? found[nth - 1] : null;
+            return found.LastOrDefault();
         }
 
         public bool Tap(string name)
