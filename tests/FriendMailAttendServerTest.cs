@@ -146,6 +146,24 @@ namespace Program.Tests
         }
 
         [Test]
+        public void TheNextDaysItemRewardComesInAMailOfTheItemMailbox()
+        {
+            using (var s = new ServerStandIn())
+            {
+                ServerAccount account = s.SignUp("Erin")[0];
+                s.Get<AttendInfo>(s.Network.AttendCheck.UpdateAndGet);
+                s.Do(s.Network.AttendCheck.TrySendRewardMail);
+                account.Attend.NextCheckTime = UTCDateTime.Now;
+                Assert.AreEqual(2, s.Get<AttendInfo>(s.Network.AttendCheck.UpdateAndGet).RewardList.Count);
+                Assert.IsNull(s.Do(s.Network.AttendCheck.TrySendRewardMail));
+
+                ServerMail item = account.Mails.Single(m => m.View.MailType == GameServer.Server.AttendRewardMail + GameServer.Server.ItemMailSuffix);
+                Assert.AreEqual(MailActionTypes.IssueMiscItemAction, item.Action);
+                Assert.AreEqual((1000004, 3), (((IssueMiscItemResult)item.Content).BaseItemIndex, ((IssueMiscItemResult)item.Content).Count));
+            }
+        }
+
+        [Test]
         public void MailboxItemTakenOnceAndAMailDeleted()
         {
             using (var s = new ServerStandIn())

@@ -49,6 +49,9 @@ namespace Program.Tests
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
 
+        /// <summary>Runs frames until nothing has been pending for a while (as the host's wait).</summary>
+        public void Wait() { Call("Wait", (object)null); }
+
         // Type names the framework resolves (as a TypeConverter attribute's) resolve in the game's context too.
         private object Call(string method, params object[] args)
         {

@@ -57,6 +57,9 @@ namespace GameServer
         public const string FriendRequestMail = "FriendRequest";
         public const string FriendShipPointMail = "FriendShipPoint";
         public const string AttendRewardMail = "AttendReward";
+        // A reward of an item or a hero comes in a mail of its type with this suffix: a mail of the item mailbox, whose
+        // window shows one at a time, so that "take all" (the gift mails) leaves it.
+        public const string ItemMailSuffix = "Item";
 
         private const int MailKeepDays = 30;
         private long lastMailID;
@@ -184,7 +187,7 @@ namespace GameServer
                 HeroSpec hero = MailAndQuestSpecs.All<HeroSpec>("HeroSpec_Data").FirstOrDefault(h => h.ActorType == ActorType.Hero && h.Grade == heroGrade);
                 if (hero == null)
                     throw new Refusal(ServerFailureType.NoSpec, "no hero of grade " + heroGrade);
-                SendMail(to, mailType, null, MailActionTypes.IssueHeroAction, new[] { NewHero(to, hero.UniqueName) },
+                SendMail(to, mailType + ItemMailSuffix, null, MailActionTypes.IssueHeroAction, new[] { NewHero(to, hero.UniqueName) },
                     new Dictionary<string, string> { { "hero_unique_name", hero.UniqueName } });
                 return;
             }
@@ -194,10 +197,10 @@ namespace GameServer
                 throw new Refusal(ServerFailureType.NoSpec, "no item " + itemKind + " " + rarity);
             var parameters = new Dictionary<string, string> { { "baseitemindex", item.UniqueIndex.ToString() }, { "count", count.ToString() } };
             if (IsEquipment(item))
-                SendMail(to, mailType, null, MailActionTypes.IssueEquipmentItemAction,
+                SendMail(to, mailType + ItemMailSuffix, null, MailActionTypes.IssueEquipmentItemAction,
                     Enumerable.Range(0, Math.Max(1, count)).Select(i => NewItem(to, item.UniqueIndex, 1)).ToArray(), parameters);
             else
-                SendMail(to, mailType, null, MailActionTypes.IssueMiscItemAction,
+                SendMail(to, mailType + ItemMailSuffix, null, MailActionTypes.IssueMiscItemAction,
                     new IssueMiscItemResult { BaseItemIndex = item.UniqueIndex, Count = count }, parameters);
         }
 
