@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ConditionChecker : MonoBehaviour
 {
+    // A button's tap wired to the checker: the window it is on is the target.
+    public void CheckConditions()
+    {
+        CheckConditions(gameObject);
+    }
+
     public void CheckConditions(GameObject target)
     {
         var costs = GetComponentsInChildren<CheckCost>();
