@@ -14,12 +14,20 @@ namespace Program.Tests
     public sealed class IsolatedGame : IDisposable
     {
         private readonly Context context = new Context();
-        private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
+        private readonly DirectoryInfo persistentData;
+        private readonly bool ownsPersistentData;
         private readonly Assembly stubs;
         private readonly object host;
 
-        public IsolatedGame()
+        public IsolatedGame() : this(null)
         {
+        }
+
+        /// <summary>A next start on the same device: with the PlayerPrefs folder of an earlier start (which keeps it).</summary>
+        public IsolatedGame(IsolatedGame earlier)
+        {
+            persistentData = earlier != null ? earlier.persistentData : Directory.CreateTempSubdirectory("inn");
+            ownsPersistentData = earlier == null;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -30,17 +38,29 @@ namespace Program.Tests
         public void Dispose()
         {
             context.Unload();
-            persistentData.Delete(true);
+            if (ownsPersistentData)
+                persistentData.Delete(true);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
 
+        /// <summary>Runs frames until nothing has been pending for a while (as the host's wait).</summary>
+        public void Wait() { Call("Wait", (object)null); }
+
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
         /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
         public float TimeScale { get { return (float)stubs.GetType("UnityEngine.Time").GetProperty("timeScale").GetValue(null); } }
+
+        /// <summary>The sprite name of the active object of that name (its UISprite).</summary>
+        public string SpriteName(string name)
+        {
+            object target = Call("Find", name);
+            object sprite = target.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(target, new object[] { stubs.GetType("UISprite") });
+            return (string)sprite.GetType().GetProperty("spriteName").GetValue(sprite);
+        }
 
         /// <summary>The visible labels as "Window: Label: text".</summary>
         public List<string> Labels()

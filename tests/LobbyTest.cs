@@ -11,11 +11,20 @@ namespace Program.Tests
         // A new user's start, up to the main UI with the attendance calendar closed.
         private static void StartAsNewUser(IsolatedGame game)
         {
-            game.Tap("TouchTheScreenTexture");
+            TapWhenThere(game, "TouchTheScreenTexture");
             game.Tap("GuestButton");
             game.Tap("OkButton");
             game.Type("NameInput", "Innkeeper");
-            Assert.IsTrue(game.Tap("CloseButton"), "the attendance calendar over the main UI");
+            TapWhenThere(game, "CloseButton");
+        }
+
+        // A request slower than the host's idle time (a busy machine) may end its wait before the object comes.
+        private static void TapWhenThere(IsolatedGame game, string name)
+        {
+            bool tapped = false;
+            for (int i = 0; i < 5 && !(tapped = game.Tap(name)); ++i)
+                game.Wait();
+            Assert.IsTrue(tapped, name);
         }
 
         // What the game prints (its log, with the stack of an exception) while the action runs.
@@ -84,6 +93,62 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("AttendCheckButton"));
                 Assert.That(game.Labels(), Has.Member("WinAttendCalendar(Clone): BonusLabel: Log in every day to collect the rewards."));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+        private const string Selected = "ui_img_button_divide";
+
+        [Test]
+        public void OptionsAreSavedAndReadBackOnTheNextStart()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAsNewUser(game);
+                game.Tap("MenuButton");
+                Assert.IsTrue(game.Tap("SettingButton"));
+                Assert.That(game.Labels(), Has.Member("WinSettingPopup(Clone): TitleLabel: Settings"));
+                Assert.IsTrue(game.Tap("BGMController/OFFSprite"));
+                Assert.IsTrue(game.Tap("ResolutonController/HighSprite"));
+                Assert.IsTrue(game.Tap("LanguageButton"));
+                Assert.IsTrue(game.Tap("LanguageSprites/1"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: 언어 설정을 변경하기 위해 게임을 재시작해주세요."));
+                game.Tap("OkButton");
+                Assert.IsTrue(game.QuitRequested, "the game ends for the restart");
+
+                using (var next = new IsolatedGame(game))
+                {
+                    TapWhenThere(next, "TouchTheScreenTexture");
+                    TapWhenThere(next, "MenuButton");
+                    Assert.That(next.Labels(), Has.Member("Title: DisplayNameLabel: 여관"));
+                    next.Tap("SettingButton");
+                    Assert.AreEqual(Selected, next.SpriteName("BGMController/OFFSprite"));
+                    Assert.AreEqual(Selected, next.SpriteName("EffectSoundController/ONSprite"));
+                    Assert.AreEqual(Selected, next.SpriteName("ResolutonController/HighSprite"));
+                    Assert.AreEqual(1f, next.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        [Test]
+        public void JapaneseIsNotOfferedYetAndTheCurrentLanguageNeedsNoRestart()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAsNewUser(game);
+                game.Tap("MenuButton");
+                game.Tap("SettingButton");
+                game.Tap("LanguageButton");
+                Assert.AreEqual(Selected, game.SpriteName("LanguageSprites/0"), "a new install speaks English");
+
+                game.Tap("LanguageSprites/3");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: 日本語版はすぐになります"));
+                game.Tap("OkButton");
+                Assert.AreEqual(Selected, game.SpriteName("LanguageSprites/0"));
+
+                game.Tap("LanguageSprites/0");
+                Assert.That(game.Labels(), Has.No.Some.StartsWith("WinSimpleNotification"));
+                Assert.IsFalse(game.QuitRequested);
             }
         }
     }

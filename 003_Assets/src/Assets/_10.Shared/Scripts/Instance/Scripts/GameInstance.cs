@@ -1428,20 +1428,20 @@ public class GameInstance : MonoBehaviour
         {
             switch (languageData)
             {
-                case 1:
+                case 0:
                     instance.Language = LanguageType.Eng;
                     break;
                 case 2:
                     instance.Language = LanguageType.Cht;
                     break;
-                case 0:
+                case 1:
                     instance.Language = LanguageType.Kor;
                     break;
                 case 3:
                     instance.Language = LanguageType.Jpn;
                     break;
                 case 4:
-                    instance.Language = LanguageType.Ger;
+                    instance.Language = LanguageType.Indonesian;
                     break;
                 default:
                     break;
