@@ -61,6 +61,26 @@ namespace Program.Tests
         }
 
         [Test]
+        public void ASecondStartTheSameDayChecksNothingIn()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUser.Start(game, s);
+                using (var next = new IsolatedGame(game))
+                {
+                    next.Tap("TouchTheScreenTexture");
+                    for (int i = 0; i < 5 && !next.Tap("MailButton"); ++i)
+                        next.Wait();
+                    Assert.That(next.Labels().Count(l => l.StartsWith("WinMailBox(Clone): MessageText: ")), Is.EqualTo(1), "the first day's mail only");
+                    Assert.That(next.Labels(), Has.No.Member("WinAttendCalendar(Clone): DayLabel: 1"));
+                    Assert.AreEqual(1, account.Attend.RewardList.Count);
+                    Assert.AreEqual(1f, next.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        [Test]
         public void TakeAllTakesTheGiftsAndLeavesTheItemToBeTakenOnItsOwn()
         {
             using (var s = new ServerStandIn())
