@@ -46,10 +46,21 @@ namespace Program.Tests
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
 
+        /// <summary>Runs frames until nothing has been pending for a while (as the host's wait).</summary>
+        public void Wait() { Call("Wait", (object)null); }
+
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
         /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
         public float TimeScale { get { return (float)stubs.GetType("UnityEngine.Time").GetProperty("timeScale").GetValue(null); } }
+
+        /// <summary>The sprite name of the active object of that name (its UISprite).</summary>
+        public string SpriteName(string name)
+        {
+            object target = Call("Find", name);
+            object sprite = target.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(target, new object[] { stubs.GetType("UISprite") });
+            return (string)sprite.GetType().GetProperty("spriteName").GetValue(sprite);
+        }
 
         /// <summary>The visible labels as "Window: Label: text".</summary>
         public List<string> Labels()
