@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -149,6 +150,47 @@ namespace Program.Tests
                 game.Tap("LanguageSprites/0");
                 Assert.That(game.Labels(), Has.No.Some.StartsWith("WinSimpleNotification"));
                 Assert.IsFalse(game.QuitRequested);
+            }
+        }
+        [Test]
+        public void StaminaIsShownAndRefilledWithGems()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAsNewUser(game);
+                Assert.That(game.Labels(), Has.Member("Title: StaminaLabel: 30/30"));
+                var account = s.Server.Accounts.Values.Single().Info;
+                account.stamina = 10;   // spent, as in a dungeon
+                long gems = account.cash;
+
+                Assert.IsTrue(game.Tap("BuyStaminaButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpStaminaRefillCostSelect(Clone): MessageLabel: Refill your stamina with gems or friendship points?"));
+                game.Tap("UseGemItem");
+                game.Tap("OkButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Your stamina is full again."));
+                Assert.That(game.Labels(), Has.Member("Title: StaminaLabel: 30/30"));
+                Assert.AreEqual(30, account.stamina);
+                Assert.AreEqual(gems - 100, account.cash);
+            }
+        }
+
+        [Test]
+        public void ARefillWithTooFewFriendshipPointsIsRefused()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAsNewUser(game);
+                var account = s.Server.Accounts.Values.Single().Info;
+                account.stamina = 10;
+
+                game.Tap("BuyStaminaButton");
+                game.Tap("UseFriendshipItem");
+                game.Tap("OkButton");
+                // The client checks nothing itself; the server's refusal ends in the game's error message.
+                Assert.That(game.Labels(), Has.Member("WinErrorNotification(Clone): MessageLabel: A problem occurred. Please restart the game."));
+                Assert.AreEqual(10, account.stamina);
             }
         }
     }

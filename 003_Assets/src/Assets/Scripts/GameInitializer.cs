@@ -232,6 +232,7 @@ public class GameInitializer : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         MainTopPanel.Instance.gameObject.SetActive(true);
+        MainTopPanel.Instance.StaminaCounter.UpdateStamina();
         GameInstance.Instance.GlobalObjects.InnBottomMenu.gameObject.SetActive(true);
         MainUiConnector.Instance.SystemMessageController.SetStarted();
 
