@@ -69,6 +69,18 @@ namespace Program.Tests
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
+        public void AddComponent(string typeName)
+        {
+            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
+            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
+            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
+            Call("Wait", (object)null);
+        }
+
         // Type names the framework resolves (as a TypeConverter attribute's) resolve in the game's context too.
         private object Call(string method, params object[] args)
         {
@@ -76,7 +88,8 @@ namespace Program.Tests
                 return host.GetType().GetMethod(method).Invoke(host, args);
         }
 
-        // Loads the program's own assemblies anew from the test's folder; the framework's are shared.
+        // Loads the program's own assemblies anew from the test's folder; the framework's (and NUnit, so that a test's type
+        // asserts into the running test) are shared.
         private sealed class Context : AssemblyLoadContext
         {
             public Context() : base(true)
@@ -86,7 +99,7 @@ namespace Program.Tests
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+                return File.Exists(path) && name.Name != "nunit.framework" ? LoadFromAssemblyPath(path) : null;
             }
         }
     }
