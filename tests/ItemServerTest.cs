@@ -17,7 +17,7 @@ namespace Program.Tests
             {
                 var p = new Player(s);
                 Assert.IsTrue(p.Call(d => s.Network.Inventory.Extend(InventoryType.Equipment, () => d(null))));
-                Assert.AreEqual(new long[] { 5, 100 - 65 }, new[] { p.Info.invensizeequip, p.Info.cash });
+                Assert.AreEqual(new long[] { GameServer.Server.NewAccountInventorySize + 5, 100 - 65 }, new[] { p.Info.invensizeequip, p.Info.cash });
                 Assert.AreEqual(ServerFailureType.NotEnoughGem, p.Refused(d => s.Network.Inventory.Extend(InventoryType.Hero, () => d(null))));
                 p.Info.invensizematerial = 150;
                 Assert.AreEqual(ServerFailureType.MaxInventorySpace, p.Refused(d => s.Network.Inventory.Extend(InventoryType.Misc, () => d(null))));

@@ -160,6 +160,9 @@ namespace GameServer
             info.stamina = SupplyStamina(info);     // full: the level's max
             info.MercenaryBroker = null;    // the broker comes by later, not at the start
             info.LevelInventory = NewLevelInventory(info.level);
+            info.invensizeequip = NewAccountInventorySize;
+            info.invensizematerial = NewAccountInventorySize;
+            info.invenSizeHero = NewAccountInventorySize;
             return info;
         }
 

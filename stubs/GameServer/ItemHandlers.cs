@@ -17,6 +17,9 @@ namespace GameServer
     {
         private const int MaxItemReinforceLevel = 10;
 
+        /// <summary>The slots a new account's hero, equipment and misc item inventories have (six of the client's rows of five).</summary>
+        public const int NewAccountInventorySize = 30;
+
         private void RegisterItemHandlers()
         {
             // Five more slots for 65 gems, up to 150.
