@@ -1,5 +1,6 @@
 // Stand-in for Unity's player loop. The host calls PlayerLoop.RunFrame() once a frame, as Unity's own loop would:
-// it advances the clock by a fixed 1/30 s, then Start, Update, Invoke, coroutines, LateUpdate, end of frame, and Destroy.
+// it advances the clock by a fixed 1/30 s, then Start, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, and
+// Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,6 +57,7 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             CallAll("LateUpdate");
+            CallOnGUI();
             ResumeCoroutines(true);
             RunDestroys();
         }
@@ -70,6 +72,19 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (b.started && IsRunning(b))
                     Messages.Invoke(b, message, null);
+        }
+
+        // Once a frame (Unity calls it for each GUI event; here there is one), the immediate-mode GUI's pass.
+        private static void CallOnGUI()
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (!b.started || !IsRunning(b) || !Messages.Has(b, "OnGUI"))
+                    continue;
+                ImmediateGui.Begin(b);
+                Messages.Invoke(b, "OnGUI", null);
+            }
+            ImmediateGui.EndFrame();
         }
 
         internal static void Register(Behaviour behaviour)
