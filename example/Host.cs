@@ -7,7 +7,8 @@ namespace Example
 {
     /// <summary>
     /// Unity's part for a scene: opens it (instantiates the scene's prefabs, Resources/Scenes/NAME*.prefab, in order),
-    /// runs frames of the player loop, delivers taps and text through NGUI, and reads the visible labels.
+    /// runs frames of the player loop, delivers taps and text through NGUI (or to an OnGUI button of that text), and reads
+    /// the visible labels (and what OnGUI drew).
     /// </summary>
     public class Host
     {
@@ -73,6 +74,12 @@ namespace Example
 
         public bool Tap(string name)
         {
+            // OnGUI's buttons are drawn over the scene, as in Unity.
+            if (ImmediateGui.Press(name))
+            {
+                Wait();
+                return true;
+            }
             GameObject target = Find(name);
             if (target == null)
                 return false;
@@ -114,24 +121,27 @@ namespace Example
             }
         }
 
-        /// <summary>The text of every active, visible label, grouped under its window.</summary>
+        /// <summary>The text of every active, visible label, grouped under its window; then what OnGUI drew, under its script's object.</summary>
         public List<KeyValuePair<string, List<string>>> Show()
         {
             var groups = new List<KeyValuePair<string, List<string>>>();
             foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
             {
-                if (!label.isVisible || string.IsNullOrEmpty(label.text))
-                    continue;
-                string window = WindowOf(label.transform);
-                int index = groups.FindIndex(g => g.Key == window);
-                if (index < 0)
-                {
-                    groups.Add(new KeyValuePair<string, List<string>>(window, new List<string>()));
-                    index = groups.Count - 1;
-                }
-                groups[index].Value.Add(label.name + ": " + label.text);
+                if (label.isVisible && !string.IsNullOrEmpty(label.text))
+                    Group(groups, WindowOf(label.transform)).Add(label.name + ": " + label.text);
             }
+            foreach (ImmediateGui.Element element in ImmediateGui.Drawn)
+                Group(groups, element.Owner).Add(element.Kind + ": " + element.Text);
             return groups;
+        }
+
+        private static List<string> Group(List<KeyValuePair<string, List<string>>> groups, string name)
+        {
+            int index = groups.FindIndex(g => g.Key == name);
+            if (index >= 0)
+                return groups[index].Value;
+            groups.Add(new KeyValuePair<string, List<string>>(name, new List<string>()));
+            return groups[groups.Count - 1].Value;
         }
 
         // The nearest object up the hierarchy with a window script (a UiWindow), else the root.

@@ -18,12 +18,12 @@ namespace Program.Tests
         private readonly Assembly stubs;
         private readonly object host;
 
-        public IsolatedGame()
+        public IsolatedGame(string scene = "Title")
         {
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
-            Call("OpenScene", "Title");
+            Call("OpenScene", scene);
             Call("Wait", (object)null);
         }
 
@@ -36,6 +36,9 @@ namespace Program.Tests
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
+
+        /// <summary>The active object of that name (a GameObject of the game's context), else null.</summary>
+        public dynamic Find(string name) { return Call("Find", name); }
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
