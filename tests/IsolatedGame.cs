@@ -14,12 +14,18 @@ namespace Program.Tests
     public sealed class IsolatedGame : IDisposable
     {
         private readonly Context context = new Context();
-        private readonly DirectoryInfo persistentData = Directory.CreateTempSubdirectory("inn");
+        private readonly DirectoryInfo persistentData;
         private readonly Assembly stubs;
         private readonly object host;
+        private bool quit;
 
-        public IsolatedGame(string scene = "Title")
+        public IsolatedGame(string scene = "Title") : this(scene, Directory.CreateTempSubdirectory("inn"))
         {
+        }
+
+        private IsolatedGame(string scene, DirectoryInfo persistentData)
+        {
+            this.persistentData = persistentData;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -29,13 +35,27 @@ namespace Program.Tests
 
         public void Dispose()
         {
+            if (!quit)
+                context.Unload();
+            quit = true;
+            if (persistentData.Exists)
+                persistentData.Delete(true);
+        }
+
+        /// <summary>Quits this game and starts it again on the same device (its PlayerPrefs kept).</summary>
+        public IsolatedGame Restart()
+        {
             context.Unload();
-            persistentData.Delete(true);
+            quit = true;
+            return new IsolatedGame("Title", persistentData);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
+
+        /// <summary>Runs that many frames (1/30 s each).</summary>
+        public void Wait(int frames) { Call("Wait", (int?)frames); }
 
         /// <summary>The active object of that name (a GameObject of the game's context), else null.</summary>
         public dynamic Find(string name) { return Call("Find", name); }

@@ -159,6 +159,7 @@ namespace GameServer
             info.stamina = SupplyStamina(info);     // full: the level's max
             info.MercenaryBroker = null;    // the broker comes by later, not at the start
             info.LevelInventory = NewLevelInventory(info.level);
+            info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             return info;
         }
 

@@ -135,9 +135,15 @@ namespace GameServer
             {
                 info.WeeklyMissionStates.Clear();
                 info.WeeklyMissionClearList.Clear();
-                info.WeeklyMissionList = QuestSpecs.Where(q => q.Type == QuestSpec.Types.WeeklyMission).Select(q => q.Id).ToList();
+                info.WeeklyMissionList = WeeklyMissions();
                 account.NextWeeklyMissionTime = CommonCalculator.NextWeeklyMissionStartTime(now);
             }
+        }
+
+        // The week's missions: every weekly quest of the spec.
+        private static List<int> WeeklyMissions()
+        {
+            return QuestSpecs.Where(q => q.Type == QuestSpec.Types.WeeklyMission).Select(q => q.Id).ToList();
         }
 
         /// <summary>Adds to a mission's count for the achievements, the day and the week (as MissionManager.AddMissionCount).</summary>

@@ -1,0 +1,90 @@
+using System.Linq;
+using GameServer;
+using Inn.Base.Common.Constant;
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Spec;
+using NUnit.Framework;
+
+namespace Program.Tests
+{
+    /// <summary>The quest jobs from the main UI, through the example's Host with the server stand-in in-process.</summary>
+    [TestFixture]
+    public class QuestUiTest
+    {
+        // A new user's start, to the main UI with the attendance calendar closed; the account on the server.
+        private static ServerAccount NewUser(ServerStandIn s, IsolatedGame game)
+        {
+            game.Tap("TouchTheScreenTexture");
+            game.Tap("GuestButton");
+            game.Tap("OkButton");
+            game.Type("NameInput", "Innkeeper");
+            game.Wait(300);
+            game.Tap("CloseButton");
+            return s.Server.Accounts.Values.Single();
+        }
+
+        [Test]
+        public void QuestsReachedAreClearedForTheirRewardsInTheQuestWindow()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUser(s, game);
+                AccountInfo info = account.Info;
+                int stamina = info.stamina;
+                GameServer.Server.CountMission(account, QuestSpec.MissionTypes.DeadHeroCount, 2);     // two heroes fell in a dungeon
+                Assert.IsTrue(game.Tap("MenuCategory_Quest"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MissionText: 2 heroes fall in the dungeons", "ProgressLabel: 2/2", "MissionText: Complete 1 daily mission(s)", "ProgressLabel: 0/1" }.Select(l => "WinQuest(Clone): " + l)));
+
+                // The weekly mission is not reached yet: its button takes nothing.
+                Assert.IsTrue(game.Tap("Weekly/List/AREA/item(Clone)/RewardButton"));
+                Assert.IsEmpty(info.WeeklyMissionClearList);
+                Assert.IsTrue(game.Tap("Daily/List/AREA/item(Clone)/RewardButton"));
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 10"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("TabList/1"), "the weekly tab");
+                Assert.IsTrue(game.Tap("Weekly/List/AREA/item(Clone)/RewardButton"));
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 5"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("TabList/2"), "the achievements' tab");
+                Assert.IsTrue(game.Tap("Achievement/List/AREA/item(Clone)/RewardButton"));
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 100"));
+
+                Assert.AreEqual((SharedConstants.InitialGemAmount + 10, stamina + 5, 15L), (info.cash, info.stamina, info.QuestScore));
+                Assert.AreEqual((1, 4, 2), (info.DailyMissionClearList.Single(), info.WeeklyMissionClearList.Single(), info.AchievementClearList.Single()));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AnAdventQuestIsTakenThenCompletedWithTheItemsItAsks()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUser(s, game);
+                Assert.That(game.Labels(), Has.Member("Title: AdventPrepareLabel: Advent preparations"));
+                Assert.IsTrue(game.Tap("AdventPrepare"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MainTitleLabel: Corin's Requests", "EpisodeTitleLabel: Episode 1: Supplies for the Inn" }.Select(l => "WinPopUpAdventPrepare(Clone): " + l)));
+                Assert.IsTrue(game.Tap("StartButton"));
+                Assert.AreEqual(1, account.Info.AdventQuestInfo.CurrentQuest.CurrentQuestIndex);
+                Assert.IsTrue(game.Tap("RewardButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have the materials yet."));
+
+                // The guests left two event items in the tavern; the next start finds them in the inventory.
+                s.Server.GiveItem(account, 1000003, 2);
+                using (var again = game.Restart())
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    again.Wait(300);
+                    Assert.IsTrue(again.Tap("AdventPrepare"));
+                    Assert.IsTrue(again.Tap("RewardButton"));
+                    Assert.That(again.Labels(), Has.Member("WinPopUpAdventPrepare(Clone): EpisodeTitleLabel: Episode 2: More Supplies"));
+                    Assert.AreEqual(new[] { 1 }, account.Info.AdventQuestInfo.ClearedQuests);
+                    Assert.AreEqual((0, 3), (GameServer.Server.MiscItemCount(account, 1000003), GameServer.Server.MiscItemCount(account, 1000004)));
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+    }
+}
