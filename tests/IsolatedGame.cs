@@ -15,17 +15,28 @@ namespace Program.Tests
     {
         private readonly Context context = new Context();
         private readonly DirectoryInfo persistentData;
+        private readonly bool ownsPersistentData;
         private readonly Assembly stubs;
         private readonly object host;
-        private bool quit;
 
-        public IsolatedGame(string scene = "Title") : this(scene, Directory.CreateTempSubdirectory("inn"))
+        public IsolatedGame() : this(null, "Title")
         {
         }
 
-        private IsolatedGame(string scene, DirectoryInfo persistentData)
+        /// <summary>A next start on the same device: with the PlayerPrefs folder of an earlier start (which keeps it).</summary>
+        public IsolatedGame(IsolatedGame earlier) : this(earlier, "Title")
         {
-            this.persistentData = persistentData;
+        }
+
+        /// <summary>A start that opens that scene (Resources/Scenes/NAME.prefab) instead of the title scene.</summary>
+        public IsolatedGame(string scene) : this(null, scene)
+        {
+        }
+
+        private IsolatedGame(IsolatedGame earlier, string scene)
+        {
+            persistentData = earlier != null ? earlier.persistentData : Directory.CreateTempSubdirectory("inn");
+            ownsPersistentData = earlier == null;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
@@ -35,27 +46,14 @@ namespace Program.Tests
 
         public void Dispose()
         {
-            if (!quit)
-                context.Unload();
-            quit = true;
-            if (persistentData.Exists)
-                persistentData.Delete(true);
-        }
-
-        /// <summary>Quits this game and starts it again on the same device (its PlayerPrefs kept).</summary>
-        public IsolatedGame Restart()
-        {
             context.Unload();
-            quit = true;
-            return new IsolatedGame("Title", persistentData);
+            if (ownsPersistentData)
+                persistentData.Delete(true);
         }
 
         public bool Tap(string name) { return (bool)Call("Tap", name); }
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
-
-        /// <summary>Runs that many frames (1/30 s each).</summary>
-        public void Wait(int frames) { Call("Wait", (int?)frames); }
 
         /// <summary>The active object of that name (a GameObject of the game's context), else null.</summary>
         public dynamic Find(string name) { return Call("Find", name); }
@@ -72,6 +70,18 @@ namespace Program.Tests
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
+        public void AddComponent(string typeName)
+        {
+            Type type = context.LoadFromAssemblyName(typeof(IsolatedGame).Assembly.GetName()).GetType(typeName);
+            object gameObject = Activator.CreateInstance(stubs.GetType("UnityEngine.GameObject"), typeName);
+            gameObject.GetType().GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type });
+            Call("Wait", (object)null);
+        }
+
         // Type names the framework resolves (as a TypeConverter attribute's) resolve in the game's context too.
         private object Call(string method, params object[] args)
         {
@@ -79,7 +89,8 @@ namespace Program.Tests
                 return host.GetType().GetMethod(method).Invoke(host, args);
         }
 
-        // Loads the program's own assemblies anew from the test's folder; the framework's are shared.
+        // Loads the program's own assemblies anew from the test's folder; the framework's (and NUnit, so that a test's type
+        // asserts into the running test) are shared.
         private sealed class Context : AssemblyLoadContext
         {
             public Context() : base(true)
@@ -89,7 +100,7 @@ namespace Program.Tests
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+                return File.Exists(path) && name.Name != "nunit.framework" ? LoadFromAssemblyPath(path) : null;
             }
         }
     }

@@ -73,7 +73,7 @@ namespace Program.Tests
 
                 // The guests left two event items in the tavern; the next start finds them in the inventory.
                 s.Server.GiveItem(account, 1000003, 2);
-                using (var again = game.Restart())
+                using (var again = new IsolatedGame(game))
                 {
                     again.Tap("TouchTheScreenTexture");
                     again.Wait(300);
