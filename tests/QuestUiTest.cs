@@ -57,6 +57,19 @@ namespace Program.Tests
         }
 
         [Test]
+        public void TheInnsQuestListTellsANewUserTheFirstMainQuestIsWaiting()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUser(s, game);
+                Assert.IsTrue(game.Tap("QuestInfoButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: NewLabel: New!", "Title: NewQuestLabel: A new main quest is waiting at the pub." }));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
         public void AnAdventQuestIsTakenThenCompletedWithTheItemsItAsks()
         {
             using (var s = new ServerStandIn())

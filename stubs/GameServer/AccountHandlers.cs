@@ -160,6 +160,7 @@ namespace GameServer
             info.MercenaryBroker = null;    // the broker comes by later, not at the start
             info.LevelInventory = NewLevelInventory(info.level);
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
+            info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
             return info;
         }
 

@@ -163,8 +163,13 @@ namespace GameServer
             if (quest.ClearedQuests == null)
                 quest.ClearedQuests = new List<int>();
             if (quest.CurrentQuestIndex == 0 && quest.ClearedQuests.Count == 0)
-                quest.CurrentQuestIndex = MainQuestSpecs.Select(s => s.Id).DefaultIfEmpty(0).Min();
+                quest.CurrentQuestIndex = FirstMainQuest();
             return quest;
+        }
+
+        private static int FirstMainQuest()
+        {
+            return MainQuestSpecs.Select(s => s.Id).DefaultIfEmpty(0).Min();
         }
 
         private static bool[] Dialogs(MainQuestInfo quest)
