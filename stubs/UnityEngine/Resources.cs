@@ -295,7 +295,8 @@ namespace UnityEngine
         #endregion
     }
 
-    // A child's tap (the OnClick message), wired to the method of the prefab root's component that has it.
+    // A child's tap (the OnClick message), wired to the method of the nearest component that has it, on the child or up
+    // to the prefab's root (target).
     internal sealed class PrefabClick : MonoBehaviour
     {
         public GameObject target;
@@ -303,9 +304,14 @@ namespace UnityEngine
 
         private void OnClick()
         {
-            foreach (Component c in target.GetComponents<Component>())
-                if (Messages.Invoke(c, method, null))
-                    return;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.GetComponents<Component>())
+                    if (!(c is PrefabClick) && Messages.Invoke(c, method, null))
+                        return;
+                if (t.gameObject == target)
+                    break;
+            }
             Debug.LogError("No method " + method + " on " + target.name);
         }
     }
