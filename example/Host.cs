@@ -86,6 +86,26 @@ namespace Example
             return true;
         }
 
+        /// <summary>A swipe on that object: a press, a drag by (dx, dy) screen pixels in ten steps, a release (NGUI's OnPress, OnDrag).</summary>
+        public bool Drag(string name, float dx, float dy)
+        {
+            GameObject target = Find(name);
+            if (target == null)
+                return false;
+            Deliver(() =>
+            {
+                UICamera.Notify(target, "OnPress", true);
+                for (int i = 0; i < 10; ++i)
+                {
+                    UICamera.Notify(target, "OnDrag", new Vector2(dx / 10, dy / 10));
+                    Frame();
+                }
+                UICamera.Notify(target, "OnPress", false);
+            });
+            Wait();
+            return true;
+        }
+
         public bool Type(string name, string text)
         {
             GameObject target = Find(name);

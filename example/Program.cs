@@ -4,7 +4,7 @@ namespace Example
 {
     /// <summary>
     /// Starts the game as Unity would open its scene (the title scene, or the one named on the command line), then takes
-    /// commands from standard input, one a line: tap NAME, type NAME TEXT, wait [N], show, quit.
+    /// commands from standard input, one a line: tap NAME, drag NAME DX DY, type NAME TEXT, wait [N], show, quit.
     /// </summary>
     public static class Program
     {
@@ -27,6 +27,12 @@ namespace Example
                         if (parts.Length < 2 || !host.Tap(line.Trim().Substring(4).Trim()))
                             Console.WriteLine("no active object " + (parts.Length > 1 ? line.Trim().Substring(4).Trim() : ""));
                         break;
+                    case "drag":
+                        string[] drag = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        float dx, dy;
+                        if (drag.Length < 4 || !float.TryParse(drag[2], out dx) || !float.TryParse(drag[3], out dy) || !host.Drag(drag[1], dx, dy))
+                            Console.WriteLine("no active object " + (drag.Length > 1 ? drag[1] : ""));
+                        break;
                     case "type":
                         if (parts.Length < 3 || !host.Type(parts[1], parts[2]))
                             Console.WriteLine("no active input " + (parts.Length > 1 ? parts[1] : ""));
@@ -46,7 +52,7 @@ namespace Example
                     case "quit":
                         return 0;
                     default:
-                        Console.WriteLine("unknown command " + parts[0] + " (tap, type, wait, show, quit)");
+                        Console.WriteLine("unknown command " + parts[0] + " (tap, drag, type, wait, show, quit)");
                         break;
                 }
             }

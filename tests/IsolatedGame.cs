@@ -37,6 +37,12 @@ namespace Program.Tests
 
         public bool Type(string name, string text) { return (bool)Call("Type", name, text); }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>A swipe on the active object of that name, by (dx, dy) screen pixels.</summary>
+        public bool Drag(string name, float dx, float dy) { return (bool)Call("Drag", name, dx, dy); }
+
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
         /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
