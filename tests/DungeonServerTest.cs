@@ -21,7 +21,7 @@ namespace Program.Tests
                 long gold = info.gold;
 
                 var permit = Ask<ScenarioDungeonEnterPermitInfo>(s, done => s.Network.ScenarioDungeon.Enter(
-                    new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_01_01", PartyMembers = new List<long> { hero } }, done));
+                    new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_1_01", PartyMembers = new List<long> { hero } }, done));
                 Assert.AreEqual(5, permit.UsedAP);
                 Assert.AreEqual(5, info.stamina);
 
@@ -31,8 +31,8 @@ namespace Program.Tests
                 Assert.AreEqual(gold + 100, info.gold);
                 Assert.AreEqual(2001, result.RewardItems[0].BaseItemIndex);
                 Assert.AreEqual(20, info.HeroInventory[hero.ToString()].CurrentExp);
-                CollectionAssert.Contains(info.ClearedScenarioDungeonStageNames, "Scenario_01_01");
-                CollectionAssert.Contains(info.UnlockedScenarioDungeonStageNames, "Scenario_01_02");
+                CollectionAssert.Contains(info.ClearedScenarioDungeonStageNames, "Scenario_1_01");
+                CollectionAssert.Contains(info.UnlockedScenarioDungeonStageNames, "Scenario_1_02");
             }
         }
 
@@ -46,16 +46,16 @@ namespace Program.Tests
                 ScenarioDungeonEnterPermitInfo Enter(string stage, params long[] party) => Ask<ScenarioDungeonEnterPermitInfo>(s, done =>
                     s.Network.ScenarioDungeon.Enter(new ScenarioDungeonEnterInfo { TargetStageSpec = stage, PartyMembers = new List<long>(party) }, done));
 
-                Enter("Scenario_01_01");
+                Enter("Scenario_1_01");
                 Assert.AreEqual(ServerFailureType.Dungeon_NoParty, s.LastFailure);
                 info.stamina = 0;
-                Enter("Scenario_01_01", hero);
+                Enter("Scenario_1_01", hero);
                 Assert.AreEqual(ServerFailureType.NotEnoughStamina, s.LastFailure);
                 info.stamina = 50;
-                Enter("Scenario_01_02", hero);
+                Enter("Scenario_1_02", hero);
                 Assert.AreEqual(ServerFailureType.ScenarioDungeon_NotOpenedDungeon, s.LastFailure);
                 info.HeroInventory[hero.ToString()].OwnerPartyID = 9;
-                Enter("Scenario_01_01", hero);
+                Enter("Scenario_1_01", hero);
                 Assert.AreEqual(ServerFailureType.Dungeon_BusyHero, s.LastFailure);
                 Assert.AreEqual(50, info.stamina);
             }
@@ -70,7 +70,7 @@ namespace Program.Tests
                 info.stamina = 50;
                 long hero = AddHero(info);
                 var party = new List<long> { hero };
-                long id = Ask<ScenarioDungeonEnterPermitInfo>(s, done => s.Network.ScenarioDungeon.Enter(new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_01_01", PartyMembers = party }, done)).PartyID;
+                long id = Ask<ScenarioDungeonEnterPermitInfo>(s, done => s.Network.ScenarioDungeon.Enter(new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_1_01", PartyMembers = party }, done)).PartyID;
                 s.Network.DungeonMission.HeroDeath(new DungeonHeroDeathInfo { PartyID = id, HeroID = hero, PartyType = PartyType.Scenario });
 
                 Refused(s, ServerFailureType.AdvertisementCount_Zero, done => s.Network.ScenarioDungeon.Rebirth(new ScenarioDungeonRebirthInfo { PartyID = id, UseGem = 0 }, done));
@@ -139,7 +139,7 @@ namespace Program.Tests
                 info.stamina = 50;
                 long hero = AddHero(info);
                 Refused(s, ServerFailureType.Dungeon_NoRecordToRetry, done => s.Network.RetryDungeon.Remove(done));
-                long id = Ask<ScenarioDungeonEnterPermitInfo>(s, done => s.Network.ScenarioDungeon.Enter(new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_01_01", PartyMembers = new List<long> { hero } }, done)).PartyID;
+                long id = Ask<ScenarioDungeonEnterPermitInfo>(s, done => s.Network.ScenarioDungeon.Enter(new ScenarioDungeonEnterInfo { TargetStageSpec = "Scenario_1_01", PartyMembers = new List<long> { hero } }, done)).PartyID;
 
                 var retry = Ask<RetryDungeonInfo>(s, done => s.Network.RetryDungeon.Retry(done));
                 Assert.AreEqual(id, retry.PartyID);

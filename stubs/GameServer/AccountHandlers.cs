@@ -159,6 +159,14 @@ namespace GameServer
             info.stamina = SupplyStamina(info);     // full: the level's max
             info.MercenaryBroker = null;    // the broker comes by later, not at the start
             info.LevelInventory = NewLevelInventory(info.level);
+            // The first scenario stage is open from the start.
+            info.UnlockedMaxScenarioDungeonStageName = SpecRows<Inn.Network.API.Definitions.Spec.Battle.Stage.ScenarioDungeonStageSpec>("StageSpec_Scenario").OrderBy(s => s.StageIndex).First().UniqueName;
+            info.UnlockedScenarioDungeonStageNames.Add(info.UnlockedMaxScenarioDungeonStageName);
+            // No dungeon entered yet: an empty name for each scenario dungeon, the weekly and the guerrilla one.
+            foreach (var stage in SpecRows<Inn.Network.API.Definitions.Spec.Battle.Stage.ScenarioDungeonStageSpec>("StageSpec_Scenario"))
+                info.RecentlyEnteredScenarioDungeon[stage.DungeonIndex] = string.Empty;
+            info.RecentlyEnteredWeeklyDungeon = string.Empty;
+            info.RecentlyEnteredGuerrillaDungeon = string.Empty;
             return info;
         }
 

@@ -103,6 +103,15 @@ public class PartyDataManager
     public Dictionary<long, PartyData> PartyMap = new Dictionary<long, PartyData>();
     public Dictionary<PartyType, List<bool>> PartyAssignTable = new Dictionary<PartyType, List<bool>>();
 
+    // Each party type has its dungeon tracks, all free at first.
+    public PartyDataManager()
+    {
+        foreach (PartyType type in Enum.GetValues(typeof(PartyType)))
+        {
+            PartyAssignTable[type] = new List<bool>(new bool[UltimateMaxPartyCount]);
+        }
+    }
+
     public bool IsEmpty(PartyType type)
     {
         return this.PartyCount(type) == 0;

@@ -8,12 +8,12 @@ public class ScenarioDungeonView : ViewBase
 
     public void ShowWorldMap()
     {
-        WorldMap.gameObject.SetActive(true);
+        WorldMap.Show();
     }
 
     public void HideWorldMap()
     {
-        WorldMap.gameObject.SetActive(false);
+        WorldMap.Hide();
     }
 
     public void TurnOnCamera()
