@@ -14,28 +14,35 @@ namespace Program.Tests
     public class DungeonTest
     {
         /// <summary>
-        /// A returning player: the account that the game's guest login finds, made on the server beforehand with a hero in a
-        /// saved party (a new account has none). Then the start, up to the main UI.
+        /// A returning player: the account that the game's guest login finds, made on the server beforehand (a new account
+        /// has no heroes) and given what seed gives it. Then the start, up to the main UI.
         /// </summary>
-        internal static ServerAccount StartAsPlayerWithAParty(ServerStandIn s, IsolatedGame game)
+        internal static ServerAccount StartAsPlayer(ServerStandIn s, IsolatedGame game, System.Action<ServerAccount> seed)
         {
             string token = "local:" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
             Do(s, done => s.Network.Account.Create("Raider", token, PlatformTypes.Local, LanguageType.English, done, f => { s.LastFailure = f; return FailoverActions.NONE; }));
             ServerAccount account = s.Server.Accounts.Values.Single();
-            var party = new PartyInfo { InstanceID = account.NewInstanceID(), FormationSpecIndex = 101, HeroList = new Dictionary<int, long>() };
-            party.HeroList[1] = s.Server.HireHero(account, "Archer_01").InstanceID;
-            account.Info.FormationInventory.Add(party.FormationSpecIndex);
-            account.Info.PartyInfo[party.InstanceID] = party;
-            account.Info.RecentlyUsedFormationID = party.InstanceID;
+            account.Info.FormationInventory.Add(101);
+            seed(account);
 
             game.Tap("TouchTheScreenTexture");
             game.Tap("GuestButton");
             game.Tap("OkButton");
-            // the hero's actor is made while the game loads
+            // the heroes' actors are made while the game loads
             for (int i = 0; i < 20 && !game.Tap("CloseButton"); ++i)
                 game.Wait(30);
             Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Raider"), "the main UI, the attendance calendar closed");
             return account;
+        }
+
+        /// <summary>Gives the account a hero of that spec in a saved party, its recent one.</summary>
+        internal static long GiveAParty(ServerStandIn s, ServerAccount account, string hero = "Archer_01")
+        {
+            var party = new PartyInfo { InstanceID = account.NewInstanceID(), FormationSpecIndex = 101, HeroList = new Dictionary<int, long>() };
+            party.HeroList[1] = s.Server.HireHero(account, hero).InstanceID;
+            account.Info.PartyInfo[party.InstanceID] = party;
+            account.Info.RecentlyUsedFormationID = party.InstanceID;
+            return party.HeroList[1];
         }
 
         // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about ten seconds of game time.
@@ -58,7 +65,7 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = StartAsPlayerWithAParty(s, game);
+                ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
                 SwipeToTheWorldMap(game);
 
                 Assert.IsTrue(game.Tap("DungeonFlags"));
@@ -78,6 +85,65 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("OkButton"));
                 Assert.IsNull(account.PartyInDungeon);
                 Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [TestCase(false, 30, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 4, "WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?")]
+        public void EnteringWithoutAPartyOrStaminaIsRefused(bool withParty, int stamina, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a =>
+                {
+                    if (withParty)
+                        GiveAParty(s, a);
+                    a.Info.stamina = stamina;
+                });
+                SwipeToTheWorldMap(game);
+                game.Tap("DungeonFlags");
+                game.Tap("EnterButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member(message));
+                Assert.IsNull(account.PartyInDungeon, "no request to enter");
+                Assert.AreEqual(stamina, account.Info.stamina);
+            }
+        }
+
+        // A party left in a dungeon (the game was closed in it): the start asks to go back to it, else to give it up.
+        [TestCase(true)]
+        [TestCase(false)]
+        public void APartyLeftInADungeonIsTakenBackToItOrGivenUp(bool goBack)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a =>
+                {
+                    long hero = GiveAParty(s, a);
+                    a.PartyInDungeon = new DungeonParty { PartyID = 77, Type = StageType.Scenario, StageName = "Scenario_1_01", HeroIDs = new List<long> { hero } };
+                    a.Info.HeroInventory[hero.ToString()].OwnerPartyID = 77;
+                    a.Info.HasUnfinishedDungeonRecord = true;
+                });
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?"));
+                if (goBack)
+                {
+                    Assert.IsTrue(game.Tap("OkButton"));
+                    WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
+                    Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
+                    Assert.AreEqual(77, account.PartyInDungeon.PartyID);
+                }
+                else
+                {
+                    Assert.IsTrue(game.Tap("CancelButton"));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the battle and return to the inn?"));
+                    Assert.IsTrue(game.Tap("OkButton"));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The party came back from the dungeon."));
+                    Assert.IsNull(account.PartyInDungeon);
+                    Assert.IsFalse(account.Info.HasUnfinishedDungeonRecord);
+                }
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

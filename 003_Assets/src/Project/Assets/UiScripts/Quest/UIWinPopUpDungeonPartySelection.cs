@@ -190,6 +190,12 @@ public class UIWinPopUpDungeonPartySelection : UiWindow
             return;
         }
 
+        if (checkStamina && GameInstance.Instance.PlayerData.AccountData.Stamina < targetStageSpec.RequireActingpower)
+        {
+            CommonProcedure.CreateNotEnoughStaminaPopUp();
+            return;
+        }
+
         dungeonControl.EnterDungeonRequest(heroes, currentParty.InstanceID, checkTicket, HelpItemHolder.Icon.TargetItemData, isForTutorial);
     }
 
