@@ -147,5 +147,90 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        // A hero in a saved party, the first exploration region open and its tutorial done; the exploration map is the
+        // screen left of the inn's.
+        private static ServerAccount StartAtTheExplorationMap(ServerStandIn s, IsolatedGame game, long gold)
+        {
+            ServerAccount account = StartAsPlayer(s, game, a =>
+            {
+                GiveAParty(s, a);
+                a.Info.UnlockedExplorationRegions.Add(1);
+                a.Info.IsExplorationTutoCleared = true;
+                a.Info.gold = gold;
+            });
+            Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+            Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
+            return account;
+        }
+
+        private static void ReadyAndChooseTheHero(IsolatedGame game)
+        {
+            Assert.IsTrue(game.Tap("SpotButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): RegionName: Whispering Forest : Hidden Spring"));
+            Assert.IsTrue(game.Tap("PartyModifyButton"));
+            Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
+            Assert.IsTrue(game.Tap("ConfirmButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): PartyPowerText: 12/10"));
+        }
+
+        [Test]
+        public void AnExplorationStartsWithAHeroAndIsFinishedAtOnceForGems()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, 500);
+                long gems = account.Info.cash;
+                ReadyAndChooseTheHero(game);
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(1, account.Info.PartiesInExploration.Count);
+                Assert.AreEqual(400, account.Info.gold, "the area's 100 gold");
+                Assert.That(game.Labels(), Has.Member("Title: SpotName_Playing: Hidden Spring"));
+
+                Assert.IsTrue(game.Tap("ImmediatelyCompleteButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: The party is back from its exploration.\nIt found no guerrilla dungeon. Explore again?"));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.Less(account.Info.cash, gems);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AnExplorationUnderWayIsCalledBack()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, 500);
+                ReadyAndChooseTheHero(game);
+                game.Tap("EnterButton");
+                Assert.IsTrue(game.Tap("CancelButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Call the party back? The gold spent is not returned."));
+                Assert.IsTrue(game.Tap("OkButton"));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
+            }
+        }
+
+        [TestCase(false, 500, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 50, "WinSimpleNotification(Clone): MessageLabel: You do not have enough gold.")]
+        public void AnExplorationWithoutHeroesOrGoldIsRefused(bool withHero, long gold, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, gold);
+                if (withHero)
+                    ReadyAndChooseTheHero(game);
+                else
+                    game.Tap("SpotButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member(message));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.AreEqual(gold, account.Info.gold);
+            }
+        }
     }
 }
