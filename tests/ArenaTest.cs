@@ -39,5 +39,27 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        [Test]
+        public void TheHonorShopsListIsDrawnAgainSoonerForGems()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => a.Info.cash = 100);
+                game.Tap("MenuCategory_CashShop");
+                game.Tap("MenuItem_HonorShop");
+                var nextRefresh = account.Info.HonorShopInfo.NextRefreshTime;
+                Assert.AreEqual(100, account.Info.cash, "the first list is free");
+
+                Assert.IsTrue(game.Tap("RefreshButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): AmountLabel: 60"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.AreEqual(40, account.Info.cash);
+                Assert.IsTrue(account.Info.HonorShopInfo.NextRefreshTime > nextRefresh, "the next free list a day from now");
+                Assert.That(game.Labels(), Has.Member("WinHonorShop(Clone): NameLabel: Knight"));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
     }
 }
