@@ -61,6 +61,12 @@ namespace Program.Tests
         /// <summary>The active object of that name (a GameObject of the game's context), else null.</summary>
         public dynamic Find(string name) { return Call("Find", name); }
 
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>A swipe on the active object of that name, by (dx, dy) screen pixels.</summary>
+        public bool Drag(string name, float dx, float dy) { return (bool)Call("Drag", name, dx, dy); }
+
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
         /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
@@ -80,9 +86,6 @@ namespace Program.Tests
             var windows = (IEnumerable<KeyValuePair<string, List<string>>>)Call("Show");
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
-
-        /// <summary>Runs that many frames.</summary>
-        public void Wait(int frames) { Call("Wait", (object)frames); }
 
         /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
         public void AddComponent(string typeName)

@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using Inn.Client.Network.RawClients;
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Types;
+using NUnit.Framework;
+using static Program.Tests.ServerCalls;
+
+namespace Program.Tests
+{
+    /// <summary>The dungeons from the start: the world map (a swipe from the inn), a stage, the party, the dungeon.</summary>
+    [TestFixture]
+    public class DungeonTest
+    {
+        /// <summary>
+        /// A returning player: the account that the game's guest login finds, made on the server beforehand (a new account
+        /// has no heroes) and given what seed gives it. Then the start, up to the main UI.
+        /// </summary>
+        internal static ServerAccount StartAsPlayer(ServerStandIn s, IsolatedGame game, System.Action<ServerAccount> seed)
+        {
+            string token = "local:" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
+            Do(s, done => s.Network.Account.Create("Raider", token, PlatformTypes.Local, LanguageType.English, done, f => { s.LastFailure = f; return FailoverActions.NONE; }));
+            ServerAccount account = s.Server.Accounts.Values.Single();
+            account.Info.FormationInventory.Add(101);
+            seed(account);
+
+            game.Tap("TouchTheScreenTexture");
+            game.Tap("GuestButton");
+            game.Tap("OkButton");
+            // the heroes' actors are made while the game loads
+            for (int i = 0; i < 20 && !game.Tap("CloseButton"); ++i)
+                game.Wait(30);
+            Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Raider"), "the main UI, the attendance calendar closed");
+            return account;
+        }
+
+        /// <summary>Gives the account a hero of that spec in a saved party, its recent one.</summary>
+        internal static long GiveAParty(ServerStandIn s, ServerAccount account, string hero = "Archer_01")
+        {
+            var party = new PartyInfo { InstanceID = account.NewInstanceID(), FormationSpecIndex = 101, HeroList = new Dictionary<int, long>() };
+            party.HeroList[1] = s.Server.HireHero(account, hero).InstanceID;
+            account.Info.PartyInfo[party.InstanceID] = party;
+            account.Info.RecentlyUsedFormationID = party.InstanceID;
+            return party.HeroList[1];
+        }
+
+        // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about ten seconds of game time.
+        internal static void WaitForLabel(IsolatedGame game, string label)
+        {
+            for (int i = 0; i < 10 && !game.Labels().Contains(label); ++i)
+                game.Wait(30);
+        }
+
+        // The world map is the screen right of the inn's.
+        private static void SwipeToTheWorldMap(IsolatedGame game)
+        {
+            Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+            Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"));
+        }
+
+        [Test]
+        public void AScenarioStageIsEnteredWithTheSavedPartyAndGivenUp()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
+                SwipeToTheWorldMap(game);
+
+                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinScenarioDungeon(Clone): TitleLabel: Gold Mine",
+                    "WinScenarioDungeon(Clone): StageNameLabel: Mine Entrance", "WinScenarioDungeon(Clone): StageNameLabel: Deep Shaft" }));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpDungeonPartySelection(Clone): StageNameLabel: Mine Entrance"));
+
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual("Scenario_1_01", account.PartyInDungeon.StageName);
+                Assert.AreEqual(25, account.Info.stamina);
+                WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: StaminaLabel: 25/30", "Title: MonsterMaxCountLabel: 1" }),
+                    "the dungeon's wave gauge: one monster");
+
+                Assert.IsTrue(game.Tap("ExitButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsNull(account.PartyInDungeon);
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [TestCase(false, 30, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 4, "WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?")]
+        public void EnteringWithoutAPartyOrStaminaIsRefused(bool withParty, int stamina, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a =>
+                {
+                    if (withParty)
+                        GiveAParty(s, a);
+                    a.Info.stamina = stamina;
+                });
+                SwipeToTheWorldMap(game);
+                game.Tap("DungeonFlags");
+                game.Tap("EnterButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member(message));
+                Assert.IsNull(account.PartyInDungeon, "no request to enter");
+                Assert.AreEqual(stamina, account.Info.stamina);
+            }
+        }
+
+        // A party left in a dungeon (the game was closed in it): the start asks to go back to it, else to give it up.
+        [TestCase(true)]
+        [TestCase(false)]
+        public void APartyLeftInADungeonIsTakenBackToItOrGivenUp(bool goBack)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a =>
+                {
+                    long hero = GiveAParty(s, a);
+                    a.PartyInDungeon = new DungeonParty { PartyID = 77, Type = StageType.Scenario, StageName = "Scenario_1_01", HeroIDs = new List<long> { hero } };
+                    a.Info.HeroInventory[hero.ToString()].OwnerPartyID = 77;
+                    a.Info.HasUnfinishedDungeonRecord = true;
+                });
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?"));
+                if (goBack)
+                {
+                    Assert.IsTrue(game.Tap("OkButton"));
+                    WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
+                    Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
+                    Assert.AreEqual(77, account.PartyInDungeon.PartyID);
+                }
+                else
+                {
+                    Assert.IsTrue(game.Tap("CancelButton"));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the battle and return to the inn?"));
+                    Assert.IsTrue(game.Tap("OkButton"));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The party came back from the dungeon."));
+                    Assert.IsNull(account.PartyInDungeon);
+                    Assert.IsFalse(account.Info.HasUnfinishedDungeonRecord);
+                }
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // A hero in a saved party, the first exploration region open and its tutorial done; the exploration map is the
+        // screen left of the inn's.
+        private static ServerAccount StartAtTheExplorationMap(ServerStandIn s, IsolatedGame game, long gold)
+        {
+            ServerAccount account = StartAsPlayer(s, game, a =>
+            {
+                GiveAParty(s, a);
+                a.Info.UnlockedExplorationRegions.Add(1);
+                a.Info.IsExplorationTutoCleared = true;
+                a.Info.gold = gold;
+            });
+            Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+            Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
+            return account;
+        }
+
+        private static void ReadyAndChooseTheHero(IsolatedGame game)
+        {
+            Assert.IsTrue(game.Tap("SpotButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): RegionName: Whispering Forest : Hidden Spring"));
+            Assert.IsTrue(game.Tap("PartyModifyButton"));
+            Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
+            Assert.IsTrue(game.Tap("ConfirmButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): PartyPowerText: 12/10"));
+        }
+
+        [Test]
+        public void AnExplorationStartsWithAHeroAndIsFinishedAtOnceForGems()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, 500);
+                long gems = account.Info.cash;
+                ReadyAndChooseTheHero(game);
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(1, account.Info.PartiesInExploration.Count);
+                Assert.AreEqual(400, account.Info.gold, "the area's 100 gold");
+                Assert.That(game.Labels(), Has.Member("Title: SpotName_Playing: Hidden Spring"));
+
+                Assert.IsTrue(game.Tap("ImmediatelyCompleteButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: The party is back from its exploration.\nIt found no guerrilla dungeon. Explore again?"));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.Less(account.Info.cash, gems);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AnExplorationUnderWayIsCalledBack()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, 500);
+                ReadyAndChooseTheHero(game);
+                game.Tap("EnterButton");
+                Assert.IsTrue(game.Tap("CancelButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Call the party back? The gold spent is not returned."));
+                Assert.IsTrue(game.Tap("OkButton"));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
+            }
+        }
+
+        [TestCase(false, 500, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 50, "WinSimpleNotification(Clone): MessageLabel: You do not have enough gold.")]
+        public void AnExplorationWithoutHeroesOrGoldIsRefused(bool withHero, long gold, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheExplorationMap(s, game, gold);
+                if (withHero)
+                    ReadyAndChooseTheHero(game);
+                else
+                    game.Tap("SpotButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member(message));
+                CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
+                Assert.AreEqual(gold, account.Info.gold);
+            }
+        }
+    }
+}
