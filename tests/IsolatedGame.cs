@@ -19,19 +19,28 @@ namespace Program.Tests
         private readonly Assembly stubs;
         private readonly object host;
 
-        public IsolatedGame() : this(null)
+        public IsolatedGame() : this(null, "Title")
         {
         }
 
         /// <summary>A next start on the same device: with the PlayerPrefs folder of an earlier start (which keeps it).</summary>
-        public IsolatedGame(IsolatedGame earlier)
+        public IsolatedGame(IsolatedGame earlier) : this(earlier, "Title")
+        {
+        }
+
+        /// <summary>A start that opens that scene (Resources/Scenes/NAME.prefab) instead of the title scene.</summary>
+        public IsolatedGame(string scene) : this(null, scene)
+        {
+        }
+
+        private IsolatedGame(IsolatedGame earlier, string scene)
         {
             persistentData = earlier != null ? earlier.persistentData : Directory.CreateTempSubdirectory("inn");
             ownsPersistentData = earlier == null;
             Environment.SetEnvironmentVariable("INN_PERSISTENT_DATA_PATH", persistentData.FullName);
             stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             host = Activator.CreateInstance(context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Example.Host"));
-            Call("OpenScene", "Title");
+            Call("OpenScene", scene);
             Call("Wait", (object)null);
         }
 
@@ -48,6 +57,15 @@ namespace Program.Tests
 
         /// <summary>Runs frames until nothing has been pending for a while (as the host's wait).</summary>
         public void Wait() { Call("Wait", (object)null); }
+
+        /// <summary>The active object of that name (a GameObject of the game's context), else null.</summary>
+        public dynamic Find(string name) { return Call("Find", name); }
+
+        /// <summary>Runs that many frames.</summary>
+        public void Wait(int frames) { Call("Wait", (object)frames); }
+
+        /// <summary>A swipe on the active object of that name, by (dx, dy) screen pixels.</summary>
+        public bool Drag(string name, float dx, float dy) { return (bool)Call("Drag", name, dx, dy); }
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
@@ -68,9 +86,6 @@ namespace Program.Tests
             var windows = (IEnumerable<KeyValuePair<string, List<string>>>)Call("Show");
             return windows.SelectMany(w => w.Value.Select(label => w.Key + ": " + label)).ToList();
         }
-
-        /// <summary>Runs that many frames.</summary>
-        public void Wait(int frames) { Call("Wait", (object)frames); }
 
         /// <summary>Adds a component of the tests' type of that name, loaded in the game's context, to a new object.</summary>
         public void AddComponent(string typeName)
