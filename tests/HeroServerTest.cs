@@ -23,11 +23,7 @@ namespace Program.Tests
             var login = Call<AuthLoginToClient>(done => s.Network.Auth.Login("token", PlatformTypes.Test, r => done(r), f => { s.LastFailure = f; return FailoverActions.NONE; }));
             s.Network.SetAccountID(login.AccountID);
             Account = s.Server.Accounts[login.AccountID];
-            // each test builds its own inn and hires its own heroes
-            Info.LevelInventory.Clear();
-            Info.HeroInventory.Clear();
-            Info.PartyInfo.Clear();
-            Info.FormationInventory.Clear();
+            Info.LevelInventory.Clear();    // each test builds its own inn
         }
 
         public AccountInfo Info { get { return Account.Info; } }

@@ -30,8 +30,6 @@ namespace Program.Tests
             s.Network.SetAccountID(login.AccountID);
             info = s.Server.Accounts[login.AccountID].Info;
             info.LevelInventory.Clear();    // each test builds its own inn
-            info.HeroInventory.Clear();     // and hires its own heroes
-            info.PartyInfo.Clear();
         }
 
         [TearDown]

@@ -62,7 +62,6 @@ namespace GameServer
                     Info = NewAccountInfo(create.UserName, create.LanguageType),
                 };
                 account.Info.accountId = account.AccountID;
-                GiveStartingParty(account);
                 Accounts[account.AccountID] = account;
                 return null;
             };

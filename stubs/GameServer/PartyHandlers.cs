@@ -139,19 +139,6 @@ namespace GameServer
             };
         }
 
-        /// <summary>The heroes a new account starts with, in its first formation's party (the party the tutorial's first dungeon takes them from).</summary>
-        private static readonly string[] StartingHeroes = { "Knight1", "Knight1", "Mage1", "Knight" };
-        private const int StartingFormation = 101;
-
-        private void GiveStartingParty(ServerAccount account)
-        {
-            account.Info.FormationInventory.Add(StartingFormation);
-            var party = new PartyInfo { InstanceID = account.NewInstanceID(), FormationSpecIndex = StartingFormation, HeroList = new Dictionary<int, long>() };
-            foreach (string name in StartingHeroes)
-                party.HeroList[party.HeroList.Count + 1] = HireHero(account, name).InstanceID;
-            account.Info.PartyInfo[party.InstanceID] = party;
-        }
-
         private static PartyInfo FindParty(ServerAccount account, long instanceID)
         {
             PartyInfo party;
