@@ -1,0 +1,40 @@
+using System.Linq;
+using GameServer;
+using NUnit.Framework;
+
+namespace Program.Tests
+{
+    /// <summary>The heroes' jobs from the main UI, through the example's Host with the server stand-in in-process.</summary>
+    [TestFixture]
+    public class HeroUiTest
+    {
+        // A new user's start, then a hero from the shop's free summon (the hero a new user hires first).
+        private static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
+        {
+            ServerAccount account = NewUser.Start(game, s);
+            Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+            Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+            Assert.IsTrue(game.Tap("TabList/0"));
+            Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+            Assert.IsTrue(game.Tap("OkButton"));
+            Assert.AreEqual(1, account.Info.HeroInventory.Count);
+            return account;
+        }
+
+        [Test]
+        public void TheHeroListOpensAHerosDetailWithItsLevelAndStats()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUserWithAHero(s, game);
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): LevelLabel: Lv1"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
+                    "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+    }
+}
