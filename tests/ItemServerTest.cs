@@ -106,15 +106,15 @@ namespace Program.Tests
                 sword.Options[0] = 1;
                 sword.OptionValues[0] = 5;
                 s.Server.GiveMisc(p.Account, 302, 2);
-                var begin = new ModifyWorkBeginRequestInfo { ItemInstanceID = sword.Id, WorkbenchIndex = 1, WorkersID = new List<long> { smith.InstanceID } };
-                Assert.AreEqual(ServerFailureType.ItemOptionFix_InvalidCount, p.Refused(d => s.Network.Item.ModifyBegin(new ModifyWorkBeginRequestInfo { ItemInstanceID = sword.Id, WorkbenchIndex = 1, OptionFixedStatus = new[] { true }, WorkersID = begin.WorkersID }, r => d(r))));
+                var begin = new ModifyWorkBeginRequestInfo { ItemInstanceID = sword.Id, WorkbenchIndex = 0, WorkersID = new List<long> { smith.InstanceID } };
+                Assert.AreEqual(ServerFailureType.ItemOptionFix_InvalidCount, p.Refused(d => s.Network.Item.ModifyBegin(new ModifyWorkBeginRequestInfo { ItemInstanceID = sword.Id, WorkbenchIndex = 0, OptionFixedStatus = new[] { true }, WorkersID = begin.WorkersID }, r => d(r))));
                 ModifyWorkInfo work = p.Call<ModifyWorkInfo>(d => s.Network.Item.ModifyBegin(begin, r => d(r)));
                 Assert.AreEqual(100, work.UsedGold);
                 Assert.IsTrue(sword.IsModifying);
                 Assert.AreEqual(ServerFailureType.ItemOwnership, p.Refused(d => s.Network.Item.ModifyBegin(begin, r => d(r))));
                 begin.ItemInstanceID = s.Server.GiveEquipment(p.Account, 1001).Id;
                 Assert.AreEqual(ServerFailureType.ItemModify_OccupiedWorkbench, p.Refused(d => s.Network.Item.ModifyBegin(begin, r => d(r))));
-                begin.WorkbenchIndex = 2;
+                begin.WorkbenchIndex = 1;
                 begin.WorkersID = new List<long>();
                 Assert.AreEqual(ServerFailureType.ItemModify_NotEnoughBlacksmithPoint, p.Refused(d => s.Network.Item.ModifyBegin(begin, r => d(r))));
 

@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Types;
+using gartaVel.Engine.Time;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -18,6 +19,9 @@ namespace Program.Tests
         private const string EvolutionIcon = "EvolutionWin/inventoryController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/0/StandardIcon(Clone)";
         private const string ReclassifyIcon = "ReclassifyWin/inventoryController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/0/StandardIcon(Clone)";
         private const string DisassembleIcon = "DisassembleWin/inventoryController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/0/StandardIcon(Clone)";
+        private const string InventoryIcon = "EquipListController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/{0}/StandardIcon(Clone)#1";
+        private const string MiscIcon = "ConsumableListController/ListContents/AREA/InventoryRowConsumable(Clone)/Icons/{0}/StandardIcon(Clone)#1";
+        private const string WorkbenchStart = "ModifyWin/ListContent/AREA/ItemModifyListItem(Clone)/WorkBeginGroup/StartButton#{0}";
         private const string CatalystIcon = "inventoryController/ListContents/AREA/InventoryRowConsumable(Clone)/Icons/0/StandardIcon(Clone)";
 
         // A new player's start to the main UI; the server gives the account what the test needs; the game's next start on
@@ -156,6 +160,164 @@ namespace Program.Tests
                 Assert.AreEqual(1001, sword.BaseItemIndex, "no request: the item is as it was");
                 Assert.AreEqual(1f, game.TimeScale);
             }
+        }
+
+        [Test]
+        public void TheInventoryListsSellsAndGrows()
+        {
+            ItemInfo shortSword = null, longSword = null;
+            using (var s = new ServerStandIn())
+            using (var first = new IsolatedGame())
+            using (var game = Start(s, first, a =>
+                {
+                    shortSword = s.Server.GiveEquipment(a, 1001);
+                    longSword = s.Server.GiveEquipment(a, 1002);
+                    s.Server.GiveMisc(a, 301, 3);
+                }))
+            {
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long gold = account.Info.gold, gems = account.Info.cash;
+                game.Tap("MenuCategory_Management");
+                game.Tap("BottomTabController/TabList/1");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHeroManagement(Clone): InvenSize: 2", "WinHeroManagement(Clone): InvenSizeMax: 30" }));
+
+                // the list goes by attack, the strongest first: selling the second sells the short sword
+                game.Tap("EquipmentSaleButton");
+                game.Tap(string.Format(InventoryIcon, 1));
+                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): SaleGoldValueTextLabel: 50"));
+                game.Tap("SalesItemObject/ConfirmSaleButton");
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 50"));
+                game.Tap("OkButton");
+                CollectionAssert.AreEqual(new[] { longSword.Id.ToString() }, account.Info.EquipItemInventory.Keys);
+
+                // five more slots for 65 gems
+                game.Tap("EquipListController/ExtendButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Add 5 equipment slots?"));
+                game.Tap("ConfirmButton");
+                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): InvenSizeMax: 35"));
+                Assert.AreEqual(new long[] { 35, gems - 65 }, new long[] { account.Info.invensizeequip, account.Info.cash });
+
+                // misc items: the whole stack is sold
+                game.Tap("BottomTabController/TabList/2");
+                game.Tap("MiscItemSaleButton");
+                game.Tap(string.Format(MiscIcon, 0));
+                game.Tap("SalesItemObject/ConfirmSaleButton");
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 30"));
+                Assert.IsEmpty(account.Info.MiscItemInventory);
+                Assert.AreEqual(gold + 50 + 30, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TheBlacksmithModifiesOptions()
+        {
+            ItemInfo sword = null, staff = null;
+            using (var s = new ServerStandIn())
+            using (var first = new IsolatedGame())
+            using (var game = Start(s, first, a =>
+                {
+                    sword = s.Server.GiveEquipment(a, 1001);
+                    staff = s.Server.GiveEquipment(a, 1003);
+                    sword.Options[0] = staff.Options[0] = 1;
+                    sword.OptionValues[0] = staff.OptionValues[0] = 7;
+                    s.Server.GiveMisc(a, 302, 2);
+                    s.Server.HireHero(a, "Knight1");
+                    s.Server.HireHero(a, "Knight1");
+                }))
+            {
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long gold = account.Info.gold;
+                game.Tap("MenuCategory_Inn");
+                game.Tap("MenuItem_Blacksmith");
+                game.Tap("TabList/3");
+
+                // begin on the first workbench: the sword, a knight with the blacksmith points it needs
+                BeginModify(game, 1, 0, 0);
+                Assert.IsTrue(sword.IsModifying);
+                Assert.AreEqual(gold - 100, account.Info.gold);
+                Assert.AreEqual(1, account.Info.MiscItemInventory["302"].StackCount);
+
+                // a worker's boost button comes up now and then: it takes 30 seconds off
+                UTCDateTime finish = account.Info.BlacksmithWorkInfo.Values.Single().FinishTime;
+                for (int i = 0; i < 100 && !game.Tap("ButtonIndicator_BoostModifyItem(Clone)"); ++i)
+                    game.Wait(60);
+                Assert.AreEqual(-30, (account.Info.BlacksmithWorkInfo.Values.Single().FinishTime - finish).TotalSeconds);
+
+                // the staff on the second workbench, with the other knight
+                game.Tap("TabList/3");
+                BeginModify(game, 1, 1, 1);
+                Assert.IsTrue(staff.IsModifying);
+
+                // the sword finished at once for gems: the result shows the new options
+                game.Tap("InPorgressButtonGroup/InstantCompleteButton#1");
+                game.Tap("ConfirmButton");
+                game.Wait(100);
+                Assert.That(game.Labels(), Has.Member("WinModifyItemOptionResult(Clone): ItemNameLabel: [3fa9f5]Short Sword[-] modified"));
+                Assert.IsFalse(sword.IsModifying);
+                game.Tap("ConfirmButton");
+
+                // the staff's work is given up: the staff is free again
+                game.Tap("InPorgressButtonGroup/CancelButton#1");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Cancel the modification? The gold and materials are not returned."));
+                game.Tap("OkButton");
+                Assert.IsFalse(staff.IsModifying);
+                Assert.IsEmpty(account.Info.BlacksmithWorkInfo);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHeroEquipsAndTakesOffAnItem()
+        {
+            ItemInfo sword = null;
+            HeroInfo knight = null;
+            using (var s = new ServerStandIn())
+            using (var first = new IsolatedGame())
+            using (var game = Start(s, first, a =>
+                {
+                    knight = s.Server.HireHero(a, "Knight1");
+                    s.Server.GiveEquipment(a, 1001);
+                    sword = s.Server.GiveEquipment(a, 1002);
+                    a.Info.gold = 100000;
+                }))
+            {
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long gold = account.Info.gold;
+                game.Tap("MenuCategory_Management");
+                game.Tap("HeroListController/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
+
+                // the weapon slot lists the free weapons, the strongest first
+                game.Tap("EquipmentIconUpdater/Equipments/0/StandardIcon(Clone)");
+                game.Tap("EquipListController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/0/StandardIcon(Clone)");
+                Assert.That(game.Labels(), Has.Member("WinPopUpHeroDetailEquipItemControl(Clone): ItemNameLabel: Long Sword"));
+                game.Tap("EquipItemButton");
+                Assert.AreSame(sword, knight.EquipmentsPacked[0]);
+                Assert.IsFalse(account.Info.EquipItemInventory.ContainsKey(sword.Id.ToString()));
+
+                // taken off for the grade's gold
+                game.Tap("EquipmentIconUpdater/Equipments/0/StandardIcon(Clone)");
+                game.Tap("ReleaseItemButton");
+                game.Tap("UseGoldButton");
+                Assert.IsNull(knight.EquipmentsPacked[0]);
+                Assert.IsTrue(account.Info.EquipItemInventory.ContainsKey(sword.Id.ToString()));
+                Assert.AreEqual(gold - Inn.Base.Common.Constant.SharedConstants.UnequipGoldCost[(int)Rarity.Grade2], account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // A modify work on the free workbench of that order: that item of the list, that hero of the list.
+        private static void BeginModify(IsolatedGame game, int workbench, int item, int hero)
+        {
+            game.Tap(string.Format(WorkbenchStart, workbench));
+            game.Tap("SelectEquipmentButton");
+            game.Tap(string.Format(InventoryIcon, item));
+            game.Tap("ConfirmButton");
+            game.Tap("SelectHeroButton");
+            game.Tap(string.Format("HeroCandidates/ListContents/AREA/InventoryRowHero(Clone)/Icons/{0}/StandardIcon(Clone)#1", hero));
+            game.Tap("ConfirmButton");
+            game.Tap("ConfirmButton");
+            game.Wait(100);
         }
     }
 }

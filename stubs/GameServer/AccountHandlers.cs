@@ -161,7 +161,8 @@ namespace GameServer
             info.LevelInventory = NewLevelInventory(info.level);
             info.invensizeequip = NewAccountInventorySize;
             info.invensizematerial = NewAccountInventorySize;
-            info.invenSizeHero = NewAccountInventorySize;
+            foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.FloorReinforce, BoostWorkType.ItemModify })
+                InnRules.BoostTimes(info, work);    // the client reads each work's last two boost times from the start
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
             // The first scenario stage is open from the start.

@@ -34,7 +34,8 @@ namespace GameServer
                 BlacksmithSpec blacksmith = HeroItemSpecs.Blacksmiths.Value.FirstOrDefault(x => x.BlacksmithLevel == level);
                 if (blacksmith == null)
                     throw new Refusal(ServerFailureType.Blacksmith_NoSpecForSuchLevel);
-                if (begin.WorkbenchIndex < 1 || begin.WorkbenchIndex > blacksmith.BenchCount
+                // the client's workbenches are numbered from 0 (BlacksmithWorkbenchManager)
+                if (begin.WorkbenchIndex < 0 || begin.WorkbenchIndex >= blacksmith.BenchCount
                     || account.Info.BlacksmithWorkInfo.Values.Any(x => x.WorkbenchIndex == begin.WorkbenchIndex))
                     throw new Refusal(ServerFailureType.ItemModify_OccupiedWorkbench);
                 Rarity rarity = SpecOf(item).Rarity;

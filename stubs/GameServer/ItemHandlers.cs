@@ -17,7 +17,7 @@ namespace GameServer
     {
         private const int MaxItemReinforceLevel = 10;
 
-        /// <summary>The slots a new account's hero, equipment and misc item inventories have (six of the client's rows of five).</summary>
+        /// <summary>The slots a new account's equipment and misc item inventories have (six of the client's rows of five).</summary>
         public const int NewAccountInventorySize = 30;
 
         private void RegisterItemHandlers()

@@ -904,7 +904,7 @@ public class HeroActor : Actor
 
 					case HeroActionType.ItemModifying:
 
-						BlacksmithLaborManager.IsBoostable();
+						boostable = BlacksmithLaborManager.IsBoostable();
 
 						break;
 
