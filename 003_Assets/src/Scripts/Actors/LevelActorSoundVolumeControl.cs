@@ -32,13 +32,19 @@ public class LevelActorSoundVolumeControl
         {
             if (string.IsNullOrEmpty(names[i]) || names[i].ToLower() == "none") continue;
 
-            EffectSoundSourceContainer soundSourceContainer = new EffectSoundSourceContainer();
-            yield return owner.StartCoroutine(soundController.effectSoundManager.InitEffectSoundSource(soundEffectObject, names[i], soundSourceContainer));
-
-            EffectSoundSource sound = soundSourceContainer.EffectSoundSource;
-            if (sound != null)
+            // the spec's main sound may list several, comma-separated (LevelActorSpec.SoundNames)
+            foreach (string name in names[i].Split(','))
             {
-                AddLevelSound(names[i], new SoundSourceAndVolume() { sound = sound, volume = sound.GetVolume() });
+                if (name.Length == 0) continue;
+
+                EffectSoundSourceContainer soundSourceContainer = new EffectSoundSourceContainer();
+                yield return owner.StartCoroutine(soundController.effectSoundManager.InitEffectSoundSource(soundEffectObject, name, soundSourceContainer));
+
+                EffectSoundSource sound = soundSourceContainer.EffectSoundSource;
+                if (sound != null)
+                {
+                    AddLevelSound(name, new SoundSourceAndVolume() { sound = sound, volume = sound.GetVolume() });
+                }
             }
         }
     }

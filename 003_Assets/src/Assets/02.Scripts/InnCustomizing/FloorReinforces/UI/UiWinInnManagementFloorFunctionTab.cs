@@ -12,7 +12,7 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 
         public void Init()
         {
-            var levelTypeArray = global::System.Enum.GetValues(typeof(Inn.Network.API.Definitions.Types.LevelType)).Cast<Inn.Network.API.Definitions.Types.LevelType>().ToList();
+            var levelTypeArray = global::System.Enum.GetValues(typeof(Inn.Network.API.Definitions.Types.LevelType)).Cast<Inn.Network.API.Definitions.Types.LevelType>().Distinct().ToList();
             var innLevelTypes = levelTypeArray.Where(x => LevelTypeProcedure.IsInnLevelType(x)).ToList();
 
             var specList = new List<InnManagementSpec>();

@@ -12,7 +12,7 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 
         public void Init()
         {
-            var enumTypes = Enum.GetValues(typeof(LevelType)).Cast<LevelType>().ToList();
+            var enumTypes = Enum.GetValues(typeof(LevelType)).Cast<LevelType>().Distinct().ToList();
             var floorLevelTypes = enumTypes.Where(x => LevelTypeProcedure.IsInnLevelType(x)).ToList();
             var floorSpecList = new List<InnManagementSpec>();
             for (int j = 0; j < floorLevelTypes.Count; j++)

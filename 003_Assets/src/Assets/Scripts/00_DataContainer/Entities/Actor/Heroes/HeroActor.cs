@@ -898,7 +898,7 @@ public class HeroActor : Actor
 
 					case HeroActionType.FloorReinforcing:
 
-						Assets._02.Scripts.InnCustomizing.FloorReinforces.FloorReinforce.IsBoostable();
+						boostable = Assets._02.Scripts.InnCustomizing.FloorReinforces.FloorReinforce.IsBoostable();
 
 						break;
 
