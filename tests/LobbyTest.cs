@@ -51,8 +51,9 @@ namespace Program.Tests
                 // a new inn has no blacksmith yet: its item waits for the floor
                 Assert.That(game.Labels(), Has.No.Member("Title: DisplayNameLabel: Blacksmith"));
 
-                // The inn management window is the inn's; here it is enough that the item's action asks for it.
-                StringAssert.Contains("UiWinInnManagement.Create", LogOf(() => game.Tap("MenuItem_Library")));
+                // The inn management window is the inn's (InnTest); here it is enough that the item's action opens it.
+                Assert.IsTrue(game.Tap("MenuItem_Library"));
+                Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): TabNameLabel: Reinforce"));
             }
         }
 

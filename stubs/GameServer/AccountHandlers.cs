@@ -158,6 +158,7 @@ namespace GameServer
             info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
             info.stamina = SupplyStamina(info);     // full: the level's max
             info.MercenaryBroker = null;    // the broker comes by later, not at the start
+            InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             return info;
         }
