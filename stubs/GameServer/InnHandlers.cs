@@ -308,7 +308,7 @@ namespace GameServer
         public static ItemInfo AddMisc(AccountInfo info, int baseItemIndex, int count)
         {
             IEnumerable<ItemInfo> items = info.EquipItemInventory.Values.Concat(info.MiscItemInventory.Values)
-                .Concat(info.HeroInventory.Values.SelectMany(h => h.EquipmentsPacked ?? new List<ItemInfo>()));
+                .Concat(info.HeroInventory.Values.SelectMany(h => h.EquipmentsPacked ?? new List<ItemInfo>()).Where(i => i != null));
             var item = new ItemInfo
             {
                 Id = items.Select(i => i.Id).DefaultIfEmpty(0).Max() + 1,

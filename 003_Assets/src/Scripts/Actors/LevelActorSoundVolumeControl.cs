@@ -32,19 +32,13 @@ public class LevelActorSoundVolumeControl
         {
             if (string.IsNullOrEmpty(names[i]) || names[i].ToLower() == "none") continue;
 
-            // the spec's main sound may list several, comma-separated (LevelActorSpec.SoundNames)
-            foreach (string name in names[i].Split(','))
+            EffectSoundSourceContainer soundSourceContainer = new EffectSoundSourceContainer();
+            yield return owner.StartCoroutine(soundController.effectSoundManager.InitEffectSoundSource(soundEffectObject, names[i], soundSourceContainer));
+
+            EffectSoundSource sound = soundSourceContainer.EffectSoundSource;
+            if (sound != null)
             {
-                if (name.Length == 0) continue;
-
-                EffectSoundSourceContainer soundSourceContainer = new EffectSoundSourceContainer();
-                yield return owner.StartCoroutine(soundController.effectSoundManager.InitEffectSoundSource(soundEffectObject, name, soundSourceContainer));
-
-                EffectSoundSource sound = soundSourceContainer.EffectSoundSource;
-                if (sound != null)
-                {
-                    AddLevelSound(name, new SoundSourceAndVolume() { sound = sound, volume = sound.GetVolume() });
-                }
+                AddLevelSound(names[i], new SoundSourceAndVolume() { sound = sound, volume = sound.GetVolume() });
             }
         }
     }
@@ -62,6 +56,14 @@ public class LevelActorSoundVolumeControl
         if (soundName.Contains("DoorClose"))
         {
             soundDoorClose = soundObj;
+            return;
+        }
+
+        // a door sound named for neither (a level's main sound): the door's opening and closing
+        if (soundName.Contains("Door"))
+        {
+            soundDoorOpen = soundDoorOpen ?? soundObj;
+            soundDoorClose = soundDoorClose ?? soundObj;
             return;
         }
 
