@@ -87,5 +87,69 @@ namespace Program.Tests
                 AssertNoError(s, game);
             }
         }
+        // The pub's list: the carpenter's collecting request alone (the unique one is cleared), with its timber at hand.
+        private static ServerAccount StartAtThePub(ServerStandIn s, IsolatedGame game)
+        {
+            ServerAccount account = StartWith(s, game, a =>
+            {
+                s.Server.GiveItem(a, 300001, 3);
+                a.Info.PubRequestInfo.ClearedUniqueRequests.Add(201);
+            });
+            game.Tap("MenuCategory_Inn");
+            Assert.IsTrue(game.Tap("MenuItem_Pub"));
+            return account;
+        }
+
+        [Test]
+        public void ThePubListsItsRequestsAndOneIsTakenAndCompletedForItsRewards()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtThePub(s, game);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPub(Clone): CommissionTitle: [Chain] Timber for the Roof 1/2",
+                    "WinPub(Clone): ClientName: The carpenter", "WinPub(Clone): CommissionClearCondition: To do: Timber 3/3" }));
+                long gold = account.Info.gold;
+
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/ReceiveButton"));
+                Assert.AreEqual(1, account.Info.PubRequestInfo.PurchasedCommissionList.Count);
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/CompleteButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpPubCommissionResult(Clone): GoldValue: 350"), "300 and the pub's 50");
+                Assert.AreEqual(gold + 350, account.Info.gold);
+                Assert.IsFalse(account.Info.MiscItemInventory.Values.Any(i => i.BaseItemIndex == 300001), "the timber is taken");
+
+                game.Tap("ConfirmButton");
+                Assert.That(game.Labels(), Has.Member("WinPub(Clone): CommissionTitle: [Chain] Raise the Roof 2/2"), "the chain's next request");
+                AssertNoError(s, game);
+            }
+        }
+
+        [Test]
+        public void APubRequestIsGivenUpAndTheListRenewedForGemsOnceUntilTheNextFreeList()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtThePub(s, game);
+                game.Tap("AREA/item(Clone)/ReceiveButton");
+                game.Tap("AREA/item(Clone)/CancelButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the request?"));
+                game.Tap("OkButton");
+                Assert.IsEmpty(account.Info.PubRequestInfo.PurchasedCommissionList);
+                Assert.AreEqual(1, account.Info.PubRequestInfo.CanceledCommissionList.Count);
+
+                long gems = account.Info.cash;
+                game.Tap("RefreshButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Get new requests?"));
+                game.Tap("ConfirmButton");
+                Assert.AreEqual(gems - 60, account.Info.cash);
+                Assert.IsEmpty(account.Info.PubRequestInfo.CanceledCommissionList, "a new list");
+
+                game.Tap("RefreshButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The requests can be renewed once until the next free list."));
+                Assert.AreEqual(gems - 60, account.Info.cash);
+                AssertNoError(s, game);
+            }
+        }
     }
 }
