@@ -30,6 +30,7 @@ namespace Program.Tests
             s.Network.SetAccountID(login.AccountID);
             info = s.Server.Accounts[login.AccountID].Info;
             info.LevelInventory.Clear();    // each test builds its own inn
+            info.MercenaryBroker = null;    // and draws its broker's offers
         }
 
         [TearDown]

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using gartaVel.Engine.Time;
 using GameServer;
 using Inn.Client.Network.RawClients;
+using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Types;
 using NUnit.Framework;
 
@@ -87,6 +89,117 @@ namespace Program.Tests
                 AssertNoError(s, game);
             }
         }
+        [Test]
+        public void AReinforceIsRefusedWithTooLittleMasteryAndCancelledButNotTheOfficesFirst()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartWith(s, game, a =>
+                {
+                    Workers(s, a);
+                    s.Server.GiveItem(a, 300001, 2);
+                });
+                OpenReinforceTab(game);
+                BeginWith(game, 1);
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The workers' build mastery is too low."));
+                game.Tap("OkButton");
+                game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
+                game.Tap("ReinforceButton");
+
+                game.Tap("CancelButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The office's first reinforce cannot be cancelled."));
+                game.Tap("OkButton");
+                game.Tap("ImmediatelyCompleteButton");
+                game.Tap("ConfirmButton");
+                game.Tap("ConfirmButton");
+
+                // The game room's next class, open now that the office has its second.
+                BeginWith(game, 0);
+                long gold = account.Info.gold;
+                Assert.AreEqual(1, account.Info.FloorReinforceStatus.Count);
+                game.Tap("CancelButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Cancel the reinforce? What was paid is not returned."));
+                game.Tap("OkButton");
+                Assert.IsEmpty(account.Info.FloorReinforceStatus);
+                Assert.AreEqual(gold, account.Info.gold);
+                Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): EnabledReinforceUINameLabel: Lv.1 Casino"));
+                AssertNoError(s, game);
+            }
+        }
+
+        // Taps the boost button over a worker once it shows (a worker's turn comes every two seconds, one time in ten).
+        private static void TapBoostButton(IsolatedGame game)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                if (game.Tap("ButtonIndicator_BoostFloorReinforce(Clone)"))
+                    return;
+                game.Wait(60);
+            }
+            Assert.Fail("no boost button over the workers");
+        }
+
+        [Test]
+        public void TheWorkersGoToWorkAndTheBoostButtonOverOneTakesThirtySecondsOff()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartWith(s, game, a =>
+                {
+                    Workers(s, a);
+                    s.Server.GiveItem(a, 300001, 2);
+                });
+                OpenReinforceTab(game);
+                BeginWith(game, 0, 1);
+                game.Tap("CloseButton");
+                Assert.That(game.Labels(), Has.Some.Matches("Title: ProgressLabel: 00:(09:5|10:00)"), "the office's gauge");
+
+                TapBoostButton(game);
+                var status = account.Info.FloorReinforceStatus.Values.Single();
+                Assert.AreEqual(570, (status.EndTime - status.BeginTime).TotalSeconds, 1);
+                Assert.That(game.Labels(), Has.Some.Matches("Title: ProgressLabel: 00:09:[0-2]"));
+                AssertNoError(s, game);
+            }
+        }
+
+        [Test]
+        public void AReinforceUnderwayAtLoginSetsItsWorkersToWork()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartWith(s, game, a =>
+                {
+                    Workers(s, a);
+                    LevelInfo office = a.Info.LevelInventory.Values.Single(l => l.SpecName == "InnOwnerRoom_01");
+                    a.Info.FloorReinforceStatus[office.InstanceID] = new FloorReinforceStatusInfo
+                    {
+                        SpecIndex = 2, LevelID = office.InstanceID, BeginTime = UTCDateTime.Now, EndTime = UTCDateTime.Now.AddSeconds(300),
+                        HeroIdList = a.Info.HeroInventory.Values.Select(h => h.InstanceID).ToList(), TotalSecondsInSpec = 600,
+                    };
+                });
+                Assert.That(game.Labels(), Has.Some.Matches("Title: ProgressLabel: 00:0[45]:"), "the office's gauge");
+                TapBoostButton(game);
+                AssertNoError(s, game);
+            }
+        }
+
+        [Test]
+        public void TheGameRoomIsAFloorButItsMenuItemIsNotOpenYet()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartWith(s, game, a => { });
+                game.Tap("MenuCategory_Inn");
+                Assert.IsTrue(game.Tap("MenuItem_GameRoom"), "the item of the inn's game room floor");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Coming soon."));
+                AssertNoError(s, game);
+            }
+        }
+
         // The pub's list: the carpenter's collecting request alone (the unique one is cleared), with its timber at hand.
         private static ServerAccount StartAtThePub(ServerStandIn s, IsolatedGame game)
         {
@@ -148,6 +261,75 @@ namespace Program.Tests
                 game.Tap("RefreshButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The requests can be renewed once until the next free list."));
                 Assert.AreEqual(gems - 60, account.Info.cash);
+                AssertNoError(s, game);
+            }
+        }
+        // The broker's window through the hero management window's button, with five heroes (two of the first grade: the
+        // hero list's one row) and room for them in the hero inventory.
+        private static ServerAccount StartAtTheBroker(ServerStandIn s, IsolatedGame game)
+        {
+            ServerAccount account = StartWith(s, game, a =>
+            {
+                foreach (string hero in new[] { "Knight_01", "Knight_01", "Knight_01", "Archer_01", "Archer_01" })
+                    s.Server.HireHero(a, hero);
+                a.Info.invenSizeHero = 20;
+            });
+            Assert.IsTrue(game.Tap("MenuCategory_Management"));
+            Assert.IsTrue(game.Tap("HeroReturnButton"));
+            return account;
+        }
+
+        [Test]
+        public void TheBrokerListsItsOffersAndTakesAHeroForTheAlwaysWantedOffer()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheBroker(s, game);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinMercenaryBroker(Clone): TitleLabel: Any hero",
+                    "WinMercenaryBroker(Clone): TitleLabel: A sturdy tanker", "WinMercenaryBroker(Clone): TitleLabel: A sharp-eyed lady" }),
+                    "the offer always wanted and the day's two");
+                long gold = account.Info.gold;
+
+                Assert.IsTrue(game.Tap("OrdinaryRequest/VolunteerButton"));
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Has.Member("WinMercenaryTrade(Clone): HonorPointLabel: 100"));
+                game.Tap("SendButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Send the heroes away for good?"));
+                game.Tap("OkButton");
+                Assert.AreEqual(4, account.Info.HeroInventory.Count);
+                Assert.AreEqual(gold + 500, account.Info.gold);
+                Assert.AreEqual(100, account.Info.mileage);
+                // The trade's event then waits for the broker's summoning, which no tactics action plays (see InnTest's notes).
+                AssertNoError(s, game);
+            }
+        }
+
+        [Test]
+        public void TheBrokersOffersAreRenewedForGemsAndATradeNeedsAHeroAndKeepsFour()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheBroker(s, game);
+                long gems = account.Info.cash;
+                game.Tap("RefreshButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Get new offers?"));
+                game.Tap("ConfirmButton");
+                Assert.AreEqual(gems - 60, account.Info.cash);
+                Assert.AreEqual(2, account.Info.MercenaryBroker.TradeIds.Count);
+
+                game.Tap("OrdinaryRequest/VolunteerButton");
+                game.Tap("SendButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose a hero first."));
+                game.Tap("OkButton");
+
+                game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
+                game.Tap("AREA/item(Clone)/Icons/1/StandardIcon(Clone)");
+                game.Tap("SendButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: At least four heroes must stay in the inn."));
+                game.Tap("OkButton");
+                Assert.AreEqual(5, account.Info.HeroInventory.Count);
                 AssertNoError(s, game);
             }
         }

@@ -157,7 +157,7 @@ namespace GameServer
             info.ShowSynopsisFlag = true;
             info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
             info.stamina = SupplyStamina(info);     // full: the level's max
-            info.MercenaryBroker = null;    // the broker comes by later, not at the start
+            info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
             InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             return info;

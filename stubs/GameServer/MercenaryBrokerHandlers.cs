@@ -26,8 +26,7 @@ namespace GameServer
                 InnRules.Pay(info, CostType.Gem, usedGem);
                 if (now >= broker.NextUpdateTime)
                     broker.NextUpdateTime = CommonCalculator.NextDailyMissionStartTime(now);
-                broker.TradeIds = InnRules.Draw(InnRules.MercenaryOffers.Where(s => s.UniqueID != InnRules.AlwaysOfferedTrade), s => s.Frequency,
-                    SharedConstants.SpecialMercenaryListCount).Select(s => s.UniqueID).ToList();
+                broker.TradeIds = InnRules.DrawSpecialOffers();
                 info.MercenaryBroker = broker;
                 return new MercenaryBrokerUpdatePermitInfo { UsedGem = usedGem, Info = broker };
             };
@@ -93,6 +92,19 @@ namespace GameServer
         public static List<MercenaryBrokerSpec> MercenaryOffers
         {
             get { return mercenaryOffers ?? (mercenaryOffers = Table<MercenaryBrokerSpec>(SharedConstants.SpecName_MercenaryBrokerSpec)); }
+        }
+
+        /// <summary>The special offers of a day, drawn by their frequency.</summary>
+        public static List<int> DrawSpecialOffers()
+        {
+            return Draw(MercenaryOffers.Where(s => s.UniqueID != AlwaysOfferedTrade), s => s.Frequency, SharedConstants.SpecialMercenaryListCount)
+                .Select(s => s.UniqueID).ToList();
+        }
+
+        /// <summary>A broker with the day's offers, until the next day's.</summary>
+        public static MercenaryBrokerInfo NewMercenaryBroker()
+        {
+            return new MercenaryBrokerInfo { TradeIds = DrawSpecialOffers(), NextUpdateTime = CommonCalculator.NextDailyMissionStartTime(UTCDateTime.Now) };
         }
 
         /// <summary>The offer's grade and conditions, as UiWinMercenaryTrade filters its candidates.</summary>
