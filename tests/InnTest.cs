@@ -79,7 +79,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Some.Matches("WinInnManagement\\(Clone\\): ProgressLabel: 00:(09:5|10:00)"));
 
                 game.Tap("ImmediatelyCompleteButton");
-                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Finish the work at once?"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Finish it now?"));
                 long gems = account.Info.cash;
                 game.Tap("ConfirmButton");
                 Assert.That(game.Labels(), Has.Member("WinPopUpFloorReinforceResult(Clone): LevelResultLabel: The Office is now Lv.2."));
@@ -321,7 +321,7 @@ namespace Program.Tests
 
                 game.Tap("OrdinaryRequest/VolunteerButton");
                 game.Tap("SendButton");
-                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose a hero first."));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."));
                 game.Tap("OkButton");
 
                 game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
