@@ -115,11 +115,11 @@ namespace Program.Tests
             }
         }
 
-        // The lobby's menu item shows once the inn has its lobby floor.
+        // The lobby's menu item (the inn's lobby floor) opens the friends window.
         private static void OpenFriends(IsolatedGame game)
         {
             game.Tap("MenuCategory_Inn");
-            Assume.That(game.Tap("MenuItem_Lobby"), "the inn's lobby floor, whose menu item opens the friends window");
+            Assert.IsTrue(game.Tap("MenuItem_Lobby"));
         }
 
         [Test]
