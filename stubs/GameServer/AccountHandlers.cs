@@ -157,7 +157,8 @@ namespace GameServer
             info.ShowSynopsisFlag = true;
             info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
             info.stamina = SupplyStamina(info);     // full: the level's max
-            info.MercenaryBroker = null;    // the broker comes by later, not at the start
+            info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
+            InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
