@@ -157,11 +157,12 @@ namespace GameServer
             info.ShowSynopsisFlag = true;
             info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
             info.stamina = SupplyStamina(info);     // full: the level's max
-            info.MercenaryBroker = null;    // the broker comes by later, not at the start
+            info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
+            InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             info.invensizeequip = NewAccountInventorySize;
             info.invensizematerial = NewAccountInventorySize;
-            foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.FloorReinforce, BoostWorkType.ItemModify })
+            foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.ItemModify })
                 InnRules.BoostTimes(info, work);    // the client reads each work's last two boost times from the start
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
