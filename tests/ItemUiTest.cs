@@ -306,6 +306,97 @@ namespace Program.Tests
             }
         }
 
+        [Test]
+        public void TheAlchemyRoomMakesAPotion()
+        {
+            using (var s = new ServerStandIn())
+            using (var first = new IsolatedGame())
+            using (var game = Start(s, first, a =>
+                {
+                    s.Server.HireHero(a, "Knight1");
+                    s.Server.GiveMisc(a, 301, 2);
+                    // the alchemy room: a floor an inn gets at the player's level 10 (InnManagementSpec), built here
+                    a.Info.LevelInventory["900"] = new LevelInfo { InstanceID = 900, SpecName = "Shop_01", floor = a.Info.LevelInventory.Count + 1, Level = 1 };
+                }))
+            {
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long gold = account.Info.gold;
+                game.Tap("MenuCategory_Inn");
+                game.Tap("MenuItem_AlchemyRoom");
+                Assert.That(game.Labels(), Has.Member("WinAlchemyRoom(Clone): TargetItemName: Potion"));
+
+                // a knight makes it for the recipe's gold and fodder; finished at once for gems
+                StartWork(game);
+                Assert.AreEqual(1, account.Info.AlchemyProductionInfo.Count);
+                Assert.AreEqual(gold - 100, account.Info.gold);
+                Assert.AreEqual(1, account.Info.MiscItemInventory["301"].StackCount);
+                game.Tap("InProgressButtonGroup/InstantCompleteButton");
+                game.Tap("ConfirmButton");
+                Assert.IsEmpty(account.Info.AlchemyProductionInfo);
+                Assert.AreEqual(1, account.Info.MiscItemInventory["306"].StackCount);
+
+                // the next one is stopped: nothing is made
+                StartWork(game);
+                game.Tap("InProgressButtonGroup/CancelButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop the work? The gold and materials are not returned."));
+                game.Tap("OkButton");
+                Assert.IsEmpty(account.Info.AlchemyProductionInfo);
+                Assert.IsFalse(account.Info.MiscItemInventory.ContainsKey("301"));
+                Assert.AreEqual(1, account.Info.MiscItemInventory["306"].StackCount);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TheRestaurantCooksFood()
+        {
+            using (var s = new ServerStandIn())
+            using (var first = new IsolatedGame())
+            using (var game = Start(s, first, a =>
+                {
+                    s.Server.HireHero(a, "Knight1");
+                    s.Server.GiveMisc(a, 301, 2);
+                    // the restaurant: a floor an inn gets at the player's level 10 (InnManagementSpec), built here
+                    a.Info.LevelInventory["901"] = new LevelInfo { InstanceID = 901, SpecName = "Restaurant_01", floor = a.Info.LevelInventory.Count + 1, Level = 1 };
+                }))
+            {
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long gold = account.Info.gold;
+                game.Tap("MenuCategory_Inn");
+                game.Tap("MenuItem_Restaurant");
+                Assert.That(game.Labels(), Has.Member("WinRestaurant(Clone): TargetItemName: Food (x2 ~ x2)"));
+
+                // a knight cooks two for the recipe's gold and fodder; finished at once for gems
+                StartWork(game);
+                Assert.AreEqual(1, account.Info.RestaurantProductionInfo.Count);
+                Assert.AreEqual(gold - 100, account.Info.gold);
+                game.Tap("InProgressButtonGroup/InstantCompleteButton");
+                game.Tap("ConfirmButton");
+                Assert.IsEmpty(account.Info.RestaurantProductionInfo);
+                Assert.AreEqual(2, account.Info.MiscItemInventory["305"].StackCount);
+                Assert.That(game.Labels(), Has.Member("WinPopUpCookResult(Clone): ItemNameLabel: Food x2 cooked"));
+                game.Tap("ConfirmButton");
+
+                // the next one is stopped: nothing is cooked
+                StartWork(game);
+                game.Tap("InProgressButtonGroup/CancelButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop cooking? The gold and materials are not returned."));
+                game.Tap("OkButton");
+                Assert.IsEmpty(account.Info.RestaurantProductionInfo);
+                Assert.IsFalse(account.Info.MiscItemInventory.ContainsKey("301"));
+                Assert.AreEqual(2, account.Info.MiscItemInventory["305"].StackCount);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // A work of the list's first recipe by the first hero of the candidates (the alchemy room's and the restaurant's).
+        private static void StartWork(IsolatedGame game)
+        {
+            game.Tap("StartGroup/StartButton");
+            game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1");
+            game.Tap("ConfirmButton");
+        }
+
         // A modify work on the free workbench of that order: that item of the list, that hero of the list.
         private static void BeginModify(IsolatedGame game, int workbench, int item, int hero)
         {
