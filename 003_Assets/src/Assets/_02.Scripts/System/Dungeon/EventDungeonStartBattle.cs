@@ -29,6 +29,7 @@ public class EventDungeonStartBattle : BattleEvent
             if (friends[i].AmIAlive)
             {
                 friends[i].Status.SetIsInBattle(true);
+                friends[i].HeroData.StartTactics();
             }
         }
     }
@@ -43,6 +44,7 @@ public class EventDungeonStartBattle : BattleEvent
             if (WaveMonsters[i] != null && WaveMonsters[i].AmIAlive)
             {
                 WaveMonsters[i].Status.SetIsInBattle(true);
+                WaveMonsters[i].HeroData.StartTactics();
             }
         }
     }
