@@ -45,10 +45,11 @@ namespace Program.Tests
             return party.HeroList[1];
         }
 
-        // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about ten seconds of game time.
-        internal static void WaitForLabel(IsolatedGame game, string label)
+        // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about ten seconds of game time
+        // (or that many times 30 frames).
+        internal static void WaitForLabel(IsolatedGame game, string label, int rounds = 10)
         {
-            for (int i = 0; i < 10 && !game.Labels().Contains(label); ++i)
+            for (int i = 0; i < rounds && !game.Labels().Contains(label); ++i)
                 game.Wait(30);
         }
 
@@ -84,6 +85,33 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("ExitButton"));
                 Assert.IsTrue(game.Tap("OkButton"));
                 Assert.IsNull(account.PartyInDungeon);
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The hero and the stage's goblin fight by their battle tactics until the goblin falls: the victory, then the result.
+        [Test]
+        public void TheFirstScenarioStageIsFoughtToItsResult()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
+                SwipeToTheWorldMap(game);
+                game.Tap("DungeonFlags");
+                game.Tap("EnterButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                WaitForLabel(game, "Title: BossMonsterName: Goblin");
+                Assert.That(game.Labels(), Has.Member("Title: BossMonsterName: Goblin"), "the stage's boss");
+
+                WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.That(account.Info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"), "the clear reported");
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared",
+                    "ScenarioDungeonClearResult(Clone): ExitButtonLabel: World map" }));
+
+                Assert.IsTrue(game.Tap("ExitButton"));
                 Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
