@@ -18,7 +18,7 @@ public class ActionProcUseSkill : ActionProcBase
         skill = context.SelectedSkill;
         owner.actionControl.UseSkill(skill);
 
-        hitPending = owner.CurrentSkillSpec == skill && !owner.actionControl.IsExist(skill.SkillAnimName);
+        hitPending = owner.actorState.IsAttacking() && !owner.actionControl.IsExist(skill.SkillAnimName);
         elapsedInS = 0f;
     }
 
