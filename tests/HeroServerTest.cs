@@ -23,6 +23,7 @@ namespace Program.Tests
             var login = Call<AuthLoginToClient>(done => s.Network.Auth.Login("token", PlatformTypes.Test, r => done(r), f => { s.LastFailure = f; return FailoverActions.NONE; }));
             s.Network.SetAccountID(login.AccountID);
             Account = s.Server.Accounts[login.AccountID];
+            Info.LevelInventory.Clear();    // each test builds its own inn
         }
 
         public AccountInfo Info { get { return Account.Info; } }
