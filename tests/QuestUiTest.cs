@@ -1,8 +1,10 @@
 using System.Linq;
 using GameServer;
+using Inn.Client.Network.RawClients;
 using Inn.Base.Common.Constant;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
+using Inn.Network.API.Definitions.Types;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -66,6 +68,62 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("QuestInfoButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: NewLabel: New!", "Title: NewQuestLabel: A new main quest is waiting at the pub." }));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TheFirstMainQuestIsStartedAtThePubCountedThenCompletedForItsRewards()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A guest whose inn has one hero (new inns hire theirs by other paths).
+                string token = "local:" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
+                Assert.IsTrue(ServerCalls.Do(s, done => s.Network.Account.Create("Innkeeper", token, PlatformTypes.Test, LanguageType.English,
+                    done, f => { s.LastFailure = f; return FailoverActions.NONE; })));
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                long id = s.Server.HireHero(account, "Knight_01").InstanceID;
+                game.Tap("TouchTheScreenTexture");
+                game.Tap("GuestButton");
+                game.Tap("OkButton");
+                game.Tap("CloseButton");
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "QuestTitle: Story 1", "QuestSimpleExplain: Wake the Heroes",
+                    "QuestClearCondition: To do: Tap your heroes in the inn 3 times" }.Select(l => "WinPub(Clone): " + l)));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+
+                // The quest asks for three taps on the inn's heroes (as FingerProcedure's tap on an actor calls it).
+                dynamic hero = game.Find("Knight_01-" + id).GetComponent("HeroActor");
+                for (int i = 0; i < 3; ++i)
+                    hero.UserClickEvent.Invoke();
+                game.Wait();
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
+                Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
+                game.Tap("OkButton");
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "GemValue: 5", "GoldValue: 500", "CountLabel: 1" }.Select(l => "WinPopUpPubCommissionResult(Clone): " + l)));
+                Assert.AreEqual((2, gold - 100 + 500, 1), (account.Info.MainQuestInfo.CurrentQuestIndex, account.Info.gold, GameServer.Server.MiscItemCount(account, 1000004)));
+                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TheMainQuestIsNotStartedWithoutAFreeHero()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUser(s, game);
+                game.Tap("MenuCategory_Inn");
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: No hero is free."));
+                Assert.AreEqual(0L, account.Info.MainQuestInfo.CurrentInstanceID);
             }
         }
 
