@@ -1,10 +1,8 @@
 using System.Linq;
 using GameServer;
-using Inn.Client.Network.RawClients;
 using Inn.Base.Common.Constant;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
-using Inn.Network.API.Definitions.Types;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -77,16 +75,15 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                // A guest whose inn has one hero (new inns hire theirs by other paths).
-                string token = "local:" + UnityEngine.SystemInfo.deviceUniqueIdentifier;
-                Assert.IsTrue(ServerCalls.Do(s, done => s.Network.Account.Create("Innkeeper", token, PlatformTypes.Test, LanguageType.English,
-                    done, f => { s.LastFailure = f; return FailoverActions.NONE; })));
-                ServerAccount account = s.Server.Accounts.Values.Single();
-                long id = s.Server.HireHero(account, "Knight_01").InstanceID;
-                game.Tap("TouchTheScreenTexture");
-                game.Tap("GuestButton");
-                game.Tap("OkButton");
-                game.Tap("CloseButton");
+                // A new user, with the hero of the shop's free summon.
+                ServerAccount account = NewUser(s, game);
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("TabController/CloseButton"));
                 long gold = account.Info.gold;
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_Pub"));
@@ -96,7 +93,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("OkButton"));
 
                 // The quest asks for three taps on the inn's heroes (as FingerProcedure's tap on an actor calls it).
-                dynamic hero = game.Find("Knight_01-" + id).GetComponent("HeroActor");
+                dynamic hero = game.Find("Knight-" + account.Info.HeroInventory.Values.Single().InstanceID).GetComponent("HeroActor");
                 for (int i = 0; i < 3; ++i)
                     hero.UserClickEvent.Invoke();
                 game.Wait();
