@@ -100,10 +100,16 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
                 game.Tap("OkButton");
+
+                // Back at the pub the innkeeper speaks, once (the quest's dialog status on the server).
                 Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.That(game.Labels(), Has.Member("N07.WinPopUpStoryScriptPlayer(Clone): ScriptLabel: Heroes asleep on duty? Give them a shake!"));
+                Assert.AreEqual(new[] { true, false, false, false, false }, account.Info.MainQuestInfo.DialogShown);
+                Assert.IsTrue(game.Tap("SkipButton"));
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "GemValue: 5", "GoldValue: 500", "CountLabel: 1" }.Select(l => "WinPopUpPubCommissionResult(Clone): " + l)));
                 Assert.AreEqual((2, gold - 100 + 500, 1), (account.Info.MainQuestInfo.CurrentQuestIndex, account.Info.gold, GameServer.Server.MiscItemCount(account, 1000004)));
+                Assert.AreEqual(new bool[5], account.Info.MainQuestInfo.DialogShown, "the next quest's dialogs to be shown again");
                 Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
