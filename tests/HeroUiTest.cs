@@ -36,5 +36,39 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        [Test]
+        public void AHeroRestsInABedIsWokenThenRestsAgainAndIsFinishedForGemsWithTheBedroomBuff()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Bedroom"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "TitleLabel: Class 1 Bedroom", "BedName: Bed 2" }.Select(l => "WinBedroom(Clone): " + l)));
+                for (int rest = 0; rest < 2; ++rest)
+                {
+                    Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/UseButton#1"));
+                    Assert.That(game.Labels(), Has.Member("WinPopUpSelectBedroomUser(Clone): BedroomEffectDescLabel: Max HP +10% while rested."));
+                    Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                    Assert.That(game.Labels(), Has.Member("WinBedroom(Clone): BedroomDesc: Sleeping"));
+                    Assert.AreEqual(gold - 200 * (rest + 1), account.Info.gold);
+                    if (rest == 0)
+                    {
+                        Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
+                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsEmpty(account.Info.BedInfo, "woken, the gold not given back");
+                    }
+                }
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/ImmediatelyCompleteButton#1"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight", "BuffDurationDesc: Lasts 60 minutes" }.Select(l => "WinPopUpUsingBedResult(Clone): " + l)));
+                Assert.AreEqual(1, account.Info.BedroomBuffs.Count);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
     }
 }
