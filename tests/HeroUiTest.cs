@@ -70,5 +70,59 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        [Test]
+        public void AHeroTrainsIsCalledOffThenTrainsAgainAndIsFinishedForGemsGainingALevel()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/3"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MainTitleLabel: Class 1 Training Room", "TrainingItemName: Scarecrow 2" }.Select(l => "WinTrainingRoom(Clone): " + l)));
+                for (int training = 0; training < 2; ++training)
+                {
+                    Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/TrainButton#1"));
+                    Assert.That(game.Labels(), Has.Member("WinPopUpSelectTrainingHero(Clone): TrainingDesc: The hero gains 150 exp."));
+                    Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                    Assert.That(game.Labels(), Has.Member("WinTrainingRoom(Clone): TrainingDesc: Training"));
+                    Assert.AreEqual(gold - 100 * (training + 1), account.Info.gold);
+                    if (training == 0)
+                    {
+                        Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
+                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsEmpty(account.Info.TrainingRoomInfo, "called off, the gold not given back");
+                    }
+                }
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/ImmediatelyCompleteButton#1"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight", "ExpResultValueLabel: +150" }.Select(l => "WinPopUpTrainingResult(Clone): " + l)));
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().CurrentLevel);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TrainingIsRefusedWithTooLittleGold()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); a.Info.gold = 50; });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/3"));
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/TrainButton#1"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.IsEmpty(account.Info.TrainingRoomInfo);
+                Assert.AreEqual(50, account.Info.gold);
+            }
+        }
     }
 }
