@@ -147,8 +147,7 @@ namespace Program.Tests
                 var p = new Player(s);
                 HeroInfo hero = p.Hire("Knight1"), mage = p.Hire("Mage1");
                 var heroes = new Dictionary<int, long> { { 1, hero.InstanceID }, { 3, mage.InstanceID } };
-                Assert.AreEqual(ServerFailureType.FormationNotFound, p.Refused(d => s.Network.Party.Add(101, heroes, r => d(r))));
-                p.Info.FormationInventory.Add(101);
+                Assert.AreEqual(ServerFailureType.FormationNotFound, p.Refused(d => s.Network.Party.Add(102, heroes, r => d(r))), "a new account owns only the first level");
                 PartyInfo party = p.Call<PartyInfo>(d => s.Network.Party.Add(101, heroes, r => d(r)));
                 Assert.AreEqual(heroes, party.HeroList);
                 Assert.AreEqual(ServerFailureType.PartyInfoInvalid, p.Refused(d => s.Network.Party.Update(party.InstanceID, 101, new Dictionary<int, long> { { 9, hero.InstanceID } }, r => d(r))));

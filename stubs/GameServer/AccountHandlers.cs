@@ -160,6 +160,7 @@ namespace GameServer
             info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
             InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
+            info.FormationInventory.AddRange(HeroItemSpecs.Formations.Value.Where(x => x.Lv == 1).Select(x => x.UniqueID));    // each formation's first level
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
             // The first scenario stage is open from the start.
