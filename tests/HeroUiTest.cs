@@ -1,5 +1,6 @@
 using System.Linq;
 using GameServer;
+using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -107,12 +108,12 @@ namespace Program.Tests
         }
 
         [Test]
-        public void TrainingIsRefusedWithTooLittleGold()
+        public void TrainingAndEvolutionAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); a.Info.gold = 50; });
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; a.Info.gold = 50; });
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/3"));
@@ -122,6 +123,75 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
                 Assert.IsEmpty(account.Info.TrainingRoomInfo);
                 Assert.AreEqual(50, account.Info.gold);
+
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("CloseButton"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Has.Member("WinTrainingRoom(Clone): NextReinforceLevelLabel: +1"));
+                Assert.IsTrue(game.Tap("ReinforceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the materials to reinforce with."));
+                Assert.IsTrue(account.Info.HeroInventory.Values.All(h => h.ReinfoceLevel == 0));
+
+                // Knight1 at its highest level evolves into Knight2 for 1000 gold.
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("CloseButton"));
+                Assert.IsTrue(game.Tap("TabList/1"));
+                Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.IsTrue(account.Info.HeroInventory.Values.Any(h => h.UniqueName == "Knight1"));
+            }
+        }
+
+        // The world map's first stage, its party selection and the party's modification.
+        private static void OpenThePartyModification(IsolatedGame game)
+        {
+            Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+            Assert.IsTrue(game.Tap("DungeonFlags"));
+            Assert.IsTrue(game.Tap("EnterButton"));
+            Assert.IsTrue(game.Tap("PartyModifyButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpPartyModification(Clone): FormationNameLabel: Lv.1 Line"));
+        }
+
+        [Test]
+        public void ANewUsersHeroMakesItsFirstPartyBeforeADungeon()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "PartyNameLabel: Party 1", "LevelLabel: Lv1" }.Select(l => "WinPopUpDungeonPartySelection(Clone): " + l)));
+                PartyInfo party = account.Info.PartyInfo.Values.Single();
+                Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void APartyTakesASecondHeroThenLosesBothAndIsRemoved()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                long knight = 0;
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { DungeonTest.GiveAParty(s, a); knight = s.Server.HireHero(a, "Knight").InstanceID; });
+                OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                CollectionAssert.Contains(account.Info.PartyInfo.Values.Single().HeroList.Values, knight);
+                Assert.AreEqual(2, account.Info.PartyInfo.Values.Single().HeroList.Count);
+
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsEmpty(account.Info.PartyInfo);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
     }
