@@ -161,6 +161,10 @@ namespace GameServer
             InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             info.FormationInventory.AddRange(HeroItemSpecs.Formations.Value.Where(x => x.Lv == 1).Select(x => x.UniqueID));    // each formation's first level
+            info.invensizeequip = NewAccountInventorySize;
+            info.invensizematerial = NewAccountInventorySize;
+            foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.ItemModify })
+                InnRules.BoostTimes(info, work);    // the client reads each work's last two boost times from the start
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
             info.MainQuestInfo.CurrentQuestIndex = FirstMainQuest();       // the main quest due, as the client reads it at login
             // The first scenario stage is open from the start.

@@ -11,6 +11,9 @@
 // field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
 // an empty array or list of components gets that child's children named 0, 1 ... ("Field/1: Type" makes element 1), else
 // that child alone.
+// "Child/Path: prefab=Other/Prefab" puts a copy of that prefab there (a nested prefab), before any other line of the path;
+// "Path/Field: asset=Other/Prefab" sets that field to the other prefab itself (or its component of the field's type), as
+// a field may name a prefab asset (a list's row that the script instantiates).
 // Text assets are Resources/<path>.json, .txt or .bytes. Art of any other type is a blank placeholder.
 using System;
 using System.Collections.Generic;
@@ -125,6 +128,11 @@ namespace UnityEngine
                     links[childPath] = line.Substring(colon + 1).Trim().Substring(1);
                     continue;
                 }
+                if (colon >= 0 && line.Substring(colon + 1).Trim().StartsWith("asset="))
+                {
+                    links[childPath] = line.Substring(colon + 1).Trim();
+                    continue;
+                }
                 GameObject child = FindOrCreateChild(root, childPath);
                 if (colon < 0)
                     continue;
@@ -133,6 +141,10 @@ namespace UnityEngine
                     if (token == "inactive")
                     {
                         child.SetActive(false);
+                    }
+                    else if (token.StartsWith("prefab="))
+                    {
+                        child = NestPrefab(child, token.Substring("prefab=".Length));
                     }
                     else if (token.StartsWith("click="))
                     {
@@ -154,6 +166,24 @@ namespace UnityEngine
 
             prefabs[path] = root;
             return root;
+        }
+
+        // Puts a copy of the other prefab's tree in the new child's place, under the child's name.
+        private static GameObject NestPrefab(GameObject child, string path)
+        {
+            GameObject nested = LoadPrefab(path);
+            if (nested == null)
+                throw new InvalidOperationException("No prefab " + path + " to nest at " + child.name);
+            var map = new Dictionary<Object, Object>();
+            GameObject copy = nested.CloneTree(map);
+            foreach (var pair in map.ToArray())
+                if (pair.Key is Component)
+                    Object.CopySerializedFields(pair.Key, pair.Value, map);
+            copy.name = child.name;
+            Transform parent = child.transform.parent;
+            child.transform.SetParent(null, false);
+            copy.transform.SetParent(parent, false);
+            return copy;
         }
 
         private static Component AddComponent(GameObject go, string typeName, string file)
@@ -187,7 +217,9 @@ namespace UnityEngine
                 FieldInfo linked = component.GetType().GetField(link.Key.Substring(link.Key.LastIndexOf('/') + 1));
                 if (linked == null || PathIn(component.gameObject, linked.Name) != link.Key)
                     continue;
-                GameObject target = FindOrCreateChild(root, link.Value);
+                GameObject target = link.Value.StartsWith("asset=") ? LoadPrefab(link.Value.Substring("asset=".Length)) : FindOrCreateChild(root, link.Value);
+                if (target == null)
+                    throw new InvalidOperationException("No prefab " + link.Value.Substring("asset=".Length) + " for " + link.Key);
                 bool toObject = linked.FieldType == typeof(GameObject);
                 linked.SetValue(component, toObject ? (object)target : linked.FieldType == typeof(Transform) ? target.transform
                     : target.GetComponent(linked.FieldType) ?? target.AddComponent(linked.FieldType));
