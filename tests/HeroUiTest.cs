@@ -1,5 +1,6 @@
 using System.Linq;
 using GameServer;
+using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
 
 namespace Program.Tests
@@ -33,6 +34,163 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
                     "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHeroRestsInABedIsWokenThenRestsAgainAndIsFinishedForGemsWithTheBedroomBuff()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Bedroom"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "TitleLabel: Class 1 Bedroom", "BedName: Bed 2" }.Select(l => "WinBedroom(Clone): " + l)));
+                for (int rest = 0; rest < 2; ++rest)
+                {
+                    Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/UseButton#1"));
+                    Assert.That(game.Labels(), Has.Member("WinPopUpSelectBedroomUser(Clone): BedroomEffectDescLabel: Max HP +10% while rested."));
+                    Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                    Assert.That(game.Labels(), Has.Member("WinBedroom(Clone): BedroomDesc: Sleeping"));
+                    Assert.AreEqual(gold - 200 * (rest + 1), account.Info.gold);
+                    if (rest == 0)
+                    {
+                        Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
+                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsEmpty(account.Info.BedInfo, "woken, the gold not given back");
+                    }
+                }
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/ImmediatelyCompleteButton#1"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight", "BuffDurationDesc: Lasts 60 minutes" }.Select(l => "WinPopUpUsingBedResult(Clone): " + l)));
+                Assert.AreEqual(1, account.Info.BedroomBuffs.Count);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHeroTrainsIsCalledOffThenTrainsAgainAndIsFinishedForGemsGainingALevel()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/3"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MainTitleLabel: Class 1 Training Room", "TrainingItemName: Scarecrow 2" }.Select(l => "WinTrainingRoom(Clone): " + l)));
+                for (int training = 0; training < 2; ++training)
+                {
+                    Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/TrainButton#1"));
+                    Assert.That(game.Labels(), Has.Member("WinPopUpSelectTrainingHero(Clone): TrainingDesc: The hero gains 150 exp."));
+                    Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                    Assert.That(game.Labels(), Has.Member("WinTrainingRoom(Clone): TrainingDesc: Training"));
+                    Assert.AreEqual(gold - 100 * (training + 1), account.Info.gold);
+                    if (training == 0)
+                    {
+                        Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
+                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsEmpty(account.Info.TrainingRoomInfo, "called off, the gold not given back");
+                    }
+                }
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/ImmediatelyCompleteButton#1"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight", "ExpResultValueLabel: +150" }.Select(l => "WinPopUpTrainingResult(Clone): " + l)));
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().CurrentLevel);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TrainingAndEvolutionAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; a.Info.gold = 50; });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/3"));
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/TrainButton#1"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.IsEmpty(account.Info.TrainingRoomInfo);
+                Assert.AreEqual(50, account.Info.gold);
+
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("CloseButton"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Has.Member("WinTrainingRoom(Clone): NextReinforceLevelLabel: +1"));
+                Assert.IsTrue(game.Tap("ReinforceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the materials to reinforce with."));
+                Assert.IsTrue(account.Info.HeroInventory.Values.All(h => h.ReinfoceLevel == 0));
+
+                // Knight1 at its highest level evolves into Knight2 for 1000 gold.
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("CloseButton"));
+                Assert.IsTrue(game.Tap("TabList/1"));
+                Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.IsTrue(account.Info.HeroInventory.Values.Any(h => h.UniqueName == "Knight1"));
+            }
+        }
+
+        // The world map's first stage, its party selection and the party's modification.
+        private static void OpenThePartyModification(IsolatedGame game)
+        {
+            Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+            Assert.IsTrue(game.Tap("DungeonFlags"));
+            Assert.IsTrue(game.Tap("EnterButton"));
+            Assert.IsTrue(game.Tap("PartyModifyButton"));
+            Assert.That(game.Labels(), Has.Member("WinPopUpPartyModification(Clone): FormationNameLabel: Lv.1 Line"));
+        }
+
+        [Test]
+        public void ANewUsersHeroMakesItsFirstPartyBeforeADungeon()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "PartyNameLabel: Party 1", "LevelLabel: Lv1" }.Select(l => "WinPopUpDungeonPartySelection(Clone): " + l)));
+                PartyInfo party = account.Info.PartyInfo.Values.Single();
+                Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void APartyTakesASecondHeroThenLosesBothAndIsRemoved()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                long knight = 0;
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { DungeonTest.GiveAParty(s, a); knight = s.Server.HireHero(a, "Knight").InstanceID; });
+                OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                CollectionAssert.Contains(account.Info.PartyInfo.Values.Single().HeroList.Values, knight);
+                Assert.AreEqual(2, account.Info.PartyInfo.Values.Single().HeroList.Count);
+
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsEmpty(account.Info.PartyInfo);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
