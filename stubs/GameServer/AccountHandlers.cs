@@ -160,6 +160,7 @@ namespace GameServer
             info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
             InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
+            info.FormationInventory.AddRange(HeroItemSpecs.Formations.Value.Where(x => x.Lv == 1).Select(x => x.UniqueID));    // each formation's first level
             info.invensizeequip = NewAccountInventorySize;
             info.invensizematerial = NewAccountInventorySize;
             foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.ItemModify })
