@@ -70,6 +70,67 @@ namespace Program.Tests
         }
 
         [Test]
+        public void TheFirstMainQuestIsStartedAtThePubCountedThenCompletedForItsRewards()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A new user, with the hero of the shop's free summon.
+                ServerAccount account = NewUser(s, game);
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("TabController/CloseButton"));
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "QuestTitle: Story 1", "QuestSimpleExplain: Wake the Heroes",
+                    "QuestClearCondition: To do: Tap your heroes in the inn 3 times" }.Select(l => "WinPub(Clone): " + l)));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+
+                // The quest asks for three taps on the inn's heroes (as FingerProcedure's tap on an actor calls it).
+                dynamic hero = game.Find("Knight-" + account.Info.HeroInventory.Values.Single().InstanceID).GetComponent("HeroActor");
+                for (int i = 0; i < 3; ++i)
+                    hero.UserClickEvent.Invoke();
+                game.Wait();
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
+                Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
+                game.Tap("OkButton");
+
+                // Back at the pub the innkeeper speaks, once (the quest's dialog status on the server).
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.That(game.Labels(), Has.Member("N07.WinPopUpStoryScriptPlayer(Clone): ScriptLabel: Heroes asleep on duty? Give them a shake!"));
+                Assert.AreEqual(new[] { true, false, false, false, false }, account.Info.MainQuestInfo.DialogShown);
+                Assert.IsTrue(game.Tap("SkipButton"));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "GemValue: 5", "GoldValue: 500", "CountLabel: 1" }.Select(l => "WinPopUpPubCommissionResult(Clone): " + l)));
+                Assert.AreEqual((2, gold - 100 + 500, 1), (account.Info.MainQuestInfo.CurrentQuestIndex, account.Info.gold, GameServer.Server.MiscItemCount(account, 1000004)));
+                Assert.AreEqual(new bool[5], account.Info.MainQuestInfo.DialogShown, "the next quest's dialogs to be shown again");
+                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void TheMainQuestIsNotStartedWithoutAFreeHero()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUser(s, game);
+                game.Tap("MenuCategory_Inn");
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: No hero is free."));
+                Assert.AreEqual(0L, account.Info.MainQuestInfo.CurrentInstanceID);
+            }
+        }
+
+        [Test]
         public void AnAdventQuestIsTakenThenCompletedWithTheItemsItAsks()
         {
             using (var s = new ServerStandIn())
