@@ -1,6 +1,8 @@
 // Stand-in for Unity's physics: colliders that keep their shape and give their world bounds, layers, and raycasts.
-// There is no physics world here, so a raycast hits nothing.
+// There is no physics world here: a ray hits the world bounds of the enabled colliders of active objects on the layers
+// of its mask (by default all but Ignore Raycast), nearest first.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -71,13 +73,49 @@ namespace UnityEngine
 
     public static class Physics
     {
+        // All layers but Ignore Raycast (2), as Unity's Physics.DefaultRaycastLayers.
+        private const int DefaultRaycastLayers = ~(1 << 2);
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            hitInfo = Hits(ray, maxDistance, layerMask).FirstOrDefault();
+            return hitInfo.collider != null;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return Hits(ray, maxDistance, DefaultRaycastLayers); }
+
+        private static RaycastHit[] Hits(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+            {
+                float distance;
+                if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0 && Enter(ray, collider.bounds, out distance) && distance <= maxDistance)
+                    hits.Add(new RaycastHit { collider = collider, point = ray.GetPoint(distance), distance = distance });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        // Where the ray enters the box (0 from inside it), by the slabs of its three axes.
+        private static bool Enter(Ray ray, Bounds box, out float distance)
+        {
+            float near = 0f, far = float.MaxValue;
+            for (int axis = 0; axis < 3; ++axis)
+            {
+                float origin = ray.origin[axis], direction = ray.direction[axis];
+                if (direction == 0f)
+                {
+                    if (origin < box.min[axis] || origin > box.max[axis])
+                        far = -1f;
+                    continue;
+                }
+                float t1 = (box.min[axis] - origin) / direction, t2 = (box.max[axis] - origin) / direction;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far;
+        }
     }
 
     public struct LayerMask
