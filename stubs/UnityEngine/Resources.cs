@@ -5,7 +5,8 @@
 // (as a saved scene or prefab may);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
 // wires it to the object at Other/Path (or its component of the field's type); "Path/Field: =Value" sets that serialized
-// field (a number, enum member, string or bool) of the component at Path, as the inspector did.
+// field (a number, enum member, string or bool) of the component at Path, as the inspector did ("Path/localPosition: =X Y Z"
+// places the object at Path).
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
 // the inspector would have: to a component of its type on the object or above it, else to a new child named after the
 // field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
@@ -267,7 +268,16 @@ namespace UnityEngine
             {
                 FieldInfo field = component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (field == null)
+                {
+                    // The transform's place, as the scene held it: "Path/localPosition: =x y z".
+                    if (component is Transform && name == "localPosition")
+                    {
+                        float[] xyz = value.Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        ((Transform)component).localPosition = new Vector3(xyz[0], xyz[1], xyz[2]);
+                        return;
+                    }
                     continue;
+                }
                 Type type = field.FieldType;
                 field.SetValue(component, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
                 return;
