@@ -94,11 +94,51 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
+            if (IsInView(target))
+                return TapInView(target);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);
                 UICamera.Notify(target, "OnPress", false);
                 UICamera.Notify(target, "OnClick", null);
+            });
+            Wait();
+            return true;
+        }
+
+        // An object of the 3D view: one with a collider and no UI (no NGUI widget, no tap wired) on it or above it.
+        private static bool IsInView(GameObject target)
+        {
+            if (target.GetComponentInChildren<Collider>() == null)
+                return false;
+            for (Transform t = target.transform; t != null; t = t.parent)
+                if (t.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == typeof(UICamera).Assembly))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// A tap on the screen where the view shows that object (its collider's centre): the view camera's picture (the
+        /// 800x1280 render texture) fills the screen's height, centred, as UiProcedure maps a touch back into it. NGUI takes
+        /// the touch (its position) to the view's drag handler behind the UI, which picks what lies under it. False when
+        /// the object is not on the screen.
+        /// </summary>
+        private bool TapInView(GameObject target)
+        {
+            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
+            Vector3 viewport = view.WorldToViewportPoint(target.GetComponentInChildren<Collider>().bounds.center);
+            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
+            float width = Screen.height * texture.x / texture.y;
+            var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
+            if (viewport.z <= 0f || screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+                return false;
+            GameObject handler = MainUiConnector.Instance.CameraDragHandler.gameObject;
+            Deliver(() =>
+            {
+                UICamera.lastEventPosition = screen;
+                UICamera.Notify(handler, "OnPress", true);
+                UICamera.Notify(handler, "OnPress", false);
+                UICamera.Notify(handler, "OnClick", null);
             });
             Wait();
             return true;
@@ -110,6 +150,8 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
+            if (IsInView(target))
+                return TapInView(target);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);

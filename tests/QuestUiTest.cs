@@ -92,11 +92,16 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
                 Assert.IsTrue(game.Tap("OkButton"));
 
-                // The quest asks for three taps on the inn's heroes (as FingerProcedure's tap on an actor calls it).
-                dynamic hero = game.Find("Knight-" + account.Info.HeroInventory.Values.Single().InstanceID).GetComponent("HeroActor");
-                for (int i = 0; i < 3; ++i)
-                    hero.UserClickEvent.Invoke();
-                game.Wait();
+                // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
+                // brought into view first.
+                string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
+                if (!game.Tap(hero))
+                {
+                    Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800));
+                    Assert.IsTrue(game.Tap(hero));
+                }
+                for (int i = 1; i < 3; ++i)
+                    Assert.IsTrue(game.Tap(hero));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
                 game.Tap("OkButton");
