@@ -56,6 +56,35 @@ namespace Program.Tests
             }
         }
 
+        // The Hard stage's nine goblins are too many for one archer: the hero's death is reported for the missions.
+        [Test]
+        public void AHeroFallenInAScenarioStageCountsForTheMissions()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    DungeonTest.GiveAParty(s, a);
+                    a.Info.ClearedScenarioDungeonStageNames.AddRange(new[] { "Scenario_1_01", "Scenario_1_02", "Scenario_1_03" });
+                });
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.IsTrue(game.Tap("HardButton"));
+                Assert.IsTrue(game.Tap("StageItem(Clone)"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                DungeonTest.WaitForLabel(game, "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", 40);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", "Title: ReturnToInnLabel: Give up" }));
+                Assert.AreEqual(1, account.Info.DailyMissionStates["DeadHeroCount"]);
+
+                Assert.IsTrue(game.Tap("ReturnToInnButton"));
+                Assert.IsTrue(game.Tap("MenuCategory_Quest"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [Test]
         public void TheInnsQuestListTellsANewUserTheFirstMainQuestIsWaiting()
         {

@@ -17,11 +17,11 @@ public class UiSysMsgQuestClear : MonoBehaviour
         return message;
     }
 
-    // The mission text reads "[title] description" (see UiWinMissionItem): its title part.
+    // The mission text reads "[title] description" (see UiWinMissionItem): its title part; an achievement's reads whole.
     private static string QuestTitle(QuestSpec spec)
     {
         string text = GameInstance.Instance.QuestMissionTextLang.FindByName(spec.MissionTextID);
         int end = text.IndexOf(']');
-        return end < 0 ? text : text.Substring(0, end + 1);
+        return end < 0 ? string.Format(text, spec.ClearValue) : text.Substring(0, end + 1);
     }
 }
