@@ -94,8 +94,9 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
-            if (IsInView(target))
-                return TapInView(target);
+            Collider picked = PickingCollider(target);
+            if (picked != null)
+                return TapInView(picked);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);
@@ -106,27 +107,23 @@ namespace Example
             return true;
         }
 
-        // An object of the 3D view: one with a collider and no UI (no NGUI widget, no tap wired) on it or above it.
-        private static bool IsInView(GameObject target)
+        // An object of the 3D view that the game picks under a tap (FingerProcedure): the collider of its PickingHitBox.
+        private static Collider PickingCollider(GameObject target)
         {
-            if (target.GetComponentInChildren<Collider>() == null)
-                return false;
-            for (Transform t = target.transform; t != null; t = t.parent)
-                if (t.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == typeof(UICamera).Assembly))
-                    return false;
-            return true;
+            PickingHitBox box = target.GetComponentInChildren<PickingHitBox>();
+            return box != null ? box.GetComponent<Collider>() : null;
         }
 
         /// <summary>
-        /// A tap on the screen where the view shows that object (its collider's centre): the view camera's picture (the
+        /// A tap on the screen where the view shows that collider (its centre): the view camera's picture (the
         /// 800x1280 render texture) fills the screen's height, centred, as UiProcedure maps a touch back into it. NGUI takes
         /// the touch (its position) to the view's drag handler behind the UI, which picks what lies under it. False when
         /// the object is not on the screen.
         /// </summary>
-        private bool TapInView(GameObject target)
+        private bool TapInView(Collider target)
         {
             Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
-            Vector3 viewport = view.WorldToViewportPoint(target.GetComponentInChildren<Collider>().bounds.center);
+            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
             Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
             float width = Screen.height * texture.x / texture.y;
             var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
@@ -150,8 +147,9 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
-            if (IsInView(target))
-                return TapInView(target);
+            Collider picked = PickingCollider(target);
+            if (picked != null)
+                return TapInView(picked);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);
