@@ -108,5 +108,34 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        // The goblin chief is too strong for the party: it falls, is revived for gems, falls again and gives up.
+        [TestCase(StageType.Scenario, "Scenario_1_03")]
+        [TestCase(StageType.Guerrilla, "Guerrilla_02")]
+        public void APartyAllDeadIsRebornForGemsThenReturnsToTheInn(StageType type, string stage)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartBackInADungeon(s, game, type, stage, a =>
+                {
+                    a.Info.GuerrillaDungeonOpenInfo[stage] = new GuerrillaDungeonOpenInfo { StageSpecName = stage, OpenTime = UTCDateTime.Now.AddMinutes(-1), DurationInMinute = 60 };
+                    a.Info.cash = 300;
+                });
+                WaitForLabel(game, "Title: RebirthLabel: Revive", 40);
+                Assert.IsTrue(game.Tap("RebirthButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpDungeonRebirth(Clone): MessageLabel: Revive the whole party and fight on?",
+                    "WinPopUpDungeonRebirth(Clone): AmountLabel: 300" }));
+                Assert.IsTrue(game.Tap("PayGemButton"));
+                Assert.AreEqual(0, account.Info.cash);
+                Assert.That(game.Labels(), Has.No.Member("Title: RebirthLabel: Revive"), "once a battle");
+
+                WaitForLabel(game, "Title: ReturnToInnLabel: Return to the inn", 40);
+                Assert.IsTrue(game.Tap("ReturnToInnButton"));
+                Assert.IsNull(account.PartyInDungeon, "the party is back");
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
     }
 }

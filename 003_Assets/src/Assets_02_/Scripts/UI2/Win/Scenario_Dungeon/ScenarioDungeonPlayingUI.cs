@@ -159,7 +159,7 @@ public class ScenarioDungeonPlayingUI : ModuleDungeonPlayingUIBase
 			return;
 		}
 
-		var party = GameInstance.Instance.PlayerData.PartyManager.FindPartyData(PartyType.Adventure);
+		var party = GameInstance.Instance.PlayerData.PartyManager.FindPartyData(PartyType.Scenario);
 		GameInstance.Instance.Network.ScenarioDungeon.Rebirth(
 			new ScenarioDungeonRebirthInfo()
 			{
