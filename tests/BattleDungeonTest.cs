@@ -78,6 +78,11 @@ namespace Program.Tests
                 Assert.AreEqual(Today, account.PartyInDungeon.StageName);
                 WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
                 Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
+
+                Assert.IsTrue(game.Tap("ExitButton"), "the battle's controls: give up");
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsNull(account.PartyInDungeon);
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
@@ -112,6 +117,7 @@ namespace Program.Tests
         // The goblin chief is too strong for the party: it falls, is revived for gems, falls again and gives up.
         [TestCase(StageType.Scenario, "Scenario_1_03")]
         [TestCase(StageType.Guerrilla, "Guerrilla_02")]
+        [TestCase(StageType.Weekly, "Weekly_Monday_02")]
         public void APartyAllDeadIsRebornForGemsThenReturnsToTheInn(StageType type, string stage)
         {
             using (var s = new ServerStandIn())
