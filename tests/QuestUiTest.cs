@@ -56,7 +56,7 @@ namespace Program.Tests
             }
         }
 
-        // The Hard stage's nine goblins are too many for one archer: the hero's death is reported for the missions.
+        // The Hard stage's goblin chief is too strong for one archer: the hero's death is reported for the missions.
         [Test]
         public void AHeroFallenInAScenarioStageCountsForTheMissions()
         {
@@ -66,7 +66,7 @@ namespace Program.Tests
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
                 {
                     DungeonTest.GiveAParty(s, a);
-                    a.Info.ClearedScenarioDungeonStageNames.AddRange(new[] { "Scenario_1_01", "Scenario_1_02", "Scenario_1_03" });
+                    a.Info.ClearedScenarioDungeonStageNames.AddRange(new[] { "Scenario_1_01", "Scenario_1_02" });
                 });
                 Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
                 Assert.IsTrue(game.Tap("DungeonFlags"));
@@ -75,7 +75,9 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.IsTrue(game.Tap("EnterButton"));
                 DungeonTest.WaitForLabel(game, "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", 40);
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", "Title: ReturnToInnLabel: Give up" }));
+                Assert.That(game.Labels(), Has.Member("Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)"));
+                DungeonTest.WaitForLabel(game, "Title: ReturnToInnLabel: Give up", 40);
+                Assert.That(game.Labels(), Has.Member("Title: ReturnToInnLabel: Give up"));
                 Assert.AreEqual(1, account.Info.DailyMissionStates["DeadHeroCount"]);
 
                 Assert.IsTrue(game.Tap("ReturnToInnButton"));
