@@ -175,6 +175,8 @@ namespace GameServer
                 info.RecentlyEnteredScenarioDungeon[stage.DungeonIndex] = string.Empty;
             info.RecentlyEnteredWeeklyDungeon = string.Empty;
             info.RecentlyEnteredGuerrillaDungeon = string.Empty;
+            if (NewAccountTutorial)
+                StartNewAccountTutorial(info);
             return info;
         }
 

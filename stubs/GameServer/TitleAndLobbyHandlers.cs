@@ -1,5 +1,6 @@
 // Stand-in for the game server: the title's account paths (/account/... beside AccountHandlers'), the intro
-// (/intro/...) and the new account's tutorial (/tutorial/...).
+// (/intro/...) and the new account's tutorial (/tutorial/...). A new account starts in the tutorial (Tutorial1) only
+// under the setting INN_NEW_ACCOUNT_TUTORIAL=1 (an environment variable; a test sets NewAccountTutorial instead).
 using System.Collections.Generic;
 using System.Linq;
 using Assets._10.Shared.Scripts.Spec.SpecLoader;
@@ -27,6 +28,9 @@ namespace GameServer
 
         /// <summary>The gems the pub tutorial (the last of the new account's tutorials) rewards; no spec table names it.</summary>
         public const int PubTutorialRewardGems = 100;
+
+        /// <summary>Whether a new account starts in the first tutorial, as the real server started it (INN_NEW_ACCOUNT_TUTORIAL=1).</summary>
+        public bool NewAccountTutorial = System.Environment.GetEnvironmentVariable("INN_NEW_ACCOUNT_TUTORIAL") == "1";
 
         // The new account's tutorials in their order (TutorialManager's map), each finished by its path.
         private static readonly string[] tutorialOrder =
@@ -195,6 +199,14 @@ namespace GameServer
         {
             LanguageType type;
             return System.Enum.TryParse(language, out type) ? type : default(LanguageType);
+        }
+
+        // A new account starts in the intro tutorial, whose camera starts on the forest above the inn (its level, LevelType.Forest).
+        private void StartNewAccountTutorial(AccountInfo info)
+        {
+            info.CurrentTutorialName = tutorialOrder[0];
+            var forest = new LevelInfo { InstanceID = ++lastLevelID, SpecName = "Forest_01", floor = info.LevelInventory.Count + 1, Level = 1 };
+            info.LevelInventory[forest.InstanceID.ToString()] = forest;
         }
 
         private static bool IsTutorialCleared(AccountInfo info, string name)
