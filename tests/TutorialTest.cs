@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Linq;
+using Inn.Network.API.Definitions.PacketInfo;
+using NUnit.Framework;
+
+namespace Program.Tests
+{
+    /// <summary>The new account's tutorial (TutorialBuilder's steps), with the server stand-in starting new accounts in it.</summary>
+    [TestFixture]
+    public class TutorialTest
+    {
+        private const string Story = "N07.WinPopUpStoryScriptPlayer(Clone): ScriptLabel: ";
+
+        [Test]
+        public void ANewAccountPlaysTheIntroUpToItsBattle()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                s.Server.NewAccountTutorial = true;
+                game.Tap("TouchTheScreenTexture");
+                game.Tap("GuestButton");
+                game.Tap("OkButton");
+                Assert.IsTrue(game.Type("NameInput", "Innkeeper"));
+                // From the forest down to the pub, then the innkeeper's line; the name stays hidden in the intro.
+                Shows(game, Story + "A quiet night at the inn... They say a party of heroes is fighting its way down the forest road.");
+                Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: ????"));
+                Assert.IsTrue(game.Tap("NextButton"));
+                // The intro party in the forest road's dungeon, before its wave.
+                Shows(game, Story + "Monsters ahead! Everyone, take your places!");
+                Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 2"));
+                Assert.IsTrue(game.Tap("NextButton"));
+                Shows(game, Story + "Heroes fight on their own. Their skills wait on the buttons below.");
+                Assert.IsTrue(game.Tap("NextButton"));
+                // The battle runs; the tutorial waits on TutorialManager.CheckFullMana, which nothing clears.
+                Shows(game, "Title: BossMonsterName: Goblin Chief");
+                Assert.IsFalse(game.Labels().Any(l => l.StartsWith("N07.")));
+                Assert.AreEqual(TutorialNames.IntroTutorial, s.Server.Accounts.Values.Single().Info.CurrentTutorialName);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void ALaterStartInThePubTutorialOpensThePubAndItsHelpUpToTheQuest()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // An account with a hero (the shop's free summon; the main quest asks for one) that the server then has in the
+                // pub tutorial, the last of the new account's four.
+                TitleTest.NewAccount(game, "Innkeeper");
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("OkButton"));
+                AccountInfo info = s.Server.Accounts.Values.Single().Info;
+                Assert.AreEqual(1, info.HeroInventory.Count);
+                info.ClearedTutorialNames.AddRange(new[] { TutorialNames.IntroTutorial, TutorialNames.PortalTutorial, TutorialNames.ScenarioDungeonTutorial });
+                info.CurrentTutorialName = TutorialNames.PubTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    Next(again, "Welcome back to the inn.");
+                    Next(again, "Heroes take their quests at the pub. Let us go there.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the inn's menu");
+                    Next(again, "Open the pub from the inn's menu.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the pub");
+                    Next(again, "The pub hands out the main quests.");
+                    again.Wait(30);
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the pub's help");
+                    Assert.That(again.Labels(), Has.Member("WinMoreInfo(Clone): TitleLabel: Pub"));
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the help closed");
+                    Next(again, "Start the quest and the heroes will follow.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the main quest's start");
+                    Shows(again, "WinSimpleConfirm(Clone): MessageLabel: Start this main quest?");
+                    Assert.AreEqual(TutorialNames.PubTutorial, info.CurrentTutorialName);
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        // The story line shows, and the tap on the story player ends it.
+        private static void Next(IsolatedGame game, string line)
+        {
+            Shows(game, Story + line);
+            Assert.IsTrue(game.Tap("NextButton"));
+        }
+
+        // Steps take their time (the camera's moves, the windows' tweens): waited for, at most about a minute.
+        private static void Shows(IsolatedGame game, string label)
+        {
+            List<string> labels = game.Labels();
+            for (int i = 0; i < 60 && !labels.Contains(label); ++i)
+            {
+                game.Wait(30);
+                labels = game.Labels();
+            }
+            Assert.That(labels, Has.Member(label));
+        }
+    }
+}
