@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using gartaVel.Engine.Time;
 using Inn.Base.Common.Constant;
 using Inn.Client.Network.RawClients;
@@ -120,8 +121,12 @@ namespace Program.Tests
         [Test]
         public void IntroAndTutorialsFinishInTheirOrder()
         {
+            // Only under the setting does a new account start in the intro tutorial, with the forest level its camera starts on.
+            AccountInfo other = SignIn("Barkeep").Info;
+            s.Server.NewAccountTutorial = true;
             AccountInfo info = SignIn("Innkeeper").Info;
-            info.CurrentTutorialName = TutorialNames.IntroTutorial;
+            Assert.AreEqual(new[] { null, TutorialNames.IntroTutorial }, new[] { other.CurrentTutorialName, info.CurrentTutorialName });
+            Assert.AreEqual(new[] { 0, 1 }, new[] { other, info }.Select(i => i.LevelInventory.Values.Count(l => l.SpecName == "Forest_01")));
             s.Network.Intro.SawSynopsis(Failed);
             s.RunUntil(() => !info.ShowSynopsisFlag);
             Call<bool>(done => s.Network.Intro.Battle(() => done(true)));
