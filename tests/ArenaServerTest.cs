@@ -36,7 +36,7 @@ namespace Program.Tests
                 Assert.IsTrue(Do(s, done => s.Network.Arena.EndBattle(true, done)));
                 ArenaStatusInfo status = Ask<ArenaStatusInfo>(s, done => s.Network.Arena.Status(done));
                 Assert.AreEqual(20, status.Score);
-                Assert.AreEqual(1, status.Rank);
+                Assert.AreEqual(0, status.Rank, "the first (ranks count from 0)");
                 Assert.AreEqual(4, status.Ticket);
 
                 long cash = info.cash;

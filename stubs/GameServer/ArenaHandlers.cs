@@ -116,7 +116,7 @@ namespace GameServer
             SupplyArenaTickets(status, honor);
             List<ServerAccount> entrants = ArenaEntrants(status.SeasonID ?? ArenaSeason.GetCurrentSeasonID(), honor);
             status.TotalRank = entrants.Count;
-            status.Rank = status.SeasonID == null ? -1 : entrants.IndexOf(account) + 1;
+            status.Rank = status.SeasonID == null ? -1 : entrants.IndexOf(account);
             return status;
         }
 
@@ -247,7 +247,7 @@ namespace GameServer
             List<ServerAccount> entrants = ArenaEntrants(seasonID, honor);
             var board = new List<ArenaRankerShortProfile>();
             for (long i = Math.Max(start, 0); i <= end && i < entrants.Count; ++i)
-                board.Add(RankerProfile(entrants[(int)i], honor, i + 1));
+                board.Add(RankerProfile(entrants[(int)i], honor, i));
             return board.ToArray();
         }
 

@@ -228,7 +228,7 @@ namespace GameServer
                 honorSeasonWinners.Add(new HonorSeasonWinner
                 {
                     SeasonID = seasonID,
-                    Profile = RankerProfile(first, true, 1),
+                    Profile = RankerProfile(first, true, 0),
                     Party = party,
                     Grade = party.Select(h => HeroSpecNamed(h.UniqueName)).Where(s => s != null).Select(s => s.Grade).DefaultIfEmpty().Max(),
                 });
