@@ -32,6 +32,19 @@ public class PvPMenuCategory : MonoBehaviour
         }
     }
 
+    // The sub menus' taps (their buttons' onClick).
+    public void OnArenaMenuItemClicked()
+    {
+        this.HideSubMenus();
+        UiWinArena.Create();
+    }
+
+    public void OnHonorArenaMenuItemClicked()
+    {
+        this.HideSubMenus();
+        UiWinHonorArena.Create();
+    }
+
     public void HideSubMenus()
     {
         this.isShown = false;
