@@ -1,13 +1,167 @@
 using System.Linq;
+using gartaVel.Engine.Time;
 using GameServer;
 using NUnit.Framework;
+using Server.Logic.Arena;
 
 namespace Program.Tests
 {
-    /// <summary>Area O from the start: the honor shop (the shop menu's honor shop item).</summary>
+    /// <summary>
+    /// Area O from the start: the arena and the honor arena (the world map's PvP menu, a swipe from the inn), the honor shop
+    /// (the shop menu's honor shop item).
+    /// </summary>
     [TestFixture]
     public class ArenaTest
     {
+        private static void OpenTheArena(IsolatedGame game, string menuItem = "ArenaMenuItem")
+        {
+            Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+            Assert.IsTrue(game.Tap("PvPMenuCategory"));
+            Assert.IsTrue(game.Tap(menuItem));
+        }
+
+        // Runs frames until the arena battle's clock runs (the parties in place), at most about ten seconds of game time.
+        private static void WaitForTheBattle(IsolatedGame game)
+        {
+            for (int i = 0; i < 30 && !game.Labels().Any(l => l.StartsWith("Title: TimerLabel: 29")); ++i)
+                game.Wait(10);
+        }
+
+        // The archer shoots the made-up opponent's knight down (its one skill is an active one, for mana it never gathers).
+        [Test]
+        public void AnArenaBattleFromTheWorldMapIsWonAndRanksThePlayer()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a));
+                OpenTheArena(game);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinArena(Clone): MyInfoLabel: Not ranked this season yet",
+                    "WinArena(Clone): ArenaKeyCountLabel: 5/5", "WinArena(Clone): EmptyLabel: No one has fought this season yet." }));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpArenaPartySelection(Clone): PartyNameLabel: Party 1"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual("Challenger", account.Arena.Status.CurrentInBattlePlayer.UserName, "the season entered, the battle begun");
+                Assert.AreEqual(4, account.Arena.Status.Ticket);
+
+                DungeonTest.WaitForLabel(game, "Title: GetRewardLabel: OK", 60);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopupArenaResult(Clone): WinStreakLabel: 1 wins in a row",
+                    "WinPopupArenaResult(Clone): ScoreDeltaLabel: Points 20", "WinPopupArenaResult(Clone): RankValueLabel: Rank 1" }));
+                Assert.IsNull(account.Arena.Status.CurrentInBattlePlayer, "the battle ended");
+                Assert.AreEqual(20, account.Arena.Status.Score);
+
+                Assert.IsTrue(game.Tap("GoToArenaButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinArena(Clone): MyInfoLabel: Rank 1 of 1 (top 100.0%), 20 points, 1 wins in a row",
+                    "WinArena(Clone): NameLabel: Raider", "WinArena(Clone): ScoreLabel: 20 points" }), "the leaderboard");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // Two knights that never strike (as above): at four minutes the sudden death begins, at five the time is over and
+        // the player's party falls. The clock runs ten times faster meanwhile.
+        [Test]
+        public void AnUndecidedArenaBattleGoesToSuddenDeathAndIsLostWhenTheTimeIsOver()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a, "Knight"));
+                OpenTheArena(game);
+                game.Tap("EnterButton");
+                game.Tap("EnterButton");
+                WaitForTheBattle(game);
+                game.TimeScale = 10;
+                game.Wait(720);
+                game.TimeScale = 1;
+                game.Wait(60);
+                Assert.That(game.Labels(), Has.Member("Title: DescriptionLabel: Sudden death: attack +200%, healing -50%"));
+
+                game.TimeScale = 10;
+                game.Wait(200);
+                game.TimeScale = 1;
+                DungeonTest.WaitForLabel(game, "Title: ReturnToInnLabel: Back to the inn");
+                Assert.IsTrue(game.Tap("ReturnToInnButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopupArenaResult(Clone): ScoreDeltaLabel: Points 0"));
+                Assert.IsNull(account.Arena.Status.CurrentInBattlePlayer, "the battle ended");
+                Assert.AreEqual(0, account.Arena.Status.WinningStreak);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void ArenaTicketsAreRefilledForGems()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    a.Arena.Status.Ticket = 2;
+                    a.Arena.Status.NextTicketSupplyTime = UTCDateTime.Now.AddMinutes(30);
+                    a.Info.cash = 600;
+                });
+                OpenTheArena(game);
+                Assert.That(game.Labels(), Has.Member("WinArena(Clone): ArenaKeyCountLabel: 2/5"));
+                Assert.IsTrue(game.Tap("TicketRefillButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): AmountLabel: 500"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The arena tickets are refilled."));
+                Assert.AreEqual(5, account.Arena.Status.Ticket);
+                Assert.AreEqual(100, account.Info.cash);
+            }
+        }
+
+        // The season the account fought in is over: opening the arena has its standing rewarded first.
+        [Test]
+        public void ALastSeasonsArenaStandingIsRewardedWhenTheArenaOpens()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                string lastSeason = new ArenaSeasonTime(() => UTCDateTime.Now.AddDays(-7)).GetCurrentSeasonID();
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    a.Arena.Status.SeasonID = lastSeason;
+                    a.Arena.Status.Score = 40;
+                    a.Info.cash = 0;
+                });
+                OpenTheArena(game);
+                Assert.IsTrue(account.Arena.Status.IsCalculated);
+                Assert.AreEqual(50, account.Info.cash, "the only entrant's reward");
+                Assert.That(game.Labels(), Has.Member("WinArena(Clone): MyInfoLabel: Not ranked this season yet"));
+            }
+        }
+
+        [TestCase(false, 5, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 0, "WinSimpleConfirmUseGem(Clone): MessageLabel: Refill the arena tickets?")]
+        [TestCase(true, 5, "WinSimpleNotification(Clone): MessageLabel: Your arena tickets are full.")]
+        public void TheArenaRefusesABattleWithoutAPartyOrATicketAndARefillOfFullTickets(bool withParty, int tickets, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    if (withParty)
+                        DungeonTest.GiveAParty(s, a);
+                    a.Arena.Status.Ticket = tickets;
+                    a.Arena.Status.NextTicketSupplyTime = UTCDateTime.Now.AddMinutes(30);
+                });
+                OpenTheArena(game);
+                if (withParty && tickets == 5)
+                    Assert.IsTrue(game.Tap("TicketRefillButton"));
+                else
+                {
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                }
+                Assert.That(game.Labels(), Has.Member(message));
+                Assert.IsNull(account.Arena.Status.CurrentInBattlePlayer);
+                Assert.AreEqual(tickets, account.Arena.Status.Ticket);
+            }
+        }
+
         [Test]
         public void TheHonorShopSellsAHeroForHonorPointsAndRefusesWhatCostsMoreThanTheRest()
         {

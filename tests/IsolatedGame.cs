@@ -69,8 +69,12 @@ namespace Program.Tests
 
         public bool QuitRequested { get { return (bool)host.GetType().GetProperty("QuitRequested").GetValue(host); } }
 
-        /// <summary>0 once an exception has frozen the game (its log handler sets it so).</summary>
-        public float TimeScale { get { return (float)stubs.GetType("UnityEngine.Time").GetProperty("timeScale").GetValue(null); } }
+        /// <summary>0 once an exception has frozen the game (its log handler sets it so); set, the game clock runs that much faster.</summary>
+        public float TimeScale
+        {
+            get { return (float)stubs.GetType("UnityEngine.Time").GetProperty("timeScale").GetValue(null); }
+            set { stubs.GetType("UnityEngine.Time").GetProperty("timeScale").SetValue(null, value); }
+        }
 
         /// <summary>The sprite name of the active object of that name (its UISprite).</summary>
         public string SpriteName(string name)

@@ -668,6 +668,15 @@ public class ArenaBattleDungeonController : MonoBehaviour, IDungeonController
         yield return StartCoroutine(BuildStageForParty(isHonorArena));
         ShowDungeonWallBG();
         MainUiConnector.Instance.CameraDragHandler.CheckVisibleLevelsForMainCamera(true);
+        for (var i = 0; i < partyHeroIDList.Length; i++)
+        {
+            var heroId = partyHeroIDList[i];
+            if (heroId != 0)
+            {
+                var hero = GameInstance.Instance.PlayerData.HeroManager.FindById(heroId);
+                hero.ActionType.AddActionType(HeroActionType.PvP);
+            }
+        }
         yield return StartCoroutine(HeroProcedure.RemoveHeroActorsOfParty(partyHeroIDList));
         List<HeroData> heroDataList = HeroProcedure.GenHeroActorsOfParty(partyHeroIDList);
 
@@ -679,16 +688,6 @@ public class ArenaBattleDungeonController : MonoBehaviour, IDungeonController
         yield return StartCoroutine(HeroProcedure.WaitCreatingHeroActorsOfParty(heroDataList, PlayerHeroList));
         SetPvPStatus(PlayerHeroList, true);
         SetPvPFactors(PlayerHeroList);
-
-        for (var i = 0; i < partyHeroIDList.Length; i++)
-        {
-            var heroId = partyHeroIDList[i];
-            if (heroId != 0)
-            {
-                var hero = GameInstance.Instance.PlayerData.HeroManager.FindById(heroId);
-                hero.ActionType.AddActionType(HeroActionType.PvP);
-            }
-        }
 
         var formation = playerInfo.GetFormation();
         HeroProcedure.AssignActorsTo(stage.LevelData, PlayerHeroList, ActorFoeType.Player, LevelActorConnectorType.SpawnPc, formation);
