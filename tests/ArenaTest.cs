@@ -112,9 +112,11 @@ namespace Program.Tests
             }
         }
 
-        // The season the account fought in is over: opening the arena has its standing rewarded first.
-        [Test]
-        public void ALastSeasonsArenaStandingIsRewardedWhenTheArenaOpens()
+        // The season the account fought in is over: opening the arena has its standing rewarded first (the arena's in gems,
+        // the honor arena's in honor points).
+        [TestCase(false)]
+        [TestCase(true)]
+        public void ALastSeasonsStandingIsRewardedWhenTheArenaOpens(bool honor)
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
@@ -122,14 +124,15 @@ namespace Program.Tests
                 string lastSeason = new ArenaSeasonTime(() => UTCDateTime.Now.AddDays(-7)).GetCurrentSeasonID();
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
                 {
-                    a.Arena.Status.SeasonID = lastSeason;
-                    a.Arena.Status.Score = 40;
+                    (honor ? a.HonorArena : a.Arena).Status.SeasonID = lastSeason;
                     a.Info.cash = 0;
+                    a.Info.mileage = 0;
                 });
-                OpenTheArena(game);
-                Assert.IsTrue(account.Arena.Status.IsCalculated);
-                Assert.AreEqual(50, account.Info.cash, "the only entrant's reward");
-                Assert.That(game.Labels(), Has.Member("WinArena(Clone): MyInfoLabel: Not ranked this season yet"));
+                OpenTheArena(game, honor ? "HonorArenaMenuItem" : "ArenaMenuItem");
+                Assert.IsTrue((honor ? account.HonorArena : account.Arena).Status.IsCalculated);
+                Assert.AreEqual(honor ? 30 : 50, honor ? account.Info.mileage : account.Info.cash, "the only entrant's reward");
+                Assert.That(game.Labels(), Has.Member(honor ? "WinHonorArena(Clone): MyInfoLabel: Not ranked in the honor arena this season yet"
+                    : "WinArena(Clone): MyInfoLabel: Not ranked this season yet"));
             }
         }
 
@@ -159,6 +162,62 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member(message));
                 Assert.IsNull(account.Arena.Status.CurrentInBattlePlayer);
                 Assert.AreEqual(tickets, account.Arena.Status.Ticket);
+            }
+        }
+
+        // Entering the honor arena joins its season and draws the opponents to choose from; a free refresh draws them anew.
+        [Test]
+        public void AnHonorArenaOpponentIsDrawnAgainChosenAndBeaten()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a));
+                OpenTheArena(game, "HonorArenaMenuItem");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHonorArena(Clone): MyInfoLabel: Not ranked in the honor arena this season yet",
+                    "WinHonorArena(Clone): EmptyLabel: No one has fought in the honor arena this season yet.", "WinHonorArena(Clone): LevelLabel: Lv1" }));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpHonorArenaMatchingList(Clone): NameLabel: Challenger",
+                    "WinPopUpHonorArenaMatchingList(Clone): MyInfoLabel: Rank 1 of 1 (top 100.0%), 10 points, 0 wins in a row" }));
+                long firstDrawn = account.HonorArena.Candidates[0].UserID;
+
+                Assert.IsTrue(game.Tap("FreeRefreshButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpHonorArenaMatchingList(Clone): FreeRefreshCountLabel: 4/5"));
+                Assert.AreNotEqual(firstDrawn, account.HonorArena.Candidates[0].UserID, "drawn anew");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(account.HonorArena.Candidates[0].UserID, account.HonorArena.Status.CurrentInBattlePlayer.UserID);
+
+                DungeonTest.WaitForLabel(game, "Title: GetRewardLabel: OK", 60);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopupHonorArenaResult(Clone): WinStreakLabel: 1 wins in a row"));
+                Assert.AreEqual(30, account.HonorArena.Status.Score);
+                Assert.IsTrue(game.Tap("GoToArenaButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHonorArena(Clone): NameLabel: Raider", "WinHonorArena(Clone): ScoreLabel: 30 points" }),
+                    "the honor arena's leaderboard");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [TestCase(false, 5, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
+        [TestCase(true, 0, "WinSimpleNotification(Clone): MessageLabel: Not enough arena tickets.")]
+        public void TheHonorArenaRefusesABattleWithoutAPartyOrATicket(bool withParty, int tickets, string message)
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    if (withParty)
+                        DungeonTest.GiveAParty(s, a);
+                    a.HonorArena.Status.Ticket = tickets;
+                    a.HonorArena.Status.NextTicketSupplyTime = UTCDateTime.Now.AddMinutes(30);
+                });
+                OpenTheArena(game, "HonorArenaMenuItem");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                if (withParty)
+                    Assert.IsTrue(game.Tap("EnterButton"), "the opponents' list");
+                Assert.That(game.Labels(), Has.Member(message));
+                Assert.IsNull(account.HonorArena.Status.CurrentInBattlePlayer);
             }
         }
 

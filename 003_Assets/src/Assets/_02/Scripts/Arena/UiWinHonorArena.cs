@@ -163,6 +163,18 @@ public class UiWinHonorArena : UiWindow
 			return;
 		}
 
+		// The opponents are drawn for the season's entrants: the season is entered first (as ArenaProcedure enters it).
+		var client = GameInstance.Instance.Network.HonorArena;
+		if (currentStatus.SeasonID != ArenaSeasonTimeProcedure.GetCurrentSeasonID())
+		{
+			client.Enter(() => client.Status(status =>
+			{
+				currentStatus = status;
+				OnClickConfirm();
+			}));
+			return;
+		}
+
 		var account = GameInstance.Instance.PlayerData.AccountData;
 		var playerInfo = new ArenaPlayerInfo()
 		{
@@ -177,7 +189,7 @@ public class UiWinHonorArena : UiWindow
 		};
 
 		GameInstance.Instance.PlayerData.FormationDataManager.SetRecentPartyIDOnHonorArena(currentParty.InstanceID);
-		GameInstance.Instance.Network.HonorArena.GetMatching(candidates =>
+		client.GetMatching(candidates =>
 		{
 			UIWinPopUpHonorArenaMatchingList.Create(currentStatus, playerInfo, null, candidates);
 		});
