@@ -129,7 +129,8 @@ namespace GameServer
             if (status.SeasonID == season.GetCurrentSeasonID())
                 throw new Refusal(honor ? ServerFailureType.HonorArenaAlreadyJoined : ServerFailureType.ArenaAlreadyJoined);
             status.SeasonID = season.GetCurrentSeasonID();
-            status.HonorArenaSeasonIndex = HonorSeasonIndex(season.GetCurrentSeasonBeginTime());
+            if (honor)
+                status.HonorArenaSeasonIndex = HonorSeasonIndex(season.GetCurrentSeasonBeginTime());
             status.Score = honor ? SharedConstants.HonorArenaMinimumPoint : 0;
             status.WinningStreak = 0;
             status.LastReceiveRewardScore = 0;
