@@ -54,6 +54,9 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("GoToArenaButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinArena(Clone): MyInfoLabel: Rank 1 of 1 (top 100.0%), 20 points, 1 wins in a row",
                     "WinArena(Clone): NameLabel: Raider", "WinArena(Clone): ScoreLabel: 20 points" }), "the leaderboard");
+                Assert.IsTrue(game.Tap("MascotButton"), "a ranker's party");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpArenaUserInfo(Clone): PlayerNameLabel: Raider",
+                    "WinPopUpArenaUserInfo(Clone): ScoreLabel: 20 points", "WinPopUpArenaUserInfo(Clone): LevelLabel: Lv1" }));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
