@@ -94,11 +94,48 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
+            Collider picked = PickingCollider(target);
+            if (picked != null)
+                return TapInView(picked);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);
                 UICamera.Notify(target, "OnPress", false);
                 UICamera.Notify(target, "OnClick", null);
+            });
+            Wait();
+            return true;
+        }
+
+        // An object of the 3D view that the game picks under a tap (FingerProcedure): the collider of its PickingHitBox.
+        private static Collider PickingCollider(GameObject target)
+        {
+            PickingHitBox box = target.GetComponentInChildren<PickingHitBox>();
+            return box != null ? box.GetComponent<Collider>() : null;
+        }
+
+        /// <summary>
+        /// A tap on the screen where the view shows that collider (its centre): the view camera's picture (the
+        /// 800x1280 render texture) fills the screen's height, centred, as UiProcedure maps a touch back into it. NGUI takes
+        /// the touch (its position) to the view's drag handler behind the UI, which picks what lies under it. False when
+        /// the object is not on the screen.
+        /// </summary>
+        private bool TapInView(Collider target)
+        {
+            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
+            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
+            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
+            float width = Screen.height * texture.x / texture.y;
+            var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
+            if (viewport.z <= 0f || screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+                return false;
+            GameObject handler = MainUiConnector.Instance.CameraDragHandler.gameObject;
+            Deliver(() =>
+            {
+                UICamera.lastEventPosition = screen;
+                UICamera.Notify(handler, "OnPress", true);
+                UICamera.Notify(handler, "OnPress", false);
+                UICamera.Notify(handler, "OnClick", null);
             });
             Wait();
             return true;
@@ -110,6 +147,9 @@ namespace Example
             GameObject target = Find(name);
             if (target == null)
                 return false;
+            Collider picked = PickingCollider(target);
+            if (picked != null)
+                return TapInView(picked);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);

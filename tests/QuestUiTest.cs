@@ -56,6 +56,35 @@ namespace Program.Tests
             }
         }
 
+        // The Hard stage's nine goblins are too many for one archer: the hero's death is reported for the missions.
+        [Test]
+        public void AHeroFallenInAScenarioStageCountsForTheMissions()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a =>
+                {
+                    DungeonTest.GiveAParty(s, a);
+                    a.Info.ClearedScenarioDungeonStageNames.AddRange(new[] { "Scenario_1_01", "Scenario_1_02", "Scenario_1_03" });
+                });
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.IsTrue(game.Tap("HardButton"));
+                Assert.IsTrue(game.Tap("StageItem(Clone)"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                DungeonTest.WaitForLabel(game, "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", 40);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", "Title: ReturnToInnLabel: Give up" }));
+                Assert.AreEqual(1, account.Info.DailyMissionStates["DeadHeroCount"]);
+
+                Assert.IsTrue(game.Tap("ReturnToInnButton"));
+                Assert.IsTrue(game.Tap("MenuCategory_Quest"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [Test]
         public void TheInnsQuestListTellsANewUserTheFirstMainQuestIsWaiting()
         {
@@ -92,11 +121,16 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
                 Assert.IsTrue(game.Tap("OkButton"));
 
-                // The quest asks for three taps on the inn's heroes (as FingerProcedure's tap on an actor calls it).
-                dynamic hero = game.Find("Knight-" + account.Info.HeroInventory.Values.Single().InstanceID).GetComponent("HeroActor");
-                for (int i = 0; i < 3; ++i)
-                    hero.UserClickEvent.Invoke();
-                game.Wait();
+                // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
+                // brought into view first.
+                string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
+                if (!game.Tap(hero))
+                {
+                    Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800));
+                    Assert.IsTrue(game.Tap(hero));
+                }
+                for (int i = 1; i < 3; ++i)
+                    Assert.IsTrue(game.Tap(hero));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
                 game.Tap("OkButton");
