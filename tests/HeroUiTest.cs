@@ -30,8 +30,8 @@ namespace Program.Tests
             {
                 NewUserWithAHero(s, game);
                 Assert.IsTrue(game.Tap("MenuCategory_Management"));
-                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): LevelLabel: Lv1"));
-                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "LevelLabel: Lv1", "InvenSize: 1", "InvenSizeMax: 30" }.Select(l => "WinHeroManagement(Clone): " + l)));
+                Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));     // the first row's (the inventory's empty rows follow)
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
                     "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");

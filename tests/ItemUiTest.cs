@@ -285,7 +285,7 @@ namespace Program.Tests
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
                 game.Tap("MenuCategory_Management");
-                game.Tap("HeroListController/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
+                game.Tap("HeroListController/ListScroll/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1");
 
                 // the weapon slot lists the free weapons, the strongest first
                 game.Tap("EquipmentIconUpdater/Equipments/0/StandardIcon(Clone)");

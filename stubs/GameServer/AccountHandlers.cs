@@ -163,6 +163,7 @@ namespace GameServer
             info.FormationInventory.AddRange(HeroItemSpecs.Formations.Value.Where(x => x.Lv == 1).Select(x => x.UniqueID));    // each formation's first level
             info.invensizeequip = NewAccountInventorySize;
             info.invensizematerial = NewAccountInventorySize;
+            info.invenSizeHero = NewAccountInventorySize;
             foreach (BoostWorkType work in new[] { BoostWorkType.Alchemy, BoostWorkType.Cook, BoostWorkType.ItemModify })
                 InnRules.BoostTimes(info, work);    // the client reads each work's last two boost times from the start
             info.WeeklyMissionList = WeeklyMissions();     // the week's missions, which the client takes at login
