@@ -11,6 +11,7 @@
 // field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
 // an empty array or list of components gets that child's children named 0, 1 ... ("Field/1: Type" makes element 1), else
 // that child alone.
+// "clip=Name" (on the first line or a child's) gives that object's Animation a blank clip of that name (the model's art);
 // "Child/Path: prefab=Other/Prefab" puts a copy of that prefab there (a nested prefab), before any other line of the path;
 // "Path/Field: asset=Other/Prefab" sets that field to the other prefab itself (or its component of the field's type), as
 // a field may name a prefab asset (a list's row that the script instantiates).
@@ -104,7 +105,12 @@ namespace UnityEngine
             var built = new List<Component>();
             if (lines.Length > 0)
                 foreach (string typeName in lines[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-                    built.Add(AddComponent(root, typeName, file));
+                {
+                    if (typeName.StartsWith("clip="))
+                        AddClip(root, typeName.Substring("clip=".Length));
+                    else
+                        built.Add(AddComponent(root, typeName, file));
+                }
 
             var leftNull = new HashSet<string>();
             var links = new Dictionary<string, string>();
@@ -146,6 +152,10 @@ namespace UnityEngine
                     {
                         child = NestPrefab(child, token.Substring("prefab=".Length));
                     }
+                    else if (token.StartsWith("clip="))
+                    {
+                        AddClip(child, token.Substring("clip=".Length));
+                    }
                     else if (token.StartsWith("click="))
                     {
                         var click = child.AddComponent<PrefabClick>();
@@ -184,6 +194,13 @@ namespace UnityEngine
             child.transform.SetParent(null, false);
             copy.transform.SetParent(parent, false);
             return copy;
+        }
+
+        // A blank placeholder clip of that name in the object's Animation, as the model's art held it.
+        private static void AddClip(GameObject go, string name)
+        {
+            Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+            animation.AddClip(new AnimationClip { name = name }, name);
         }
 
         private static Component AddComponent(GameObject go, string typeName, string file)
