@@ -145,6 +145,31 @@ namespace Program.Tests
             }
         }
 
+        [Test]
+        public void AHeroIsReinforcedWithTwoFodders()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                HeroInfo knight = null;
+                DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight"); s.Server.GiveMisc(a, 301, 2); });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ReinforceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                // the hero eats the cake at the training room's table, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpReinforceResult(Clone): OldLevelLabel: Lv.0");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight +1", "OldLevelLabel: Lv.0", "NewLevelLabel: [3fa9f5]Lv.1[-]",
+                    "4: (+30)" }.Select(l => "WinPopUpReinforceResult(Clone): " + l)));
+                Assert.AreEqual(1, knight.ReinfoceLevel);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // The world map's first stage, its party selection and the party's modification.
         private static void OpenThePartyModification(IsolatedGame game)
         {
