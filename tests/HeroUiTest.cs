@@ -170,6 +170,30 @@ namespace Program.Tests
             }
         }
 
+        [Test]
+        public void AHeroAtItsHighestLevelEvolves()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                HeroInfo knight = null;
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight1"); knight.CurrentLevel = 2; s.Server.GiveMisc(a, 301, 2); a.Info.gold = 1500; });
+                // Knight1 at its highest level evolves into Knight2 for two fodders and 1000 gold
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/1"));
+                Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
+                // the hero comes in by the training room's door and evolves, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 20);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight Captain", "OldLevelLabel: Lv.2", "NewLevelLabel: [3fa9f5]Lv.3[-]",
+                    "SkinOrSkillLabel: A new look!" }.Select(l => "WinPopUpEvolutionResult(Clone): " + l)));
+                Assert.AreEqual("Knight2", knight.UniqueName);
+                Assert.AreEqual(500, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // The world map's first stage, its party selection and the party's modification.
         private static void OpenThePartyModification(IsolatedGame game)
         {
