@@ -108,12 +108,12 @@ namespace Program.Tests
         }
 
         [Test]
-        public void TrainingAndEvolutionAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
+        public void TrainingEvolutionAndSkillEnhanceAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; a.Info.gold = 50; });
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; s.Server.HireHero(a, "Knight1"); a.Info.gold = 50; });
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/3"));
@@ -142,6 +142,17 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
                 Assert.IsTrue(account.Info.HeroInventory.Values.Any(h => h.UniqueName == "Knight1"));
+
+                // A Knight1's skill enhanced with the other Knight1 for 500 gold.
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.AreEqual(3, account.Info.HeroInventory.Count);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 
