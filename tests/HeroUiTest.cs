@@ -205,6 +205,29 @@ namespace Program.Tests
             }
         }
 
+        [Test]
+        public void AHerosSkillIsEnhancedWithAHeroOfItsLine()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight1"); s.Server.HireHero(a, "Knight1"); a.Info.gold = 600; });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                // both heroes come to the training room's fusion spot, one is consumed, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 20);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.AreEqual(100, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // The world map's first stage, its party selection and the party's modification.
         private static void OpenThePartyModification(IsolatedGame game)
         {
