@@ -194,11 +194,13 @@ namespace GameServer
 
         private HeroInfo MakeHero(string uniqueName, int level)
         {
-            if (HeroSpecNamed(uniqueName) == null)
+            HeroSpec spec = HeroSpecNamed(uniqueName);
+            if (spec == null)
                 throw new Refusal(ServerFailureType.NoSpec);
             var hero = (HeroInfo)Empty(typeof(HeroInfo));
             hero.UniqueName = uniqueName;
             hero.CurrentLevel = level;
+            hero.HeroSkill = SkillOf(spec, 1);     // its spec's skills at the first level, as a hired hero's
             hero.InstanceID = NewBattleShopID();
             hero.HiredTimeStampString = BattleShopNow.ToString();
             return hero;
