@@ -30,8 +30,8 @@ namespace Program.Tests
             {
                 NewUserWithAHero(s, game);
                 Assert.IsTrue(game.Tap("MenuCategory_Management"));
-                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): LevelLabel: Lv1"));
-                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "LevelLabel: Lv1", "InvenSize: 1", "InvenSizeMax: 30" }.Select(l => "WinHeroManagement(Clone): " + l)));
+                Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));     // the first row's (the inventory's empty rows follow)
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
                     "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -108,12 +108,12 @@ namespace Program.Tests
         }
 
         [Test]
-        public void TrainingAndEvolutionAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
+        public void TrainingEvolutionAndSkillEnhanceAreRefusedWithTooLittleGoldAndReinforcingWithoutMaterials()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; a.Info.gold = 50; });
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight"); s.Server.HireHero(a, "Knight1").CurrentLevel = 2; s.Server.HireHero(a, "Knight1"); a.Info.gold = 50; });
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/3"));
@@ -142,6 +142,89 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
                 Assert.IsTrue(account.Info.HeroInventory.Values.Any(h => h.UniqueName == "Knight1"));
+
+                // A Knight1's skill enhanced with the other Knight1 for 500 gold.
+                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You do not have enough gold."));
+                Assert.AreEqual(3, account.Info.HeroInventory.Count);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHeroIsReinforcedWithTwoFodders()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                HeroInfo knight = null;
+                DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight"); s.Server.GiveMisc(a, 301, 2); });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ReinforceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                // the hero eats the cake at the training room's table, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpReinforceResult(Clone): OldLevelLabel: Lv.0");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight +1", "OldLevelLabel: Lv.0", "NewLevelLabel: [3fa9f5]Lv.1[-]",
+                    "4: (+30)" }.Select(l => "WinPopUpReinforceResult(Clone): " + l)));
+                Assert.AreEqual(1, knight.ReinfoceLevel);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHeroAtItsHighestLevelEvolves()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                HeroInfo knight = null;
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight1"); knight.CurrentLevel = 2; s.Server.GiveMisc(a, 301, 2); a.Info.gold = 1500; });
+                // Knight1 at its highest level evolves into Knight2 for two fodders and 1000 gold
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/1"));
+                Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
+                // the hero comes in by the training room's door and evolves, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 20);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight Captain", "OldLevelLabel: Lv.2", "NewLevelLabel: [3fa9f5]Lv.3[-]",
+                    "SkinOrSkillLabel: A new look!" }.Select(l => "WinPopUpEvolutionResult(Clone): " + l)));
+                Assert.AreEqual("Knight2", knight.UniqueName);
+                Assert.AreEqual(500, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        [Test]
+        public void AHerosSkillIsEnhancedWithAHeroOfItsLine()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight1"); s.Server.HireHero(a, "Knight1"); a.Info.gold = 600; });
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                // both heroes come to the training room's fusion spot, one is consumed, then the result
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 20);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.AreEqual(100, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 
