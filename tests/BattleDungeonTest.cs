@@ -28,7 +28,7 @@ namespace Program.Tests
                 a.Info.HasUnfinishedDungeonRecord = true;
                 seed(a);
             });
-            Assert.IsTrue(game.Tap("OkButton"), "back to the dungeon");
+            Assert.IsTrue(game.Tap("OKButton"), "back to the dungeon");
             return account;
         }
 
@@ -63,14 +63,14 @@ namespace Program.Tests
                     "WinDailyDungeon(Clone): StageNameLabel: " + UTCDateTime.Now.DayOfWeek + " Cellar", "WinDailyDungeon(Clone): CountLabel: Entries left today: 0/5" }));
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: No entries left today. Reset the count to enter again."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 Assert.IsTrue(game.Tap("ResetButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirmUseGem(Clone): MessageLabel: Reset today's entries?"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Today's entries are reset."));
                 Assert.AreEqual(0, account.Info.cash);
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.That(game.Labels(), Has.Member("WinDailyDungeon(Clone): CountLabel: Entries left today: 5/5"));
 
                 Assert.IsTrue(game.Tap("EnterButton"));
@@ -80,7 +80,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
 
                 Assert.IsTrue(game.Tap("ExitButton"), "the battle's controls: give up");
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsNull(account.PartyInDungeon);
                 Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");

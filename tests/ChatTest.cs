@@ -99,7 +99,7 @@ namespace Program.Tests
                 OpenChat(game, "Innkeeper");
                 ChangeChannel(game, "200");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Channels go from 0 to 199."));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.That(game.Labels(), Has.Member(Window + "ChannelTextLabel: Channel 1"));
             }
         }

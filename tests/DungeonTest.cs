@@ -27,7 +27,7 @@ namespace Program.Tests
 
             game.Tap("TouchTheScreenTexture");
             game.Tap("GuestButton");
-            game.Tap("OkButton");
+            game.Tap("OKButton");
             // the heroes' actors are made while the game loads
             for (int i = 0; i < 20 && !game.Tap("CloseButton"); ++i)
                 game.Wait(30);
@@ -83,7 +83,7 @@ namespace Program.Tests
                     "the dungeon's wave gauge: one monster");
 
                 Assert.IsTrue(game.Tap("ExitButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsNull(account.PartyInDungeon);
                 Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -158,7 +158,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?"));
                 if (goBack)
                 {
-                    Assert.IsTrue(game.Tap("OkButton"));
+                    Assert.IsTrue(game.Tap("OKButton"));
                     WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
                     Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
                     Assert.AreEqual(77, account.PartyInDungeon.PartyID);
@@ -167,7 +167,7 @@ namespace Program.Tests
                 {
                     Assert.IsTrue(game.Tap("CancelButton"));
                     Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the battle and return to the inn?"));
-                    Assert.IsTrue(game.Tap("OkButton"));
+                    Assert.IsTrue(game.Tap("OKButton"));
                     Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The party came back from the dungeon."));
                     Assert.IsNull(account.PartyInDungeon);
                     Assert.IsFalse(account.Info.HasUnfinishedDungeonRecord);
@@ -236,7 +236,7 @@ namespace Program.Tests
                 game.Tap("EnterButton");
                 Assert.IsTrue(game.Tap("CancelButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Call the party back? The gold spent is not returned."));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
                 Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
             }

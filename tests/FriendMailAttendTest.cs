@@ -17,7 +17,7 @@ namespace Program.Tests
         {
             game.Tap("TouchTheScreenTexture");
             game.Tap("GuestButton");
-            game.Tap("OkButton");
+            game.Tap("OKButton");
             game.Type("NameInput", "Innkeeper");
             bool closed = false;
             for (int i = 0; i < 5 && !(closed = game.Tap("CloseButton")); ++i)
@@ -39,7 +39,7 @@ namespace Program.Tests
             {
                 game.Tap("TouchTheScreenTexture");
                 game.Tap("GuestButton");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 game.Type("NameInput", "Innkeeper");
                 game.Wait();
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinAttendCalendar(Clone): DayLabel: 1", "WinAttendCalendar(Clone): RewardLabel: 1,000" }));
@@ -139,7 +139,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinFriend(Clone): UserNameLabel: Bob"));
                 game.Tap("PrepareAcceptItem(Clone)/Contents/AcceptButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You are friends now."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 CollectionAssert.AreEqual(new[] { bob }, account.FriendUserIDs);
 
                 game.Tap("TabList/0");
@@ -155,15 +155,15 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinFriend(Clone): UserNameLabel: Carol"));
                 game.Tap("RequestItem(Clone)/RequestButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Send a friend request to Carol?"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The friend request was sent."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.AreEqual(account.Info.userId, (long)s.Server.Accounts.Values.Single(a => a.Info.userId == carol).Mails.Single().Content);
 
                 game.Tap("TabList/0");
                 game.Tap("FriendItem(Clone)/DeleteButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Remove Bob from your friends? You can remove 10 friends a day."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The friend was removed."));
                 Assert.IsEmpty(account.FriendUserIDs);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -188,13 +188,13 @@ namespace Program.Tests
                 game.Tap("DeleteAllRequestsButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: All friend requests were declined."));
                 Assert.IsFalse(account.Mails.Any(m => m.Action == MailActionTypes.FriendRequest));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 game.Tap("TabList/1");
                 game.Type("FindFriendValueLabel", "Innkeeper");
                 game.Tap("SearchButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: You cannot look yourself up."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 game.Type("FindFriendValueLabel", "Nobody");
                 game.Tap("SearchButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: No user of that name was found."));

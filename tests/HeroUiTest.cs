@@ -17,7 +17,7 @@ namespace Program.Tests
             Assert.IsTrue(game.Tap("MenuItem_CashShop"));
             Assert.IsTrue(game.Tap("TabList/0"));
             Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
-            Assert.IsTrue(game.Tap("OkButton"));
+            Assert.IsTrue(game.Tap("OKButton"));
             Assert.AreEqual(1, account.Info.HeroInventory.Count);
             return account;
         }
@@ -60,7 +60,7 @@ namespace Program.Tests
                     if (rest == 0)
                     {
                         Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
-                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsTrue(game.Tap("OKButton"));
                         Assert.IsEmpty(account.Info.BedInfo, "woken, the gold not given back");
                     }
                 }
@@ -95,7 +95,7 @@ namespace Program.Tests
                     if (training == 0)
                     {
                         Assert.IsTrue(game.Tap("AREA/item(Clone)/InProgressButtonGroup/CancelButton#1"));
-                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsTrue(game.Tap("OKButton"));
                         Assert.IsEmpty(account.Info.TrainingRoomInfo, "called off, the gold not given back");
                     }
                 }
@@ -124,7 +124,7 @@ namespace Program.Tests
                 Assert.IsEmpty(account.Info.TrainingRoomInfo);
                 Assert.AreEqual(50, account.Info.gold);
 
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("CloseButton"));
                 Assert.IsTrue(game.Tap("TabList/0"));
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
@@ -135,7 +135,7 @@ namespace Program.Tests
                 Assert.IsTrue(account.Info.HeroInventory.Values.All(h => h.ReinfoceLevel == 0));
 
                 // Knight1 at its highest level evolves into Knight2 for 1000 gold.
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("CloseButton"));
                 Assert.IsTrue(game.Tap("TabList/1"));
                 Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
@@ -144,7 +144,7 @@ namespace Program.Tests
                 Assert.IsTrue(account.Info.HeroInventory.Values.Any(h => h.UniqueName == "Knight1"));
 
                 // A Knight1's skill enhanced with the other Knight1 for 500 gold.
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("TabList/2"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));

@@ -24,7 +24,7 @@ namespace Program.Tests
             give(account);
             game.Tap("TouchTheScreenTexture");
             game.Tap("GuestButton");
-            game.Tap("OkButton");
+            game.Tap("OKButton");
             Assert.IsTrue(game.Tap("CloseButton"), "the attendance calendar over the main UI");
             return account;
         }
@@ -103,13 +103,13 @@ namespace Program.Tests
                 OpenReinforceTab(game);
                 BeginWith(game, 1);
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The workers' build mastery is too low."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
                 game.Tap("ReinforceButton");
 
                 game.Tap("CancelButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The office's first reinforce cannot be cancelled."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 game.Tap("ImmediatelyCompleteButton");
                 game.Tap("ConfirmButton");
                 game.Tap("ConfirmButton");
@@ -120,7 +120,7 @@ namespace Program.Tests
                 Assert.AreEqual(1, account.Info.FloorReinforceStatus.Count);
                 game.Tap("CancelButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Cancel the reinforce? What was paid is not returned."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.FloorReinforceStatus);
                 Assert.AreEqual(gold, account.Info.gold);
                 Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): EnabledReinforceUINameLabel: Lv.1 Casino"));
@@ -247,7 +247,7 @@ namespace Program.Tests
                 game.Tap("AREA/item(Clone)/ReceiveButton");
                 game.Tap("AREA/item(Clone)/CancelButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the request?"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.PubRequestInfo.PurchasedCommissionList);
                 Assert.AreEqual(1, account.Info.PubRequestInfo.CanceledCommissionList.Count);
 
@@ -296,7 +296,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinMercenaryTrade(Clone): HonorPointLabel: 100"));
                 game.Tap("SendButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Send the heroes away for good?"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.AreEqual(4, account.Info.HeroInventory.Count);
                 Assert.AreEqual(gold + 500, account.Info.gold);
                 Assert.AreEqual(100, account.Info.mileage);
@@ -322,13 +322,13 @@ namespace Program.Tests
                 game.Tap("OrdinaryRequest/VolunteerButton");
                 game.Tap("SendButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 game.Tap("AREA/item(Clone)/Icons/0/StandardIcon(Clone)");
                 game.Tap("AREA/item(Clone)/Icons/1/StandardIcon(Clone)");
                 game.Tap("SendButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: At least four heroes must stay in the inn."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.AreEqual(5, account.Info.HeroInventory.Count);
                 AssertNoError(s, game);
             }

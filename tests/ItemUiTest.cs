@@ -30,7 +30,7 @@ namespace Program.Tests
         {
             first.Tap("TouchTheScreenTexture");
             first.Tap("GuestButton");
-            first.Tap("OkButton");
+            first.Tap("OKButton");
             first.Type("NameInput", "Innkeeper");
             WaitForLoading(first);
             give(s.Server.Accounts.Values.Single());
@@ -187,7 +187,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): SaleGoldValueTextLabel: 50"));
                 game.Tap("SalesItemObject/ConfirmSaleButton");
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 50"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 CollectionAssert.AreEqual(new[] { longSword.Id.ToString() }, account.Info.EquipItemInventory.Keys);
 
                 // five more slots for 65 gems
@@ -260,7 +260,7 @@ namespace Program.Tests
                 // the staff's work is given up: the staff is free again
                 game.Tap("InPorgressButtonGroup/CancelButton#1");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Cancel the modification? The gold and materials are not returned."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsFalse(staff.IsModifying);
                 Assert.IsEmpty(account.Info.BlacksmithWorkInfo);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -339,7 +339,7 @@ namespace Program.Tests
                 StartWork(game);
                 game.Tap("InProgressButtonGroup/CancelButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop the work? The gold and materials are not returned."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.AlchemyProductionInfo);
                 Assert.IsFalse(account.Info.MiscItemInventory.ContainsKey("301"));
                 Assert.AreEqual(1, account.Info.MiscItemInventory["306"].StackCount);
@@ -381,7 +381,7 @@ namespace Program.Tests
                 StartWork(game);
                 game.Tap("InProgressButtonGroup/CancelButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop cooking? The gold and materials are not returned."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.RestaurantProductionInfo);
                 Assert.IsFalse(account.Info.MiscItemInventory.ContainsKey("301"));
                 Assert.AreEqual(2, account.Info.MiscItemInventory["305"].StackCount);

@@ -14,7 +14,7 @@ namespace Program.Tests
         {
             TapWhenThere(game, "TouchTheScreenTexture");
             game.Tap("GuestButton");
-            game.Tap("OkButton");
+            game.Tap("OKButton");
             game.Type("NameInput", "Innkeeper");
             TapWhenThere(game, "CloseButton");
         }
@@ -76,7 +76,7 @@ namespace Program.Tests
                 StartAsNewUser(game);
                 game.Tap("MenuCategory_Guild");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The guild is not open yet."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 game.Tap("MenuCategory_CashShop");
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "Title: DisplayNameLabel: Cash Shop", "Title: DisplayNameLabel: Honor Shop" }));
@@ -114,7 +114,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("LanguageButton"));
                 Assert.IsTrue(game.Tap("LanguageSprites/1"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: 언어 설정을 변경하기 위해 게임을 재시작해주세요."));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsTrue(game.QuitRequested, "the game ends for the restart");
 
                 using (var next = new IsolatedGame(game))
@@ -145,7 +145,7 @@ namespace Program.Tests
 
                 game.Tap("LanguageSprites/3");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: 日本語版はすぐになります"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.AreEqual(Selected, game.SpriteName("LanguageSprites/0"));
 
                 game.Tap("LanguageSprites/0");
@@ -168,7 +168,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("BuyStaminaButton"));
                 Assert.That(game.Labels(), Has.Member("WinPopUpStaminaRefillCostSelect(Clone): MessageLabel: Refill your stamina with gems or friendship points?"));
                 game.Tap("UseGemItem");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Your stamina is full again."));
                 Assert.That(game.Labels(), Has.Member("Title: StaminaLabel: 30/30"));
                 Assert.AreEqual(30, account.stamina);
@@ -188,7 +188,7 @@ namespace Program.Tests
 
                 game.Tap("BuyStaminaButton");
                 game.Tap("UseFriendshipItem");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 // The client checks nothing itself; the server's refusal ends in the game's error message.
                 Assert.That(game.Labels(), Has.Member("WinErrorNotification(Clone): MessageLabel: A problem occurred. Please restart the game."));
                 Assert.AreEqual(10, account.stamina);

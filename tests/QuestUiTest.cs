@@ -16,7 +16,7 @@ namespace Program.Tests
         {
             game.Tap("TouchTheScreenTexture");
             game.Tap("GuestButton");
-            game.Tap("OkButton");
+            game.Tap("OKButton");
             game.Type("NameInput", "Innkeeper");
             game.Wait(300);
             game.Tap("CloseButton");
@@ -41,11 +41,11 @@ namespace Program.Tests
                 Assert.IsEmpty(info.WeeklyMissionClearList);
                 Assert.IsTrue(game.Tap("Daily/List/AREA/item(Clone)/RewardButton"));
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 10"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("TabList/1"), "the weekly tab");
                 Assert.IsTrue(game.Tap("Weekly/List/AREA/item(Clone)/RewardButton"));
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 5"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("TabList/2"), "the achievements' tab");
                 Assert.IsTrue(game.Tap("Achievement/List/AREA/item(Clone)/RewardButton"));
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 100"));
@@ -112,7 +112,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuItem_CashShop"));
                 Assert.IsTrue(game.Tap("TabList/0"));
                 Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.IsTrue(game.Tap("TabController/CloseButton"));
                 long gold = account.Info.gold;
@@ -121,7 +121,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "QuestTitle: Story 1", "QuestSimpleExplain: Wake the Heroes",
                     "QuestClearCondition: To do: Tap your heroes in the inn 3 times" }.Select(l => "WinPub(Clone): " + l)));
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
 
                 // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
                 // brought into view first.
@@ -135,7 +135,7 @@ namespace Program.Tests
                     Assert.IsTrue(game.Tap(hero));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 // Back at the pub the innkeeper speaks, once (the quest's dialog status on the server).
                 Assert.IsTrue(game.Tap("MenuItem_Pub"));

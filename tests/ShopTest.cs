@@ -33,7 +33,7 @@ namespace Program.Tests
                 game.Tap("ConfirmButton");
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 1,000"));
                 Assert.AreEqual((SharedConstants.InitialGoldAmount + 1000, SharedConstants.InitialGemAmount - 10), (account.Info.gold, account.Info.cash));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 // 60000 gold for 500 gems: the confirm window's cost check refuses it before asking the server.
                 game.Tap("GoldTab/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton#2");
@@ -70,7 +70,7 @@ namespace Program.Tests
                 // A new user is in the shop's tutorial: the summon is free.
                 game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Summon a hero for free?"));
-                game.Tap("OkButton");
+                game.Tap("OKButton");
 
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpCashShopHeroGachaResult(Clone): TitleLabel: A new hero has come!",
                     "WinPopUpCashShopHeroGachaResult(Clone): LevelLabel: Lv1" }));

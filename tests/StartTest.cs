@@ -19,7 +19,7 @@ namespace Program.Tests
             {
                 Assert.IsTrue(game.Tap("TouchTheScreenTexture"), "the title screen takes the start tap");
                 Assert.IsTrue(game.Tap("GuestButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 // The server knows no such guest: the login is refused and the game asks for a name.
                 Assert.That(game.Labels(), Has.Member("WinCreateACcount(Clone): TitleLabel: Create Account"));
                 Assert.IsTrue(game.Type("NameInput", "Innkeeper"));
@@ -44,7 +44,7 @@ namespace Program.Tests
                     Assert.AreEqual(!inMaintenance, s.Server.PatchListRequests.Count == 1, "the title goes on to the patch list");
                     if (inMaintenance)
                     {
-                        Assert.IsTrue(game.Tap("OkButton"));
+                        Assert.IsTrue(game.Tap("OKButton"));
                         Assert.IsTrue(game.QuitRequested);
                     }
                 }
@@ -82,9 +82,9 @@ namespace Program.Tests
                 s.Server.MaintenanceEndTime = UTCDateTime.Now.AddHours(1);
                 game.Tap("TouchTheScreenTexture");
                 game.Tap("GuestButton");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: The server is under maintenance."));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.QuitRequested);
                 Assert.IsEmpty(s.Server.Accounts);
             }

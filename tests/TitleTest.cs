@@ -39,7 +39,7 @@ namespace Program.Tests
                 ServerCalls.SignIn(s, "Barkeep");
                 game.Tap("TouchTheScreenTexture");
                 game.Tap("GuestButton");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Refused(game, "  ", "Please enter a name.");
                 Refused(game, "Shitlord", "That name cannot be used.");
                 Refused(game, "Inn keeper", "That name cannot be used.");
@@ -60,14 +60,14 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinLangSettingPopup(Clone): TitleLabel: Settings"));
                 Assert.IsTrue(game.Tap("LanguageSprites/1"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: 언어 설정을 변경하기 위해 게임을 재시작해주세요."));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.QuitRequested);
 
                 using (var again = new IsolatedGame(game))
                 {
                     again.Tap("TouchTheScreenTexture");
                     again.Tap("GuestButton");
-                    again.Tap("OkButton");
+                    again.Tap("OKButton");
                     Assert.That(again.Labels(), Has.Member(CreateWindow + "TitleLabel: 계정 만들기"));
                     Assert.IsTrue(again.Type("NameInput", "Innkeeper"));
                     Assert.AreEqual("Korean", s.Server.Accounts.Values.Single().Info.language);
@@ -86,7 +86,7 @@ namespace Program.Tests
                     Assert.IsTrue(game.Tap("TouchTheScreenTexture"));
                     Assert.IsTrue(game.Tap(button));
                     Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: Could not sign in to the account. Please try again."), button);
-                    Assert.IsTrue(game.Tap("OkButton"));
+                    Assert.IsTrue(game.Tap("OKButton"));
                 }
                 Assert.IsTrue(game.Tap("TouchTheScreenTexture"));
                 Assert.IsTrue(game.Tap("GuestButton"), "the login choice again");
@@ -106,7 +106,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Type("UserNameInput", "Barkeep"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Changing the name costs gems. Change it?"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Barkeep"));
                 Assert.That(game.Labels().Where(l => l.StartsWith("WinPopupChangeUserName")), Is.Empty, "the window closes");
                 Assert.AreEqual("Barkeep", s.Server.Accounts.Values.Single().Info.name);
@@ -125,11 +125,11 @@ namespace Program.Tests
                 Assert.IsTrue(game.Type("UserNameInput", "BitchKing"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: That name cannot be used."));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
 
                 Assert.IsTrue(game.Type("UserNameInput", "BARKEEP"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: That name is already taken."));
                 Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Innkeeper"));
                 Assert.That(s.Server.Accounts.Values.Select(a => a.Info.name), Is.EquivalentTo(new[] { "Barkeep", "Innkeeper" }));
@@ -163,17 +163,17 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("SettingButton"));
                 Assert.IsTrue(game.Tap("DeleteButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Delete this account and all its progress?"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The account has been deleted. The game will close."));
                 Assert.IsEmpty(s.Server.Accounts);
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.QuitRequested);
 
                 using (var again = new IsolatedGame(game))
                 {
                     again.Tap("TouchTheScreenTexture");
                     Assert.IsTrue(again.Tap("GuestButton"), "the login choice: the device's account is gone");
-                    again.Tap("OkButton");
+                    again.Tap("OKButton");
                     Assert.That(again.Labels(), Has.Member(CreateWindow + "TitleLabel: Create Account"));
                 }
             }
@@ -193,7 +193,7 @@ namespace Program.Tests
         {
             Assert.IsTrue(game.Tap("TouchTheScreenTexture"));
             Assert.IsTrue(game.Tap("GuestButton"));
-            Assert.IsTrue(game.Tap("OkButton"));
+            Assert.IsTrue(game.Tap("OKButton"));
             Assert.IsTrue(game.Type("NameInput", name));
             WaitForMainUi(game);
             Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: " + name));
@@ -214,7 +214,7 @@ namespace Program.Tests
         {
             Assert.IsTrue(game.Type("NameInput", name));
             Assert.That(game.Labels(), Has.Member("WinSimpleNotificationForTitle(Clone): MessageLabel: " + message), name);
-            Assert.IsTrue(game.Tap("OkButton"));
+            Assert.IsTrue(game.Tap("OKButton"));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Program.Tests
                 s.Server.NewAccountTutorial = true;
                 game.Tap("TouchTheScreenTexture");
                 game.Tap("GuestButton");
-                game.Tap("OkButton");
+                game.Tap("OKButton");
                 Assert.IsTrue(game.Type("NameInput", "Innkeeper"));
                 // From the forest down to the pub, then the innkeeper's line; the name stays hidden in the intro.
                 Shows(game, Story + "A quiet night at the inn... They say a party of heroes is fighting its way down the forest road.");
@@ -41,7 +41,7 @@ namespace Program.Tests
         }
 
         [Test]
-        public void ALaterStartInThePubTutorialOpensThePubAndItsHelpUpToTheQuest()
+        public void ALaterStartInThePubTutorialOpensThePubAndItsHelpAndStartsTheQuestForItsGems()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
@@ -53,7 +53,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuItem_CashShop"));
                 Assert.IsTrue(game.Tap("TabList/0"));
                 Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
-                Assert.IsTrue(game.Tap("OkButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 AccountInfo info = s.Server.Accounts.Values.Single().Info;
                 Assert.AreEqual(1, info.HeroInventory.Count);
                 info.ClearedTutorialNames.AddRange(new[] { TutorialNames.IntroTutorial, TutorialNames.PortalTutorial, TutorialNames.ScenarioDungeonTutorial });
@@ -75,6 +75,14 @@ namespace Program.Tests
                     Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the main quest's start");
                     Shows(again, "WinSimpleConfirm(Clone): MessageLabel: Start this main quest?");
                     Assert.AreEqual(TutorialNames.PubTutorial, info.CurrentTutorialName);
+                    long gems = info.cash;
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the quest's start confirmed");
+                    again.Wait();
+                    // The quest is under way, the tutorial finished and its gems given: the last tutorial leaves none to play.
+                    Assert.That(again.Labels(), Has.Member("Title: ProgressLabel: 0 / 3"));
+                    Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.PubTutorial));
+                    Assert.That(info.CurrentTutorialName, Is.Null.Or.Empty);
+                    Assert.Greater(info.cash, gems);
                     Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
                 }
             }
