@@ -61,6 +61,22 @@ namespace Program.Tests
             }
         }
 
+        // The arena's reward list: the ranking rewards of the spec, each row with its gems (ArenaReward).
+        [Test]
+        public void TheArenasRewardListShowsTheRankingRewards()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                DungeonTest.StartAsPlayer(s, game, a => { });
+                OpenTheArena(game);
+                Assert.IsTrue(game.Tap("RewardListButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpArenaRewardInfo(Clone): MainTitleLabel: Rewards",
+                    "WinPopUpArenaRewardInfo(Clone): RankRewardLabel: Rank rewards", "WinPopUpArenaRewardInfo(Clone): RankText: Rank 10000" }));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // Two knights that never strike (as above): at four minutes the sudden death begins, at five the time is over and
         // the player's party falls. The clock runs ten times faster meanwhile.
         [Test]

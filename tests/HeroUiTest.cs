@@ -189,7 +189,10 @@ namespace Program.Tests
             {
                 HeroInfo knight = null;
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight1"); knight.CurrentLevel = 2; s.Server.GiveMisc(a, 301, 2); a.Info.gold = 1500; });
-                // Knight1 at its highest level evolves into Knight2 for two fodders and 1000 gold
+                // Knight1 at its highest level evolves into Knight2 for two fodders and 1000 gold, once the inn has let it in (an
+                // evolution begun while the inn still spawns the hero leaves the evolving actor outside the training room)
+                for (int i = 0; i < 60 && game.Find("PickingHitBox") == null; ++i)
+                    game.Wait(10);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/1"));

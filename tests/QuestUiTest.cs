@@ -126,6 +126,8 @@ namespace Program.Tests
                 // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
                 // brought into view first.
                 string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
+                for (int i = 0; i < 60 && game.Find(hero) == null; ++i)
+                    game.Wait(10);
                 if (!game.Tap(hero))
                 {
                     Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800));
