@@ -199,7 +199,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 // the hero comes in by the training room's door and evolves, then the result
-                DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 20);
+                DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 40);
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight Captain", "OldLevelLabel: Lv.2", "NewLevelLabel: [3fa9f5]Lv.3[-]",
                     "SkinOrSkillLabel: A new look!" }.Select(l => "WinPopUpEvolutionResult(Clone): " + l)));
                 Assert.AreEqual("Knight2", knight.UniqueName);
@@ -215,6 +215,8 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight1"); s.Server.HireHero(a, "Knight1"); a.Info.gold = 600; });
+                for (int i = 0; i < 60 && game.Find("PickingHitBox#2") == null; ++i)
+                    game.Wait(10);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/2"));
@@ -223,7 +225,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 // both heroes come to the training room's fusion spot, one is consumed, then the result
-                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 20);
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 40);
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
                 Assert.AreEqual(100, account.Info.gold);

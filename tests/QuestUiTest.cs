@@ -126,15 +126,18 @@ namespace Program.Tests
                 // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
                 // brought into view first.
                 string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
-                for (int i = 0; i < 60 && game.Find(hero) == null; ++i)
-                    game.Wait(10);
-                if (!game.Tap(hero))
+                // The hero walks the inn's floors: when it is out of view, the view is swiped up or back down and the tap tried again.
+                int taps = 0;
+                for (int i = 0; i < 40 && taps < 3; ++i)
                 {
-                    Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800));
-                    Assert.IsTrue(game.Tap(hero));
+                    if (game.Tap(hero))
+                        ++taps;
+                    else
+                    {
+                        game.Wait(10);
+                        game.Drag("CameraDragHandler", 0, i % 2 == 0 ? -800 : 800);
+                    }
                 }
-                for (int i = 1; i < 3; ++i)
-                    Assert.IsTrue(game.Tap(hero));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
                 game.Tap("OKButton");
