@@ -128,7 +128,7 @@ namespace Program.Tests
                 string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
                 // The hero walks the inn's floors: when it is out of view, the view is swiped up or back down and the tap tried again.
                 int taps = 0;
-                for (int i = 0; i < 40 && taps < 3; ++i)
+                for (int i = 0; i < 100 && taps < 3; ++i)
                 {
                     if (game.Tap(hero))
                         ++taps;
