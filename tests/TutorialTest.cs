@@ -12,7 +12,7 @@ namespace Program.Tests
         private const string Story = "N07.WinPopUpStoryScriptPlayer(Clone): ScriptLabel: ";
 
         [Test]
-        public void ANewAccountPlaysTheIntroUpToItsBattle()
+        public void ANewAccountPlaysTheIntroThroughItsBattleToThePortalTutorial()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
@@ -30,12 +30,31 @@ namespace Program.Tests
                 Shows(game, Story + "Monsters ahead! Everyone, take your places!");
                 Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 2"));
                 Assert.IsTrue(game.Tap("NextButton"));
-                Shows(game, Story + "Heroes fight on their own. Their skills wait on the buttons below.");
-                Assert.IsTrue(game.Tap("NextButton"));
-                // The battle runs; the tutorial waits on TutorialManager.CheckFullMana, which nothing clears.
+                Next(game, "Heroes fight on their own. Their skills wait on the buttons below.");
+                // The battle runs until the first hero's skill is ready; the tutorial then has it fired from its button.
                 Shows(game, "Title: BossMonsterName: Goblin Chief");
+                Next(game, "My skill is ready!");
+                dynamic button = game.Find("ScenarioDungeonPlayingUI/BattleUIController/SkillButtons/0").GetComponent("ModuleDungeonHeroSkillButton");
+                Assert.AreEqual("39_Tutorial_Archer", button.TargetHero.HeroSpec.UniqueName);
+                Assert.IsTrue(game.Drag("HeroSkillActivator", 0, 100));
+                Next(game, "Fools! None of you will leave this forest.");
+                Next(game, "He is gathering his strength... Brace yourselves!");
+                // The boss's special skill has left the whole party standing at a fifth of its HP at most.
+                Shows(game, Story + "We cannot hold him much longer!");
+                foreach (dynamic hero in button.TargetHero.Actor.ContainingLevel.FriendActors)
+                    Assert.That(hero.HeroData.Parameters.CurHP, Is.InRange(1, hero.HeroData.Parameters.MaxHP(false) / 5));
+                Assert.IsTrue(game.Tap("NextButton"));
+                // Ellicksana's flash sweeps the monsters away; she leads the party to the inn.
+                Next(game, "Step aside. I will deal with this one.");
+                Next(game, "It is over. Follow me to the inn.");
+                AccountInfo info = s.Server.Accounts.Values.Single().Info;
+                for (int i = 0; i < 30 && info.CurrentTutorialName == TutorialNames.IntroTutorial; ++i)
+                    game.Wait(30);
+                // The server has the intro finished and the account in the portal tutorial, which the game starts.
+                Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.IntroTutorial));
+                Assert.AreEqual(TutorialNames.PortalTutorial, info.CurrentTutorialName);
+                Assert.AreEqual("Tutorial2", game.Find("GlobalObjects/TutorialManager").GetComponent("TutorialManager").CurrentTutorialName);
                 Assert.IsFalse(game.Labels().Any(l => l.StartsWith("N07.")));
-                Assert.AreEqual(TutorialNames.IntroTutorial, s.Server.Accounts.Values.Single().Info.CurrentTutorialName);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

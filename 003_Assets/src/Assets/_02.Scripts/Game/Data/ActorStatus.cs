@@ -71,7 +71,13 @@ public class ActorStatus
             return true;
         }
 
-        return activeSkillReady.ContainsKey(skill.SkillName) && activeSkillReady[skill.SkillName];
+        // a skill not used yet starts its cool time when it is first asked for
+        if ( !activeSkillReady.ContainsKey(skill.SkillName) )
+        {
+            activeSkillReady[skill.SkillName] = false;
+        }
+
+        return activeSkillReady[skill.SkillName];
     }
 
     private void AccumAllActiveSkillCool( float accumVal )

@@ -18,6 +18,8 @@ public class EventDungeonStartBattle : BattleEvent
         SetBattleStatusOfFriendActors();
         SetBattleStatusOfMonsterActors();
 
+        ModuleDungeonControllerProcedure.DungeonControllerByStageType(TargetStage.StageSpec.Type).GetUIController().PlayingUI.BattleUIController.EnableSkillButtons();
+
         TargetStage.LevelData.Status.SetIsSectionInBattle(true);
     }
 

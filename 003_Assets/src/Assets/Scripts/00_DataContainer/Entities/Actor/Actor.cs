@@ -44,6 +44,7 @@ public abstract class Actor : MonoBehaviour
         if (!isBaseInitialized)
             return;
 
+        Status.Update();
         UpdateChild();
     }
 

@@ -69,6 +69,10 @@ public class ModuleDungeonHeroSkillButton : MonoBehaviour
         bool usable = HasUsableSkill;
         UsableEffect.SetActive(usable);
         statusController.UpdateStatus(usable);
+
+        // the intro battle's tutorial waits for a hero's skill to be ready
+        if (usable && GameInstance.Instance.TutorialManager.CheckFullMana && TargetHero.FindUsableSkill(SkillType.ForceSkill) != null)
+            GameInstance.Instance.TutorialManager.CheckFullMana = false;
     }
 
     public void OnSkillButtonPressed()

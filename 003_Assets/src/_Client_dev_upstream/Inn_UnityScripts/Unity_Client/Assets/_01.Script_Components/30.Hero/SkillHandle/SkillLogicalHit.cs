@@ -17,6 +17,14 @@ public class SkillLogicalHit {
         if (ownerActor == null || skill == null || ownerActor.ContainingLevel == null)
             return;
 
+        // the intro boss's special skill leaves the party at a fifth of its HP (BattleProcedure), and the intro goes on
+        TutorialManager tutorialManager = GameInstance.Instance.TutorialManager;
+        if (tutorialManager.IsIntroBattleBossSpecialSkill(ownerActor, skill)) {
+            tutorialManager.IsIntroBossSkillLogicalHit = true;
+            tutorialManager.IsIntroBattleBossSpecialSkillProcessed = true;
+            tutorialManager.CheckIntroBossSkillActivated = false;
+        }
+
         List<HeroActor> targets = FindTargets(ownerActor, targetActor, skill);
         for (int i = 0; i < targets.Count; ++i) {
             HitOne(ownerActor, targets[i], skill, createHitEffect, useCarpet);
