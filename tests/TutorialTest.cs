@@ -39,10 +39,15 @@ namespace Program.Tests
                 Assert.IsTrue(game.Drag("HeroSkillActivator", 0, 100));
                 Next(game, "Fools! None of you will leave this forest.");
                 Next(game, "He is gathering his strength... Brace yourselves!");
-                // The boss's special skill has left the whole party standing at a fifth of its HP at most.
+                // The boss's special skill has left the whole party standing at a fifth of its HP at most; no monster falls
+                // in the intro's battle, however long the party has hit them.
                 Shows(game, Story + "We cannot hold him much longer!");
-                foreach (dynamic hero in button.TargetHero.Actor.ContainingLevel.FriendActors)
+                dynamic level = button.TargetHero.Actor.ContainingLevel;
+                foreach (dynamic hero in level.FriendActors)
                     Assert.That(hero.HeroData.Parameters.CurHP, Is.InRange(1, hero.HeroData.Parameters.MaxHP(false) / 5));
+                Assert.AreEqual(2, level.EnemyActors.Count);
+                foreach (dynamic monster in level.EnemyActors)
+                    Assert.IsTrue(monster.AmIAlive);
                 Assert.IsTrue(game.Tap("NextButton"));
                 // Ellicksana's flash sweeps the monsters away; she leads the party to the inn.
                 Next(game, "Step aside. I will deal with this one.");
