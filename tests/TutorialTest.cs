@@ -64,6 +64,29 @@ namespace Program.Tests
             }
         }
 
+        // The intro's wait for the first hero's skill rests on the skills' cool time, seen here on the skill test scene's hero.
+        [Test]
+        public void AHerosSkillIsReadyOnlyAfterItsCoolTimeAndCoolsAgainOnceFired()
+        {
+            using (var game = new IsolatedGame("SkillTest"))
+            {
+                Assert.IsTrue(game.Tap("Select"));
+                Assert.IsTrue(game.Tap("Knight | Knight1"));
+                Assert.IsTrue(game.Tap("Select#2"));
+                Assert.IsTrue(game.Tap("Slash"));
+                dynamic knight = game.Find("InfiniteDungeon_05--1/Knight--2").GetComponent("HeroActor");
+                dynamic slash = knight.HeroData.HeroSkill.ActiveSkills[0];
+                Assert.IsFalse(knight.Status.IsSkillCoolDowned(slash), "not used yet: its cool time starts");
+                game.Wait(140);
+                Assert.IsFalse(knight.Status.IsSkillCoolDowned(slash), "before its 5 s");
+                game.Wait(20);
+                Assert.IsTrue(knight.Status.IsSkillCoolDowned(slash));
+                Assert.IsTrue(game.Tap("SkillTest"));
+                Assert.IsFalse(knight.Status.IsSkillCoolDowned(slash), "fired: it cools again");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [Test]
         public void ALaterStartInThePubTutorialOpensThePubAndItsHelpAndStartsTheQuestForItsGems()
         {
