@@ -4,7 +4,8 @@
 // to that method of the nearest component that has it (on the child, else up to the root), inactive leaving it inactive
 // (as a saved scene or prefab may);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
-// wires it to the object at Other/Path (or its component of the field's type); "Path/Field: =Value" sets that serialized
+// wires it to the object at Other/Path (or its component of the field's type; a list or array field gets
+// that one element); "Path/Field: =Value" sets that serialized
 // field (a number, enum member, string or bool) of the component at Path, as the inspector did ("Path/localPosition: =X Y Z"
 // places the object at Path).
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
@@ -238,6 +239,8 @@ namespace UnityEngine
                 GameObject target = link.Value.StartsWith("asset=") ? LoadPrefab(link.Value.Substring("asset=".Length)) : FindOrCreateChild(root, link.Value);
                 if (target == null)
                     throw new InvalidOperationException("No prefab " + link.Value.Substring("asset=".Length) + " for " + link.Key);
+                if (FillList(component, linked, new List<GameObject> { target }))
+                    continue;
                 bool toObject = linked.FieldType == typeof(GameObject);
                 linked.SetValue(component, toObject ? (object)target : linked.FieldType == typeof(Transform) ? target.transform
                     : target.GetComponent(linked.FieldType) ?? target.AddComponent(linked.FieldType));
@@ -329,6 +332,17 @@ namespace UnityEngine
                 elements.Add(numbered.gameObject);
             if (elements.Count == 0)
                 elements.Add(child);
+            return FillList(component, field, elements);
+        }
+
+        // Sets an array or list field of components (or GameObjects) to those objects' ones; false for a field of another type.
+        private static bool FillList(Component component, FieldInfo field, List<GameObject> elements)
+        {
+            Type type = field.FieldType;
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            Type element = type.IsArray ? type.GetElementType() : isList ? type.GetGenericArguments()[0] : null;
+            if (element == null)
+                return false;
             var values = elements.Select(e => element == typeof(GameObject) ? (object)e : element == typeof(Transform) ? e.transform : (e.GetComponent(element) ?? e.AddComponent(element))).ToList();
             if (isList)
             {
