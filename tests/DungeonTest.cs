@@ -69,7 +69,7 @@ namespace Program.Tests
                 ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
                 SwipeToTheWorldMap(game);
 
-                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.IsTrue(game.Tap("Flag1"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinScenarioDungeon(Clone): TitleLabel: Gold Mine",
                     "WinScenarioDungeon(Clone): StageNameLabel: Mine Entrance", "WinScenarioDungeon(Clone): StageNameLabel: Deep Shaft" }));
                 Assert.IsTrue(game.Tap("EnterButton"));
@@ -99,7 +99,7 @@ namespace Program.Tests
             {
                 ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
                 SwipeToTheWorldMap(game);
-                game.Tap("DungeonFlags");
+                game.Tap("Flag1");
                 game.Tap("EnterButton");
                 Assert.IsTrue(game.Tap("EnterButton"));
                 WaitForLabel(game, "Title: BossMonsterName: Goblin");
@@ -131,7 +131,7 @@ namespace Program.Tests
                     a.Info.stamina = stamina;
                 });
                 SwipeToTheWorldMap(game);
-                game.Tap("DungeonFlags");
+                game.Tap("Flag1");
                 game.Tap("EnterButton");
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.That(game.Labels(), Has.Member(message));
@@ -198,7 +198,7 @@ namespace Program.Tests
             Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): RegionName: Whispering Forest : Hidden Spring"));
             Assert.IsTrue(game.Tap("PartyModifyButton"));
             Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
-            Assert.IsTrue(game.Tap("ConfirmButton"));
+            Assert.IsTrue(game.Tap("RightButton"));
             Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): PartyPowerText: 12/10"));
         }
 

@@ -237,9 +237,9 @@ namespace Program.Tests
         private static void OpenThePartyModification(IsolatedGame game)
         {
             Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
-            Assert.IsTrue(game.Tap("DungeonFlags"));
+            Assert.IsTrue(game.Tap("Flag1"));
             Assert.IsTrue(game.Tap("EnterButton"));
-            Assert.IsTrue(game.Tap("PartyModifyButton"));
+            Assert.IsTrue(game.Tap("PartySettingButton"));
             Assert.That(game.Labels(), Has.Member("WinPopUpPartyModification(Clone): FormationNameLabel: Lv.1 Line"));
         }
 
@@ -252,7 +252,7 @@ namespace Program.Tests
                 ServerAccount account = NewUserWithAHero(s, game);
                 OpenThePartyModification(game);
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("RightButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "PartyNameLabel: Party 1", "LevelLabel: Lv1" }.Select(l => "WinPopUpDungeonPartySelection(Clone): " + l)));
                 PartyInfo party = account.Info.PartyInfo.Values.Single();
                 Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
@@ -270,14 +270,14 @@ namespace Program.Tests
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { DungeonTest.GiveAParty(s, a); knight = s.Server.HireHero(a, "Knight").InstanceID; });
                 OpenThePartyModification(game);
                 Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("RightButton"));
                 CollectionAssert.Contains(account.Info.PartyInfo.Values.Single().HeroList.Values, knight);
                 Assert.AreEqual(2, account.Info.PartyInfo.Values.Single().HeroList.Count);
 
-                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("PartySettingButton"));
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("RightButton"));
                 Assert.IsEmpty(account.Info.PartyInfo);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }

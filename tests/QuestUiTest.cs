@@ -69,7 +69,7 @@ namespace Program.Tests
                     a.Info.ClearedScenarioDungeonStageNames.AddRange(new[] { "Scenario_1_01", "Scenario_1_02" });
                 });
                 Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
-                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.IsTrue(game.Tap("Flag1"));
                 Assert.IsTrue(game.Tap("HardButton"));
                 Assert.IsTrue(game.Tap("StageItem(Clone)"));
                 Assert.IsTrue(game.Tap("EnterButton"));
