@@ -198,7 +198,7 @@ namespace Program.Tests
             Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): RegionName: Whispering Forest : Hidden Spring"));
             Assert.IsTrue(game.Tap("PartyModifyButton"));
             Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
-            Assert.IsTrue(game.Tap("RightButton"));
+            Assert.IsTrue(game.Tap("ConfirmButton"));
             Assert.That(game.Labels(), Has.Member("WinPopUpExplorationReady(Clone): PartyPowerText: 12/10"));
         }
 
