@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
 
@@ -83,6 +84,53 @@ namespace Program.Tests
                     Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.PubTutorial));
                     Assert.That(info.CurrentTutorialName, Is.Null.Or.Empty);
                     Assert.Greater(info.cash, gems);
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        [Test]
+        public void ALaterStartInTheScenarioDungeonTutorialSetsUpAPartyAndClearsTheMinesFirstStage()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A player with a hero in a party, whom the server then has in the scenario dungeon tutorial, the third.
+                AccountInfo info = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a)).Info;
+                info.ClearedTutorialNames = new List<string> { TutorialNames.IntroTutorial, TutorialNames.PortalTutorial };
+                info.CurrentTutorialName = TutorialNames.ScenarioDungeonTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    again.Wait(30);
+                    Assert.IsTrue(again.Drag("DragHandler", -400, 0), "the swipe to the world map");
+                    Next(again, "This is the world map. Let us send heroes to the mine.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the mine's flag");
+                    Next(again, "Choose the stage, then enter it.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the stage's ready button");
+                    Next(again, "A dungeon needs a party. Set one up.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the party's change");
+                    Assert.IsEmpty(info.PartyInfo, "the saved party cleared for the tutorial");
+                    for (int icon = 3; icon >= 0; --icon)
+                        Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the heroes' icon " + icon);
+                    Next(again, "Good. Now save the party.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the party saved");
+                    Next(again, "The party is ready. Enter the dungeon!");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the dungeon entered");
+                    Next(again, "The battle begins!");
+                    // The hero fights the stage's goblin to the victory.
+                    Next(again, "Victory! Collect the rewards.");
+                    Assert.That(info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"));
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the rewards");
+                    Shows(again, "ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the result's world map button");
+                    Shows(again, "WinScenarioDungeon(Clone): TitleLabel: Gold Mine");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the stage selection closed");
+                    again.Wait();
+                    // The tutorial finished, the pub's next; the tutorial's party kept as the account's one.
+                    Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.ScenarioDungeonTutorial));
+                    Assert.AreEqual(TutorialNames.PubTutorial, info.CurrentTutorialName);
+                    Assert.AreEqual(1, info.PartyInfo.Count);
                     Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
                 }
             }
