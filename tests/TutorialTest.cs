@@ -90,6 +90,37 @@ namespace Program.Tests
         }
 
         [Test]
+        public void ALaterStartInThePortalTutorialSeatsEllicksanaInThePubAsksTheNameAndSeesHerLeave()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A new account that the server then has in the portal tutorial, the second of the four.
+                TitleTest.NewAccount(game, "Innkeeper");
+                AccountInfo info = s.Server.Accounts.Values.Single().Info;
+                info.ClearedTutorialNames.Add(TutorialNames.IntroTutorial);
+                info.CurrentTutorialName = TutorialNames.PortalTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    // Ellicksana comes in by the pub's door and sits down for a drink before she speaks.
+                    Next(again, "So this is your inn. Tell me, innkeeper, what is your name?");
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"));
+                    Shows(again, "WinCreateNickName(Clone): TitleLabel: Please enter a name.");
+                    Assert.IsTrue(again.Type("NameInput", "Marta"));
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: Marta"));
+                    Next(again, "A fine name. Heroes will come to an inn like yours.");
+                    // She gets up and goes out by the door; then the tutorial's end.
+                    Next(again, "She is gone... Time to get the inn to work.");
+                    again.Wait();
+                    Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.PortalTutorial));
+                    Assert.AreEqual(TutorialNames.ScenarioDungeonTutorial, info.CurrentTutorialName, "the scenario dungeon's next");
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        [Test]
         public void ALaterStartInTheScenarioDungeonTutorialSetsUpAPartyAndClearsTheMinesFirstStage()
         {
             using (var s = new ServerStandIn())
