@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
 
