@@ -69,7 +69,7 @@ namespace Program.Tests
                 ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
                 SwipeToTheWorldMap(game);
 
-                Assert.IsTrue(game.Tap("DungeonFlags"));
+                Assert.IsTrue(game.Tap("Flag1"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinScenarioDungeon(Clone): TitleLabel: Gold Mine",
                     "WinScenarioDungeon(Clone): StageNameLabel: Mine Entrance", "WinScenarioDungeon(Clone): StageNameLabel: Deep Shaft" }));
                 Assert.IsTrue(game.Tap("EnterButton"));
@@ -99,7 +99,7 @@ namespace Program.Tests
             {
                 ServerAccount account = StartAsPlayer(s, game, a => GiveAParty(s, a));
                 SwipeToTheWorldMap(game);
-                game.Tap("DungeonFlags");
+                game.Tap("Flag1");
                 game.Tap("EnterButton");
                 Assert.IsTrue(game.Tap("EnterButton"));
                 WaitForLabel(game, "Title: BossMonsterName: Goblin");
@@ -131,7 +131,7 @@ namespace Program.Tests
                     a.Info.stamina = stamina;
                 });
                 SwipeToTheWorldMap(game);
-                game.Tap("DungeonFlags");
+                game.Tap("Flag1");
                 game.Tap("EnterButton");
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.That(game.Labels(), Has.Member(message));

@@ -135,6 +135,114 @@ namespace Program.Tests
             }
         }
 
+        [Test]
+        public void ALaterStartInThePortalTutorialSeatsEllicksanaInThePubAsksTheNameAndSeesHerLeave()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A new account that the server then has in the portal tutorial, the second of the four.
+                TitleTest.NewAccount(game, "Innkeeper");
+                AccountInfo info = s.Server.Accounts.Values.Single().Info;
+                info.ClearedTutorialNames.Add(TutorialNames.IntroTutorial);
+                info.CurrentTutorialName = TutorialNames.PortalTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    // Ellicksana comes in by the pub's door and sits down for a drink before she speaks.
+                    Next(again, "So this is your inn. Tell me, innkeeper, what is your name?");
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"));
+                    Shows(again, "WinCreateNickName(Clone): TitleLabel: Please enter a name.");
+                    Assert.IsTrue(again.Type("NameInput", "Marta"));
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: Marta"));
+                    Next(again, "A fine name. Heroes will come to an inn like yours.");
+                    // She gets up and goes out by the door; then the tutorial's end.
+                    Next(again, "She is gone... Time to get the inn to work.");
+                    again.Wait();
+                    Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.PortalTutorial));
+                    Assert.AreEqual(TutorialNames.ScenarioDungeonTutorial, info.CurrentTutorialName, "the scenario dungeon's next");
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        // The portal tutorial's name window checks the name by the name rules before it goes on.
+        [Test]
+        public void ThePortalTutorialsNameWindowRefusesAnEmptyOrBannedName()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                TitleTest.NewAccount(game, "Innkeeper");
+                AccountInfo info = s.Server.Accounts.Values.Single().Info;
+                info.ClearedTutorialNames.Add(TutorialNames.IntroTutorial);
+                info.CurrentTutorialName = TutorialNames.PortalTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    Next(again, "So this is your inn. Tell me, innkeeper, what is your name?");
+                    Shows(again, "WinCreateNickName(Clone): TitleLabel: Please enter a name.");
+                    foreach (var refused in new[] { new[] { " ", "Please enter a name." }, new[] { "Shitlord", "That name cannot be used." } })
+                    {
+                        Assert.IsTrue(again.Type("NameInput", refused[0]));
+                        Assert.That(again.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: " + refused[1]), refused[0]);
+                        Assert.IsTrue(again.Tap("OKButton"));
+                    }
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"), "still asked");
+                    Assert.That(again.Labels(), Has.Member("WinCreateNickName(Clone): TitleLabel: Please enter a name."));
+                    Assert.AreEqual(TutorialNames.PortalTutorial, info.CurrentTutorialName);
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
+        [Test]
+        public void ALaterStartInTheScenarioDungeonTutorialSetsUpAPartyAndClearsTheMinesFirstStage()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                // A player with a hero in a party, whom the server then has in the scenario dungeon tutorial, the third.
+                AccountInfo info = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a)).Info;
+                info.ClearedTutorialNames = new List<string> { TutorialNames.IntroTutorial, TutorialNames.PortalTutorial };
+                info.CurrentTutorialName = TutorialNames.ScenarioDungeonTutorial;
+                using (var again = new IsolatedGame(game))
+                {
+                    again.Tap("TouchTheScreenTexture");
+                    again.Wait(30);
+                    Assert.IsTrue(again.Drag("DragHandler", -400, 0), "the swipe to the world map");
+                    Next(again, "This is the world map. Let us send heroes to the mine.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the mine's flag");
+                    Next(again, "Choose the stage, then enter it.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the stage's ready button");
+                    Next(again, "A dungeon needs a party. Set one up.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the party's change");
+                    Assert.IsEmpty(info.PartyInfo, "the saved party cleared for the tutorial");
+                    for (int icon = 3; icon >= 0; --icon)
+                        Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the heroes' icon " + icon);
+                    Next(again, "Good. Now save the party.");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the party saved");
+                    Next(again, "The party is ready. Enter the dungeon!");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the dungeon entered");
+                    Next(again, "The battle begins!");
+                    // The hero fights the stage's goblin to the victory.
+                    Next(again, "Victory! Collect the rewards.");
+                    Assert.That(info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"));
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the rewards");
+                    Shows(again, "ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the result's world map button");
+                    Shows(again, "WinScenarioDungeon(Clone): TitleLabel: Gold Mine");
+                    Assert.IsTrue(again.Tap("ClickIndicatorOnUI"), "the stage selection closed");
+                    again.Wait();
+                    // The tutorial finished, the pub's next; the tutorial's party kept as the account's one.
+                    Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.ScenarioDungeonTutorial));
+                    Assert.AreEqual(TutorialNames.PubTutorial, info.CurrentTutorialName);
+                    Assert.AreEqual(1, info.PartyInfo.Count);
+                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
+                }
+            }
+        }
+
         // The story line shows, and the tap on the story player ends it.
         private static void Next(IsolatedGame game, string line)
         {
