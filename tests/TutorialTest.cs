@@ -202,8 +202,9 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                // A player with a hero in a party, whom the server then has in the scenario dungeon tutorial, the third.
-                AccountInfo info = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a)).Info;
+                // A new account of the tutorial, with its heroes, whom the server then has in the scenario dungeon tutorial, the third.
+                s.Server.NewAccountTutorial = true;
+                AccountInfo info = DungeonTest.StartAsPlayer(s, game, a => a.Info.CurrentTutorialName = null).Info;
                 info.ClearedTutorialNames = new List<string> { TutorialNames.IntroTutorial, TutorialNames.PortalTutorial };
                 info.CurrentTutorialName = TutorialNames.ScenarioDungeonTutorial;
                 using (var again = new IsolatedGame(game))

@@ -63,6 +63,9 @@ namespace GameServer
                 };
                 account.Info.accountId = account.AccountID;
                 Accounts[account.AccountID] = account;
+                if (NewAccountTutorial)
+                    foreach (string hero in TutorialHeroes)
+                        HireHero(account, hero);
                 return null;
             };
 
