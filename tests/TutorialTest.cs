@@ -58,7 +58,9 @@ namespace Program.Tests
                 // The server has the intro finished and the account in the portal tutorial, which the game starts.
                 Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.IntroTutorial));
                 Assert.AreEqual(TutorialNames.PortalTutorial, info.CurrentTutorialName);
-                Assert.AreEqual("Tutorial2", game.Find("GlobalObjects/TutorialManager").GetComponent("TutorialManager").CurrentTutorialName);
+                dynamic tutorial = game.Find("GlobalObjects/TutorialManager").GetComponent("TutorialManager");
+                Assert.AreEqual("Tutorial2", tutorial.CurrentTutorialName);
+                Assert.IsFalse(tutorial.IsIntroBossSkillLogicalHit, "the boss's hold on the party's HP ends with its first special skill");
                 Assert.IsFalse(game.Labels().Any(l => l.StartsWith("N07.")));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }

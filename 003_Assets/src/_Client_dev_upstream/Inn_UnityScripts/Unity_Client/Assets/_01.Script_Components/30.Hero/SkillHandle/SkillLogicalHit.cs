@@ -17,9 +17,9 @@ public class SkillLogicalHit {
         if (ownerActor == null || skill == null || ownerActor.ContainingLevel == null)
             return;
 
-        // the intro boss's special skill leaves the party at a fifth of its HP (BattleProcedure), and the intro goes on
+        // the intro boss's first special skill leaves the party at a fifth of its HP (BattleProcedure), and the intro goes on
         TutorialManager tutorialManager = GameInstance.Instance.TutorialManager;
-        if (tutorialManager.IsIntroBattleBossSpecialSkill(ownerActor, skill)) {
+        if (!tutorialManager.IsIntroBattleBossSpecialSkillProcessed && tutorialManager.IsIntroBattleBossSpecialSkill(ownerActor, skill)) {
             tutorialManager.IsIntroBossSkillLogicalHit = true;
             tutorialManager.IsIntroBattleBossSpecialSkillProcessed = true;
             tutorialManager.CheckIntroBossSkillActivated = false;
