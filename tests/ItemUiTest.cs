@@ -330,6 +330,7 @@ namespace Program.Tests
                 Assert.AreEqual(1, account.Info.AlchemyProductionInfo.Count);
                 Assert.AreEqual(gold - 100, account.Info.gold);
                 Assert.AreEqual(1, account.Info.MiscItemInventory["301"].StackCount);
+                TapBoostButton(game, "ButtonIndicator_BoostAlchemy(Clone)", () => account.Info.AlchemyProductionInfo.Values.Single().FinishTime);
                 game.Tap("InProgressButtonGroup/InstantCompleteButton");
                 game.Tap("ConfirmButton");
                 Assert.IsEmpty(account.Info.AlchemyProductionInfo);
@@ -370,6 +371,7 @@ namespace Program.Tests
                 StartWork(game);
                 Assert.AreEqual(1, account.Info.RestaurantProductionInfo.Count);
                 Assert.AreEqual(gold - 100, account.Info.gold);
+                TapBoostButton(game, "ButtonIndicator_BoostCook(Clone)", () => account.Info.RestaurantProductionInfo.Values.Single().FinishTime);
                 game.Tap("InProgressButtonGroup/InstantCompleteButton");
                 game.Tap("ConfirmButton");
                 Assert.IsEmpty(account.Info.RestaurantProductionInfo);
@@ -387,6 +389,22 @@ namespace Program.Tests
                 Assert.AreEqual(2, account.Info.MiscItemInventory["305"].StackCount);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
+        }
+
+        // A worker's boost button comes up now and then: it takes 30 seconds off the work and its window's remaining time.
+        private static void TapBoostButton(IsolatedGame game, string button, Func<UTCDateTime> finish)
+        {
+            UTCDateTime before = finish();
+            TimeSpan shown = RemainingTime(game);
+            for (int i = 0; i < 100 && !game.Tap(button); ++i)
+                game.Wait(60);
+            Assert.AreEqual(-30, (finish() - before).TotalSeconds);
+            Assert.That(RemainingTime(game), Is.LessThanOrEqualTo(shown - TimeSpan.FromSeconds(30)));
+        }
+
+        private static TimeSpan RemainingTime(IsolatedGame game)
+        {
+            return TimeSpan.Parse(game.Labels().Single(l => l.Contains(": RemainingTimeLabel: ")).Split(' ').Last());
         }
 
         // A work of the list's first recipe by the first hero of the candidates (the alchemy room's and the restaurant's).
