@@ -158,6 +158,8 @@ namespace Program.Tests
                 var cooking = new StartRestaurantProductionRequestInfo { RestaurantSpecIndex = 1, WorkersID = new List<long> { cook.InstanceID } };
                 var meal = p.Call<RestaurantProductionInfo>(d => s.Network.Restaurant.StartProduction(cooking, r => d(r)));
                 Assert.AreEqual(ServerFailureType.AlreadyStarted, p.Refused(d => s.Network.Restaurant.StartProduction(cooking, r => d(r))));
+                p.Info.RestaurantProductionInfo[meal.InstanceID].FinishTime = UTCDateTime.Now;    // a finished work is not boosted
+                Assert.AreEqual(ServerFailureType.InvalidBoostRequest_Cook, p.Refused(d => s.Network.Restaurant.BoostProduction(new BoostRestaurantProductionRequestInfo { WorkInstanceID = meal.InstanceID }, r => d(r))));
                 p.Call<RestaurantProductInfo>(d => s.Network.Restaurant.CancelProduction(new CompleteRestaurantProductionRequestInfo { WorkInstanceID = meal.InstanceID }, r => d(r)));
                 Assert.AreEqual(ServerFailureType.NoProductionInfo, p.Refused(d => s.Network.Restaurant.BoostProduction(new BoostRestaurantProductionRequestInfo { WorkInstanceID = meal.InstanceID }, r => d(r))));
                 Assert.AreEqual(ServerFailureType.NotEnoughMaterial, p.Refused(d => s.Network.Restaurant.StartProduction(cooking, r => d(r))));
