@@ -126,7 +126,7 @@ namespace Program.Tests
                 // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
                 // brought into view first.
                 string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
-                // The hero walks the inn's floors: when it is out of view, the view is swiped up or back down and the tap tried again.
+                // The hero may be on any of the inn's floors: when it is out of view, the view is swept up and down and the tap tried again.
                 int taps = 0;
                 for (int i = 0; i < 100 && taps < 3; ++i)
                 {
@@ -135,7 +135,7 @@ namespace Program.Tests
                     else
                     {
                         game.Wait(10);
-                        game.Drag("CameraDragHandler", 0, i % 2 == 0 ? -800 : 800);
+                        game.Drag("CameraDragHandler", 0, i / 6 % 2 == 0 ? -300 : 300);
                     }
                 }
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
