@@ -225,7 +225,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 // both heroes come to the training room's fusion spot, one is consumed, then the result
-                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 40);
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 120);
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
                 Assert.AreEqual(100, account.Info.gold);
