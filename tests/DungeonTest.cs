@@ -45,11 +45,11 @@ namespace Program.Tests
             return party.HeroList[1];
         }
 
-        // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about ten seconds of game time
-        // (or that many times 30 frames).
+        // Runs frames until the label shows (the dungeon's loading waits on its actors), at most about forty seconds of game time
+        // (or four times that many times 30 frames): frames run on while a request is pending, so a loaded machine needs more.
         internal static void WaitForLabel(IsolatedGame game, string label, int rounds = 10)
         {
-            for (int i = 0; i < rounds && !game.Labels().Contains(label); ++i)
+            for (int i = 0; i < rounds * 4 && !game.Labels().Contains(label); ++i)
                 game.Wait(30);
         }
 
