@@ -108,7 +108,7 @@ namespace Program.Tests
                 game.Tap(EvolutionIcon);
                 Assert.That(game.Labels(), Has.Member("WinBlacksmith(Clone): CountLabel: 1/1"), "the scrap it needs");
                 game.Tap("EvolutionWin/EvolutionButton");
-                game.Wait(300);
+                DungeonTest.WaitForLabel(game, "WinEvolutionResultPopUp(Clone): ItemNameLabel: Long Sword");
                 Assert.That(game.Labels(), Has.Member("WinEvolutionResultPopUp(Clone): ItemNameLabel: Long Sword"));
                 Assert.AreEqual(new long[] { 1002, 0, gold - 500 }, new long[] { sword.BaseItemIndex, sword.ReinforceLevel, account.Info.gold });
                 game.Tap("ConfirmButton");
@@ -120,7 +120,7 @@ namespace Program.Tests
                 game.Tap(CatalystIcon);
                 Assert.That(game.Labels(), Has.Member("WinPopUpSelectCatalyst(Clone): Probability: 100.0%"));
                 game.Tap("ConfirmButton");
-                game.Wait(300);
+                DungeonTest.WaitForLabel(game, "WinReclassifyResultPopUp(Clone): MainStatLabel: Attack  +30");
                 Assert.That(game.Labels(), Has.Member("WinReclassifyResultPopUp(Clone): MainStatLabel: Attack  +30"));
                 Assert.AreEqual(ItemInnerGrade.Grade6, sword.InnerGrade);
                 Assert.IsFalse(account.Info.MiscItemInventory.ContainsKey("304"), "the catalyst is used");
@@ -131,7 +131,7 @@ namespace Program.Tests
                 game.Tap("TabList/0");
                 game.Tap(DisassembleIcon.Replace("Icons/0", "Icons/1"));
                 game.Tap("DisassembleWin/ConfirmButton");
-                game.Wait(300);
+                DungeonTest.WaitForLabel(game, "WinDisassembleResultPopUp(Clone): SubTitleLabel: Materials gained");
                 Assert.That(game.Labels(), Has.Member("WinDisassembleResultPopUp(Clone): SubTitleLabel: Materials gained"));
                 CollectionAssert.AreEqual(new[] { sword.Id.ToString() }, account.Info.EquipItemInventory.Keys);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -252,7 +252,7 @@ namespace Program.Tests
                 // the sword finished at once for gems: the result shows the new options
                 game.Tap("InPorgressButtonGroup/InstantCompleteButton#1");
                 game.Tap("ConfirmButton");
-                game.Wait(100);
+                DungeonTest.WaitForLabel(game, "WinModifyItemOptionResult(Clone): ItemNameLabel: [3fa9f5]Short Sword[-] modified");
                 Assert.That(game.Labels(), Has.Member("WinModifyItemOptionResult(Clone): ItemNameLabel: [3fa9f5]Short Sword[-] modified"));
                 Assert.IsFalse(sword.IsModifying);
                 game.Tap("ConfirmButton");
