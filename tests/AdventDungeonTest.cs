@@ -1,0 +1,115 @@
+using System.Linq;
+using GameServer;
+using gartaVel.Engine.Time;
+using NUnit.Framework;
+using UnityEngine;
+using static Program.Tests.DungeonTest;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The advent dungeon from the start: its time come (the test moves the advent's schedule), the inn menu's advent
+    /// button, the advent's map, a dungeon's stage, the party, the battle. Nothing opens an advent's very first stage
+    /// (StageClearInfoManager opens a stage when the one before it is cleared), so the player has cleared the first
+    /// dungeon's one stage: the second dungeon is open.
+    /// </summary>
+    [TestFixture]
+    public class AdventDungeonTest
+    {
+        /// <summary>The advent's dungeon time has come an hour ago; the inn menu shown as it is when the game has loaded.</summary>
+        public class AdventDungeonOpens : MonoBehaviour
+        {
+            private void Start()
+            {
+                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-1);
+                FindObjectOfType<InnMenu>().OnLoadComplete();
+            }
+        }
+
+        /// <summary>The advent's dungeon time ends in two seconds (its 24 hours began that much less than a day ago).</summary>
+        public class AdventDungeonEndsSoon : MonoBehaviour
+        {
+            private void Start()
+            {
+                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(2);
+            }
+        }
+
+        // A returning player with a party who has cleared the cleared stages, the advent's dungeon open; the advent's map
+        // from the inn menu's button, then the second dungeon's flag.
+        private static ServerAccount StartAtTheAdventStages(ServerStandIn s, IsolatedGame game, System.Action<ServerAccount> seed, params string[] cleared)
+        {
+            ServerAccount account = StartAsPlayer(s, game, a =>
+            {
+                GiveAParty(s, a);
+                a.Info.ClearedAdventDungeonStageNames.AddRange(cleared);
+                seed(a);
+            });
+            game.AddComponent(typeof(AdventDungeonOpens).FullName);
+            Assert.That(game.Labels(), Has.Member("Title: AdventDungeonLabel: Advent dungeon"));
+            Assert.IsTrue(game.Tap("AdventDungeon"));
+            Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpAdventDungeonMap(Clone): AdventWorldNameLabel: The Goblin Advent",
+                "WinPopUpAdventDungeonMap(Clone): LocationName: Goblin War Camp" }));
+            Assert.IsTrue(game.Tap("DungeonFlags/1"));
+            return account;
+        }
+
+        [Test]
+        public void AnAdventStageIsFoughtToItsResultAndTheNextOneOpens()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheAdventStages(s, game, a => { }, "Advent_1_01");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "DungeonTitleLabel: Goblin War Camp", "EpisodeLabel: Stage 2", "EpisodeNameLabel: Camp Gate" }
+                    .Select(l => "WinAdventDungeonStageSelection(Clone): " + l)));
+                Assert.That(game.Labels(), Has.No.Member("WinAdventDungeonStageSelection(Clone): EpisodeNameLabel: Chieftain's Tent"), "not open yet");
+                Assert.IsTrue(game.Tap("BattleButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpAdventDungeonPartySelection(Clone): AcquireStaminaValueLabel: 5"));
+
+                Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                Assert.AreEqual("Advent_1_02", account.PartyInDungeon.StageName);
+                Assert.AreEqual(25, account.Info.stamina);
+                WaitForLabel(game, "Title: GetRewardLabel: Get reward", 40);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                game.Wait(150);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "AdventDungeonClearResult(Clone): TopGroupLabel: Stage cleared",
+                    "AdventDungeonClearResult(Clone): TargetLabel: +10" }), "the advent points");
+                Assert.IsNull(account.PartyInDungeon, "the party is back");
+                Assert.AreEqual(10, account.Info.adventpoint);
+
+                Assert.IsTrue(game.Tap("ReturnButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "AdventPointValueLabel: 10", "EpisodeNameLabel: Camp Gate", "EpisodeNameLabel: Chieftain's Tent" }
+                    .Select(l => "WinAdventDungeonStageSelection(Clone): " + l)));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The goblin chief is too strong for the party: it falls, is revived for gems, falls again and gives up.
+        [Test]
+        public void AnAdventPartyAllDeadIsRebornForGemsThenReturnsToTheInn()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheAdventStages(s, game, a => a.Info.cash = 300, "Advent_1_01", "Advent_1_02");
+                Assert.IsTrue(game.Tap("BattleButton#2"), "Chieftain's Tent");
+                Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                Assert.AreEqual("Advent_1_03", account.PartyInDungeon.StageName);
+
+                WaitForLabel(game, "Title: RebirthLabel: Revive", 40);
+                Assert.IsTrue(game.Tap("RebirthButton"));
+                Assert.IsTrue(game.Tap("PayGemButton"));
+                Assert.AreEqual(0, account.Info.cash);
+                Assert.That(game.Labels(), Has.No.Member("Title: RebirthLabel: Revive"), "once a battle");
+
+                WaitForLabel(game, "Title: ReturnToInnLabel: Return to the inn", 40);
+                Assert.IsTrue(game.Tap("ReturnToInnButton"));
+                Assert.IsNull(account.PartyInDungeon, "the party is back");
+                Assert.AreEqual(0, account.Info.adventpoint, "with nothing");
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+    }
+}
