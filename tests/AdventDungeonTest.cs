@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
+using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Types;
 using gartaVel.Engine.Time;
 using NUnit.Framework;
 using UnityEngine;
@@ -109,6 +112,64 @@ namespace Program.Tests
                 Assert.AreEqual(0, account.Info.adventpoint, "with nothing");
                 Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The party window checks the stamina the stage takes; the stage window, once the advent's time is over, refuses to
+        // show its rewards. (Entering with a ticket the player does not have is not checked by the game: the server refuses.)
+        [Test]
+        public void EnteringWithoutStaminaAndTheRewardsOnceTheAdventIsOverAreRefused()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartAtTheAdventStages(s, game, a => a.Info.stamina = 4, "Advent_1_01");
+                Assert.IsTrue(game.Tap("BattleButton"));
+                Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?"));
+                Assert.IsNull(account.PartyInDungeon, "no request to enter");
+                Assert.IsTrue(game.Tap("CancelButton"));
+                Assert.IsTrue(game.Tap("CloseButton"), "the party window's");
+                Assert.IsTrue(game.Tap("CloseButton"), "the stage window's");
+
+                game.AddComponent(typeof(AdventDungeonEndsSoon).FullName);
+                Assert.IsTrue(game.Tap("DungeonFlags/1"));
+                System.Threading.Thread.Sleep(2500);
+                game.Wait(60);
+                Assert.IsTrue(game.Tap("RewardListButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The advent dungeon is not open."));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The server's rules: a stage opens when the one before it in its advent is cleared; entered with advent tickets
+        // instead of stamina, the player must have them; the stage's advent points on the return.
+        [Test]
+        public void TheServerLetsAnAdventStageInOnceTheOneBeforeIsClearedAndWithItsTicket()
+        {
+            using (var s = new ServerStandIn())
+            {
+                AccountInfo info = ServerCalls.SignIn(s, "Raider");
+                ServerAccount account = s.Server.Accounts.Values.Single();
+                var party = new List<long> { ServerCalls.AddHero(info) };
+                AdventDungeonEnterPermitInfo Enter(string stage) => ServerCalls.Ask<AdventDungeonEnterPermitInfo>(s, done =>
+                    s.Network.AdventDungeon.Enter(new AdventDungeonEnterInfo { TargetStageSpec = stage, PartyMembers = party, IsUseTicket = true }, done));
+
+                Enter("Advent_1_02");
+                Assert.AreEqual(ServerFailureType.AdventDungeon_NotOpenedDungeon, s.LastFailure);
+                Enter("Advent_1_01");
+                Assert.AreEqual(ServerFailureType.NotEnoughItemCount, s.LastFailure);
+
+                s.Server.GiveItem(account, 100001, 1);
+                int stamina = info.stamina;
+                long id = Enter("Advent_1_01").PartyID;
+                Assert.AreEqual((0, stamina), (GameServer.Server.MiscItemCount(account, 100001), info.stamina), "the ticket used, no stamina");
+                var result = ServerCalls.Ask<AdventDungeonReturnPermitInfo>(s, done =>
+                    s.Network.AdventDungeon.Return(new AdventDungeonReturnInfo { PartyID = id, PartyMembers = party }, done));
+                Assert.AreEqual((10, 10L), (result.TotalAdventPoint, info.adventpoint));
+                CollectionAssert.Contains(info.ClearedAdventDungeonStageNames, "Advent_1_01");
+                Enter("Advent_1_02");
+                Assert.AreEqual(ServerFailureType.NotEnoughItemCount, s.LastFailure, "open now");
             }
         }
     }
