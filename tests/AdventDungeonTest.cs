@@ -68,7 +68,8 @@ namespace Program.Tests
                     .Select(l => "WinAdventDungeonStageSelection(Clone): " + l)));
                 Assert.That(game.Labels(), Has.No.Member("WinAdventDungeonStageSelection(Clone): EpisodeNameLabel: Chieftain's Tent"), "not open yet");
                 Assert.IsTrue(game.Tap("BattleButton"));
-                Assert.That(game.Labels(), Has.Member("WinPopUpAdventDungeonPartySelection(Clone): AcquireStaminaValueLabel: 5"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpAdventDungeonPartySelection(Clone): StageNameLabel: Camp Gate",
+                    "WinPopUpAdventDungeonPartySelection(Clone): AcquireStaminaValueLabel: 5" }));
 
                 Assert.IsTrue(game.Tap("StaminaEnterButton"));
                 Assert.AreEqual("Advent_1_02", account.PartyInDungeon.StageName);

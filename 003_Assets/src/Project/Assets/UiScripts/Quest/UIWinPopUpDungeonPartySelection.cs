@@ -48,7 +48,7 @@ public class UIWinPopUpDungeonPartySelection : UiWindow
         targetStageSpec = spec;
         dungeonControl = CreateDungeonControl(spec);
 
-        StageNameLabel.text = GameInstance.Instance.StageNameScenarioLangSpec.FindByName(spec.UiStageNameId);
+        StageNameLabel.text = StageSpecNameProcedure.FindUiName(spec);
         StaminaCostLabel.text = string.Format("{0} {1}", ConstString.UI_StaminaCostText, spec.RequireActingpower);
         PartyModifyButtonLabel.text = ConstString.UI_PartyModify_Text;
         EnterButtonLabel.text = ConstString.BattleMenu_DungeonsEnterButtonLabel;
