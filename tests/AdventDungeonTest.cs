@@ -29,16 +29,16 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>The advent's dungeon time ends in two seconds (its 24 hours began that much less than a day ago).</summary>
+        /// <summary>The advent's dungeon time ends in four seconds (its 24 hours began that much less than a day ago).</summary>
         public class AdventDungeonEndsSoon : MonoBehaviour
         {
             private void Start()
             {
-                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(2);
+                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(4);
             }
         }
 
-        // A returning player with a party who has cleared the cleared stages, the advent's dungeon open; the advent's map
+        // A returning player with a party who has cleared those stages, the advent's dungeon open; the advent's map
         // from the inn menu's button, then the second dungeon's flag.
         private static ServerAccount StartAtTheAdventStages(ServerStandIn s, IsolatedGame game, System.Action<ServerAccount> seed, params string[] cleared)
         {
@@ -135,7 +135,7 @@ namespace Program.Tests
 
                 game.AddComponent(typeof(AdventDungeonEndsSoon).FullName);
                 Assert.IsTrue(game.Tap("DungeonFlags/1"));
-                System.Threading.Thread.Sleep(2500);
+                System.Threading.Thread.Sleep(4500);
                 game.Wait(60);
                 Assert.IsTrue(game.Tap("RewardListButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The advent dungeon is not open."));
