@@ -29,12 +29,16 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>The advent's dungeon time ends in four seconds (its 24 hours began that much less than a day ago).</summary>
+        /// <summary>
+        /// The advent's dungeon time ends in a second (its 24 hours began that much less than a day ago); in the same frame
+        /// the map's second flag tapped, as its button does (the stage window must open before the end).
+        /// </summary>
         public class AdventDungeonEndsSoon : MonoBehaviour
         {
             private void Start()
             {
-                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(4);
+                GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(1);
+                System.Array.Find(FindObjectsOfType<UiAdventDungeonFlag>(), f => f.StageIndex == 1).OnAdventWorldFlagClicked();
             }
         }
 
@@ -134,8 +138,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("CloseButton"), "the stage window's");
 
                 game.AddComponent(typeof(AdventDungeonEndsSoon).FullName);
-                Assert.IsTrue(game.Tap("DungeonFlags/1"));
-                System.Threading.Thread.Sleep(4500);
+                System.Threading.Thread.Sleep(1500);
                 game.Wait(60);
                 Assert.IsTrue(game.Tap("RewardListButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The advent dungeon is not open."));
