@@ -73,8 +73,7 @@ namespace Program.Tests
                 game.Tap("MaterialControllers/0/UseButton");
                 Assert.That(game.Labels(), Has.Member("WinPopUpReinforce(Clone): ReinforceLevelLabelAft: [3fa9f5]1[-]"));
                 game.Tap("ConfirmButton");
-                game.Wait(600);
-
+                DungeonTest.WaitForLabel(game, "WinReinforceResultPopUp(Clone): NewLevelLabel: [3fa9f5]Lv.1[-]", 20);
                 Assert.That(game.Labels(), Has.Member("WinReinforceResultPopUp(Clone): NewLevelLabel: [3fa9f5]Lv.1[-]"));
                 Assert.AreEqual(1, sword.ReinforceLevel);
                 Assert.AreEqual(gold - 20, account.Info.gold);
