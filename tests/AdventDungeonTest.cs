@@ -105,18 +105,8 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("StaminaEnterButton"));
                 Assert.AreEqual("Advent_1_03", account.PartyInDungeon.StageName);
 
-                WaitForLabel(game, "Title: RebirthLabel: Revive", 40);
-                Assert.IsTrue(game.Tap("RebirthButton"));
-                Assert.IsTrue(game.Tap("PayGemButton"));
-                Assert.AreEqual(0, account.Info.cash);
-                Assert.That(game.Labels(), Has.No.Member("Title: RebirthLabel: Revive"), "once a battle");
-
-                WaitForLabel(game, "Title: ReturnToInnLabel: Return to the inn", 40);
-                Assert.IsTrue(game.Tap("ReturnToInnButton"));
-                Assert.IsNull(account.PartyInDungeon, "the party is back");
+                BattleDungeonTest.RebornForGemsThenBackToTheInn(game, account);
                 Assert.AreEqual(0, account.Info.adventpoint, "with nothing");
-                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 

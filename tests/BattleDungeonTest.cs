@@ -128,20 +128,26 @@ namespace Program.Tests
                     a.Info.GuerrillaDungeonOpenInfo[stage] = new GuerrillaDungeonOpenInfo { StageSpecName = stage, OpenTime = UTCDateTime.Now.AddMinutes(-1), DurationInMinute = 60 };
                     a.Info.cash = 300;
                 });
-                WaitForLabel(game, "Title: RebirthLabel: Revive", 40);
-                Assert.IsTrue(game.Tap("RebirthButton"));
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpDungeonRebirth(Clone): MessageLabel: Revive the whole party and fight on?",
-                    "WinPopUpDungeonRebirth(Clone): AmountLabel: 300" }));
-                Assert.IsTrue(game.Tap("PayGemButton"));
-                Assert.AreEqual(0, account.Info.cash);
-                Assert.That(game.Labels(), Has.No.Member("Title: RebirthLabel: Revive"), "once a battle");
-
-                WaitForLabel(game, "Title: ReturnToInnLabel: Return to the inn", 40);
-                Assert.IsTrue(game.Tap("ReturnToInnButton"));
-                Assert.IsNull(account.PartyInDungeon, "the party is back");
-                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+                RebornForGemsThenBackToTheInn(game, account);
             }
+        }
+
+        // The party falls, is revived for the 300 gems the player has, falls again and gives up: back on the world map.
+        internal static void RebornForGemsThenBackToTheInn(IsolatedGame game, ServerAccount account)
+        {
+            WaitForLabel(game, "Title: RebirthLabel: Revive", 40);
+            Assert.IsTrue(game.Tap("RebirthButton"));
+            Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpDungeonRebirth(Clone): MessageLabel: Revive the whole party and fight on?",
+                "WinPopUpDungeonRebirth(Clone): AmountLabel: 300" }));
+            Assert.IsTrue(game.Tap("PayGemButton"));
+            Assert.AreEqual(0, account.Info.cash);
+            Assert.That(game.Labels(), Has.No.Member("Title: RebirthLabel: Revive"), "once a battle");
+
+            WaitForLabel(game, "Title: ReturnToInnLabel: Return to the inn", 40);
+            Assert.IsTrue(game.Tap("ReturnToInnButton"));
+            Assert.IsNull(account.PartyInDungeon, "the party is back");
+            Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "on the world map");
+            Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
         }
     }
 }

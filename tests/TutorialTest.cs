@@ -155,6 +155,14 @@ namespace Program.Tests
                     Next(again, "So this is your inn. Tell me, innkeeper, what is your name?");
                     Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"));
                     Shows(again, "WinCreateNickName(Clone): TitleLabel: Please enter a name.");
+                    // The name rules refuse an empty name and a banned word; the window stays.
+                    foreach (var refused in new[] { new[] { " ", "Please enter a name." }, new[] { "Shitlord", "That name cannot be used." } })
+                    {
+                        Assert.IsTrue(again.Type("NameInput", refused[0]));
+                        Assert.That(again.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: " + refused[1]), refused[0]);
+                        Assert.IsTrue(again.Tap("OKButton"));
+                    }
+                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"), "still asked");
                     Assert.IsTrue(again.Type("NameInput", "Marta"));
                     Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: Marta"));
                     Next(again, "A fine name. Heroes will come to an inn like yours.");
@@ -163,36 +171,6 @@ namespace Program.Tests
                     again.Wait();
                     Assert.That(info.ClearedTutorialNames, Has.Member(TutorialNames.PortalTutorial));
                     Assert.AreEqual(TutorialNames.ScenarioDungeonTutorial, info.CurrentTutorialName, "the scenario dungeon's next");
-                    Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
-                }
-            }
-        }
-
-        // The portal tutorial's name window checks the name by the name rules before it goes on.
-        [Test]
-        public void ThePortalTutorialsNameWindowRefusesAnEmptyOrBannedName()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                TitleTest.NewAccount(game, "Innkeeper");
-                AccountInfo info = s.Server.Accounts.Values.Single().Info;
-                info.ClearedTutorialNames.Add(TutorialNames.IntroTutorial);
-                info.CurrentTutorialName = TutorialNames.PortalTutorial;
-                using (var again = new IsolatedGame(game))
-                {
-                    again.Tap("TouchTheScreenTexture");
-                    Next(again, "So this is your inn. Tell me, innkeeper, what is your name?");
-                    Shows(again, "WinCreateNickName(Clone): TitleLabel: Please enter a name.");
-                    foreach (var refused in new[] { new[] { " ", "Please enter a name." }, new[] { "Shitlord", "That name cannot be used." } })
-                    {
-                        Assert.IsTrue(again.Type("NameInput", refused[0]));
-                        Assert.That(again.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: " + refused[1]), refused[0]);
-                        Assert.IsTrue(again.Tap("OKButton"));
-                    }
-                    Assert.That(again.Labels(), Has.Member("Title: AccountNameLabel: ????"), "still asked");
-                    Assert.That(again.Labels(), Has.Member("WinCreateNickName(Clone): TitleLabel: Please enter a name."));
-                    Assert.AreEqual(TutorialNames.PortalTutorial, info.CurrentTutorialName);
                     Assert.AreEqual(1f, again.TimeScale, "no exception on the way");
                 }
             }
