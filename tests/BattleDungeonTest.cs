@@ -23,7 +23,7 @@ namespace Program.Tests
             ServerAccount account = StartAsPlayer(s, game, a =>
             {
                 long hero = GiveAParty(s, a);
-                a.PartyInDungeon = new DungeonParty { PartyID = 77, Type = type, StageName = stage, HeroIDs = new List<long> { hero } };
+                a.PartyInDungeon = new DungeonParty { PartyID = 77, Type = type, StageName = stage, HeroIDs = new List<long> { hero }, FormID = a.Info.RecentlyUsedFormationID };
                 a.Info.HeroInventory[hero.ToString()].OwnerPartyID = 77;
                 a.Info.HasUnfinishedDungeonRecord = true;
                 seed(a);

@@ -140,7 +140,8 @@ namespace Program.Tests
             }
         }
 
-        // A party left in a dungeon (the game was closed in it): the start asks to go back to it, else to give it up.
+        // A new user's party, made at the first stage's party selection, is left in the dungeon (the game was closed in it):
+        // the next start asks to go back to it, else to give it up.
         [TestCase(true)]
         [TestCase(false)]
         public void APartyLeftInADungeonIsTakenBackToItOrGivenUp(bool goBack)
@@ -148,31 +149,35 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = StartAsPlayer(s, game, a =>
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                HeroUiTest.OpenThePartyModification(game);
+                game.Tap("Icons/0/StandardIcon(Clone)");
+                game.Tap("RightButton");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                long partyID = account.PartyInDungeon.PartyID;
+                using (var next = new IsolatedGame(game))
                 {
-                    long hero = GiveAParty(s, a);
-                    a.PartyInDungeon = new DungeonParty { PartyID = 77, Type = StageType.Scenario, StageName = "Scenario_1_01", HeroIDs = new List<long> { hero } };
-                    a.Info.HeroInventory[hero.ToString()].OwnerPartyID = 77;
-                    a.Info.HasUnfinishedDungeonRecord = true;
-                });
-                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?"));
-                if (goBack)
-                {
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
-                    Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
-                    Assert.AreEqual(77, account.PartyInDungeon.PartyID);
+                    next.Tap("TouchTheScreenTexture");
+                    WaitForLabel(next, "WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?");
+                    Assert.That(next.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Your party is still in a dungeon. Go back to it?"));
+                    if (goBack)
+                    {
+                        Assert.IsTrue(next.Tap("OKButton"));
+                        WaitForLabel(next, "Title: MonsterMaxCountLabel: 1");
+                        Assert.That(next.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon again");
+                        Assert.AreEqual(partyID, account.PartyInDungeon.PartyID);
+                    }
+                    else
+                    {
+                        Assert.IsTrue(next.Tap("CancelButton"));
+                        Assert.That(next.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the battle and return to the inn?"));
+                        Assert.IsTrue(next.Tap("OKButton"));
+                        Assert.That(next.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The party came back from the dungeon."));
+                        Assert.IsNull(account.PartyInDungeon);
+                        Assert.IsFalse(account.Info.HasUnfinishedDungeonRecord);
+                    }
+                    Assert.AreEqual(1f, next.TimeScale, "no exception on the way");
                 }
-                else
-                {
-                    Assert.IsTrue(game.Tap("CancelButton"));
-                    Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Give up the battle and return to the inn?"));
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The party came back from the dungeon."));
-                    Assert.IsNull(account.PartyInDungeon);
-                    Assert.IsFalse(account.Info.HasUnfinishedDungeonRecord);
-                }
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 

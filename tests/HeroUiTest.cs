@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
@@ -10,7 +12,7 @@ namespace Program.Tests
     public class HeroUiTest
     {
         // A new user's start, then a hero from the shop's free summon (the hero a new user hires first).
-        private static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
+        internal static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
         {
             ServerAccount account = NewUser.Start(game, s);
             Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
@@ -181,6 +183,16 @@ namespace Program.Tests
             }
         }
 
+        // The actor of that hit box is in a level (its ContainingLevel, a type of the game's own context).
+        private static bool StandsInALevel(dynamic hitBox)
+        {
+            if (hitBox == null)
+                return false;
+            var program = AssemblyLoadContext.GetLoadContext(((object)hitBox).GetType().Assembly).LoadFromAssemblyName(new AssemblyName("Program"));
+            dynamic actor = hitBox.GetComponentInParent(program.GetType("HeroActor"));
+            return actor != null && actor.ContainingLevel != null;
+        }
+
         [Test]
         public void AHeroAtItsHighestLevelEvolves()
         {
@@ -190,8 +202,9 @@ namespace Program.Tests
                 HeroInfo knight = null;
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { knight = s.Server.HireHero(a, "Knight1"); knight.CurrentLevel = 2; s.Server.GiveMisc(a, 301, 2); a.Info.gold = 1500; });
                 // Knight1 at its highest level evolves into Knight2 for two fodders and 1000 gold, once the inn has let it in (an
-                // evolution begun while the inn still spawns the hero leaves the evolving actor outside the training room)
-                for (int i = 0; i < 60 && game.Find("PickingHitBox") == null; ++i)
+                // evolution begun while the inn still spawns the hero leaves the evolving actor outside the training room): its
+                // actor stands in a level
+                for (int i = 0; i < 240 && !StandsInALevel(game.Find("PickingHitBox")); ++i)
                     game.Wait(10);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
@@ -234,7 +247,7 @@ namespace Program.Tests
         }
 
         // The world map's first stage, its party selection and the party's modification.
-        private static void OpenThePartyModification(IsolatedGame game)
+        internal static void OpenThePartyModification(IsolatedGame game)
         {
             Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
             Assert.IsTrue(game.Tap("Flag1"));

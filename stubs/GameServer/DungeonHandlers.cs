@@ -22,6 +22,8 @@ namespace GameServer
         public List<long> HeroIDs;
         public HashSet<long> DeadHeroIDs = new HashSet<long>();
         public int HelpItemIndex;
+        /// <summary>The saved party (formation) the heroes entered as, for going back to the dungeon.</summary>
+        public long FormID;
     }
 
     public partial class ServerAccount
@@ -241,7 +243,7 @@ namespace GameServer
                     TargetStageSpec = party.StageName,
                     PartyMembers = new List<long>(party.HeroIDs),
                     HelpItemUniqueIndex = party.HelpItemIndex,
-                    FormID = account.Info.RecentlyUsedFormationID,
+                    FormID = party.FormID,
                 };
             };
 
@@ -318,6 +320,8 @@ namespace GameServer
                 StageName = stage.UniqueName,
                 HeroIDs = new List<long>(heroIDs),
                 HelpItemIndex = helpItemIndex,
+                FormID = account.Info.PartyInfo.Values.Where(p => p.HeroList.Values.OrderBy(id => id).SequenceEqual(heroIDs.OrderBy(id => id)))
+                    .Select(p => p.InstanceID).FirstOrDefault(),
             };
             foreach (HeroInfo hero in heroes)
             {
