@@ -97,6 +97,33 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+        [Test]
+        public void TheProfileTabSetsAHiredHerosFaceAsTheMascot()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAsNewUser(game);
+                // the first hero, the shop's free summon
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
+
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Library"));
+                Assert.IsTrue(game.Tap("ChangeIconButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopupAccountMascotSelection(Clone): TitleLabel: Choose a Mascot"));
+                Assert.IsFalse(game.Tap("MascotHolders/1/StandardIcon(Clone)"), "one face unlocked: the Knight's");
+                Assert.IsTrue(game.Tap("MascotHolders/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Has.None.StartsWith("WinPopupAccountMascotSelection"));
+                var mascot = s.Server.Accounts.Values.Single().Info.AccountMascot;
+                Assert.That(mascot, Has.Property("SetID").EqualTo(0).And.Property("Grade").EqualTo(Inn.Network.API.Definitions.Types.HeroGrade.Grade1));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         private const string Selected = "ui_img_button_divide";
 
         [Test]

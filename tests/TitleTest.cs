@@ -1,7 +1,5 @@
 using System.Linq;
-using Assets._02.Scripts.InnCustomizing.FloorReinforces.UI;
 using NUnit.Framework;
-using UnityEngine;
 
 namespace Program.Tests
 {
@@ -101,13 +99,14 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 NewAccount(game, "Innkeeper");
-                game.AddComponent(typeof(ChangeNameButton).FullName);
+                OpenRename(game);
                 Assert.That(game.Labels(), Has.Member("WinPopupChangeUserName(Clone): TitleLabel: Change Name"));
                 Assert.IsTrue(game.Type("UserNameInput", "Barkeep"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Changing the name costs gems. Change it?"));
                 Assert.IsTrue(game.Tap("OKButton"));
                 Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Barkeep"));
+                Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): UserName: Barkeep"), "the profile tab too");
                 Assert.That(game.Labels().Where(l => l.StartsWith("WinPopupChangeUserName")), Is.Empty, "the window closes");
                 Assert.AreEqual("Barkeep", s.Server.Accounts.Values.Single().Info.name);
             }
@@ -121,7 +120,7 @@ namespace Program.Tests
             {
                 ServerCalls.SignIn(s, "Barkeep");
                 NewAccount(game, "Innkeeper");
-                game.AddComponent(typeof(ChangeNameButton).FullName);
+                OpenRename(game);
                 Assert.IsTrue(game.Type("UserNameInput", "BitchKing"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: That name cannot be used."));
@@ -179,13 +178,12 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>The change-name button of the inn management's user info tab (area L's window).</summary>
-        public class ChangeNameButton : MonoBehaviour
+        // The rename button of the library's profile tab (the inn management window opens on it).
+        private static void OpenRename(IsolatedGame game)
         {
-            private void Start()
-            {
-                gameObject.AddComponent<UiWinInnManagementUserInfoTab>().OnChangeUserNameButtonClicked();
-            }
+            Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+            Assert.IsTrue(game.Tap("MenuItem_Library"));
+            Assert.IsTrue(game.Tap("ModifyUserNameButton"));
         }
 
         /// <summary>A new guest account of that name, at the main UI with the day's attendance calendar closed.</summary>
