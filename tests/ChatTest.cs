@@ -91,6 +91,32 @@ namespace Program.Tests
         }
 
         [Test]
+        public void TheLanguageBoxMovesToThatLanguagesChannel()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                var bob = new OtherPlayer(s, "Bob");
+                var minsu = new OtherPlayer(s, "Minsu");
+                minsu.ChangeChannel(s, 201);    // Korean's channel 1 (language * 200 + 1)
+
+                Assert.IsTrue(game.Tap("LanguageComboBox"));
+                Assert.IsTrue(game.Tap("ButtonList/Korean"));
+                WaitForLabel(s, game, Window + "MessageText: [ff9c00][Notice] You are in channel 1 (한글).[-]");
+                Assert.That(game.Labels(), Has.Member(Window + "CurrentSelectedButtonLabel: 한글"));
+                Say(game, "annyeong");
+                minsu.WaitFor(s, game, 1);
+                Assert.IsEmpty(bob.Received, "the English channel 1 sees nothing of it");
+
+                bob.Say(s, "anyone?");
+                minsu.Say(s, "annyeong Innkeeper");
+                WaitForLabel(s, game, Window + "MessageText: Minsu: annyeong Innkeeper");
+                Assert.That(game.Labels(), Has.No.Member(Window + "MessageText: Bob: anyone?"));
+            }
+        }
+
+        [Test]
         public void AChannelPastTheLastIsRefused()
         {
             using (var s = new ServerStandIn())
