@@ -97,6 +97,7 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
         [Test]
         public void TheProfileTabSetsAHiredHerosFaceAsTheMascot()
         {
