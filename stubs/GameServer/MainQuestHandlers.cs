@@ -1,5 +1,6 @@
 // Stand-in for the game server: the main quest (/mainquest/...): the quests of PubRequestSpec_Main in turn, each
-// started, counted, completed for its reward, failed or cancelled, and the NPC dialogs shown during the current one.
+// started, counted, completed for its reward (and the exploration regions it opens), failed or cancelled, and the NPC
+// dialogs shown during the current one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +96,11 @@ namespace GameServer
                         if (items[i] != ItemGenBaseSpec.InvalidIndex && counts[i] > 0)
                             result.RewardItems.Add(GiveItem(account, items[i], counts[i]));
                 }
+                // The exploration regions up to the one the quest opens, as StageClearInfoManager.OpenNewRegion.
+                if (spec.OpenContentType == MainQuestOpenContentType.Exploration)
+                    for (int region = 1; region <= Convert.ToInt32(spec.OpenContentValue); ++region)
+                        if (!account.Info.UnlockedExplorationRegions.Contains(region))
+                            account.Info.UnlockedExplorationRegions.Add(region);
 
                 quest.ClearedQuests.Add(spec.Id);
                 quest.CurrentQuestIndex = spec.Id + 1;
