@@ -23,6 +23,39 @@ namespace Program.Tests
             return s.Server.Accounts.Values.Single();
         }
 
+        // A new user, with the hero of the shop's free summon, the shop closed.
+        private static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
+        {
+            ServerAccount account = NewUser(s, game);
+            Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+            Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+            Assert.IsTrue(game.Tap("TabList/0"));
+            Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+            Assert.IsTrue(game.Tap("OKButton"));
+            Assert.IsTrue(game.Tap("ConfirmButton"));
+            Assert.IsTrue(game.Tap("TabController/CloseButton"));
+            return account;
+        }
+
+        // The main quest's three taps on the inn's hero (picked under the tap). The hero may be on any of the inn's floors:
+        // when it is out of view, the view is swept up and down and the tap tried again.
+        private static void TapTheHeroThrice(IsolatedGame game, ServerAccount account)
+        {
+            string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
+            int taps = 0;
+            for (int i = 0; i < 100 && taps < 3; ++i)
+            {
+                if (game.Tap(hero))
+                    ++taps;
+                else
+                {
+                    game.Wait(10);
+                    game.Drag("CameraDragHandler", 0, i / 6 % 2 == 0 ? -300 : 300);
+                }
+            }
+            Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
+        }
+
         [Test]
         public void QuestsReachedAreClearedForTheirRewardsInTheQuestWindow()
         {
@@ -106,15 +139,7 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                // A new user, with the hero of the shop's free summon.
-                ServerAccount account = NewUser(s, game);
-                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
-                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
-                Assert.IsTrue(game.Tap("TabList/0"));
-                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
-                Assert.IsTrue(game.Tap("OKButton"));
-                Assert.IsTrue(game.Tap("ConfirmButton"));
-                Assert.IsTrue(game.Tap("TabController/CloseButton"));
+                ServerAccount account = NewUserWithAHero(s, game);
                 long gold = account.Info.gold;
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_Pub"));
@@ -122,23 +147,7 @@ namespace Program.Tests
                     "QuestClearCondition: To do: Tap your heroes in the inn 3 times" }.Select(l => "WinPub(Clone): " + l)));
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
                 Assert.IsTrue(game.Tap("OKButton"));
-
-                // The quest asks for three taps on the inn's heroes (picked under the tap); a hero on an upper floor is
-                // brought into view first.
-                string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
-                // The hero may be on any of the inn's floors: when it is out of view, the view is swept up and down and the tap tried again.
-                int taps = 0;
-                for (int i = 0; i < 100 && taps < 3; ++i)
-                {
-                    if (game.Tap(hero))
-                        ++taps;
-                    else
-                    {
-                        game.Wait(10);
-                        game.Drag("CameraDragHandler", 0, i / 6 % 2 == 0 ? -300 : 300);
-                    }
-                }
-                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
+                TapTheHeroThrice(game, account);
                 Assert.AreEqual(3, account.Info.MainQuestInfo.CurrentProgress);
                 game.Tap("OKButton");
 
@@ -151,6 +160,55 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "GemValue: 5", "GoldValue: 500", "CountLabel: 1" }.Select(l => "WinPopUpPubCommissionResult(Clone): " + l)));
                 Assert.AreEqual((2, gold - 100 + 500, 1), (account.Info.MainQuestInfo.CurrentQuestIndex, account.Info.gold, GameServer.Server.MiscItemCount(account, 1000004)));
                 Assert.AreEqual(new bool[5], account.Info.MainQuestInfo.DialogShown, "the next quest's dialogs to be shown again");
+                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The locked exploration spot names the main quest that opens it; the quests played in turn at the pub, the second
+        // opens the exploration, where the hero sets out.
+        [Test]
+        public void TheExplorationOpensWithTheMainQuestItsLockedSpotNames()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+                Assert.IsTrue(game.Tap("SpotButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Opens with the main quest Beyond the Inn (2)."));
+                Assert.IsTrue(game.Tap("OKButton"));
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                for (int quest = 1; quest <= 2; ++quest)
+                {
+                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                    Assert.IsTrue(game.Tap("OKButton"));
+                    TapTheHeroThrice(game, account);
+                    Assert.IsTrue(game.Tap("OKButton"));
+                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                    game.Tap("SkipButton");     // the first quest's pub dialog
+                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
+                    if (quest == 2)
+                    {
+                        Assert.That(game.Labels(), Has.Member("WinOpenContentConfirm(Clone): DescriptionLabel: The exploration map is open: send your heroes out from it."));
+                        Assert.IsTrue(game.Tap("ConfirmButton"));
+                    }
+                    Assert.IsTrue(game.Tap("WinPopUpPubCommissionResult(Clone)/ConfirmButton"));
+                    Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
+                }
+                Assert.AreEqual(new[] { 1 }, account.Info.UnlockedExplorationRegions);
+
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+                Assert.IsTrue(game.Tap("SpotButton"));
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(1, account.Info.PartiesInExploration.Count);
+                Assert.That(game.Labels(), Has.Member("Title: SpotName_Playing: Hidden Spring"));
                 Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
