@@ -60,24 +60,38 @@ namespace Program.Tests
         }
 
         [Test]
-        public void TheHeroGachaDrawsAHeroAndShowsIt()
+        public void TheHeroGachaIsFreeOnceThenCostsItsGemsAndTooFewAreRefusedUnsent()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
                 ServerAccount account = OpenCashShopPage(s, game, 0);
-                int heroes = account.Info.HeroInventory.Count;
-                // A new user is in the shop's tutorial: the summon is free.
-                game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton");
+                // A new user is told the shop's tutorial as it starts: its first summon is free, and ends it.
+                game.Tap(Summon);
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Summon a hero for free?"));
                 game.Tap("OKButton");
 
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpCashShopHeroGachaResult(Clone): TitleLabel: A new hero has come!",
                     "WinPopUpCashShopHeroGachaResult(Clone): LevelLabel: Lv1" }));
-                Assert.AreEqual(heroes + 1, account.Info.HeroInventory.Count);
-                Assert.AreEqual("Knight", account.Info.HeroInventory.Values.Last().UniqueName);
+                Assert.AreEqual("Knight", account.Info.HeroInventory.Values.Single().UniqueName);
+                Assert.IsTrue(account.Info.IsShopTutoCleared);
+                game.Tap("ConfirmButton");
+
+                // The next is free only after its interval: it costs its 100 gems, all a new user has, taken on the client too,
+                // which then refuses the one after by itself.
+                Assert.That(game.Labels(), Has.Member("WinCashShop(Clone): CostLabel: 100"));
+                game.Tap(Summon);
+                game.Tap("ConfirmButton");
+                Assert.AreEqual((2, 0L), (account.Info.HeroInventory.Count, account.Info.cash));
+                game.Tap("ConfirmButton");
+                game.Tap(Summon);
+                game.Tap("ConfirmButton");
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: You do not have enough gems. Would you like to buy gems?"));
+                Assert.AreEqual(2, account.Info.HeroInventory.Count);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        private const string Summon = "GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton";
     }
 }

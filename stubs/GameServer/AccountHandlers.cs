@@ -69,7 +69,15 @@ namespace GameServer
                 return null;
             };
 
-            handlers["/account/retrieve"] = request => request.RequireAccount().Info;
+            // An account in no other tutorial that has not cleared the shop's is told it: the client plays it as it starts
+            // (TutorialManager's "Shop", clearing it on its side); its first free summon ends it here (BuyCashShopProduct).
+            handlers["/account/retrieve"] = request =>
+            {
+                AccountInfo info = request.RequireAccount().Info;
+                if (string.IsNullOrEmpty(info.CurrentTutorialName) && !info.IsShopTutoCleared)
+                    info.CurrentTutorialName = TutorialNames.ShopTutorial;
+                return info;
+            };
             handlers["/account/isexistusername"] = request => FindAccountByName(request.Read<string>()) != null;
 
             handlers["/account/changeusername"] = request =>

@@ -142,9 +142,11 @@ namespace GameServer
             var bought = new BoughtCashShopProductInfo { UsedType = buy.PurchaseCostType };
             if (buy.PurchaseCostType == CostType.FreePurchase)
             {
-                // A gacha free once in its interval, and in the shop's tutorial.
+                // A gacha free once in its interval, and in the shop's tutorial until the client is told it (/account/retrieve):
+                // having cleared it then, the client asks its first free summon by the interval, which ends it here too.
                 FreePurchaseHistoryInfo history;
-                bool inTutorial = !info.IsShopTutoCleared;
+                bool told = info.CurrentTutorialName == TutorialNames.ShopTutorial;
+                bool inTutorial = !info.IsShopTutoCleared && !told;
                 if (!gacha || !inTutorial && (spec.FreePurchaseIntervalHour <= 0
                     || info.FreePurchaseHistory.TryGetValue(spec.UniqueIndex, out history) && history.NextPurchaseTime > BattleShopNow))
                     throw new Refusal(ServerFailureType.CannotFreePurchase);
@@ -156,6 +158,11 @@ namespace GameServer
                         NextPurchaseTime = BattleShopNow.AddHours(spec.FreePurchaseIntervalHour),
                         LastIntervalHour = spec.FreePurchaseIntervalHour,
                     };
+                if (told)
+                {
+                    info.IsShopTutoCleared = true;
+                    info.CurrentTutorialName = string.Empty;
+                }
             }
             else
             {
