@@ -105,18 +105,29 @@ namespace Program.Tests
         }
 
         [Test]
-        public void AGameEventShowsInChat()
+        public void AHighGradeHeroDrawnInTheCashShopIsAnnouncedInAnotherPlayersChat()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                OpenChat(game, "Innkeeper");
+                // The server's draws seeded to land on the gacha pool's Grade5 hero (the Paladin, after the Knight).
+                s.Server.BattleAndShopSeed = 0;
+                NewUser.Start(game, s);
                 var bob = new OtherPlayer(s, "Bob");
-                game.AddComponent(typeof(HeroHiredInCashShop).FullName);
-                Assert.That(game.Labels(), Has.Member(Window + "MessageText: Innkeeper (me): Innkeeper hired Ellicksana (Cash Shop)."));
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
                 bob.WaitFor(s, game, 1);
-                Assert.AreEqual("take_hero", bob.Received[0].MessageType);
-                Assert.AreEqual("Ellicksana_01", bob.Received[0].MessageParameters["hero_unique_name"]);
+                Assert.AreEqual(("Innkeeper", "take_hero", "Paladin_01", "cash_shop"), (bob.Received[0].SenderName, bob.Received[0].MessageType,
+                    bob.Received[0].MessageParameters["hero_unique_name"], bob.Received[0].MessageParameters["take_location_type"]));
+
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("TabController/CloseButton"));
+                Assert.IsTrue(game.Tap("ChatButton"));
+                Assert.That(game.Labels(), Has.Member(Window + "MessageText: Innkeeper (me): Innkeeper hired Paladin (Cash Shop)."));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 
@@ -132,15 +143,6 @@ namespace Program.Tests
                     game.Wait(10);
                 Assert.AreEqual(asserts + 3, TestContext.CurrentContext.AssertCount, "both echoes answered");
                 Assert.AreEqual(1f, game.TimeScale);
-            }
-        }
-
-        /// <summary>A hero hired in the cash shop, as the shop's gacha result reports it to chat.</summary>
-        public class HeroHiredInCashShop : MonoBehaviour
-        {
-            private void Start()
-            {
-                GameInstance.Instance.Chat.GeneralChannel.NoticeTakedHero(GameInstance.Instance.HeroSpec.FindByName("Ellicksana_01"), "cash_shop");
             }
         }
 

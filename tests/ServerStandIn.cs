@@ -28,6 +28,8 @@ namespace Program.Tests
             listener.Stop();
 
             Server = new GameServer.Server(port);
+            // Repeatable draws: a new user's first summon brings the Knight, the first of the hero gacha's pool.
+            Server.BattleAndShopSeed = 1;
             Server.Start();
             Environment.SetEnvironmentVariable("INN_SERVER_URL", Server.BaseUrl);
 

@@ -17,7 +17,7 @@ namespace GameServer
         /// <summary>The time the dungeon, arena and shop rules go by; a test may move it.</summary>
         public Func<UTCDateTime> BattleAndShopClock = () => UTCDateTime.Now;
 
-        private readonly Random battleAndShopRandom = new Random();
+        private Random battleAndShopRandom = new Random();
         private readonly Dictionary<string, object> battleAndShopSpecs = new Dictionary<string, object>();
         // Instance IDs of the parties, heroes and items these handlers make (a range of their own).
         private long lastBattleAndShopInstanceID = 7000000000;
@@ -29,6 +29,12 @@ namespace GameServer
             RegisterHonorArenaHandlers();
             RegisterHonorShopHandlers();
             RegisterShopHandlers();
+        }
+
+        /// <summary>Seeds the draws of the dungeon, arena and shop rules (a test's, for a repeatable run).</summary>
+        public int BattleAndShopSeed
+        {
+            set { battleAndShopRandom = new Random(value); }
         }
 
         private UTCDateTime BattleShopNow
