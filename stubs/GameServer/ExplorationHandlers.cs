@@ -53,7 +53,8 @@ namespace GameServer
                 return exploration;
             };
 
-            // Back at its end time, or sooner for the gems the time left costs (free in the exploration tutorial).
+            // Back at its end time, or sooner for the gems the time left costs (free while the exploration tutorial plays, as
+            // the client asks it: UiExplorationRegionSpot.OnImmediatelyCompleteButtonClicked).
             handlers["/exploration/finish"] = request =>
             {
                 AccountInfo info = request.RequireAccount().Info;
@@ -61,7 +62,7 @@ namespace GameServer
                 ExplorationInfo exploration = FindExploration(info, finish.ExplorationId);
                 ExplorationSpec spec = SpecRows<ExplorationSpec>(SharedConstants.SpecName_ExplorationSpec).First(s => s.UniqueIndex == exploration.ExplorationIndex);
                 int secondsLeft = (int)(exploration.EndTime - BattleShopNow).TotalSeconds;
-                if (secondsLeft > 0 && info.IsExplorationTutoCleared)
+                if (secondsLeft > 0 && !(info.CurrentTutorialName == TutorialNames.ExplorationTutorial && !info.IsExplorationTutoCleared))
                 {
                     if (finish.GemCost <= 0)
                         throw new Refusal(ServerFailureType.FinishTimeIsNotYetCome);
