@@ -77,6 +77,22 @@ namespace Program.Tests
             }
         }
 
+        // The honor arena's reward list, from a new player's start: the ranking's grades, each with its honor points.
+        [Test]
+        public void TheHonorArenasRewardListShowsTheGradesHonorPoints()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUser.Start(game, s);
+                OpenTheArena(game, "HonorArenaMenuItem");
+                Assert.IsTrue(game.Tap("RewardListButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MainTitleLabel: Rewards", "RankRewardLabel: Rank rewards", "RankText: Top 100%",
+                    "CountLabelBottom: 30" }.Select(l => "WinPopUpHonorArenaRewardInfo(Clone): " + l)));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // Two knights that never strike (as above): at four minutes the sudden death begins, at five the time is over and
         // the player's party falls. The clock runs ten times faster meanwhile.
         [Test]
