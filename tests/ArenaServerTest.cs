@@ -105,6 +105,10 @@ namespace Program.Tests
                 ArenaPlayerInfo enemy = Ask<ArenaPlayerInfo>(s, done => s.Network.HonorArena.BeginBattle(
                     new HonorArenaBeginRequestInfo { PartyInfo = Party(AddHero(info)), MatchingTargetUser = candidates[0] }, done));
                 Assert.AreEqual(rival.userId, enemy.UserID);
+                // lost at 100 points against the rival's 10: the 19 points the opponents' list shows as the loss (CommonCalculator)
+                accounts.Find(a => a.Info == info).HonorArena.Status.Score = 100;
+                Assert.IsTrue(Do(s, done => s.Network.HonorArena.EndBattle(false, done)));
+                Assert.AreEqual(81, Ask<ArenaStatusInfo>(s, done => s.Network.HonorArena.Status(done)).Score);
 
                 for (int i = 0; i < 5; ++i)
                     Assert.IsNotNull(Ask<HonorArenaRefreshMatchingResultInfo>(s, done => s.Network.HonorArena.RefreshMatching(done)));

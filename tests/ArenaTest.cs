@@ -213,7 +213,8 @@ namespace Program.Tests
                     "WinHonorArena(Clone): EmptyLabel: No one has fought in the honor arena this season yet.", "WinHonorArena(Clone): LevelLabel: Lv1" }));
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpHonorArenaMatchingList(Clone): NameLabel: Challenger",
-                    "WinPopUpHonorArenaMatchingList(Clone): MyInfoLabel: Rank 1 of 1 (top 100.0%), 10 points, 0 wins in a row" }));
+                    "WinPopUpHonorArenaMatchingList(Clone): MyInfoLabel: Rank 1 of 1 (top 100.0%), 10 points, 0 wins in a row",
+                    "WinPopUpHonorArenaMatchingList(Clone): WinScorePointLabel: [5ee35e]+15[-]" }));
                 long firstDrawn = account.HonorArena.Candidates[0].UserID;
 
                 Assert.IsTrue(game.Tap("FreeRefreshButton"));
@@ -224,10 +225,11 @@ namespace Program.Tests
 
                 DungeonTest.WaitForLabel(game, "Title: GetRewardLabel: OK", 60);
                 Assert.IsTrue(game.Tap("GetRewardButton"));
-                Assert.That(game.Labels(), Has.Member("WinPopupHonorArenaResult(Clone): WinStreakLabel: 1 wins in a row"));
-                Assert.AreEqual(30, account.HonorArena.Status.Score);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinStreakLabel: 1 wins in a row", "ScoreDeltaLabel: Points +15",
+                    "CharacterName: Archer" }.Select(l => "WinPopupHonorArenaResult(Clone): " + l)));
+                Assert.AreEqual(25, account.HonorArena.Status.Score, "the points the list promised");
                 Assert.IsTrue(game.Tap("GoToArenaButton"));
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHonorArena(Clone): NameLabel: Raider", "WinHonorArena(Clone): ScoreLabel: 30 points" }),
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHonorArena(Clone): NameLabel: Raider", "WinHonorArena(Clone): ScoreLabel: 25 points" }),
                     "the honor arena's leaderboard");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }

@@ -34,7 +34,7 @@ namespace GameServer
 
     public partial class Server
     {
-        // Points a won battle adds and a lost one takes.
+        // Points a won arena battle adds and a lost one takes (the honor arena's by CommonCalculator, as its opponents' list shows them).
         private const int ArenaWinPoints = 20;
         private const int ArenaLosePoints = 10;
 
@@ -205,12 +205,13 @@ namespace GameServer
             if (isVictory)
             {
                 ++status.WinningStreak;
-                status.Score += ArenaWinPoints + Math.Min(status.WinningStreak - 1, 5) * 2;
+                status.Score += honor ? CommonCalculator.HonorArenaVictoryRewardPoint(status.Score, status.CurrentInBattlePlayer.Score)
+                    : ArenaWinPoints + Math.Min(status.WinningStreak - 1, 5) * 2;
             }
             else
             {
                 status.WinningStreak = 0;
-                status.Score = Math.Max(minimum, status.Score - ArenaLosePoints);
+                status.Score = Math.Max(minimum, status.Score + (honor ? CommonCalculator.HonorArenaDefeatedRewardPoint(status.Score, status.CurrentInBattlePlayer.Score) : -ArenaLosePoints));
             }
             status.CurrentInBattlePlayer = null;
             if (honor)

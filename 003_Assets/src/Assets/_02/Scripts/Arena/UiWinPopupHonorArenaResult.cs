@@ -84,11 +84,11 @@ public class UiWinPopupHonorArenaResult : UiWindow
 
 		if (battleResult.ScoreDelta > 0)
 		{
-			ScoreDeltaLabel.text = string.Format("{0} +{1}", ConstString.UI_ArenaScoreMsgFormat, battleResult.ScoreDelta.ToString());
+			ScoreDeltaLabel.text = string.Format(ConstString.UI_ArenaScoreMsgFormat, "+" + battleResult.ScoreDelta.ToString());
 		}
 		else
 		{
-			ScoreDeltaLabel.text = string.Format("{0} {1}", ConstString.UI_ArenaScoreMsgFormat, battleResult.ScoreDelta.ToString());
+			ScoreDeltaLabel.text = string.Format(ConstString.UI_ArenaScoreMsgFormat, battleResult.ScoreDelta.ToString());
 		}
 
 		RankNameLabel.text = ConstString.UI_PvPResultMyRank;
