@@ -144,7 +144,8 @@ public class UIWinPopUpDungeonPartySelection : UiWindow
     private void OpenPartyModification(bool fromTutorial)
     {
         var window = UIWinPopUpPartyModification.Create(currentParty, true, HeroGrade.Max, fromTutorial);
-        window.OnClosed += UpdatePartyInfo;
+        // The empty party, once saved, is the one the manager made of it.
+        window.OnClosed += () => SelectParty(currentPartyIndex);
     }
 
     #endregion
