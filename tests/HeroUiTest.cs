@@ -10,7 +10,7 @@ namespace Program.Tests
     public class HeroUiTest
     {
         // A new user's start, then a hero from the shop's free summon (the hero a new user hires first).
-        private static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
+        internal static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
         {
             ServerAccount account = NewUser.Start(game, s);
             Assert.IsTrue(game.Tap("MenuCategory_CashShop"));

@@ -33,7 +33,13 @@ namespace Program.Tests
             first.Tap("OKButton");
             first.Type("NameInput", "Innkeeper");
             WaitForLoading(first);
-            give(s.Server.Accounts.Values.Single());
+            return StartAgain(s.Server.Accounts.Values.Single(), first, give);
+        }
+
+        // The server gives the account of the first start what the test needs; the game's next start on the same device.
+        private static IsolatedGame StartAgain(ServerAccount account, IsolatedGame first, Action<ServerAccount> give)
+        {
+            give(account);
             var game = new IsolatedGame(first);
             game.Tap("TouchTheScreenTexture");
             WaitForLoading(game);
@@ -266,6 +272,7 @@ namespace Program.Tests
             }
         }
 
+        // The hero of a new player's free summon; the items come on the next start.
         [Test]
         public void AHeroEquipsAndTakesOffAnItem()
         {
@@ -273,9 +280,9 @@ namespace Program.Tests
             HeroInfo knight = null;
             using (var s = new ServerStandIn())
             using (var first = new IsolatedGame())
-            using (var game = Start(s, first, a =>
+            using (var game = StartAgain(HeroUiTest.NewUserWithAHero(s, first), first, a =>
                 {
-                    knight = s.Server.HireHero(a, "Knight1");
+                    knight = a.Info.HeroInventory.Values.Single();
                     s.Server.GiveEquipment(a, 1001);
                     sword = s.Server.GiveEquipment(a, 1002);
                     a.Info.gold = 100000;

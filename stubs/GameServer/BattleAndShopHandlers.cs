@@ -184,14 +184,6 @@ namespace GameServer
                 info.MiscItemInventory.Remove(stack.Id.ToString());
         }
 
-        /// <summary>A new level 1 hero of the spec, put into the account's hero inventory.</summary>
-        private HeroInfo GiveNewHero(AccountInfo info, string uniqueName)
-        {
-            HeroInfo hero = MakeHero(uniqueName, 1);
-            info.HeroInventory[hero.InstanceID.ToString()] = hero;
-            return hero;
-        }
-
         private HeroInfo MakeHero(string uniqueName, int level)
         {
             HeroSpec spec = HeroSpecNamed(uniqueName);

@@ -54,7 +54,8 @@ namespace GameServer
 
             handlers["/honorshop/purchasehero"] = request =>
             {
-                AccountInfo info = request.RequireAccount().Info;
+                ServerAccount account = request.RequireAccount();
+                AccountInfo info = account.Info;
                 string name = request.Read<HonorShopRequestInfo>().HeroUniqueName;
                 HonorShopInfo shop = info.HonorShopInfo;
                 bool purchased;
@@ -63,7 +64,7 @@ namespace GameServer
                     throw new Refusal(ServerFailureType.InvalidHonorHeroPurchaseRequest);
                 PayGoods(info, CostType.HonorPoint, HonorShopPrices.HonorHeroPrice(spec.Grade));
                 shop.IsHeroPurchased[name] = true;
-                return new HonorShopResponseInfo { PurchasedHero = GiveNewHero(info, name) };
+                return new HonorShopResponseInfo { PurchasedHero = HireHero(account, name) };
             };
 
             // A rune of the list, or the one a season's winner put on sale in its name (while on sale, once).

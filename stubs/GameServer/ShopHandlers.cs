@@ -34,7 +34,7 @@ namespace GameServer
                 ProductCostList = CashShopSpecs().ToDictionary(s => s.UniqueIndex, s => new KeyValuePair<CostType, int>(s.PriceType, s.Price)),
             };
 
-            handlers["/cashshop/buyproduct"] = request => BuyCashShopProduct(request.RequireAccount().Info, request.Read<BuyCashShopProductRequestInfo>());
+            handlers["/cashshop/buyproduct"] = request => BuyCashShopProduct(request.RequireAccount(), request.Read<BuyCashShopProductRequestInfo>());
 
             handlers["/iap/getsku"] = request =>
             {
@@ -127,8 +127,9 @@ namespace GameServer
             return new UTCDateTime(now.Year, now.Month, now.Day, 0, 0, 0).AddDays(1);
         }
 
-        private BoughtCashShopProductInfo BuyCashShopProduct(AccountInfo info, BuyCashShopProductRequestInfo buy)
+        private BoughtCashShopProductInfo BuyCashShopProduct(ServerAccount account, BuyCashShopProductRequestInfo buy)
         {
+            AccountInfo info = account.Info;
             CashShopSpec spec = CashShopSpecs().FirstOrDefault(s => s.UniqueIndex == buy.ProductIndex);
             if (spec == null)
                 throw new Refusal(ServerFailureType.NoSpec);
@@ -176,7 +177,7 @@ namespace GameServer
                 case CashShopProductType.PremiumHeroGacha:
                 case CashShopProductType.CommonHeroGacha:
                     bought.ReceivedType = CostType.Hero;
-                    bought.NewHeroFromGacha = DrawHeroes(info, heroPool, Math.Max(spec.AmountPerSupply, 1), buy.HeroNameToPurchase);
+                    bought.NewHeroFromGacha = DrawHeroes(account, heroPool, Math.Max(spec.AmountPerSupply, 1), buy.HeroNameToPurchase);
                     bought.ReceivedAmount = bought.NewHeroFromGacha.Length;
                     break;
                 default:
@@ -192,7 +193,7 @@ namespace GameServer
         }
 
         /// <summary>Heroes drawn from the recruitable ones (a named one first, when the product names one).</summary>
-        private HeroInfo[] DrawHeroes(AccountInfo info, List<HeroSpec> pool, int count, string named)
+        private HeroInfo[] DrawHeroes(ServerAccount account, List<HeroSpec> pool, int count, string named)
         {
             if (pool.Count == 0)
                 throw new Refusal(ServerFailureType.Gacha_NoUnhiredHero);
@@ -201,7 +202,7 @@ namespace GameServer
                 table.AddItem(spec, 1);
             var heroes = new List<HeroInfo>();
             for (int i = 0; i < count; ++i)
-                heroes.Add(GiveNewHero(info, i == 0 && !string.IsNullOrEmpty(named) ? named : table.SelectRandomItem().UniqueName));
+                heroes.Add(HireHero(account, i == 0 && !string.IsNullOrEmpty(named) ? named : table.SelectRandomItem().UniqueName));
             return heroes.ToArray();
         }
 
