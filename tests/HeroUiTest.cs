@@ -34,6 +34,8 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));     // the first row's (the inventory's empty rows follow)
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
                     "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
+                Assert.IsTrue(game.Tap("WinPopUpHeroDetail(Clone)/CloseButton"));
+                Assert.That(game.Labels(), Has.No.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Knight"));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
