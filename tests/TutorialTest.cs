@@ -31,6 +31,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 2"));
                 Assert.IsTrue(game.Tap("NextButton"));
                 Next(game, "Heroes fight on their own. Their skills wait on the buttons below.");
+                Assert.IsFalse(game.Drag("HeroSkillActivator", 0, 100), "no skill to fire before the tutorial shows it");
                 // The battle runs until the first hero's skill is ready; the tutorial then has it fired from its button.
                 Shows(game, "Title: BossMonsterName: Goblin Chief");
                 Next(game, "My skill is ready!");
