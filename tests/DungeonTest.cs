@@ -117,6 +117,29 @@ namespace Program.Tests
             }
         }
 
+        // A new player's Knight, from the shop's free summon, in a party made at the first stage's party selection: its Slash
+        // fells the stage's goblin.
+        [Test]
+        public void ANewPlayersSummonedKnightClearsTheFirstStage()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                SwipeToTheWorldMap(game);
+                Assert.IsTrue(game.Tap("Flag1"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.IsTrue(game.Tap("PartySettingButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.That(account.Info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"), "the clear reported");
+                Assert.AreEqual(20, account.Info.HeroInventory.Values.Single().CurrentExp, "the stage's hero experience");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [TestCase(false, 30, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
         [TestCase(true, 4, "WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?")]
         public void EnteringWithoutAPartyOrStaminaIsRefused(bool withParty, int stamina, string message)

@@ -105,6 +105,11 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.2 Knight", "ExpResultValueLabel: +150" }.Select(l => "WinPopUpTrainingResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().CurrentLevel);
+
+                // its level against its highest, and the experience towards the next
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "LevelLabel: Lv.2/10", "ExpValueLabel: 50/200" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
