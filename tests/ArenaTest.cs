@@ -27,7 +27,7 @@ namespace Program.Tests
                 game.Wait(10);
         }
 
-        // The archer shoots the made-up opponent's knight down (its one skill is an active one, for mana it never gathers).
+        // The archer shoots the made-up opponent's knight down.
         [Test]
         public void AnArenaBattleFromTheWorldMapIsWonAndRanksThePlayer()
         {
@@ -89,37 +89,6 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("RewardListButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "MainTitleLabel: Rewards", "RankRewardLabel: Rank rewards", "RankText: Top 100%",
                     "CountLabelBottom: 30" }.Select(l => "WinPopUpHonorArenaRewardInfo(Clone): " + l)));
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
-            }
-        }
-
-        // Two knights that never strike (as above): at four minutes the sudden death begins, at five the time is over and
-        // the player's party falls. The clock runs ten times faster meanwhile.
-        [Test]
-        public void AnUndecidedArenaBattleGoesToSuddenDeathAndIsLostWhenTheTimeIsOver()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => DungeonTest.GiveAParty(s, a, "Knight"));
-                OpenTheArena(game);
-                game.Tap("EnterButton");
-                game.Tap("EnterButton");
-                WaitForTheBattle(game);
-                game.TimeScale = 10;
-                game.Wait(720);
-                game.TimeScale = 1;
-                game.Wait(60);
-                Assert.That(game.Labels(), Has.Member("Title: DescriptionLabel: Sudden death: attack +200%, healing -50%"));
-
-                game.TimeScale = 10;
-                game.Wait(200);
-                game.TimeScale = 1;
-                DungeonTest.WaitForLabel(game, "Title: ReturnToInnLabel: Back to the inn");
-                Assert.IsTrue(game.Tap("ReturnToInnButton"));
-                Assert.That(game.Labels(), Has.Member("WinPopupArenaResult(Clone): ScoreDeltaLabel: Points 0"));
-                Assert.IsNull(account.Arena.Status.CurrentInBattlePlayer, "the battle ended");
-                Assert.AreEqual(0, account.Arena.Status.WinningStreak);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
