@@ -117,8 +117,8 @@ namespace Program.Tests
             }
         }
 
-        // A new player's Knight, from the shop's free summon, in a party made at the first stage's party selection: its Slash
-        // fells the stage's goblin.
+        // A new player's Knight, from the shop's free summon, in a party made at the first stage's party selection (saved, and
+        // the one that enters): its Slash fells the stage's goblin.
         [Test]
         public void ANewPlayersSummonedKnightClearsTheFirstStage()
         {
@@ -126,16 +126,18 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
-                SwipeToTheWorldMap(game);
-                Assert.IsTrue(game.Tap("Flag1"));
-                Assert.IsTrue(game.Tap("EnterButton"));
-                Assert.IsTrue(game.Tap("PartySettingButton"));
+                HeroUiTest.OpenThePartyModification(game);
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("RightButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "PartyNameLabel: Party 1", "LevelLabel: Lv1" }.Select(l => "WinPopUpDungeonPartySelection(Clone): " + l)));
+                PartyInfo party = account.Info.PartyInfo.Values.Single();
+                Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
                 Assert.IsTrue(game.Tap("EnterButton"));
                 WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
                 Assert.That(account.Info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"), "the clear reported");
                 Assert.AreEqual(20, account.Info.HeroInventory.Values.Single().CurrentExp, "the stage's hero experience");
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                Assert.That(game.Labels(), Has.Member("ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared"));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

@@ -263,36 +263,27 @@ namespace Program.Tests
             Assert.That(game.Labels(), Has.Member("WinPopUpPartyModification(Clone): FormationNameLabel: Lv.1 Line"));
         }
 
-        [Test]
-        public void ANewUsersHeroMakesItsFirstPartyBeforeADungeon()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                ServerAccount account = NewUserWithAHero(s, game);
-                OpenThePartyModification(game);
-                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("RightButton"));
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "PartyNameLabel: Party 1", "LevelLabel: Lv1" }.Select(l => "WinPopUpDungeonPartySelection(Clone): " + l)));
-                PartyInfo party = account.Info.PartyInfo.Values.Single();
-                Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
-            }
-        }
-
+        // A new user's two heroes (the free summon's Knight, then for gems the Paladin: a party takes no two of one name): the
+        // party made of the first at the stage's party selection takes the second, then loses both and is removed.
         [Test]
         public void APartyTakesASecondHeroThenLosesBothAndIsRemoved()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                long knight = 0;
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { DungeonTest.GiveAParty(s, a); knight = s.Server.HireHero(a, "Knight").InstanceID; });
+                ServerAccount account = NewUserWithAHero(s, game);
+                s.Server.BattleAndShopSeed = 0;     // the next draw lands on the Paladin
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.AreEqual(2, account.Info.HeroInventory.Count);
                 OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("PartySettingButton"));
                 Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("RightButton"));
-                CollectionAssert.Contains(account.Info.PartyInfo.Values.Single().HeroList.Values, knight);
-                Assert.AreEqual(2, account.Info.PartyInfo.Values.Single().HeroList.Count);
+                Assert.AreEqual(2, account.Info.PartyInfo.Values.Single().HeroList.Count, "the second hero saved in the party");
 
                 Assert.IsTrue(game.Tap("PartySettingButton"));
                 Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
