@@ -26,12 +26,7 @@ namespace Program.Tests
         // A new user, with the hero of the shop's free summon, the shop closed.
         private static ServerAccount NewUserWithAHero(ServerStandIn s, IsolatedGame game)
         {
-            ServerAccount account = NewUser(s, game);
-            Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
-            Assert.IsTrue(game.Tap("MenuItem_CashShop"));
-            Assert.IsTrue(game.Tap("TabList/0"));
-            Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
-            Assert.IsTrue(game.Tap("OKButton"));
+            ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
             Assert.IsTrue(game.Tap("ConfirmButton"));
             Assert.IsTrue(game.Tap("TabController/CloseButton"));
             return account;
@@ -107,15 +102,15 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("StageItem(Clone)"));
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.IsTrue(game.Tap("EnterButton"));
-                DungeonTest.WaitForLabel(game, "Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)", 40);
-                Assert.That(game.Labels(), Has.Member("Title: MessageLabel: Quest reached: A hero falls in the dungeons 1 time(s)"));
                 DungeonTest.WaitForLabel(game, "Title: ReturnToInnLabel: Give up", 40);
                 Assert.That(game.Labels(), Has.Member("Title: ReturnToInnLabel: Give up"));
                 Assert.AreEqual(1, account.Info.DailyMissionStates["DeadHeroCount"]);
 
                 Assert.IsTrue(game.Tap("ReturnToInnButton"));
                 Assert.IsTrue(game.Tap("MenuCategory_Quest"));
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
+                // The achievement reached (its "Quest reached" message may come and go while a tap's frames run) and the weekly mission.
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: A hero falls in the dungeons 1 time(s)", "WinQuest(Clone): ProgressLabel: 1/1",
+                    "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
