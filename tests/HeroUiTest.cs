@@ -190,14 +190,31 @@ namespace Program.Tests
             }
         }
 
-        // The actor of that hit box is in a level (its ContainingLevel, a type of the game's own context).
+        // The actor of that hit box (a type of the game's own context).
+        private static dynamic ActorOf(dynamic hitBox)
+        {
+            var program = AssemblyLoadContext.GetLoadContext(((object)hitBox).GetType().Assembly).LoadFromAssemblyName(new AssemblyName("Program"));
+            return hitBox.GetComponentInParent(program.GetType("HeroActor"));
+        }
+
+        // The actor of that hit box is in a level (its ContainingLevel).
         private static bool StandsInALevel(dynamic hitBox)
         {
             if (hitBox == null)
                 return false;
-            var program = AssemblyLoadContext.GetLoadContext(((object)hitBox).GetType().Assembly).LoadFromAssemblyName(new AssemblyName("Program"));
-            dynamic actor = hitBox.GetComponentInParent(program.GetType("HeroActor"));
+            dynamic actor = ActorOf(hitBox);
             return actor != null && actor.ContainingLevel != null;
+        }
+
+        // Runs frames until the inn's hero check (InnHeroCountManager, every 7 s, counts down each wandering hero's time) has
+        // just run: it spawns a hired hero that has no actor, so when it comes while the training room's event makes a hero's
+        // actor again, that hero gets a second actor and the event waits on the wrong one.
+        private static void WaitForTheInnsHeroCheck(IsolatedGame game)
+        {
+            dynamic hero = ActorOf(game.Find("PickingHitBox")).HeroData;
+            float quantum = hero.InnWanderingTimeQuantum;
+            for (int i = 0; i < 300 && hero.InnWanderingTimeQuantum == quantum; ++i)
+                game.Wait(1);
         }
 
         [Test]
@@ -217,6 +234,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/1"));
                 Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                WaitForTheInnsHeroCheck(game);
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 // the hero comes in by the training room's door and evolves, then the result
                 DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 40);
@@ -235,7 +253,8 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight1"); s.Server.HireHero(a, "Knight1"); a.Info.gold = 600; });
-                for (int i = 0; i < 60 && game.Find("PickingHitBox#2") == null; ++i)
+                // both actors stand in a level (as for the evolution)
+                for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
                     game.Wait(10);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
@@ -243,6 +262,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
                 Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                WaitForTheInnsHeroCheck(game);
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 // both heroes come to the training room's fusion spot, one is consumed, then the result
                 DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 120);
