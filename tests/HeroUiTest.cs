@@ -207,9 +207,9 @@ namespace Program.Tests
         }
 
         // Runs frames until the inn's hero check (InnHeroCountManager, every 7 s, counts down each wandering hero's time) has
-        // just run: it spawns a hired hero that has no actor and is not in the inn's queue, so when it comes while the skill
-        // enhancement makes its heroes' actors again (FusionHeroActorControl takes them out of the queue), a hero gets a second
-        // actor and the fusion waits on the wrong one.
+        // just run: it drops from its queue a hero whose actor is not in the inn and spawns a hired hero that has no actor and is
+        // not in the queue, so when it comes while the training room's event makes a hero's actor again, that hero gets a
+        // second actor and the event acts on the wrong one.
         private static void WaitForTheInnsHeroCheck(IsolatedGame game)
         {
             dynamic hero = ActorOf(game.Find("PickingHitBox")).HeroData;
@@ -235,6 +235,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/1"));
                 Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                WaitForTheInnsHeroCheck(game);
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 // the hero comes in by the training room's door and evolves, then the result
                 DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 40);
