@@ -147,10 +147,7 @@ namespace GameServer
                 if (account.Info.HeroInventory.ContainsKey(heroID.ToString()))
                     AddMastery(FindHero(account, heroID), type, rewardPoint);
             int count = random.Next(minCount, System.Math.Max(minCount, maxCount) + 1);
-            ItemInfo product = NewItem(account, itemIndex, ItemInnerGrade.Normal);
-            product.StackCount = count;
-            GiveMisc(account, itemIndex, count);
-            return product;
+            return GiveMisc(account, itemIndex, count);
         }
 
         private static AlchemyProductionInfo FindAlchemy(ServerAccount account, long workID)

@@ -258,22 +258,13 @@ namespace GameServer
 
         private static int MiscCount(ServerAccount account, int baseIndex)
         {
-            ItemInfo item;
-            return account.Info.MiscItemInventory.TryGetValue(baseIndex.ToString(), out item) ? item.StackCount : 0;
+            return MiscItemCount(account, baseIndex);
         }
 
-        /// <summary>Adds misc items (one entry a kind, its StackCount the total; the client splits it into stacks).</summary>
+        /// <summary>Adds misc items onto the account's stacks, filed under their instance IDs as every other path files them.</summary>
         public ItemInfo GiveMisc(ServerAccount account, int baseIndex, int count)
         {
-            ItemInfo item;
-            if (!account.Info.MiscItemInventory.TryGetValue(baseIndex.ToString(), out item))
-            {
-                item = NewItem(account, baseIndex, ItemInnerGrade.Normal);
-                item.StackCount = 0;
-                account.Info.MiscItemInventory[baseIndex.ToString()] = item;
-            }
-            item.StackCount += count;
-            return item;
+            return GiveItem(account, baseIndex, count);
         }
 
         /// <summary>Takes misc items, refused as NotEnoughMaterial when the account has fewer.</summary>
@@ -281,14 +272,7 @@ namespace GameServer
         {
             if (count < 0)
                 throw new Refusal(ServerFailureType.MinusCount);
-            if (count == 0)
-                return;
-            if (MiscCount(account, baseIndex) < count)
-                throw new Refusal(ServerFailureType.NotEnoughMaterial, "not enough of item " + baseIndex);
-            ItemInfo item = account.Info.MiscItemInventory[baseIndex.ToString()];
-            item.StackCount -= count;
-            if (item.StackCount == 0)
-                account.Info.MiscItemInventory.Remove(baseIndex.ToString());
+            TakeMiscItem(account, baseIndex, count);
         }
 
         /// <summary>Takes the materials of a spec's MaterialN/QuantityN columns, all or none.</summary>

@@ -60,24 +60,10 @@ public class ScenarioDungeonController : BattleDungeonController
             });
     }
 
-    private void ApplyClearResult(ScenarioDungeonReturnPermitInfo info)
-    {
-        AccountProcedure.IncreaseGold(info.TotalGold, true);
-
-        for (int i = 0; i < info.RewardItems.Count; ++i)
-        {
-            ItemInstance itemInstance = ItemUnpackExtenstion.Unpack(info.RewardItems[i]);
-            GameInstance.Instance.PlayerData.InventoryData.AddItem(itemInstance, true);
-        }
-    }
-
     // Opens the reward pop-up of this kind of dungeon
     public override void OpenRewardPopUp()
     {
-        if (!UseFakeClearForTutorial)
-        {
-            ApplyClearResult(ClearInfo);
-        }
+        // The result window adds the drops and gold to the inventory (UiWinPopUpScenarioDungeonResult.AddItemsToInven)
         UiWinPopUpScenarioDungeonResult.Create(ClearInfo, UIController.PlayingUI.CurrentStage, UseFakeClearForTutorial);
     }
 
