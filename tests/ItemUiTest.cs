@@ -83,7 +83,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinReinforceResultPopUp(Clone): NewLevelLabel: [3fa9f5]Lv.1[-]"));
                 Assert.AreEqual(1, sword.ReinforceLevel);
                 Assert.AreEqual(gold - 20, account.Info.gold);
-                Assert.AreEqual(1, Server.MiscItemCount(account, 302));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 302));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
@@ -128,7 +128,7 @@ namespace Program.Tests
                 DungeonTest.WaitForLabel(game, "WinReclassifyResultPopUp(Clone): MainStatLabel: Attack  +30");
                 Assert.That(game.Labels(), Has.Member("WinReclassifyResultPopUp(Clone): MainStatLabel: Attack  +30"));
                 Assert.AreEqual(ItemInnerGrade.Grade6, sword.InnerGrade);
-                Assert.AreEqual(0, Server.MiscItemCount(account, 304), "the catalyst is used");
+                Assert.AreEqual(0, GameServer.Server.MiscItemCount(account, 304), "the catalyst is used");
                 game.Tap("ConfirmButton");
                 game.Tap("CancelButton");
 
@@ -241,7 +241,7 @@ namespace Program.Tests
                 BeginModify(game, 1, 0, 0);
                 Assert.IsTrue(sword.IsModifying);
                 Assert.AreEqual(gold - 100, account.Info.gold);
-                Assert.AreEqual(1, Server.MiscItemCount(account, 302));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 302));
 
                 // a worker's boost button comes up now and then: it takes 30 seconds off
                 UTCDateTime finish = account.Info.BlacksmithWorkInfo.Values.Single().FinishTime;
@@ -335,12 +335,12 @@ namespace Program.Tests
                 StartWork(game);
                 Assert.AreEqual(1, account.Info.AlchemyProductionInfo.Count);
                 Assert.AreEqual(gold - 100, account.Info.gold);
-                Assert.AreEqual(1, Server.MiscItemCount(account, 301));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 301));
                 TapBoostButton(game, "ButtonIndicator_BoostAlchemy(Clone)", () => account.Info.AlchemyProductionInfo.Values.Single().FinishTime);
                 game.Tap("InProgressButtonGroup/InstantCompleteButton");
                 game.Tap("ConfirmButton");
                 Assert.IsEmpty(account.Info.AlchemyProductionInfo);
-                Assert.AreEqual(1, Server.MiscItemCount(account, 306));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 306));
 
                 // the next one is stopped: nothing is made
                 StartWork(game);
@@ -348,8 +348,8 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop the work? The gold and materials are not returned."));
                 game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.AlchemyProductionInfo);
-                Assert.AreEqual(0, Server.MiscItemCount(account, 301));
-                Assert.AreEqual(1, Server.MiscItemCount(account, 306));
+                Assert.AreEqual(0, GameServer.Server.MiscItemCount(account, 301));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 306));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
@@ -381,7 +381,7 @@ namespace Program.Tests
                 game.Tap("InProgressButtonGroup/InstantCompleteButton");
                 game.Tap("ConfirmButton");
                 Assert.IsEmpty(account.Info.RestaurantProductionInfo);
-                Assert.AreEqual(2, Server.MiscItemCount(account, 305));
+                Assert.AreEqual(2, GameServer.Server.MiscItemCount(account, 305));
                 Assert.That(game.Labels(), Has.Member("WinPopUpCookResult(Clone): ItemNameLabel: Food x2 cooked"));
                 game.Tap("ConfirmButton");
 
@@ -391,8 +391,8 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Stop cooking? The gold and materials are not returned."));
                 game.Tap("OKButton");
                 Assert.IsEmpty(account.Info.RestaurantProductionInfo);
-                Assert.AreEqual(0, Server.MiscItemCount(account, 301));
-                Assert.AreEqual(2, Server.MiscItemCount(account, 305));
+                Assert.AreEqual(0, GameServer.Server.MiscItemCount(account, 301));
+                Assert.AreEqual(2, GameServer.Server.MiscItemCount(account, 305));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
