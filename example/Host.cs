@@ -36,7 +36,10 @@ namespace Example
             }
         }
 
-        /// <summary>Runs frames: a number of them, or by default until nothing has been pending for two seconds (at least three seconds in all).</summary>
+        /// <summary>
+        /// Runs frames: a number of them, or by default until nothing has been pending for two seconds (at least three seconds
+        /// in all) and the loading screen is down.
+        /// </summary>
         public void Wait(int? frames = null)
         {
             if (frames.HasValue)
@@ -49,7 +52,7 @@ namespace Example
             for (int i = 0; i < 9000 && !QuitRequested && (i < 90 || idle < 60); ++i)
             {
                 Frame();
-                idle = PlayerLoop.Pending ? 0 : idle + 1;
+                idle = PlayerLoop.Pending || UnityEngine.Object.FindObjectsOfType<LoadingScreen>().Any(l => l.isStarted) ? 0 : idle + 1;
             }
         }
 

@@ -169,6 +169,7 @@ namespace GameServer
             info.stamina_next_supply_time = UTCDateTime.Now.AddMinutes(SharedConstants.StaminaSupplyIntervalMinutes);
             info.stamina = SupplyStamina(info);     // full: the level's max
             info.MercenaryBroker = InnRules.NewMercenaryBroker();   // the broker and the day's offers
+            info.PubRequestInfo.NextFreeCommissionTime = UTCDateTime.Now;  // the pub's first list is due at once
             InnRules.BoostTimes(info, BoostWorkType.FloorReinforce);    // no floor reinforce boosted yet
             info.LevelInventory = NewLevelInventory(info.level);
             info.FormationInventory.AddRange(HeroItemSpecs.Formations.Value.Where(x => x.Lv == 1).Select(x => x.UniqueID));    // each formation's first level

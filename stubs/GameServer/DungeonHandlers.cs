@@ -278,7 +278,7 @@ namespace GameServer
             return before != null && info.ClearedScenarioDungeonStageNames.Contains(before.UniqueName);
         }
 
-        /// <summary>The party's heroes: one to five of the account's own, each once, none busy elsewhere.</summary>
+        /// <summary>The party's heroes: one to five of the account's own, each once, none busy elsewhere or at work in the inn.</summary>
         private List<HeroInfo> CheckFreeParty(ServerAccount account, List<long> heroIDs)
         {
             if (heroIDs == null || heroIDs.Count == 0)
@@ -291,7 +291,7 @@ namespace GameServer
                 HeroInfo hero = OwnedHero(account.Info, id);
                 if (hero == null)
                     throw new Refusal(ServerFailureType.InvalidHero);
-                if (hero.OwnerPartyID != 0)
+                if (hero.OwnerPartyID != 0 || InnRules.IsBusy(account.Info, id))
                     throw new Refusal(ServerFailureType.Dungeon_BusyHero);
                 heroes.Add(hero);
             }
