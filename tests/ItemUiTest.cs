@@ -55,6 +55,118 @@ namespace Program.Tests
             Assert.That(game.Labels(), Has.Member("Title: AccountNameLabel: Innkeeper"));
         }
 
+        // A new player's hero (the shop's free summon) in the party made at the first stage's party selection: the stage is
+        // cleared, then again from the world map, until the server has given what the test looks for (as the stamina allows).
+        internal static ServerAccount NewPlayerClearsTheFirstStageUntil(ServerStandIn s, IsolatedGame game, Func<ServerAccount, bool> found)
+        {
+            ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+            HeroUiTest.OpenThePartyModification(game);
+            Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+            Assert.IsTrue(game.Tap("RightButton"));
+            for (int clear = 0; clear < 6 && !found(account); ++clear)
+            {
+                if (clear > 0)
+                {
+                    Assert.IsTrue(game.Tap("Flag1"));
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                }
+                Assert.IsTrue(game.Tap("EnterButton"));
+                DungeonTest.WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                Assert.IsTrue(game.Tap("ExitButton"));
+                Assert.That(game.Labels(), Has.Member("Title: DungeonLabels: Gold Mine"), "back on the world map");
+            }
+            Assert.IsTrue(found(account), "found by clearing the first stage");
+            Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0), "back to the inn");
+            return account;
+        }
+
+        // The result window adds the drops once: the inventory shows what the server holds, and the stack sells for its price.
+        [Test]
+        public void TheFirstStagesDropsAreCountedOnceAndSoldForTheirPrice()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewPlayerClearsTheFirstStageUntil(s, game, a => a.Info.MiscItemInventory.Count > 0);
+                int herbs = account.Info.MiscItemInventory.Values.Single().StackCount;
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.IsTrue(game.Tap("BottomTabController/TabList/2"));
+                Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): CountLabel: " + herbs));
+                Assert.IsTrue(game.Tap("MiscItemSaleButton"));
+                Assert.IsTrue(game.Tap(string.Format(MiscIcon, 0)));
+                Assert.IsTrue(game.Tap("SalesItemObject/ConfirmSaleButton"));
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: " + 5 * herbs));
+                Assert.IsEmpty(account.Info.MiscItemInventory);
+                Assert.AreEqual(gold + 5 * herbs, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // Two swords from the first stage: the hero wears the short one and takes it off for the grade's gold, the other is
+        // taken apart for its ore, which reinforces the short one at the blacksmith; then it is sold.
+        [Test]
+        public void ASwordFromTheFirstStageIsWornReinforcedWithOreOfAnotherAndSold()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewPlayerClearsTheFirstStageUntil(s, game, a => a.Info.EquipItemInventory.Values.Count(i => i.BaseItemIndex != 1003) >= 2
+                    && a.Info.EquipItemInventory.Values.Any(i => i.BaseItemIndex == 1001));
+                HeroInfo knight = account.Info.HeroInventory.Values.Single();
+                ItemInfo sword = account.Info.EquipItemInventory.Values.First(i => i.BaseItemIndex == 1001);
+                int stronger = account.Info.EquipItemInventory.Values.Count(i => i.BaseItemIndex == 1002);
+                long gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.IsTrue(game.Tap("HeroListController/ListScroll/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));
+                Assert.IsTrue(game.Tap("EquipmentIconUpdater/Equipments/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap(string.Format("EquipListController/ListContents/AREA/InventoryRowEquip(Clone)/Icons/{0}/StandardIcon(Clone)", stronger)));
+                Assert.IsTrue(game.Tap("EquipItemButton"));
+                Assert.AreSame(sword, knight.EquipmentsPacked[0]);
+                Assert.IsTrue(game.Tap("EquipmentIconUpdater/Equipments/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ReleaseItemButton"));
+                Assert.IsTrue(game.Tap("UseGoldButton"));
+                Assert.IsNull(knight.EquipmentsPacked[0]);
+                Assert.AreEqual(gold - Inn.Base.Common.Constant.SharedConstants.UnequipGoldCost[(int)Rarity.Grade1], account.Info.gold);
+                Assert.IsTrue(game.Tap("WinPopUpHeroDetail(Clone)/CloseButton"));
+                Assert.IsTrue(game.Tap("WinHeroManagement(Clone)/CloseButton"));
+
+                // the other sword taken apart gives ore; two reinforce the short one
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Blacksmith"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap(DisassembleIcon));
+                Assert.IsTrue(game.Tap("DisassembleWin/ConfirmButton"));
+                DungeonTest.WaitForLabel(game, "WinDisassembleResultPopUp(Clone): SubTitleLabel: Materials gained");
+                Assert.AreEqual(2, GameServer.Server.MiscItemCount(account, 302));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("TabList/1"));
+                Assert.IsTrue(game.Tap(ReinforceIcon));
+                Assert.IsTrue(game.Tap("ReinforceWin/ReinforceButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                DungeonTest.WaitForLabel(game, "WinReinforceResultPopUp(Clone): NewLevelLabel: [3fa9f5]Lv.1[-]", 20);
+                Assert.AreEqual(1, sword.ReinforceLevel);
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("WinPopUpReinforce(Clone)/CancelButton"));
+                Assert.IsTrue(game.Tap("WinBlacksmith(Clone)/CloseButton"));
+
+                // sold for its price
+                gold = account.Info.gold;
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.IsTrue(game.Tap("BottomTabController/TabList/1"));
+                Assert.IsTrue(game.Tap("EquipmentSaleButton"));
+                Assert.IsTrue(game.Tap(string.Format(InventoryIcon, 0)));
+                Assert.IsTrue(game.Tap("SalesItemObject/ConfirmSaleButton"));
+                Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 50"));
+                Assert.IsEmpty(account.Info.EquipItemInventory);
+                Assert.AreEqual(gold + 50, account.Info.gold);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [Test]
         public void TheBlacksmithReinforcesEquipmentWithOre()
         {

@@ -143,7 +143,12 @@ namespace GameServer
             {
                 for (int i = 0; i < count; ++i)
                 {
+                    // as the game's items: the client's four option slots, an inner grade drawn by its frequency
                     ItemInfo item = MakeItem(baseItemIndex, 1);
+                    item.Options = new int[4];
+                    item.OptionValues = new float[4];
+                    item.OptionFixed = new bool[4];
+                    item.InnerGrade = Pick(HeroItemSpecs.InnerGrades.Value.Select(x => new KeyValuePair<ItemInnerGrade, int>(x.InnerGrade, x.Frequency)).ToList());
                     info.EquipItemInventory[item.Id.ToString()] = item;
                     given.Add(item);
                 }

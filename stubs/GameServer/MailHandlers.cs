@@ -292,11 +292,7 @@ namespace GameServer
             if (count <= 0)
                 throw new Refusal(ServerFailureType.InvalidOperation, "no count of item " + baseItemIndex);
             if (IsEquipment(spec))
-            {
-                ItemInfo item = NewItem(account, baseItemIndex, 1);
-                account.Info.EquipItemInventory[item.Id.ToString()] = item;
-                return item;
-            }
+                return GiveEquipment(account, baseItemIndex);
             int maxStack = Math.Max(1, spec.MaxStack);
             ItemInfo first = null;
             int left = count;
