@@ -142,6 +142,41 @@ namespace Program.Tests
             }
         }
 
+        // A new player's hero, in the party saved at the first stage's party selection, then sent to train: the party is
+        // refused at the stage's entry with the busy hero's message.
+        [Test]
+        public void AHeroInTrainingIsRefusedAtTheStagesEntry()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                HeroUiTest.OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("WinPopUpDungeonPartySelection(Clone)/CloseButton"));
+                Assert.IsTrue(game.Tap("WinScenarioDungeon(Clone)/CloseButton"));
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/3"));
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/StartGroup/TrainButton#1"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.AreEqual(1, account.Info.TrainingRoomInfo.Count);
+                Assert.IsTrue(game.Tap("WinTrainingRoom(Clone)/TabController/CloseButton"));
+
+                SwipeToTheWorldMap(game);
+                Assert.IsTrue(game.Tap("Flag1"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: A hero of the party is busy elsewhere."));
+                Assert.IsNull(account.PartyInDungeon);
+                Assert.AreEqual(30, account.Info.stamina);
+            }
+        }
+
         [TestCase(false, 30, "WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first.")]
         [TestCase(true, 4, "WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?")]
         public void EnteringWithoutAPartyOrStaminaIsRefused(bool withParty, int stamina, string message)

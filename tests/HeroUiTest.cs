@@ -24,6 +24,26 @@ namespace Program.Tests
             return account;
         }
 
+        // A new user's start, then Paladins (Grade5) of the shop's summons, the first free, the next for gems (the server's
+        // draws seeded so that each lands on the Paladin); the shop closed.
+        internal static ServerAccount NewUserWithPaladins(ServerStandIn s, IsolatedGame game, int count)
+        {
+            ServerAccount account = NewUser.Start(game, s);
+            Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+            Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+            Assert.IsTrue(game.Tap("TabList/0"));
+            for (int i = 0; i < count; ++i)
+            {
+                s.Server.BattleAndShopSeed = 0;
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap(i == 0 ? "OKButton" : "ConfirmButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+            }
+            Assert.IsTrue(game.Tap("TabController/CloseButton"));
+            Assert.That(account.Info.HeroInventory.Values.Select(h => h.UniqueName), Is.EqualTo(Enumerable.Repeat("Paladin_01", count)));
+            return account;
+        }
+
         [Test]
         public void TheHeroListOpensAHerosDetailWithItsLevelAndStats()
         {
@@ -35,7 +55,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "LevelLabel: Lv1", "InvenSize: 1", "InvenSizeMax: 30" }.Select(l => "WinHeroManagement(Clone): " + l)));
                 Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));     // the first row's (the inventory's empty rows follow)
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Knight", "LevelLabel: Lv.1/10", "ExpValueLabel: 0/100",
-                    "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
+                    "0: Battle power", "0: 46", "1: Attack", "1: 20", "4: HP", "4: 300" }.Select(l => "WinPopUpHeroDetail(Clone): " + l)));
                 Assert.IsTrue(game.Tap("WinPopUpHeroDetail(Clone)/CloseButton"));
                 Assert.That(game.Labels(), Has.No.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Knight"));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
@@ -311,6 +331,73 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("Icons/1/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("RightButton"));
                 Assert.IsEmpty(account.Info.PartyInfo);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // A new player's Paladin goes exploring once the first two main quests open the map, and is called back at once for
+        // gems: the Fodder the party brings back reinforces it.
+        [Test]
+        public void APaladinIsReinforcedWithTheFodderOfItsExploration()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithPaladins(s, game, 1);
+                HeroInfo paladin = account.Info.HeroInventory.Values.Single();
+                QuestUiTest.TheFirstTwoMainQuestsOpenTheExploration(game, account);
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+                Assert.IsTrue(game.Tap("SpotButton"));
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                s.Server.BattleAndShopSeed = 1;     // its finds: Fodder
+                Assert.IsTrue(game.Tap("ImmediatelyCompleteButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("CancelButton"), "not exploring again");
+                Assert.AreEqual(6, GameServer.Server.MiscItemCount(account, 301), "the exploration's Fodder");
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/0"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ReinforceTab/ConfirmButton"));
+                for (int fodder = 0; fodder < 4; ++fodder)     // 20 points, a Grade5 hero's first level
+                    Assert.IsTrue(game.Tap("MaterialControllers/0/UseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                DungeonTest.WaitForLabel(game, "WinPopUpReinforceResult(Clone): OldLevelLabel: Lv.0");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Paladin +1", "NewLevelLabel: [3fa9f5]Lv.1[-]" }.Select(l => "WinPopUpReinforceResult(Clone): " + l)));
+                Assert.AreEqual(1, paladin.ReinfoceLevel);
+                Assert.AreEqual(2, GameServer.Server.MiscItemCount(account, 301));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // A new player's two Paladins, the free summon's and the next for gems: one's skill is enhanced with the other.
+        [Test]
+        public void APaladinsSkillIsEnhancedWithTheSecondPaladinDrawn()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithPaladins(s, game, 2);
+                long gold = account.Info.gold;
+                for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
+                    game.Wait(10);
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                WaitForTheInnsHeroCheck(game);
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Paladin", 120);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Paladin", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.AreEqual(gold - 1000, account.Info.gold);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

@@ -34,9 +34,10 @@ namespace Program.Tests
 
         // The main quest's three taps on the inn's hero (picked under the tap). The hero may be on any of the inn's floors:
         // when it is out of view, the view is swept up and down and the tap tried again.
-        private static void TapTheHeroThrice(IsolatedGame game, ServerAccount account)
+        internal static void TapTheHeroThrice(IsolatedGame game, ServerAccount account)
         {
-            string hero = "Knight-" + account.Info.HeroInventory.Values.Single().InstanceID + "/PickingHitBox";
+            // the Knight's and the Paladin's actors are both of the Knight's prefab
+            string hero = "Knight-" + account.Info.HeroInventory.Values.First().InstanceID + "/PickingHitBox";
             int taps = 0;
             for (int i = 0; i < 100 && taps < 3; ++i)
             {
@@ -162,6 +163,31 @@ namespace Program.Tests
 
         // The locked exploration spot names the main quest that opens it; the quests played in turn at the pub, the second
         // opens the exploration, where the hero sets out.
+        // The main quests 1 and 2, taken and completed at the pub: the second opens the exploration map's first region.
+        internal static void TheFirstTwoMainQuestsOpenTheExploration(IsolatedGame game, ServerAccount account)
+        {
+            Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+            for (int quest = 1; quest <= 2; ++quest)
+            {
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+                Assert.IsTrue(game.Tap("OKButton"));
+                TapTheHeroThrice(game, account);
+                Assert.IsTrue(game.Tap("OKButton"));
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                game.Tap("SkipButton");     // the first quest's pub dialog
+                Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
+                if (quest == 2)
+                {
+                    Assert.That(game.Labels(), Has.Member("WinOpenContentConfirm(Clone): DescriptionLabel: The exploration map is open: send your heroes out from it."));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                }
+                Assert.IsTrue(game.Tap("WinPopUpPubCommissionResult(Clone)/ConfirmButton"));
+                Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
+            }
+            Assert.AreEqual(new[] { 1 }, account.Info.UnlockedExplorationRegions);
+        }
+
         [Test]
         public void TheExplorationOpensWithTheMainQuestItsLockedSpotNames()
         {
@@ -175,26 +201,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("OKButton"));
                 Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
 
-                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
-                for (int quest = 1; quest <= 2; ++quest)
-                {
-                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
-                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    TapTheHeroThrice(game, account);
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
-                    game.Tap("SkipButton");     // the first quest's pub dialog
-                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
-                    if (quest == 2)
-                    {
-                        Assert.That(game.Labels(), Has.Member("WinOpenContentConfirm(Clone): DescriptionLabel: The exploration map is open: send your heroes out from it."));
-                        Assert.IsTrue(game.Tap("ConfirmButton"));
-                    }
-                    Assert.IsTrue(game.Tap("WinPopUpPubCommissionResult(Clone)/ConfirmButton"));
-                    Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
-                }
-                Assert.AreEqual(new[] { 1 }, account.Info.UnlockedExplorationRegions);
+                TheFirstTwoMainQuestsOpenTheExploration(game, account);
 
                 Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
                 Assert.IsTrue(game.Tap("SpotButton"));
