@@ -200,6 +200,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("GoToArenaButton"));
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinHonorArena(Clone): NameLabel: Raider", "WinHonorArena(Clone): ScoreLabel: 25 points" }),
                     "the honor arena's leaderboard");
+                Assert.IsEmpty(s.Server.ErrorLog, "no error posted: the battle's level has its base");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

@@ -108,6 +108,44 @@ namespace Program.Tests
             }
         }
 
+        // A new account of the tutorial (its four heroes, no more given): the first two main quests open the exploration,
+        // whose Fodder (the finds seeded) the tutorial's Knight, at its highest level after a training finished at once for
+        // gems, evolves with.
+        [Test]
+        public void ATutorialKnightAtItsHighestLevelEvolvesWithTheFodderOfAnExploration()
+        {
+            using (var s = new ServerStandIn())
+            {
+                s.Server.NewAccountTutorial = true;
+                AccountInfo info = ServerCalls.SignIn(s, "Keeper");
+                HeroInfo knight = info.HeroInventory.Values.First(h => h.UniqueName == "Knight1");
+                for (int quest = 1; quest <= 2; ++quest)
+                {
+                    var start = new StartMainQuestInfo { QuestIndex = quest, QuestType = Inn.Network.API.Definitions.Spec.PubRequestType.Playing };
+                    long instance = ServerCalls.Ask<StartMainQuestResultInfo>(s, d => s.Network.MainQuest.StartMainQuest(start, d)).InstanceID;
+                    Assert.IsTrue(ServerCalls.Do(s, d => s.Network.MainQuest.UpdateMainQuestProgress(3, d)));
+                    Assert.IsNotNull(ServerCalls.Ask<ClearMainQuestResultInfo>(s, d => s.Network.MainQuest.CompleteMainQuest(new ClearMainQuestInfo { InstanceID = instance }, d)));
+                }
+
+                var explore = new StartExplorationRequestInfo { ExplorationId = 1, PartyMembers = new List<long> { knight.InstanceID } };
+                ExplorationInfo exploration = ServerCalls.Ask<ExplorationInfo>(s, d => s.Network.Exploration.Start(explore, d));
+                Assert.IsNotNull(exploration, "the exploration: " + s.LastFailure);
+                s.Server.BattleAndShopSeed = 1;     // its finds: Fodder
+                var finish = new FinishExplorationRequestInfo { ExplorationId = exploration.InstanceID, GemCost = CommonCalculator.GetImmediatelyCompleteGemCost(WorkType.Exploration, 3600, 3600) };
+                Assert.IsNotNull(ServerCalls.Ask<ExplorationResultInfo>(s, d => s.Network.Exploration.Finish(finish, d)), "finished: " + s.LastFailure);
+                Assert.AreEqual(6, GameServer.Server.MiscItemCount(s.Server.Accounts.Values.Single(), 301));
+
+                var training = ServerCalls.Ask<HeroTrainingInfo>(s, d => s.Network.TrainingRoom.StartTraining(knight.InstanceID, 1, d));
+                int seconds = (int)(training.FinishTime - training.StartTime).TotalSeconds;
+                Assert.IsTrue(ServerCalls.Do(s, d => s.Network.TrainingRoom.CompleteTraining(knight.InstanceID, CommonCalculator.GetImmediatelyCompleteGemCost(WorkType.Training, seconds, seconds), d)));
+                Assert.AreEqual(2, knight.CurrentLevel, "its highest");
+
+                var evolved = ServerCalls.Ask<TrainingRoomEvolutionPermitInfo>(s, d => s.Network.TrainingRoom.Evolution(knight.InstanceID, d));
+                Assert.AreEqual("Knight2", evolved.Hero.UniqueName);
+                Assert.AreEqual(4, GameServer.Server.MiscItemCount(s.Server.Accounts.Values.Single(), 301));
+            }
+        }
+
         [Test]
         public void ReinforceEvolutionAndSkillEnhanceSpendWhatTheSpecsAsk()
         {

@@ -64,6 +64,7 @@ namespace Program.Tests
                 // The inn management window is the inn's (InnTest); here it is enough that the item's action opens it.
                 Assert.IsTrue(game.Tap("MenuItem_Library"));
                 Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): TabNameLabel: Reinforce"));
+                Assert.That(game.Labels(), Has.No.Member("WinInnManagement(Clone): StartReinforceButtonText: Reinforce"), "the profile tab alone");
             }
         }
 
