@@ -28,6 +28,7 @@ public class InnCustomManager
         var levelManager = GameInstance.Instance.PlayerData.LevelManager;
 
         yield return GameInstance.Instance.LevelActorManager.StartCoroutine(levelManager.AddLevelDataAt(lvData, lvData.Floor));
+        UiProcedure.AttachLevelBaseUI(lvData);
         yield return GameInstance.Instance.ActorController.StartCoroutine(levelManager.InitNPCs(lvData));
 
         if (showBuilding)

@@ -112,14 +112,14 @@ public class LevelDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds a level at the floor it names, moving no other level.
+    /// Adds a level at the floor it names, moving no other level; it is found once its actor stands.
     /// </summary>
     public IEnumerator AddLevelDataExplicitlyAt(LevelData lvData, int floor)
     {
         lvData.Floor = floor;
-        LevelIdMap[lvData.InstanceID] = lvData;
 
         yield return GameInstance.Instance.LevelActorManager.StartCoroutine(GameInstance.Instance.LevelActorManager.AddLevelActor(lvData, floor));
+        LevelIdMap[lvData.InstanceID] = lvData;
     }
 
     /// <summary>
