@@ -321,7 +321,7 @@ namespace Program.Tests
                 {
                     s.Server.HireHero(a, "Knight1");
                     s.Server.GiveMisc(a, 301, 2);
-                    // the alchemy room: a floor an inn gets at the player's level 10 (InnManagementSpec), built here
+                    // the alchemy room: a floor a main quest opens, built here
                     a.Info.LevelInventory["900"] = new LevelInfo { InstanceID = 900, SpecName = "Shop_01", floor = a.Info.LevelInventory.Count + 1, Level = 1 };
                 }))
             {
@@ -363,7 +363,7 @@ namespace Program.Tests
                 {
                     s.Server.HireHero(a, "Knight1");
                     s.Server.GiveMisc(a, 301, 2);
-                    // the restaurant: a floor an inn gets at the player's level 10 (InnManagementSpec), built here
+                    // the restaurant: a floor a main quest opens, built here
                     a.Info.LevelInventory["901"] = new LevelInfo { InstanceID = 901, SpecName = "Restaurant_01", floor = a.Info.LevelInventory.Count + 1, Level = 1 };
                 }))
             {

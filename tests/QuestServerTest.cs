@@ -92,6 +92,45 @@ namespace Program.Tests
             }
         }
 
+        // The main quests after the second build the alchemy room and the restaurant, each on a new top floor the answer names;
+        // the restaurant cooks Food from the Fodder of an exploration (its hour and the cooking's ten minutes gone).
+        [Test]
+        public void MainQuestsAfterTheSecondBuildTheAlchemyRoomAndTheRestaurantWhichCooksExploredFodder()
+        {
+            using (var s = new ServerStandIn())
+            {
+                var now = UTCDateTime.Now;
+                s.Server.BattleAndShopClock = () => now;
+                ServerAccount account = s.SignUp("Finn")[0];
+                long knight = s.Server.HireHero(account, "Knight").InstanceID;     // the shop's free summon
+                var built = new List<string>();
+                for (int quest = 1; quest <= 4; ++quest)
+                {
+                    var start = new StartMainQuestInfo { QuestIndex = quest, QuestType = PubRequestType.Playing };
+                    var clear = new ClearMainQuestInfo { InstanceID = s.Get<StartMainQuestResultInfo>(done => s.Network.MainQuest.StartMainQuest(start, done)).InstanceID };
+                    Assert.IsNull(s.Do(done => s.Network.MainQuest.UpdateMainQuestProgress(3, done)));
+                    KeyValuePair<long, int> floor = s.Get<ClearMainQuestResultInfo>(done => s.Network.MainQuest.CompleteMainQuest(clear, done)).NewFloorInfo;
+                    LevelInfo level;
+                    if (account.Info.LevelInventory.TryGetValue(floor.Key.ToString(), out level) && level.floor == floor.Value && floor.Value == account.Info.LevelInventory.Count)
+                        built.Add(level.SpecName);
+                }
+                Assert.AreEqual(new[] { "Shop_01", "Restaurant_01" }, built);
+
+                var explore = new StartExplorationRequestInfo { ExplorationId = 1, PartyMembers = new List<long> { knight } };
+                for (int i = 0; i < 10 && GameServer.Server.MiscItemCount(account, 301) == 0; ++i)
+                {
+                    long exploration = s.Get<ExplorationInfo>(done => s.Network.Exploration.Start(explore, done)).InstanceID;
+                    now = now.AddMinutes(60);
+                    s.Get<ExplorationResultInfo>(done => s.Network.Exploration.Finish(new FinishExplorationRequestInfo { ExplorationId = exploration }, done));
+                }
+                var cooking = new StartRestaurantProductionRequestInfo { RestaurantSpecIndex = 1, WorkersID = new List<long> { knight } };
+                long meal = s.Get<RestaurantProductionInfo>(done => s.Network.Restaurant.StartProduction(cooking, done)).InstanceID;
+                account.Info.RestaurantProductionInfo[meal].FinishTime = UTCDateTime.Now;
+                ItemInfo food = s.Get<RestaurantProductInfo>(done => s.Network.Restaurant.CompleteProduction(new CompleteRestaurantProductionRequestInfo { WorkInstanceID = meal }, done)).ResultProduct;
+                Assert.AreEqual((305, 2), (food.BaseItemIndex, food.StackCount));
+            }
+        }
+
         [Test]
         public void MainQuestRulesFailAndDialogs()
         {

@@ -51,6 +51,27 @@ namespace Program.Tests
             Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The quest's goal is reached."));
         }
 
+        // The main quest due, taken at the pub, its three taps and its completion there; the content it opens confirmed by
+        // its description (a floor's closes the pub).
+        private static void PlayTheMainQuest(IsolatedGame game, ServerAccount account, string opens)
+        {
+            Assert.IsTrue(game.Tap("MenuItem_Pub"));
+            Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
+            Assert.IsTrue(game.Tap("OKButton"));
+            TapTheHeroThrice(game, account);
+            Assert.IsTrue(game.Tap("OKButton"));
+            Assert.IsTrue(game.Tap("MenuItem_Pub"));
+            game.Tap("SkipButton");     // the first quest's pub dialog
+            Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
+            if (opens != null)
+            {
+                Assert.That(game.Labels(), Has.Member("WinOpenContentConfirm(Clone): DescriptionLabel: " + opens));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+            }
+            Assert.IsTrue(game.Tap("WinPopUpPubCommissionResult(Clone)/ConfirmButton"));
+            game.Tap("WinPub(Clone)/CloseButton");
+        }
+
         [Test]
         public void QuestsReachedAreClearedForTheirRewardsInTheQuestWindow()
         {
@@ -176,24 +197,8 @@ namespace Program.Tests
                 Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
 
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
-                for (int quest = 1; quest <= 2; ++quest)
-                {
-                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
-                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/StartButton"));
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    TapTheHeroThrice(game, account);
-                    Assert.IsTrue(game.Tap("OKButton"));
-                    Assert.IsTrue(game.Tap("MenuItem_Pub"));
-                    game.Tap("SkipButton");     // the first quest's pub dialog
-                    Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/CompleteButton"));
-                    if (quest == 2)
-                    {
-                        Assert.That(game.Labels(), Has.Member("WinOpenContentConfirm(Clone): DescriptionLabel: The exploration map is open: send your heroes out from it."));
-                        Assert.IsTrue(game.Tap("ConfirmButton"));
-                    }
-                    Assert.IsTrue(game.Tap("WinPopUpPubCommissionResult(Clone)/ConfirmButton"));
-                    Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
-                }
+                PlayTheMainQuest(game, account, null);
+                PlayTheMainQuest(game, account, "The exploration map is open: send your heroes out from it.");
                 Assert.AreEqual(new[] { 1 }, account.Info.UnlockedExplorationRegions);
 
                 Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
@@ -204,6 +209,51 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.AreEqual(1, account.Info.PartiesInExploration.Count);
                 Assert.That(game.Labels(), Has.Member("Title: SpotName_Playing: Hidden Spring"));
+                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // The third main quest opens the alchemy room, whose Potion the hero makes from the Fodder of the exploration (finished
+        // at once for gems, again while it brings none); the fourth opens the restaurant.
+        [Test]
+        public void TheMainQuestsAfterTheSecondOpenTheAlchemyRoomAndTheRestaurant()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                PlayTheMainQuest(game, account, null);
+                PlayTheMainQuest(game, account, "The exploration map is open: send your heroes out from it.");
+                PlayTheMainQuest(game, account, "The alchemy room is open: its heroes make potions.");
+                PlayTheMainQuest(game, account, "The restaurant is open: its heroes cook food.");
+                Assert.IsTrue(game.Tap("MenuItem_Restaurant"));
+                Assert.That(game.Labels(), Has.Member("WinRestaurant(Clone): MainTitleLabel: Class 1 Restaurant"));
+                Assert.IsTrue(game.Tap("WinRestaurant(Clone)/CloseButton"));
+
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+                Assert.IsTrue(game.Tap("SpotButton"));
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero in the candidates' list");
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                for (int i = 0; i < 10 && GameServer.Server.MiscItemCount(account, 301) == 0; ++i)
+                {
+                    Assert.IsTrue(i == 0 || game.Tap("OKButton"), "explore again");
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                    Assert.IsTrue(game.Tap("ImmediatelyCompleteButton"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                }
+                Assert.IsTrue(game.Tap("CancelButton"));
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+
+                Assert.IsTrue(game.Tap("MenuItem_AlchemyRoom"));
+                Assert.IsTrue(game.Tap("StartGroup/StartButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("InProgressButtonGroup/InstantCompleteButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 306), "a Potion");
                 Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }

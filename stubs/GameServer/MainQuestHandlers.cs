@@ -1,6 +1,6 @@
 // Stand-in for the game server: the main quest (/mainquest/...): the quests of PubRequestSpec_Main in turn, each
-// started, counted, completed for its reward (and the exploration regions it opens), failed or cancelled, and the NPC
-// dialogs shown during the current one.
+// started, counted, completed for its reward (and the exploration regions or the floor it opens), failed or cancelled,
+// and the NPC dialogs shown during the current one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,6 +101,14 @@ namespace GameServer
                     for (int region = 1; region <= Convert.ToInt32(spec.OpenContentValue); ++region)
                         if (!account.Info.UnlockedExplorationRegions.Contains(region))
                             account.Info.UnlockedExplorationRegions.Add(region);
+                // The floor the quest opens, at Lv.1 above the others, as MainQuestCompleteProcedure builds it from NewFloorInfo.
+                if (spec.OpenContentType == MainQuestOpenContentType.Floor)
+                {
+                    var type = spec.OpenContentValue == "AlchemyRoom" ? LevelType.Alchemy : (LevelType)Enum.Parse(typeof(LevelType), spec.OpenContentValue);
+                    var level = new LevelInfo { InstanceID = ++lastLevelID, SpecName = CommonCalculator.GetLevelSpecNameFromInnLevelType(type), floor = account.Info.LevelInventory.Count + 1, Level = 1 };
+                    account.Info.LevelInventory[level.InstanceID.ToString()] = level;
+                    result.NewFloorInfo = new KeyValuePair<long, int>(level.InstanceID, level.floor);
+                }
 
                 quest.ClearedQuests.Add(spec.Id);
                 quest.CurrentQuestIndex = spec.Id + 1;
