@@ -174,6 +174,7 @@ namespace Program.Tests
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: A hero of the party is busy elsewhere."));
                 Assert.IsNull(account.PartyInDungeon);
                 Assert.AreEqual(30, account.Info.stamina);
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 
