@@ -4,6 +4,7 @@ using System.Runtime.Loader;
 using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
 using NUnit.Framework;
+using UnityEngine;
 
 namespace Program.Tests
 {
@@ -206,16 +207,23 @@ namespace Program.Tests
             return actor != null && actor.ContainingLevel != null;
         }
 
-        // Runs frames until the inn's hero check (InnHeroCountManager, every 7 s, counts down each wandering hero's time) has
-        // just run: it drops from its queue a hero whose actor is not in the inn and spawns a hired hero that has no actor and is
-        // not in the queue, so when it comes while the training room's event makes a hero's actor again, that hero gets a
-        // second actor and the event acts on the wrong one.
-        private static void WaitForTheInnsHeroCheck(IsolatedGame game)
+        /// <summary>
+        /// The inn's hero check (InnHeroCountManager, every 7 s) at the skill enhancement's worst moment: in its first frame and
+        /// in every frame until the fusion has made its heroes' actors again (FusionControl.HeroLoadingDone). The check spawns a
+        /// hired hero that has no actor and is not in the inn's queue: a fusing hero so would get a second actor and the event
+        /// would wait on it.
+        /// </summary>
+        public class TheInnsHeroCheckWhileTheFusionMakesItsHeroes : MonoBehaviour
         {
-            dynamic hero = ActorOf(game.Find("PickingHitBox")).HeroData;
-            float quantum = hero.InnWanderingTimeQuantum;
-            for (int i = 0; i < 300 && hero.InnWanderingTimeQuantum == quantum; ++i)
-                game.Wait(1);
+            public int Checks;
+
+            private void Update()
+            {
+                if (FindObjectOfType<WinPopUp2C1>() == null || Checks > 0 && GameInstance.Instance.FusionControl.HeroLoadingDone)
+                    return;
+                ++Checks;
+                GameInstance.Instance.InnHeroCountManager.InGameTimeEventCallBack();
+            }
         }
 
         [Test]
@@ -235,7 +243,6 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
                 Assert.IsTrue(game.Tap("TabList/1"));
                 Assert.IsTrue(game.Tap("EvolutionTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
-                WaitForTheInnsHeroCheck(game);
                 Assert.IsTrue(game.Tap("EvolutionTab/ConfirmButton"));
                 // the hero comes in by the training room's door and evolves, then the result
                 DungeonTest.WaitForLabel(game, "WinPopUpEvolutionResult(Clone): OldLevelLabel: Lv.2", 40);
@@ -263,10 +270,12 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
                 Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
-                WaitForTheInnsHeroCheck(game);
+                game.AddComponent(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).FullName);
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 // both heroes come to the training room's fusion spot, one is consumed, then the result
                 DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 120);
+                dynamic check = game.Find(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).FullName);
+                Assert.That((int)check.GetComponent(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).Name).Checks, Is.GreaterThan(0), "the inn's check ran as the enhancement began");
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
                 Assert.AreEqual(100, account.Info.gold);

@@ -162,6 +162,9 @@ namespace UnityEngine
                     c.Stack.Push((IEnumerator)current);
                     continue;
                 }
+                // As in Unity, a coroutine that yields one already ended goes on at once.
+                if (current is Coroutine && ((Coroutine)current).Done)
+                    continue;
                 c.WaitingOn = current;
                 if (current is WaitForSeconds)
                     c.ResumeAt = Time.time + ((WaitForSeconds)current).Seconds;

@@ -39,12 +39,11 @@ public class HeroEvolutionEventControl
 		evolvedHero = newHero;
 		heroControl.SetEvoloveHero(evolvedHero);
 
-		GameInstance.Instance.ActorController.StartCoroutine(heroControl.LoadEvolvedActor(trainingRoom));
-
 		cameraControl.BeginCameraWork(trainingRoom, OnEventSkipped);
 		cameraControl.ShowFocusEffect();
 
 		PrepareLevel();
+		GameInstance.Instance.ActorController.StartCoroutine(heroControl.LoadEvolvedActor(trainingRoom));
 		yield return GameInstance.Instance.ActorController.StartCoroutine(EvolutionDoorOpen());
 		PropActor carpet = CreateCarpet();
 
