@@ -94,6 +94,9 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuCategory_Management"));
                 Assert.IsTrue(game.Tap("BottomTabController/TabList/2"));
                 Assert.That(game.Labels(), Has.Member("WinHeroManagement(Clone): CountLabel: " + herbs));
+                Assert.IsTrue(game.Tap(string.Format(MiscIcon, 0)));
+                Assert.That(game.Labels(), Has.Member("WinPopUpConsumableDetail(Clone): ItemNameLabel: Herb"), "the stack's detail");
+                Assert.IsTrue(game.Tap("WinPopUpConsumableDetail(Clone)/CloseButton"));
                 Assert.IsTrue(game.Tap("MiscItemSaleButton"));
                 Assert.IsTrue(game.Tap(string.Format(MiscIcon, 0)));
                 Assert.IsTrue(game.Tap("SalesItemObject/ConfirmSaleButton"));
@@ -157,6 +160,9 @@ namespace Program.Tests
                 gold = account.Info.gold;
                 Assert.IsTrue(game.Tap("MenuCategory_Management"));
                 Assert.IsTrue(game.Tap("BottomTabController/TabList/1"));
+                Assert.IsTrue(game.Tap(string.Format(InventoryIcon, 0)));
+                Assert.That(game.Labels(), Has.Member("WinPopUpEquipDetail(Clone): ItemNameLabel: Short Sword +1"), "its detail");
+                Assert.IsTrue(game.Tap("WinPopUpEquipDetail(Clone)/CloseButton"));
                 Assert.IsTrue(game.Tap("EquipmentSaleButton"));
                 Assert.IsTrue(game.Tap(string.Format(InventoryIcon, 0)));
                 Assert.IsTrue(game.Tap("SalesItemObject/ConfirmSaleButton"));
