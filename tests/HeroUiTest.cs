@@ -25,9 +25,9 @@ namespace Program.Tests
             return account;
         }
 
-        // A new user's start, then Paladins (Grade5) of the shop's summons, the first free, the next for gems (the server's
-        // draws seeded so that each lands on the Paladin); the shop closed.
-        internal static ServerAccount NewUserWithPaladins(ServerStandIn s, IsolatedGame game, int count)
+        // A new user's start, then heroes of the shop's summons, the first free, the next for gems (the server's draws seeded so
+        // that each lands on the Paladin (Grade5), or on the Knight); the shop closed.
+        internal static ServerAccount NewUserWithSummonedHeroes(ServerStandIn s, IsolatedGame game, int count, string uniqueName = "Paladin_01")
         {
             ServerAccount account = NewUser.Start(game, s);
             Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
@@ -35,13 +35,13 @@ namespace Program.Tests
             Assert.IsTrue(game.Tap("TabList/0"));
             for (int i = 0; i < count; ++i)
             {
-                s.Server.BattleAndShopSeed = 0;
+                s.Server.BattleAndShopSeed = uniqueName == "Paladin_01" ? 0 : 1;
                 Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
                 Assert.IsTrue(game.Tap(i == 0 ? "OKButton" : "ConfirmButton"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
             }
             Assert.IsTrue(game.Tap("TabController/CloseButton"));
-            Assert.That(account.Info.HeroInventory.Values.Select(h => h.UniqueName), Is.EqualTo(Enumerable.Repeat("Paladin_01", count)));
+            Assert.That(account.Info.HeroInventory.Values.Select(h => h.UniqueName), Is.EqualTo(Enumerable.Repeat(uniqueName, count)));
             return account;
         }
 
@@ -274,13 +274,15 @@ namespace Program.Tests
             }
         }
 
+        // A new player's two Knights, the free summon's and the next for gems: one's skill is enhanced with the other.
         [Test]
         public void AHerosSkillIsEnhancedWithAHeroOfItsLine()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = DungeonTest.StartAsPlayer(s, game, a => { s.Server.HireHero(a, "Knight1"); s.Server.HireHero(a, "Knight1"); a.Info.gold = 600; });
+                ServerAccount account = NewUserWithSummonedHeroes(s, game, 2, "Knight");
+                long gold = account.Info.gold;
                 // both actors stand in a level (as for the evolution)
                 for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
                     game.Wait(10);
@@ -293,12 +295,12 @@ namespace Program.Tests
                 game.AddComponent(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).FullName);
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 // both heroes come to the training room's fusion spot, one is consumed, then the result
-                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Squire", 120);
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Knight", 120);
                 dynamic check = game.Find(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).FullName);
                 Assert.That((int)check.GetComponent(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).Name).Checks, Is.GreaterThan(0), "the inn's check ran as the enhancement began");
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Squire", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
-                Assert.AreEqual(100, account.Info.gold);
+                Assert.AreEqual(gold - 500, account.Info.gold);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
@@ -352,7 +354,7 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = NewUserWithPaladins(s, game, 1);
+                ServerAccount account = NewUserWithSummonedHeroes(s, game, 1);
                 HeroInfo paladin = account.Info.HeroInventory.Values.Single();
                 QuestUiTest.TheFirstTwoMainQuestsOpenTheExploration(game, account);
                 Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
@@ -391,7 +393,7 @@ namespace Program.Tests
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = NewUserWithPaladins(s, game, 2);
+                ServerAccount account = NewUserWithSummonedHeroes(s, game, 2);
                 long gold = account.Info.gold;
                 for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
                     game.Wait(10);
