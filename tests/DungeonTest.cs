@@ -118,9 +118,10 @@ namespace Program.Tests
         }
 
         // A new player's Knight, from the shop's free summon, in a party made at the first stage's party selection (saved, and
-        // the one that enters): its Slash fells the stage's goblin.
+        // the one that enters): its Slash fells the stage's goblin. The result's Retry enters the stage again, its Next opens
+        // the second stage's party selection.
         [Test]
-        public void ANewPlayersSummonedKnightClearsTheFirstStage()
+        public void ANewPlayersSummonedKnightClearsTheFirstStageRetriesItAndGoesOnToTheNext()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
@@ -138,8 +139,26 @@ namespace Program.Tests
                 Assert.AreEqual(20, account.Info.HeroInventory.Values.Single().CurrentExp, "the stage's hero experience");
                 Assert.IsTrue(game.Tap("GetRewardButton"));
                 Assert.That(game.Labels(), Has.Member("ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared"));
+
+                TapOnceTheRewardsAreShown(game, "RetryButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Mine Entrance");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(20, account.Info.stamina, "the stage entered again");
+                WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                TapOnceTheRewardsAreShown(game, "NextButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Deep Shaft");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
+        }
+
+        // The result's buttons answer once its rewards are shown.
+        private static void TapOnceTheRewardsAreShown(IsolatedGame game, string button, string label)
+        {
+            for (int i = 0; i < 40 && !game.Labels().Contains(label); ++i)
+            {
+                game.Tap(button);
+                game.Wait(30);
+            }
+            Assert.That(game.Labels(), Has.Member(label));
         }
 
         // A new player's hero, in the party saved at the first stage's party selection, then sent to train: the party is
