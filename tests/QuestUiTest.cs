@@ -279,6 +279,22 @@ namespace Program.Tests
             }
         }
 
+        // The pub's list shows its two requests' rows and no row template (whose labels said Done and Given up).
+        [Test]
+        public void ThePubListsOnlyItsRequestsNoneGivenUp()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUser(s, game);
+                game.Tap("MenuCategory_Inn");
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.AreEqual(2, game.Labels().Count(l => l == "WinPub(Clone): ReceiveButtonLabel: Take"));
+                Assert.That(game.Labels(), Has.None.EndsWith("Given up").And.None.EndsWith("CompleteLabel: Done"));
+                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
+            }
+        }
+
         [Test]
         public void AnAdventQuestIsTakenThenCompletedWithTheItemsItAsks()
         {
