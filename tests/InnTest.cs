@@ -72,6 +72,7 @@ namespace Program.Tests
                 OpenReinforceTab(game);
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinInnManagement(Clone): EnabledReinforceUINameLabel: Lv.1 Office",
                     "WinInnManagement(Clone): DisabledReinforceUINameLabel: Lv.1 Pub" }), "each floor once; the pub waits for the office");
+                Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): ReinforceDesc: Next: floors up to Lv.2"), "the office's next class's effect");
 
                 BeginWith(game, 0, 1);
                 Assert.AreEqual(1, account.Info.FloorReinforceStatus.Count);
