@@ -118,7 +118,7 @@ namespace Program.Tests
         }
 
         // A new player's Knight, from the shop's free summon, in a party made at the first stage's party selection (saved, and
-        // the one that enters): its Slash fells the stage's goblin.
+        // the one that enters): its Slash fells the stage's goblin. Their hits show as numbers over the goblin and the Knight.
         [Test]
         public void ANewPlayersSummonedKnightClearsTheFirstStage()
         {
@@ -133,6 +133,16 @@ namespace Program.Tests
                 PartyInfo party = account.Info.PartyInfo.Values.Single();
                 Assert.AreEqual((101, account.Info.HeroInventory.Keys.Single()), (party.FormationSpecIndex, party.HeroList.Values.Single().ToString()));
                 Assert.IsTrue(game.Tap("EnterButton"));
+                bool overGoblin = false, overKnight = false;
+                for (int i = 0; i < 600 && !(overGoblin && overKnight); ++i)
+                {
+                    game.Wait(5);
+                    if (!game.Labels().Any(l => l.StartsWith("Title: Label: ") && int.TryParse(l.Substring(14), out _)))
+                        continue;
+                    overGoblin |= game.Find("RedNumUI(Clone)") != null || game.Find("CriticalNumUI(Clone)") != null;
+                    overKnight |= game.Find("WhiteNumUI(Clone)") != null || game.Find("WhiteCriticalNumUI(Clone)") != null;
+                }
+                Assert.AreEqual((true, true), (overGoblin, overKnight), "damage numbers over the goblin and the Knight");
                 WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
                 Assert.That(account.Info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_01"), "the clear reported");
                 Assert.AreEqual(20, account.Info.HeroInventory.Values.Single().CurrentExp, "the stage's hero experience");
