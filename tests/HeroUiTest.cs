@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.Loader;
 using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
+using Inn.Network.API.Definitions.Types;
 using NUnit.Framework;
 using UnityEngine;
 
@@ -26,10 +27,18 @@ namespace Program.Tests
         }
 
         // A new user's start, then heroes of the shop's summons, the first free, the next for gems (the server's draws seeded so
-        // that each lands on the Paladin (Grade5), or on the Knight); the shop closed.
+        // that each lands on the Paladin (Grade5), or on the Knight); the shop closed. The gems of a third and later come by mail.
         internal static ServerAccount NewUserWithSummonedHeroes(ServerStandIn s, IsolatedGame game, int count, string uniqueName = "Paladin_01")
         {
             ServerAccount account = NewUser.Start(game, s);
+            if (count > 2)
+            {
+                s.Server.SendMail(account, GameServer.Server.AttendRewardMail, null, MailActionTypes.IssueMoney, new IssueMoneyResult { MoneyType = MoneyTypes.Gem, Count = 100 * (count - 2) }, null);
+                Assert.IsTrue(game.Tap("MailButton"));
+                Assert.IsTrue(game.Tap("ReceiveAllButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("WinMailBox(Clone)/CloseButton"));
+            }
             Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
             Assert.IsTrue(game.Tap("MenuItem_CashShop"));
             Assert.IsTrue(game.Tap("TabList/0"));
@@ -274,17 +283,18 @@ namespace Program.Tests
             }
         }
 
-        // A new player's two Knights, the free summon's and the next for gems: one's skill is enhanced with the other.
+        // A new player's Knights, the free summon's, the next for gems and a third (its gems given): one's skill is enhanced
+        // with the second, then with the third to level 3.
         [Test]
         public void AHerosSkillIsEnhancedWithAHeroOfItsLine()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
             {
-                ServerAccount account = NewUserWithSummonedHeroes(s, game, 2, "Knight");
+                ServerAccount account = NewUserWithSummonedHeroes(s, game, 3, "Knight");
                 long gold = account.Info.gold;
-                // both actors stand in a level (as for the evolution)
-                for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
+                // the actors stand in a level (as for the evolution)
+                for (int i = 0; i < 240 && !new[] { 1, 2, 3 }.All(n => StandsInALevel(game.Find("PickingHitBox#" + n))); ++i)
                     game.Wait(10);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
@@ -299,8 +309,18 @@ namespace Program.Tests
                 dynamic check = game.Find(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).FullName);
                 Assert.That((int)check.GetComponent(typeof(TheInnsHeroCheckWhileTheFusionMakesItsHeroes).Name).Checks, Is.GreaterThan(0), "the inn's check ran as the enhancement began");
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Knight", "0: Lv.1", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
-                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.That(account.Info.HeroInventory.Values.Select(h => h.HeroSkill.SkillLevel), Is.EquivalentTo(new[] { 2, 1 }), "the second one consumed");
                 Assert.AreEqual(gold - 500, account.Info.gold);
+
+                // the window again, with level 3's cost
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpSkillEnhance(Clone): AmountLabel: 1,000"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): 0: 3", 120);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "0: Lv.2", "0: 3" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
+                Assert.AreEqual(3, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the others consumed");
+                Assert.AreEqual(gold - 1500, account.Info.gold);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
