@@ -143,7 +143,7 @@ namespace Program.Tests
         }
 
         // A new player's hero, in the party saved at the first stage's party selection, then sent to train: the party is
-        // refused at the stage's entry with the busy hero's message.
+        // refused at the stage's entry with the busy hero's message, and the training room shows its trainee once.
         [Test]
         public void AHeroInTrainingIsRefusedAtTheStagesEntry()
         {
@@ -170,8 +170,20 @@ namespace Program.Tests
                 SwipeToTheWorldMap(game);
                 Assert.IsTrue(game.Tap("Flag1"));
                 Assert.IsTrue(game.Tap("EnterButton"));
-                Assert.IsTrue(game.Tap("EnterButton"));
-                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: A hero of the party is busy elsewhere."));
+                // refused twice, each refusal's refresh making the hero objects anew: the room takes the first refresh's hero as its
+                // trainee (the first one's actor stays in the inn), and after the second looks for trainees again (every 5 s)
+                dynamic trainees = game.Find("GameInstance").GetComponent("GameInstance").PlayerData.TrainingDataManager;
+                for (int refusal = 0; refusal < 2; ++refusal)
+                {
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                    Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: A hero of the party is busy elsewhere."));
+                    Assert.IsTrue(game.Tap("OKButton"));
+                    for (int i = 0; i < 40 && trainees.GetTrainee(0).Trainee == null; ++i)
+                        game.Wait(10);
+                }
+                game.Wait(160);
+                Assert.IsNull(trainees.GetTrainee(1).Trainee, "the trainee shown once");
+                Assert.That(s.Server.ErrorLog.Select(l => l.Message), Is.All.StartsWith("[ErrorFailureType] Dungeon_BusyHero"), "the refusals reported, nothing else");
                 Assert.IsNull(account.PartyInDungeon);
                 Assert.AreEqual(30, account.Info.stamina);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");

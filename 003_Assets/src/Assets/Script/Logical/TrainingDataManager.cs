@@ -157,7 +157,8 @@ public class TrainingDataManager
 
             HeroData hero = registry.FindById(training.TraineeId);
 
-            if (hero == trainee1.Trainee || hero == trainee2.Trainee)
+            // by ID: a refused dungeon entry's refresh makes the heroes' objects anew
+            if (hero.InstanceID == trainee1.Trainee?.InstanceID || hero.InstanceID == trainee2.Trainee?.InstanceID)
                 continue;
 
             if (hero.Actor != null)
