@@ -84,11 +84,14 @@ namespace Program.Tests
                 int stamina = info.stamina;
                 GameServer.Server.CountMission(account, QuestSpec.MissionTypes.DeadHeroCount, 2);     // two heroes fell in a dungeon
                 Assert.IsTrue(game.Tap("MenuCategory_Quest"));
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MissionText: 2 heroes fall in the dungeons", "ProgressLabel: 2/2", "MissionText: Complete 1 daily mission(s)", "ProgressLabel: 0/1" }.Select(l => "WinQuest(Clone): " + l)));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MissionText: 2 heroes fall in the dungeons", "ProgressLabel: 2/2" }.Select(l => "WinQuest(Clone): " + l)));
 
                 // The weekly mission is not reached yet: its button takes nothing.
+                Assert.IsTrue(game.Tap("TabList/1"), "the weekly tab");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "MissionText: Complete 1 daily mission(s)", "ProgressLabel: 0/1" }.Select(l => "WinQuest(Clone): " + l)));
                 Assert.IsTrue(game.Tap("Weekly/List/AREA/item(Clone)/RewardButton"));
                 Assert.IsEmpty(info.WeeklyMissionClearList);
+                Assert.IsTrue(game.Tap("TabList/0"), "the daily tab");
                 Assert.IsTrue(game.Tap("Daily/List/AREA/item(Clone)/RewardButton"));
                 Assert.That(game.Labels(), Has.Member("WinAmountOfGoodsGained(Clone): AmountLabel: 10"));
                 Assert.IsTrue(game.Tap("OKButton"));
@@ -130,9 +133,10 @@ namespace Program.Tests
 
                 Assert.IsTrue(game.Tap("ReturnToInnButton"));
                 Assert.IsTrue(game.Tap("MenuCategory_Quest"));
-                // The achievement reached (its "Quest reached" message may come and go while a tap's frames run) and the weekly mission.
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: A hero falls in the dungeons 1 time(s)", "WinQuest(Clone): ProgressLabel: 1/1",
-                    "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
+                // The daily mission and the achievement reached (its "Quest reached" message may come and go while a tap's frames run).
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: 2 heroes fall in the dungeons", "WinQuest(Clone): ProgressLabel: 1/2" }));
+                Assert.IsTrue(game.Tap("TabList/2"), "the achievements' tab");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinQuest(Clone): MissionText: A hero falls in the dungeons 1 time(s)", "WinQuest(Clone): ProgressLabel: 1/1" }));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

@@ -1,10 +1,11 @@
 using UnityEngine;
 
-// One tab of a LayerTabController: its name, its selected look and its notification marks.
+// One tab of a LayerTabController: its name, its selected look, the layer it shows and its notification marks.
 public class LayerTab : MonoBehaviour
 {
     public UILabel TabNameLabel;
     public GameObject SelectedSprite;
+    public GameObject Layer;
     public GameObject MainQuestNoti;
     public GameObject CompleteNoti;
 
@@ -19,6 +20,7 @@ public class LayerTab : MonoBehaviour
     public void SetSelected(bool selected)
     {
         SelectedSprite.SetActive(selected);
+        Layer.SetActive(selected);
     }
 
     public void SetMainQuestNoti()
