@@ -173,6 +173,7 @@ namespace Program.Tests
                 Assert.AreEqual(2, skill.SkillInfo.SkillLevel);
                 Assert.AreEqual(new[] { "Slash" }, skill.SkillInfo.ActiveSkillNames);
                 Assert.IsFalse(p.Info.HeroInventory.ContainsKey(same.InstanceID.ToString()));
+                p.Info.HeroInventory[hero.InstanceID.ToString()].HeroSkill.SkillLevel = 5;     // the data's last level
                 Assert.AreEqual(ServerFailureType.TrainingRoom_SkillEnhance_NoMoreLevel, p.Refused(d => s.Network.TrainingRoom.SkillEnhance(hero.InstanceID, p.Hire("Knight1").InstanceID, r => d(r))));
             }
         }
