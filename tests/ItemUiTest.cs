@@ -236,7 +236,8 @@ namespace Program.Tests
                 Assert.AreEqual(new long[] { 1002, 0, gold - 500 }, new long[] { sword.BaseItemIndex, sword.ReinforceLevel, account.Info.gold });
                 game.Tap("ConfirmButton");
 
-                // reclassify: the catalyst rolls the sword's inner grade (this catalyst's column gives the best)
+                // reclassify (after More): the catalyst rolls the sword's inner grade (this catalyst's column gives the best)
+                game.Tap("TabList/3");
                 game.Tap("TabList/5");
                 game.Tap(ReclassifyIcon);
                 game.Tap("ReclassifyWin/ReclassifyButton");
@@ -250,8 +251,8 @@ namespace Program.Tests
                 game.Tap("ConfirmButton");
                 game.Tap("CancelButton");
 
-                // disassembly: the staff is taken apart (its drop set none: nothing back); the sword stays
-                game.Tap("TabList/0");
+                // disassembly (Back shows it): the staff is taken apart (its drop set none: nothing back); the sword stays
+                game.Tap("TabList/7");
                 game.Tap(DisassembleIcon.Replace("Icons/0", "Icons/1"));
                 game.Tap("DisassembleWin/ConfirmButton");
                 DungeonTest.WaitForLabel(game, "WinDisassembleResultPopUp(Clone): SubTitleLabel: Materials gained");

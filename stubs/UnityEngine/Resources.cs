@@ -5,7 +5,7 @@
 // (as a saved scene or prefab may);
 // "Path/Field: null" leaves that field of the component at Path null (a field the game sets itself); "Path/Field: @Other/Path"
 // wires it to the object at Other/Path (or its component of the field's type; a list or array field gets
-// that one element); "Path/Field: =Value" sets that serialized
+// that one element, or with "@A @B ..." those elements); "Path/Field: =Value" sets that serialized
 // field (a number, enum member, string or bool) of the component at Path, as the inspector did ("Path/localPosition: =X Y Z"
 // places the object at Path).
 // A public GameObject or Component field of those components that is still null (and not [HideInInspector]) is wired as
@@ -236,10 +236,11 @@ namespace UnityEngine
                 FieldInfo linked = component.GetType().GetField(link.Key.Substring(link.Key.LastIndexOf('/') + 1));
                 if (linked == null || PathIn(component.gameObject, linked.Name) != link.Key)
                     continue;
-                GameObject target = link.Value.StartsWith("asset=") ? LoadPrefab(link.Value.Substring("asset=".Length)) : FindOrCreateChild(root, link.Value);
+                GameObject target = link.Value.StartsWith("asset=") ? LoadPrefab(link.Value.Substring("asset=".Length)) : FindOrCreateChild(root, link.Value.Split(' ')[0]);
                 if (target == null)
                     throw new InvalidOperationException("No prefab " + link.Value.Substring("asset=".Length) + " for " + link.Key);
-                if (FillList(component, linked, new List<GameObject> { target }))
+                if (FillList(component, linked, link.Value.StartsWith("asset=") ? new List<GameObject> { target }
+                        : link.Value.Split(new[] { " @" }, StringSplitOptions.None).Select(p => FindOrCreateChild(root, p)).ToList()))
                     continue;
                 bool toObject = linked.FieldType == typeof(GameObject);
                 linked.SetValue(component, toObject ? (object)target : linked.FieldType == typeof(Transform) ? target.transform
