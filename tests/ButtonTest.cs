@@ -3,10 +3,53 @@ using NUnit.Framework;
 
 namespace Program.Tests
 {
-    /// <summary>The buttons that the windows' scripts handle: the blacksmith's tab groups.</summary>
+    /// <summary>The buttons that the windows' scripts handle: the "?" help, the blacksmith's tab groups.</summary>
     [TestFixture]
     public class ButtonTest
     {
+        // The "?" of the window open opens the help with that text; its OK closes it.
+        private static void HelpSays(IsolatedGame game, string text)
+        {
+            Assert.IsTrue(game.Tap("MoreInfoButton"));
+            Assert.That(game.Labels(), Has.Member("WinMoreInfo(Clone): DescriptionLabel: " + text));
+            Assert.IsTrue(game.Tap("WinMoreInfo(Clone)/ConfirmButton"));
+        }
+
+        [Test]
+        public void EachWindowsHelpButtonShowsItsOwnText()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUser.Start(game, s);
+                Assert.IsTrue(game.Tap("MenuCategory_CashShop"));
+                Assert.IsTrue(game.Tap("MenuItem_CashShop"));
+                HelpSays(game, "Summon heroes, buy gems and trade gems for gold. One summon is free each time its timer runs out.");
+                Assert.IsTrue(game.Tap("TabController/CloseButton"));
+
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Blacksmith"));
+                HelpSays(game, "Disassemble equipment for materials, reinforce and evolve it, and modify or reclassify its options.");
+                Assert.IsTrue(game.Tap("WinBlacksmith(Clone)/CloseButton"));
+
+                // the library's, then its office row's floor information
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_Library"));
+                HelpSays(game, "The innkeeper's office: your profile and skills, what each floor of the inn does and its reinforcement, and your friends.");
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("EnabledGroup/MoreInfoButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpFloorInfo(Clone): LevelNameLabel: Lv.1 Office"));
+                Assert.IsTrue(game.Tap("WinPopUpFloorInfo(Clone)/CloseButton"));
+                Assert.IsTrue(game.Tap("WinInnManagement(Clone)/CloseButton"));
+
+                Assert.IsTrue(game.Drag("CameraDragHandler", -400, 0));
+                Assert.IsTrue(game.Tap("Flag1"));
+                HelpSays(game, "Choose a stage of the story and its difficulty, then the party that enters it. Each entry costs stamina; a cleared stage opens the next.");
+                Assert.That(game.Labels(), Has.None.StartsWith("WinMoreInfo(Clone)"));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         private static string[] Tabs(IsolatedGame game)
         {
             return game.Labels().Where(l => l.StartsWith("WinBlacksmith(Clone): TabNameLabel: ")).ToArray();
