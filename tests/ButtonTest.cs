@@ -1,9 +1,10 @@
 using System.Linq;
+using GameServer;
 using NUnit.Framework;
 
 namespace Program.Tests
 {
-    /// <summary>The buttons that the windows' scripts handle: the "?" help, the blacksmith's tab groups.</summary>
+    /// <summary>The buttons that the windows' scripts handle: the "?" help, the hero detail's, the blacksmith's tab groups.</summary>
     [TestFixture]
     public class ButtonTest
     {
@@ -46,6 +47,49 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("Flag1"));
                 HelpSays(game, "Choose a stage of the story and its difficulty, then the party that enters it. Each entry costs stamina; a cleared stage opens the next.");
                 Assert.That(game.Labels(), Has.None.StartsWith("WinMoreInfo(Clone)"));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // Taps that button of the hero detail until that hero shows (the detail takes its buttons once its hero's picture is loaded).
+        private static void TapUntil(IsolatedGame game, string button, string label)
+        {
+            for (int i = 0; i < 40 && !game.Labels().Contains(label); ++i)
+            {
+                Assert.IsTrue(game.Tap(button));
+                if (!game.Labels().Contains(label))
+                    game.Wait(10);
+            }
+            Assert.That(game.Labels(), Has.Member(label));
+        }
+
+        // A new player's two heroes, the free summon's Knight and the Paladin of the next summon (for gems): the detail of the
+        // first in the list moves to the next and back, and opens the Knight's story, which closes.
+        [Test]
+        public void TheHeroDetailMovesToTheNextAndPreviousHeroAndOpensTheStory()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                s.Server.BattleAndShopSeed = 0;     // the next draw lands on the Paladin
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("GachaTab/NonEventArea/List/ProductList/AREA/ShopItem(Clone)/PurchaseButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("TabController/CloseButton"));
+                Assert.AreEqual(2, account.Info.HeroInventory.Count);
+
+                Assert.IsTrue(game.Tap("MenuCategory_Management"));
+                Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Paladin"));
+                TapUntil(game, "MoveNextButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Knight");
+                TapUntil(game, "HeroStoryButton", "WinHeroStoryPopup(Clone): StoryLabel: A sturdy fighter who stands in front of the party.");
+                Assert.That(game.Labels(), Has.Member("WinHeroStoryPopup(Clone): HeroNameLabel: Lv.1 Knight"));
+                Assert.IsTrue(game.Tap("WinHeroStoryPopup(Clone)/CloseButton"));
+                Assert.That(game.Labels(), Has.None.StartsWith("WinHeroStoryPopup(Clone)"));
+                TapUntil(game, "MovePrevButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Paladin");
+                Assert.That(game.Labels(), Has.No.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Knight"));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
