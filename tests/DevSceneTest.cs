@@ -1,5 +1,6 @@
 using System.Linq;
 using NUnit.Framework;
+using UnityEngine;
 
 namespace Program.Tests
 {
@@ -7,6 +8,15 @@ namespace Program.Tests
     [TestFixture]
     public class DevSceneTest
     {
+        /// <summary>Freezes the game's clock on an exception, as the game's log handler does (the dev scenes start without it).</summary>
+        public class FreezesOnException : MonoBehaviour
+        {
+            private void Start()
+            {
+                Application.logMessageReceived += (condition, stackTrace, type) => { if (type == LogType.Exception) Time.timeScale = 0; };
+            }
+        }
+
         [Test]
         public void TheMemoryTestSpawnsAndRemovesHeroes()
         {
@@ -30,6 +40,7 @@ namespace Program.Tests
         {
             using (var game = new IsolatedGame("SkillTest"))
             {
+                game.AddComponent(typeof(FreezesOnException).FullName);
                 Assert.IsTrue(game.Tap("Select"));
                 Assert.IsTrue(game.Tap("Knight | Knight1"));
                 Assert.IsTrue(game.Tap("Select#2"), "the skill's list");

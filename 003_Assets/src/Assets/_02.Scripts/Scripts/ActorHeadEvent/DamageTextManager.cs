@@ -52,7 +52,8 @@ public class DamageTextManager
 
     private DamageText Create(HeroData heroData, string path, string text)
     {
-        if (heroData == null || heroData.Actor == null || heroData.Actor.ContainingLevel == null)
+        // No texts where no main view shows the level (the SkillTest scene).
+        if (heroData == null || heroData.Actor == null || heroData.Actor.ContainingLevel == null || MainViewTargetGroupController.Instance == null)
             return null;
 
         DamageText damageText = CommonProcedure.CreateInstance<DamageText>(path);
