@@ -12,9 +12,8 @@ namespace Program.Tests
 {
     /// <summary>
     /// The advent dungeon from the start: its time come (the test moves the advent's schedule), the inn menu's advent
-    /// button, the advent's map, a dungeon's stage, the party, the battle. Nothing opens an advent's very first stage
-    /// (StageClearInfoManager opens a stage when the one before it is cleared), so the player has cleared the first
-    /// dungeon's one stage: the second dungeon is open.
+    /// button, the advent's map, a dungeon's stage, the party, the battle. The advent's first stage is open to a new player
+    /// (the stage after the last cleared, AdventStageDataManager); a later one opens when the one before it is cleared.
     /// </summary>
     [TestFixture]
     public class AdventDungeonTest
@@ -39,6 +38,49 @@ namespace Program.Tests
             {
                 GameInstance.Instance.AdventSpecManager.FindTimeByIndex(1).AdventDungeonOpenTime = UTCDateTime.Now.AddHours(-24).AddSeconds(1);
                 System.Array.Find(FindObjectsOfType<UiAdventDungeonFlag>(), f => f.StageIndex == 1).OnAdventWorldFlagClicked();
+            }
+        }
+
+        // A new player's hero from the shop's free summon, in a party made at the first stage's party selection: the first
+        // flag's stage, whose rewards window opens and closes, is cleared, and the second dungeon's stage opens.
+        [Test]
+        public void ANewPlayerClearsTheFirstAdventStageAndTheNextOneOpens()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                Assert.IsTrue(game.Tap("ConfirmButton"), "the summon's result");
+                Assert.IsTrue(game.Tap("CloseButton"), "the shop");
+                game.AddComponent(typeof(AdventDungeonOpens).FullName);
+                Assert.IsTrue(game.Tap("AdventDungeon"));
+                Assert.IsTrue(game.Tap("DungeonFlags/0"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "DungeonTitleLabel: Goblin Road", "EpisodeLabel: Stage 1" }
+                    .Select(l => "WinAdventDungeonStageSelection(Clone): " + l)));
+
+                Assert.IsTrue(game.Tap("RewardListButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "StageLabel: Reward 1", "AchievePointLabel: 100", "CountLabelBottom: 1,000" }
+                    .Select(l => "WinPopUpAdventDungeonRewards(Clone): " + l)));
+                Assert.IsTrue(game.Tap("WinPopUpAdventDungeonRewards(Clone)/CloseButton"));
+                Assert.That(game.Labels(), Has.No.Member("WinPopUpAdventDungeonRewards(Clone): StageLabel: Reward 1"));
+
+                Assert.IsTrue(game.Tap("BattleButton"));
+                Assert.IsTrue(game.Tap("PartySettingButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                Assert.AreEqual("Advent_1_01", account.PartyInDungeon.StageName);
+                WaitForLabel(game, "Title: GetRewardLabel: Get reward", 40);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                game.Wait(150);
+                CollectionAssert.Contains(account.Info.ClearedAdventDungeonStageNames, "Advent_1_01");
+
+                Assert.IsTrue(game.Tap("ReturnButton"));
+                Assert.IsTrue(game.Tap("WinAdventDungeonStageSelection(Clone)/CloseButton"));
+                Assert.IsTrue(game.Tap("DungeonFlags/1"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "DungeonTitleLabel: Goblin War Camp", "EpisodeNameLabel: Camp Gate" }
+                    .Select(l => "WinAdventDungeonStageSelection(Clone): " + l)));
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 

@@ -1,6 +1,7 @@
 using Inn.Network.API.Definitions;
 using Inn.Network.API.Definitions.PacketInfo;
 using Inn.Network.API.Definitions.Spec;
+using Inn.Network.API.Definitions.Spec.Battle.Stage;
 using Inn.Network.API.Definitions.Types;
 using UnityEngine;
 
@@ -18,5 +19,8 @@ public class AdventStageDataManager
                 maxNo = stageNo;
             }
         }
+
+        // The stage after the last cleared opens (the first for a new player).
+        GameInstance.Instance.StageClearInfoManager.OpenNewStage(new StageSpec { Type = StageType.Advent, StageIndex = maxNo });
     }
 }
