@@ -121,7 +121,7 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MascotHolders/0/StandardIcon(Clone)"));
                 Assert.That(game.Labels(), Has.None.StartsWith("WinPopupAccountMascotSelection"));
                 var mascot = s.Server.Accounts.Values.Single().Info.AccountMascot;
-                Assert.That(mascot, Has.Property("SetID").EqualTo(0).And.Property("Grade").EqualTo(Inn.Network.API.Definitions.Types.HeroGrade.Grade1));
+                Assert.That(mascot, Has.Property("SetID").EqualTo(3).And.Property("Grade").EqualTo(Inn.Network.API.Definitions.Types.HeroGrade.Grade1));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }

@@ -318,6 +318,8 @@ namespace GameServer
                 party.HeroList[heroes.Count] = hero.InstanceID;
                 heroes.Add(hero);
             }
+            // its mascot is its first hero's face (that hero's set and grade)
+            HeroSpec face = heroes.Count > 0 ? HeroSpecNamed(heroes[0].UniqueName) : null;
             return new ArenaPlayerInfo
             {
                 UserID = -party.InstanceID,
@@ -325,7 +327,7 @@ namespace GameServer
                 Score = score,
                 Rank = -1,
                 IsDummy = true,
-                Mascot = new AccountMascotInfo(),
+                Mascot = face == null ? null : new AccountMascotInfo { SetID = face.SetID, Grade = face.Grade },
                 Party = heroes.ToArray(),
                 PartyInfo = party,
             };
