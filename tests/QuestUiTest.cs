@@ -226,7 +226,7 @@ namespace Program.Tests
         }
 
         // The third main quest opens the alchemy room, whose Potion the hero makes from the Fodder of the exploration (finished
-        // at once for gems, again while it brings none); the fourth opens the restaurant.
+        // at once for gems, again while it brings none); the fourth opens the restaurant. The Potion goes into the first stage.
         [Test]
         public void TheMainQuestsAfterTheSecondOpenTheAlchemyRoomAndTheRestaurant()
         {
@@ -263,6 +263,19 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("InProgressButtonGroup/InstantCompleteButton"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 306), "a Potion");
+
+                // the Potion is the help item the party brings into the first stage
+                Assert.IsTrue(game.Tap("WinAlchemyRoom(Clone)/CloseButton"));
+                HeroUiTest.OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("HelpItemButton"));
+                Assert.IsTrue(game.Tap("ConsumableController/ListContents/AREA/InventoryRowConsumable(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpSelectHelpItem(Clone): PotionName: Potion").And.Member("WinPopUpSelectHelpItem(Clone): PotionDesc: HP [3fa9f5]+10%[-]"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpDungeonPartySelection(Clone): HelpItemNameLabel: Potion"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.AreEqual(0, GameServer.Server.MiscItemCount(account, 306), "the Potion brought");
                 Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
