@@ -118,9 +118,10 @@ namespace Program.Tests
             }
         }
 
-        // The main UI's menu's hero collection: the summoned hero of the two collectable ones.
+        // The windows that open and close: the main UI's menu's hero collection (the summoned hero of the two collectable ones),
+        // the pub's main quest detail, and the skill detail of the innkeeper's attack in the library's Profile tab.
         [Test]
-        public void TheHeroCollectionOpensFromTheMenuAndCloses()
+        public void TheHeroCollectionTheMainQuestDetailAndTheSkillDetailOpenAndClose()
         {
             using (var s = new ServerStandIn())
             using (var game = new IsolatedGame())
@@ -131,18 +132,7 @@ namespace Program.Tests
                 Assert.That(game.Labels().Where(l => l.StartsWith("WinHeroCollection(Clone): SubTitleLabel: ")), Has.One.EndsWith(" 1/2"));
                 Assert.IsTrue(game.Tap("WinHeroCollection(Clone)/CloseButton"));
                 Assert.That(game.Labels(), Has.None.StartsWith("WinHeroCollection(Clone)"));
-                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
-            }
-        }
 
-        [Test]
-        public void ThePubsMainQuestDetailOpensAndCloses()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                NewUser.Start(game, s);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_Pub"));
                 Assert.IsTrue(game.Tap("MainQuestController/NotClearedArea/DetailViewButton"));
@@ -151,24 +141,13 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.None.StartsWith("WinPopUpPubMainQuestDetail(Clone)"));
                 Assert.That(game.Labels(), Has.Member("WinPub(Clone): QuestTitle: Story 1"));
-                Assert.IsEmpty(s.Server.ErrorLog, "no error reported");
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
-            }
-        }
+                Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
 
-        // The library's Profile tab lists the innkeeper's attack: its row opens the skill's detail.
-        [Test]
-        public void TheLibrarysSkillRowOpensTheSkillDetail()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                NewUser.Start(game, s);
                 Assert.IsTrue(game.Tap("MenuCategory_Inn"));
                 Assert.IsTrue(game.Tap("MenuItem_Library"));
                 Assert.IsTrue(game.Tap("TabList/0"));
                 Assert.IsTrue(game.Tap("UserSkillInfoList/AREA/item(Clone)#1"));
-                Assert.That(game.Labels(), Has.Member("WinPopUpSkillDetail(Clone): LevelLabel: Lv1"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "SkillNameLabel: Innkeeper's strike", "LevelLabel: Lv1" }.Select(l => "WinPopUpSkillDetail(Clone): " + l)));
                 Assert.IsTrue(game.Tap("WinPopUpSkillDetail(Clone)/CloseButton"));
                 Assert.That(game.Labels(), Has.None.StartsWith("WinPopUpSkillDetail(Clone)"));
                 Assert.That(game.Labels(), Has.Member("WinInnManagement(Clone): UserName: Innkeeper"));
