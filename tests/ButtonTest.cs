@@ -51,18 +51,6 @@ namespace Program.Tests
             }
         }
 
-        // Taps that button of the hero detail until that hero shows (the detail takes its buttons once its hero's picture is loaded).
-        private static void TapUntil(IsolatedGame game, string button, string label)
-        {
-            for (int i = 0; i < 40 && !game.Labels().Contains(label); ++i)
-            {
-                Assert.IsTrue(game.Tap(button));
-                if (!game.Labels().Contains(label))
-                    game.Wait(10);
-            }
-            Assert.That(game.Labels(), Has.Member(label));
-        }
-
         // A new player's two heroes, the free summon's Knight and the Paladin of the next summon (for gems): the detail of the
         // first in the list moves to the next and back, and opens the Knight's story, which closes.
         [Test]
@@ -83,12 +71,12 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("MenuCategory_Management"));
                 Assert.IsTrue(game.Tap("AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)#1"));
                 Assert.That(game.Labels(), Has.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Paladin"));
-                TapUntil(game, "MoveNextButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Knight");
-                TapUntil(game, "HeroStoryButton", "WinHeroStoryPopup(Clone): StoryLabel: A sturdy fighter who stands in front of the party.");
+                DungeonTest.TapUntilTheLabelShows(game, "MoveNextButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Knight");
+                DungeonTest.TapUntilTheLabelShows(game, "HeroStoryButton", "WinHeroStoryPopup(Clone): StoryLabel: A sturdy fighter who stands in front of the party.");
                 Assert.That(game.Labels(), Has.Member("WinHeroStoryPopup(Clone): HeroNameLabel: Lv.1 Knight"));
                 Assert.IsTrue(game.Tap("WinHeroStoryPopup(Clone)/CloseButton"));
                 Assert.That(game.Labels(), Has.None.StartsWith("WinHeroStoryPopup(Clone)"));
-                TapUntil(game, "MovePrevButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Paladin");
+                DungeonTest.TapUntilTheLabelShows(game, "MovePrevButton", "WinPopUpHeroDetail(Clone): HeroNameLabel: Paladin");
                 Assert.That(game.Labels(), Has.No.Member("WinPopUpHeroDetail(Clone): HeroNameLabel: Knight"));
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }

@@ -150,18 +150,19 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("GetRewardButton"));
                 Assert.That(game.Labels(), Has.Member("ScenarioDungeonClearResult(Clone): TopGroupLabel: Stage cleared"));
 
-                TapOnceTheRewardsAreShown(game, "RetryButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Mine Entrance");
+                TapUntilTheLabelShows(game, "RetryButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Mine Entrance");
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.AreEqual(20, account.Info.stamina, "the stage entered again");
                 WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
                 Assert.IsTrue(game.Tap("GetRewardButton"));
-                TapOnceTheRewardsAreShown(game, "NextButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Deep Shaft");
+                TapUntilTheLabelShows(game, "NextButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Deep Shaft");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
 
-        // The result's buttons answer once its rewards are shown.
-        private static void TapOnceTheRewardsAreShown(IsolatedGame game, string button, string label)
+        // Taps the button until that label shows (the result's buttons answer once its rewards are shown, the hero detail's
+        // once its hero's picture is loaded).
+        internal static void TapUntilTheLabelShows(IsolatedGame game, string button, string label)
         {
             for (int i = 0; i < 40 && !game.Labels().Contains(label); ++i)
             {
