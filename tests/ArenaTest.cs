@@ -43,6 +43,10 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("EnterButton"));
                 Assert.AreEqual("Challenger", account.Arena.Status.CurrentInBattlePlayer.UserName, "the season entered, the battle begun");
                 Assert.AreEqual(4, account.Arena.Status.Ticket);
+                DungeonTest.WaitForLabel(game, "Title: EnemyUserName: Challenger");
+                Assert.That(game.Labels(), Has.Member("Title: EnemyUserName: Challenger"));
+                Assert.That(game.Labels(), Has.None.StartsWith("WinArena(Clone)").And.None.StartsWith("WinPopUpArenaPartySelection(Clone)"),
+                    "no arena window over the battle");
 
                 DungeonTest.WaitForLabel(game, "Title: GetRewardLabel: OK", 60);
                 Assert.IsTrue(game.Tap("GetRewardButton"));

@@ -161,6 +161,10 @@ public class UIWinPopUpArenaPartySelection : UiWindow
         };
 
         GameInstance.Instance.PlayerData.FormationDataManager.SetRecentPartyIDOnBasicArena(currentParty.InstanceID);
-        ArenaProcedure.EnterArenaProcess(currentStatus, playerInfo, false, HelpItemHolder.Icon.TargetItemData, false, null);
+        var helpItem = HelpItemHolder.Icon.TargetItemData;
+        // No arena window stays over the battle (as the honor arena's matching list and the dungeons' party controls close theirs);
+        // closed before the entry, so that the ticket refill question it may ask stays open to be answered.
+        MainUiConnector.Instance.WindowStack.CloseAllWindowStack();
+        ArenaProcedure.EnterArenaProcess(currentStatus, playerInfo, false, helpItem, false, null);
     }
 }
