@@ -166,7 +166,7 @@ namespace Program.Tests
         public void MercenaryBrokerOffersAreDrawnAndHeroesTradedForTheirRewards()
         {
             for (long id = 1; id <= 6; id++)
-                AddHero("Knight_01", id);
+                AddHero("Mage1", id);
             info.PartyInfo[1] = new PartyInfo(1, new Dictionary<int, long> { { 0, 1 }, { 1, 3 } });
 
             MercenaryBrokerUpdatePermitInfo update = Ask<MercenaryBrokerUpdatePermitInfo>(cb => s.Network.MercenaryBroker.Update(0, cb));

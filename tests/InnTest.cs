@@ -288,7 +288,7 @@ namespace Program.Tests
             {
                 ServerAccount account = StartAtTheBroker(s, game);
                 Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinMercenaryBroker(Clone): TitleLabel: Any hero",
-                    "WinMercenaryBroker(Clone): TitleLabel: A sturdy tanker", "WinMercenaryBroker(Clone): TitleLabel: A sharp-eyed lady" }),
+                    "WinMercenaryBroker(Clone): TitleLabel: A learned magician", "WinMercenaryBroker(Clone): TitleLabel: A sharp-eyed lady" }),
                     "the offer always wanted and the day's two");
                 long gold = account.Info.gold;
 
