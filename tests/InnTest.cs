@@ -301,7 +301,15 @@ namespace Program.Tests
                 Assert.AreEqual(4, account.Info.HeroInventory.Count);
                 Assert.AreEqual(gold + 500, account.Info.gold);
                 Assert.AreEqual(100, account.Info.mileage);
-                // The trade's event then waits for the broker's summoning, which no tactics action plays (see InnTest's notes).
+                // The trade's event: the broker summons the gate, the hero runs to it and goes, then the result shows.
+                DungeonTest.WaitForLabel(game, "WinMercenaryTradeResult(Clone): HonorPointLabel: 100");
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinMercenaryTradeResult(Clone): HonorPointLabel: 100",
+                    "WinMercenaryTradeResult(Clone): CountLabelBottom: 500" }));
+                Assert.IsFalse(game.Labels().Any(l => l.StartsWith("WinMercenaryTrade(Clone)")), "the trade window closed");
+                Assert.IsNotNull(game.Find("ButtonIndicator_MercenaryTrade(Clone)"), "the broker sits again with its button");
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.IsTrue(game.Tap("OrdinaryRequest/VolunteerButton"));
+                Assert.That(game.Labels(), Has.Member("WinMercenaryTrade(Clone): InvenSize: 4"));
                 AssertNoError(s, game);
             }
         }

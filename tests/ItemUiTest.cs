@@ -223,6 +223,7 @@ namespace Program.Tests
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
+                Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800), "up the inn's floors to the blacksmith's: its workers' heads show");
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_Blacksmith");
 
@@ -352,6 +353,7 @@ namespace Program.Tests
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
+                Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800), "up the inn's floors to the blacksmith's: its workers' heads show");
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_Blacksmith");
                 game.Tap("TabList/3");
@@ -446,6 +448,7 @@ namespace Program.Tests
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
+                Assert.IsTrue(game.Drag("CameraDragHandler", 0, -1600), "up the inn's floors to the alchemy room, the top one: its workers' heads show");
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_AlchemyRoom");
                 Assert.That(game.Labels(), Has.Member("WinAlchemyRoom(Clone): TargetItemName: Potion"));
@@ -488,6 +491,7 @@ namespace Program.Tests
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
+                Assert.IsTrue(game.Drag("CameraDragHandler", 0, -1600), "up the inn's floors to the restaurant, the top one: its workers' heads show");
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_Restaurant");
                 Assert.That(game.Labels(), Has.Member("WinRestaurant(Clone): TargetItemName: Food (x2 ~ x2)"));

@@ -13,7 +13,8 @@
 // field, holding that component (for an abstract type, only a child of that name that a line gave a concrete component);
 // an empty array or list of components gets that child's children named 0, 1 ... ("Field/1: Type" makes element 1), else
 // that child alone.
-// "clip=Name" (on the first line or a child's) gives that object's Animation a blank clip of that name (the model's art);
+// "clip=Name" (on the first line or a child's) gives that object's Animation a blank clip of that name (the model's art),
+// "clip=Name:Loop" one of that wrap mode (as the model's import settings made a clip loop);
 // "Child/Path: prefab=Other/Prefab" puts a copy of that prefab there (a nested prefab), before any other line of the path;
 // "Path/Field: asset=Other/Prefab" sets that field to the other prefab itself (or its component of the field's type), as
 // a field may name a prefab asset (a list's row that the script instantiates).
@@ -198,11 +199,14 @@ namespace UnityEngine
             return copy;
         }
 
-        // A blank placeholder clip of that name in the object's Animation, as the model's art held it.
-        private static void AddClip(GameObject go, string name)
+        // A blank placeholder clip of that name in the object's Animation, as the model's art held it ("Name:Loop": its wrap mode).
+        private static void AddClip(GameObject go, string clip)
         {
+            string[] nameAndMode = clip.Split(':');
             Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-            animation.AddClip(new AnimationClip { name = name }, name);
+            animation.AddClip(new AnimationClip { name = nameAndMode[0] }, nameAndMode[0]);
+            if (nameAndMode.Length > 1)
+                animation[nameAndMode[0]].wrapMode = (WrapMode)Enum.Parse(typeof(WrapMode), nameAndMode[1]);
         }
 
         private static Component AddComponent(GameObject go, string typeName, string file)

@@ -44,6 +44,12 @@ public class LevelDataManager : MonoBehaviour
         get { return LevelIdMap.Values.Where(x => x.IsInnLevel && x.IsDecoLevel == false).Select(x => x.InstanceID).ToList(); }
     }
 
+    // Each level applies its rendering state once its status has changed (the camera's moves)
+    void Update()
+    {
+        ForEachLevelData(lvData => lvData.Update());
+    }
+
     public LevelData FindLevel(LevelType type)
     {
         return LevelIdMap.Values.FirstOrDefault(x => x.Spec.Type == type);
@@ -140,7 +146,7 @@ public class LevelDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the inn's decoration level at a floor (0: the ground, -1: below it).
+    /// Adds the inn's decoration level at a floor (0: the ground, -1: below it); it is found once its actor stands.
     /// </summary>
     public IEnumerator AddInnDecoration(int floor)
     {
@@ -155,9 +161,9 @@ public class LevelDataManager : MonoBehaviour
         var lvData = new LevelData();
         lvData.Spec = decoSpecs[Math.Min(Math.Abs(floor), decoSpecs.Count - 1)];
         lvData.Name = lvData.Spec.UniqueName;
-        decorationLevels.Add(lvData);
 
         yield return GameInstance.Instance.LevelActorManager.StartCoroutine(GameInstance.Instance.LevelActorManager.AddLevelActor(lvData, floor));
+        decorationLevels.Add(lvData);
     }
 
     /// <summary>
