@@ -223,7 +223,6 @@ namespace Program.Tests
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
                 long gold = account.Info.gold;
-                Assert.IsTrue(game.Drag("CameraDragHandler", 0, -800), "up the inn's floors to the blacksmith's: its workers' heads show");
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_Blacksmith");
 

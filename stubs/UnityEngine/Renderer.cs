@@ -1,6 +1,5 @@
-// Stand-in for Unity's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, ParticleSystemRenderer, MeshFilter, Mesh):
-// plain objects that keep their materials and mesh. A renderer or filter without art gets a blank placeholder, as for
-// the art of a prefab.
+// Stand-in for Unity's renderers (Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter, Mesh): plain objects that keep
+// their materials and mesh. A renderer or filter without art gets a blank placeholder, as for the art of a prefab.
 using System.Linq;
 
 namespace UnityEngine
@@ -50,8 +49,6 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
 
     public class SkinnedMeshRenderer : Renderer { }
-
-    public class ParticleSystemRenderer : Renderer { }
 
     public class MeshFilter : Component
     {
