@@ -106,11 +106,11 @@ namespace Inn.Base.Common.Spec
             {
                 return tBlist[tBlist.Count - 1];
             }
-            for (var i = 1; i < tBlist.Count; ++i)
+            for (var i = 0; i < tBlist.Count; ++i)
             {
                 if (tBlist[i].Point <= data.Point)
                 {
-                    return tBlist[i - 1];
+                    return i > 0 ? tBlist[i - 1] : null;
                 }
             }
             return null;
