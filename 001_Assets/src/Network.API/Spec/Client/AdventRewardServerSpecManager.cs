@@ -15,6 +15,15 @@ public class AdventRewardServerSpecManager {
     /// <param name="adventGroupID"></param>
     /// <returns></returns>
     public AdventRewardSpec CurrRewardSpec(long adventPoint, int adventGroupID) {
+        AdventRewardSpec _next = NextRewardSpec(adventPoint, adventGroupID);
+        if (_next != null && _next.AchievePoint <= adventPoint) {
+            AdventRewardSpec _top = _next;
+            foreach (var _spec in AllSpecs.FindAll(x => x.RewardGroupID == adventGroupID)) {
+                if (_spec.RewardID > _top.RewardID)
+                    _top = _spec;
+            }
+            return _top;
+        }
         if (NextRewardSpec(adventPoint, adventGroupID).RewardID > 1)
             return AllSpecs.Find(x => x.RewardGroupID == adventGroupID && x.RewardID == NextRewardSpec(adventPoint, adventGroupID).RewardID - 1);
         else {
