@@ -89,6 +89,7 @@ namespace Assets._02.Scripts.Friend
 
             RefreshScrollIndicator();
 
+            SearchingFriendInfo.OnSendRequestDone -= Init;
             SearchingFriendInfo.OnSendRequestDone += Init;
         }
 
