@@ -241,6 +241,7 @@ public class HeroDataManager
     {
         GameInstance.Instance.PlayerData.AccountData.HeroInventorySize = invenSize;
         this.HeroIdMap.Clear();
+        this.AllHiredHeroes.Clear();
         foreach (var hero in heroes)
             this.CreateHeroDataFromHeroInfo(hero.Value, true);
     }
