@@ -32,6 +32,7 @@ public class HeroSpawnManager : MonoBehaviour
 
         if (candidateLevels == null || candidateLevels.Count == 0)
         {
+            heroData.SetCreatingByInnHeroCountManagerFlag(false);
             yield break;
         }
 
