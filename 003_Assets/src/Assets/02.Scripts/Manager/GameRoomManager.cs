@@ -22,6 +22,7 @@ public class GameRoomManager
 
     Dictionary<long, List<Sit>> SitListMap = new Dictionary<long, List<Sit>>();
     Dictionary<Sit, Coroutine> eventMap = new Dictionary<Sit, Coroutine>();
+    Dictionary<Sit, GameObject[]> effectObjMap = new Dictionary<Sit, GameObject[]>();
 
     public void AddSit(GameRoom_01_Actor gameRoom)
     {
@@ -105,6 +106,19 @@ public class GameRoomManager
         {
             GameInstance.Instance.StopCoroutine(coro);
         }
+
+        GameObject[] objs = null;
+        if (effectObjMap.TryGetValue(sit, out objs))
+        {
+            foreach (var obj in objs)
+            {
+                if (obj != null)
+                {
+                    UnityEngine.Object.DestroyImmediate(obj);
+                }
+            }
+            effectObjMap.Remove(sit);
+        }
     }
 
     IEnumerator PlayGameEvent(Sit sit)
@@ -137,6 +151,7 @@ public class GameRoomManager
         arrow.transform.parent = sit.usingHero.Actor.ContainingLevel.LvRendering.transform;
         arrow.transform.Rotate(new Vector3(0, 180, 0));
         arrow.gameObject.transform.localPosition = new Vector3(0.6977403f, 3.271228f, -17.34943f);
+        effectObjMap[sit] = new GameObject[] { effect, arrow };
 
         yield return new WaitForSeconds(7.0f);
 
@@ -145,6 +160,7 @@ public class GameRoomManager
             UnityEngine.Object.DestroyImmediate(effect);
         }
         UnityEngine.Object.DestroyImmediate(arrow);
+        effectObjMap.Remove(sit);
 
         GameInstance.Instance.Network.GameRoom.Start(new Inn.Network.API.Definitions.PacketInfo.GamerInfo()
         {
