@@ -38,6 +38,7 @@ public class LevelActorCollisionManager : MonoBehaviour
                     }
 
                     bool is_same_team = (otherActor.HeroData.FoeType == dummyActor.HeroData.FoeType);
+                    distanceModifier = 1.5f;
                     if (is_same_team && dummyActor.HeroData.FoeType == ActorFoeType.FRIEND) {
                         distanceModifier = 0.7f;
                     }
