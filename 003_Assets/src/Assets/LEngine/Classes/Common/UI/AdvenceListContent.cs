@@ -172,6 +172,8 @@ public class AdvenceListContent : MonoBehaviour {
 
         init();
 		itemClear();
+        isReady = false;
+        dataList = list;
 
         if(list == null)
         {
@@ -283,7 +285,7 @@ public class AdvenceListContent : MonoBehaviour {
             }
             if (scrollView.movement == UIScrollView.Movement.Vertical)
             {
-                panel.clipOffset = new Vector2(panel.clipOffset.x, -(cellHeight * (value - fIndex)));
+                panel.clipOffset = new Vector2(panel.clipOffset.x, initPanelOffset - cellHeight * value);
             }
             fIndex = value;
             Rearrange();
@@ -365,7 +367,7 @@ public class AdvenceListContent : MonoBehaviour {
 
     public BaseListItem GetItem(int index)
     {
-        if (index < 0 || index >= dataList.Count)
+        if (index < 0 || index >= itemList.Count)
             return null;
 
         return itemList[index];
