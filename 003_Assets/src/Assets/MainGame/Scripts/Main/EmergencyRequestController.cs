@@ -130,7 +130,7 @@ public class EmergencyRequestController : MonoBehaviour
                 dataManager.SetCurrentInstanceID(0);
                 dataManager.SetCurrentProgress(0);
                 UiWinSimpleNotification.CreateA1(ConstString.UI_EmergencyFailed);
-                EmergencyRequestProcedure.KillAllMonsters();
+                GameInstance.Instance.ActorController.StartCoroutine(EmergencyRequestProcedure.KillAllMonsters());
                 EmergencyRequestProcedure.ClearEmergencyRequest();
             });
         }
