@@ -216,11 +216,11 @@ public class HeroActor : Actor
 
 	{
 
-		if (lvData != null)
+		if (ReservedLevelToMoveIn != null)
 
 		{
 
-			lvData.RemoveHeroFromReservation(HeroData);
+			ReservedLevelToMoveIn.RemoveHeroFromReservation(HeroData);
 
 		}
 
