@@ -187,7 +187,8 @@ public class ConditionProcedure
 		defender.On(UnusualCondition.Confusion);
 		defender.TargetChange(null);
 		
-		defender.Tactics.StopTactics();
+		if (defender.Tactics != null)
+			defender.Tactics.StopTactics();
 
 		defender.HeroData.StartTactics();
 	}
@@ -200,7 +201,8 @@ public class ConditionProcedure
 		defender.Off(UnusualCondition.Confusion);
 		defender.TargetChange(null);
 		
-		defender.Tactics.StopTactics();
+		if (defender.Tactics != null)
+			defender.Tactics.StopTactics();
 
 		defender.HeroData.StartTactics();
 	}
