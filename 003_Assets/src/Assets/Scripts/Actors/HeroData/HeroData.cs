@@ -401,14 +401,14 @@ public class HeroData
             target = name;
         }
 
-        PropActorSpec spec = GameInstance.Instance.PropActorSpec.FindByName(target);
-
-        if (null != Relic && Relic.PropActorSpec.UniqueName == spec.UniqueName)
+        if (target.ToLower() == "none")
         {
             return null;
         }
 
-        if (target.ToLower() == "none")
+        PropActorSpec spec = GameInstance.Instance.PropActorSpec.FindByName(target);
+
+        if (null != Relic && Relic.PropActorSpec.UniqueName == spec.UniqueName)
         {
             return null;
         }
