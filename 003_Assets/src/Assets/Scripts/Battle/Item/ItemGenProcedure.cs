@@ -48,7 +48,7 @@ public class ItemGenProcedure
         else
         {
             float retValue = (Values[1] - Values[0]) * level * 0.04f + Values[0];
-            return (short)retValue;
+            return (int)retValue;
         }
     }
 
