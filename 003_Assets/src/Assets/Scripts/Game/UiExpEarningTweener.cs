@@ -6,7 +6,12 @@ public class UiExpEarningTweener : MonoBehaviour {
 
     public UILabel ExpLabel;
 
+    private Vector3 startPosition;
+    private float startAlpha;
+
     void Awake() {
+        startPosition = ExpLabel.transform.localPosition;
+        startAlpha = ExpLabel.alpha;
         Hide();
     }
 
@@ -28,6 +33,8 @@ public class UiExpEarningTweener : MonoBehaviour {
 
     void BeginTween() {
         ExpLabel.transform.localScale = new Vector3(4, 4, 1);
+        ExpLabel.transform.localPosition = startPosition;
+        ExpLabel.alpha = startAlpha;
             
         HOTween.To(ExpLabel.transform, 0.5f, new TweenParms().Prop("localScale", Vector3.one).OnComplete(delegate {
             MoveUp();
