@@ -26,12 +26,20 @@ public class VerticalStackPanelAdvancedListContent : MonoBehaviour {
 	private List<BaseListItem> itemList = new List<BaseListItem>();
 	private float lastPanelOffsetY = 0;
 	private bool isFirst = false;
+	private bool pendingSetList = false;
 	
 	private Vector3 DragAreaSize;
 	private Vector3 DragAreaCenter;
 
     void Start() {
         init();
+    }
+
+    void OnEnable() {
+        if (pendingSetList) {
+            pendingSetList = false;
+            StartCoroutine(setList());
+        }
     }
     #region 외부호출 함수
     public delegate bool BaseListItemDelegate(BaseListItem listItem);
@@ -150,6 +158,7 @@ public class VerticalStackPanelAdvancedListContent : MonoBehaviour {
     public void SetData(List<object> list) {
         init();
         itemClear();
+        pendingSetList = false;
 
         if (list == null) {
             return;
@@ -168,6 +177,8 @@ public class VerticalStackPanelAdvancedListContent : MonoBehaviour {
 		
 		if (gameObject.activeInHierarchy) {
 			StartCoroutine(setList());
+		} else {
+			pendingSetList = true;
 		}
 		setDragArea();
 	}
