@@ -593,6 +593,10 @@ public class ActorParameter
 		}
 		num += AddPassiveSkillValue(pType);
 		num += AddItemValue(pType);
+		if (pType == Inn.Network.API.Definitions.Types.ParamType.ManaMax)
+		{
+			num += addBuffs[pType];
+		}
 		return num + AddBedroomBuffPassiveSkillValue(pType);
 	}
 
