@@ -109,7 +109,7 @@ public class BuffIconGroupControl : MonoBehaviour
 		int maxIteratorCount = index;
 		for (; maxIteratorCount < this.BuffIcons.Length - 1; maxIteratorCount++)
 		{
-			if (this.BuffIcons[maxIteratorCount].Icon.gameObject.activeInHierarchy == false)
+			if (this.BuffIcons[maxIteratorCount + 1].Icon.gameObject.activeInHierarchy == false)
 			{
 				break;
 			}
