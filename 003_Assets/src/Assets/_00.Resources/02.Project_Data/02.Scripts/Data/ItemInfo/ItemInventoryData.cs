@@ -98,7 +98,9 @@ public class ItemInventoryData
                 if (remain >= toAddCount)
                 {
                     item.IncreaseStackCount(toAddCount);
-                    return;
+                    toAddCount = 0;
+                    firstIndex = i + 1;
+                    break;
                 }
                 else
                 {
