@@ -27,6 +27,7 @@ public class WinPopUpHeroSkillEnhance : UiWindow
     private HeroData consumedHero;
     private HeroSkillEnhanceServerControl serverControl = new HeroSkillEnhanceServerControl();
     private bool loadingUITimeExpired;
+    private bool heroClickHandlerAdded;
 
     public static WinPopUpHeroSkillEnhance Create(HeroData targetHero)
     {
@@ -82,7 +83,8 @@ public class WinPopUpHeroSkillEnhance : UiWindow
         HeroController.SetAutoStatusLabel();
         HeroController.Filter += hero => consumableHeroSpecs.Contains(hero.HeroSpec) && hero != targetHero;
         HeroController.CreateListContents();
-        HeroController.Clicked += (icon, isLongPress) =>
+        if (!heroClickHandlerAdded)
+            HeroController.Clicked += (icon, isLongPress) =>
         {
             if (isLongPress)
             {
@@ -104,6 +106,7 @@ public class WinPopUpHeroSkillEnhance : UiWindow
                 AddConsumedHero(icon);
             }
         };
+        heroClickHandlerAdded = true;
 
         if (HeroController.IconDataList.Length > 0)
         {
