@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// The cameras of the main scene: the inn view, the dungeon views and the hero detail view.
@@ -11,6 +12,9 @@ public class CameraManager : MonoBehaviour
     public Camera HeroDetailCamera;
 
     public CameraMoveControl CameraMoveControl { get; private set; }
+
+    private readonly Dictionary<Transform, Coroutine> runningShakes = new Dictionary<Transform, Coroutine>();
+    private readonly Dictionary<Transform, Vector3> shakeOrigins = new Dictionary<Transform, Vector3>();
 
     public void Init()
     {
@@ -39,7 +43,15 @@ public class CameraManager : MonoBehaviour
         if (camera == null)
             return;
 
-        StartCoroutine(Shake(camera.transform, duration, strength));
+        Transform cameraTransform = camera.transform;
+        Coroutine running;
+        if (runningShakes.TryGetValue(cameraTransform, out running) && shakeOrigins.ContainsKey(cameraTransform))
+        {
+            StopCoroutine(running);
+            cameraTransform.localPosition = shakeOrigins[cameraTransform];
+        }
+
+        runningShakes[cameraTransform] = StartCoroutine(Shake(cameraTransform, duration, strength));
     }
 
     private IEnumerator Shake(Transform cameraTransform, float duration, float strength)
@@ -47,6 +59,7 @@ public class CameraManager : MonoBehaviour
         const float amplitudePerStrength = 0.05f;
 
         Vector3 originalPos = cameraTransform.localPosition;
+        shakeOrigins[cameraTransform] = originalPos;
         float elapsed = 0f;
         while (elapsed < duration)
         {
@@ -59,5 +72,6 @@ public class CameraManager : MonoBehaviour
         }
 
         cameraTransform.localPosition = originalPos;
+        shakeOrigins.Remove(cameraTransform);
     }
 }
