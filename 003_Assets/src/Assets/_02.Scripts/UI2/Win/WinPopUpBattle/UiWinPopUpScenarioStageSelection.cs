@@ -1,4 +1,5 @@
 using Inn.Network.API.Definitions.Spec.Battle.Stage;
+using System.Linq;
 using UnityEngine;
 using Inn.Network.API.Definitions;
 
@@ -99,6 +100,10 @@ public class UiWinPopUpScenarioStageSelection : UiWindow
     private void RefreshStages()
     {
         var stageList = GameInstance.Instance.ScenarioDungeonStageSpec.GetStageList(dungeonIndex, difficultyControl.SelectedDifficulty);
+        if (stageList.Any() && !stageList.Contains(targetStageSpec))
+        {
+            targetStageSpec = stageList.First();
+        }
 
         StageListController.AddListContents(stageList, targetStageSpec, ListItemClicked);
 
