@@ -191,6 +191,7 @@ public class UiIconSelectionRow : BaseListItem
                 {
                     UiWinPopUpConsumableDetail.Create(item);
                 }
+                return;
             }
 
             if (icon.CheckControl.IsChecked == true)
