@@ -112,7 +112,8 @@ public class GuerrillaDungeonDataManager
         if (this.GuerrillaDungeonOpenInfo.TryGetValue(stageName, out info))
         {
             var diff = info.OpenTime.AddMinutes(info.DurationInMinute);
-            if (diff > TimeManager.Now())
+            UTCDateTime now = TimeManager.Now();
+            if (info.OpenTime <= now && diff > now)
             {
                 return true;
             }
