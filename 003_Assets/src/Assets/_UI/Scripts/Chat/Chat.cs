@@ -249,7 +249,12 @@ namespace Assets._02.Scripts.Chat
         {
             if (this.isLogined == true)
             {
-                this.ChatAPI.LongPollingChannel.GetMessage(this.OnReceiveMessage);            
+                var api = this.ChatAPI;
+                api.LongPollingChannel.GetMessage((result, haltReason) =>
+                {
+                    if (api != this.ChatAPI) return; // the polling loop of an API that a new login replaced ends here
+                    this.OnReceiveMessage(result, haltReason);
+                });
             }
         }
 
