@@ -28,6 +28,7 @@ public class UiWinPopUpGuerrillaStageSelectionRemainTimeControl : MonoBehaviour
     public void Init(GuerrillaDungeonOpenInfo stageInfo)
     {
         this.closingTime = stageInfo.OpenTime.AddMinutes(stageInfo.DurationInMinute);
+        StopAllCoroutines();
         StartCoroutine(Timer());
     }
 
