@@ -64,7 +64,7 @@ public class UiAdventDungeonFlag : MonoBehaviour
         else
         {
             GetComponent<UIButton>().tweenTarget = null;
-            Lock.gameObject.SetActive(false);
+            Lock.gameObject.SetActive(true);
             Flag.gameObject.SetActive(false);
         }
     }
