@@ -49,7 +49,7 @@ public class InGameTimeEventManager : MonoBehaviour
         StartTimer = true;
         foreach (KeyValuePair<int, InGameTimeEvent> pair in tempEvents)
         {
-            StartCoroutine(TimerCoroutine(pair.Value));
+            pair.Value.CoroutineMonoBehaviour.StartCoroutine(TimerCoroutine(pair.Value));
         }
     }
 
