@@ -75,9 +75,17 @@ public class RealTimeEventManager : MonoBehaviour
         {
             yield return CoroutineUtil.WaitForRealSeconds(0.1f);
 
-            while (ReadyToFireEvents.Count > 0)
+            while (true)
             {
-                RealTimeEvent timeEvent = ReadyToFireEvents.Dequeue();
+                RealTimeEvent timeEvent;
+                lock (this)
+                {
+                    if (ReadyToFireEvents.Count == 0)
+                    {
+                        break;
+                    }
+                    timeEvent = ReadyToFireEvents.Dequeue();
+                }
                 if (timeEvent.EventHandler != null)
                 {
                     timeEvent.EventHandler();
@@ -159,6 +167,12 @@ public class RealTimeEventManager : MonoBehaviour
     {
         lock (this)
         {
+            if (!Events.ContainsKey(timeEvent.eventIndex))
+            {
+                timeEvent.Timer.Stop();
+                return;
+            }
+
             ReadyToFireEvents.Enqueue(timeEvent);
             timeEvent.Timer.Stop();
 
@@ -169,6 +183,8 @@ public class RealTimeEventManager : MonoBehaviour
             else
             {
                 timeEvent.IsFirstEvent = false;
+                timeEvent.StartTime = TimeManager.Now();
+                Events[timeEvent.eventIndex] = timeEvent;
                 CreateEventTimer(timeEvent);
             }
         }
