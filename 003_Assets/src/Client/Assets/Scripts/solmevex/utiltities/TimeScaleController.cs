@@ -43,7 +43,7 @@ public class TimeScaleController : MonoBehaviour
             return;
         }
 
-        float actualElapsedTime = 0;
+        float actualElapsedTime = Time.unscaledDeltaTime;
         if (Time.timeScale > 0)
         {
             actualElapsedTime = Time.deltaTime / Time.timeScale;
