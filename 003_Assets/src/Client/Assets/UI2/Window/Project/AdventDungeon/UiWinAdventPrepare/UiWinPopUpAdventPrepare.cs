@@ -276,7 +276,7 @@ public class UiWinPopUpAdventPrepare : UiWindow
             case AdventRareQuestMissionType.ClearExploration:
                 var explorationSpec = GameInstance.Instance.ExplorationSpec.GetAllSpecs().Find(x => x.UniqueIndex == Convert.ToInt32(this.currentSpec.rareSpec.MissionTarget));
 
-                if (GameInstance.Instance.PlayerData.ExplorationRegionDataManager.IsUnlocked(explorationSpec.UniqueIndex))
+                if (!GameInstance.Instance.PlayerData.ExplorationRegionDataManager.IsUnlocked(explorationSpec.UniqueIndex))
                 {
                     UiWinSimpleNotification.CreateA1(ConstString.UI_NotAvailableExplorationMsg);
                     break;
