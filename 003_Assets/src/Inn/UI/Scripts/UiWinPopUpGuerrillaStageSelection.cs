@@ -153,7 +153,7 @@ public class UiWinPopUpGuerrillaStageSelection : UiWindow
     {
         if(targetStageSpec == null)
         {
-            Init();
+            InitializeInfo();
             return;
         }
 
