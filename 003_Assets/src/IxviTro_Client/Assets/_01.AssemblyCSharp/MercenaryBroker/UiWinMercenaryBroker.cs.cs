@@ -50,6 +50,10 @@ public class UiWinMercenaryBroker : UiWindow
 		{
 			brokerInfo = GameInstance.Instance.MercenaryBrokerManager.GetCurrentBrokerInfo();
 			RefreshButtonLabel.text = ConstString.UI_MercenaryImmediateRefreshLabel;
+			if (timerEventIndex > 0)
+			{
+				GameInstance.Instance.RealTimeEventManager.DeregisterEvent(timerEventIndex, true);
+			}
 			timerEventIndex = GameInstance.Instance.RealTimeEventManager.RegisterInstantEvent(TimeManager.Now(), RefreshTimer);
 			RefreshButtonLabel.transform.localPosition = new Vector3(10f, 0f, 0f);
 			SpecialRequestList.SetData(null);
