@@ -90,7 +90,7 @@ public class UiWinPopUpScenarioStageListItem : BaseListItem {
         {
             this.CheckedSprite.gameObject.SetActive(false);
             this.SelectedBackgroundSprite.gameObject.SetActive(false);
-            this.ActivatedBackgroundSprite.gameObject.SetActive(true);
+            this.ActivatedBackgroundSprite.gameObject.SetActive(!locked);
         }
 
         if ( MainQuestNotifyIconChecker.NeedMainQuestNotification( PubRareRequestPlayType.Battle, PubRareRequestMissionType.ScenarioStageClear, stageSpec.UniqueName ) ) {
