@@ -36,8 +36,9 @@ public class AdventRewardSpecManager {
     {
         get
         {
-            if(NextRewardSpec.RewardID > 1)
-                return specList.Find(x => x.RewardGroupID == NextRewardSpec.RewardGroupID && x.RewardID == NextRewardSpec.RewardID - 1);
+            AdventRewardSpec next = NextRewardSpec;
+            if(next != null && next.RewardID > 1)
+                return specList.Find(x => x.RewardGroupID == next.RewardGroupID && x.RewardID == next.RewardID - 1);
 
             return new AdventRewardSpec();
         }
