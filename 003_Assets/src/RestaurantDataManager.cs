@@ -34,7 +34,7 @@ public class RestaurantDataManager
             HeroData hero = GameInstance.Instance.PlayerData.HeroManager.FindById(info.WorkersID[i]);
             hero.ActionType.AddActionType(HeroActionType.Cooking);
             workerHeros.Add(hero);
-            hero.OwnerPartyID = hero.InstanceID;
+            hero.OwnerPartyID = info.InstanceID;
         }
         return new RestaurantLabor(info.InstanceID, workerHeros, info.StartTime, info.FinishTime, info.WorkSpecIndex);
     }
