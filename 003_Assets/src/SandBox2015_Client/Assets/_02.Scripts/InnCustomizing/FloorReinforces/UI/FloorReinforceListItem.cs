@@ -217,7 +217,8 @@ namespace Assets._02.Scripts.InnCustomizing.FloorReinforces.UI
 			}
 			for(int i = 0; i < IconHolders.Icons.Count; ++i)
 			{
-				IconHolders.Icons[i].gameObject.AddComponent<UIDragScrollView>();
+				if (IconHolders.Icons[i].gameObject.GetComponent<UIDragScrollView>() == null)
+					IconHolders.Icons[i].gameObject.AddComponent<UIDragScrollView>();
 			}
 		}
 
