@@ -63,7 +63,7 @@ public class LevelActorAutoDoorManager : MonoBehaviour
     public void RequestOpenDoor(HeroActor user)
     {
         // Do not open the door when the level is locked
-        if(OwnerActor.IsLevelLocked)
+        if(OwnerActor.IsLevelLocked || isDisabled)
         {
             return;
         }
