@@ -188,7 +188,7 @@ public class TacticsSpecLoader
 
         if (tokens[0] == ">ReevaluationInS")
         {
-            resultTactics.ReevaluationInS = float.Parse(tokens[1]);
+            resultTactics.ReevaluationInS = float.Parse(tokens[1], System.Globalization.CultureInfo.InvariantCulture);
             return;
         }
 
@@ -258,7 +258,7 @@ public class TacticsLexer
 
     public float NextFloat()
     {
-        return float.Parse(NextToken());
+        return float.Parse(NextToken(), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public int NextInt()
