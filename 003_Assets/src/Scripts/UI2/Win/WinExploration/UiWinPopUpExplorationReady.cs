@@ -215,6 +215,7 @@ public class UiWinPopUpExplorationReady : UiWindow
     {
         selectedHeroList.Clear();
         partyPower = 0;
+        UpdatePartySkillPowerAndTime(0);
         if (selectedHeroes != null)
         {
             for (int i = 0; i < PartyMemberHolders.Icons.Count; i++)
