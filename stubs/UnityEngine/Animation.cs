@@ -101,6 +101,9 @@ namespace UnityEngine
         }
 
         public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
+
+        // Puts the states' clips on the object at their time: a placeholder clip has no keys to put.
+        public void Sample() { }
     }
 
     [Serializable]
@@ -117,6 +120,7 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_Clip; } internal set { m_Clip = value; } }
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public float time { get; set; }
     }
 
     public class AnimationClip : Object

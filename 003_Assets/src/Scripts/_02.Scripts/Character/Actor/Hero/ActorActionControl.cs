@@ -148,6 +148,12 @@ public abstract class ActorActionControl : MonoBehaviour
             // keep the clip at its speed whatever the time scale
             state.speed = Time.timeScale > 0f ? speed / Time.timeScale : speed;
             elapsed += Time.unscaledDeltaTime;
+            if (Time.timeScale <= 0f)
+            {
+                // scaled time is stopped, so move the clip to its time and sample it here
+                state.time = elapsed * speed;
+                Animation.Sample();
+            }
             yield return null;
         }
 
