@@ -178,7 +178,7 @@ public class HeroActorBuffControl : MonoBehaviour
                     return;
                 }
 
-                for (int i = 0; i < DebuffList.Count; i++)
+                for (int i = DebuffList.Count - 1; i >= 0; i--)
                 {
                     if ((int)DebuffList[i].buffSpec.ConditionType == (int)buffSpec.ImmuneType)
                     {
