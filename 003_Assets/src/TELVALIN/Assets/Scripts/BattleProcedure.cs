@@ -75,7 +75,6 @@ public class BattleProcedure {
             float finalDamage = attackPower * ( 1- c) * buffSpec.DamageValue;
 
             Result.FinalDamageValue = AddPercentRandDamge((int)finalDamage, 5);
-            return Result;
         }
 
         if (Damage != null)
