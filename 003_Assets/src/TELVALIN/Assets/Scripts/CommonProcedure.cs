@@ -114,7 +114,7 @@ public class CommonProcedure
     public static T CreateInstanceUnder<T>(GameObject parentObject, string path) where T : Component
     {
         T result = CommonProcedure.CreateInstance<T>(path);
-        if (parentObject != null)
+        if (result != null && parentObject != null)
         {
             result.transform.parent = parentObject.transform;
         }
@@ -124,7 +124,10 @@ public class CommonProcedure
     public static T CreateInstanceUnder<T>(GameObject parentObject, GameObject prefabObject) where T : Component
     {
         T result = CreateInstance<T>(prefabObject);
-        result.transform.parent = parentObject.transform;
+        if (result != null)
+        {
+            result.transform.parent = parentObject.transform;
+        }
         return result;
     }
 
