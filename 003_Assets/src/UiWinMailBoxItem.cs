@@ -10,6 +10,8 @@ public class UiWinMailBoxItem : BaseListItem
     public UISprite RewardIcon;
 
     MailBoxItemData ConnectedData;
+    bool expireColorSaved;
+    Color expireDefaultColor;
 
     public override void OnSetItemData(int index, object obj)
     {
@@ -44,6 +46,11 @@ public class UiWinMailBoxItem : BaseListItem
 
     void Update()
     {
+        if (!expireColorSaved)
+        {
+            expireDefaultColor = ExpireTimeText.color;
+            expireColorSaved = true;
+        }
         var leftTime = ConnectedData.ExpireTime.Subtract(TimeManager.Now());
         string day = System.Math.Floor(leftTime.TotalDays).ToString();
         string hour = leftTime.Hours.ToString("00");
@@ -63,6 +70,12 @@ public class UiWinMailBoxItem : BaseListItem
             ExpireTimeText.text = "HH:mm:ss".Replace("HH", "00").Replace("mm", "00").Replace("ss", "00");
             ExpireTimeText.color = Color.red;
             ActionText.transform.parent.gameObject.SetActive(false);
+        }
+
+        if (leftTime.Ticks > 0)
+        {
+            ExpireTimeText.color = expireDefaultColor;
+            ActionText.transform.parent.gameObject.SetActive(true);
         }
 
         ActionText.text = ConnectedData.ActionButtonText;
