@@ -100,7 +100,7 @@ public class UiWinBlacksmith : UiWindow
     private void InitReinforceWith(ItemInstance item)
     {
         PreSelectedItem = item;
-        this.TabController.Initialize(8, 0);
+        this.TabController.Initialize(8, (int)TabList.Reinforce);
         this.TabController.SetTabNameLabel(1, ConstString.UI_ItemReinforceMenuText);
         this.TabController.SetTabNameLabel(0, ConstString.UI_ItemDisassembleMenuText);
         this.TabController.SetTabNameLabel(2, ConstString.Ui_ItemSynthesisTab);
@@ -109,13 +109,14 @@ public class UiWinBlacksmith : UiWindow
         this.TabController.SetTabNameLabel(5, ConstString.UI_LayerTab_ItemReclassify);
         this.TabController.SetTabNameLabel(6, string.Empty);
         this.TabController.SetTabNameLabel(7, ConstString.UI_LayerTab_TabBackward);
+        InitLevelInfo();
         this.TabController.ShowGroup1();
     }
 
     private void InitModifyWith(ItemInstance item)
     {
         PreSelectedItem = item;
-        this.TabController.Initialize(8, 1);
+        this.TabController.Initialize(8, (int)TabList.Modify);
         this.TabController.SetTabNameLabel(1, ConstString.UI_ItemReinforceMenuText);
         this.TabController.SetTabNameLabel(0, ConstString.UI_ItemDisassembleMenuText);
         this.TabController.SetTabNameLabel(2, ConstString.Ui_ItemSynthesisTab);
@@ -124,6 +125,25 @@ public class UiWinBlacksmith : UiWindow
         this.TabController.SetTabNameLabel(5, ConstString.UI_LayerTab_ItemReclassify);
         this.TabController.SetTabNameLabel(6, string.Empty);
         this.TabController.SetTabNameLabel(7, ConstString.UI_LayerTab_TabBackward);
+        InitLevelInfo();
+        this.TabController.ShowGroup2();
+    }
+
+    private void InitLevelInfo()
+    {
+        SetNotiIcon();
+
+        LevelType type = LevelType.BlacksmithInn;
+        targetLevel = GameInstance.Instance.PlayerData.LevelManager.FindLevel(type);
+        InnManagementSpec innManagementSpec = GameInstance.Instance.InnManagementSpecManager.TryGet(targetLevel.Level, type);
+
+        this.MainTitleLabel.text = GameInstance.Instance.InnManagementLang.FindByName(innManagementSpec.ClassNameId) + " " +
+                                   GameInstance.Instance.LevelActorNameLang.FindByName(targetLevel.Spec.UiId);
+        if (!ContentUnlockConditionChecker.IsContentLocked(MainQuestLockContentType.BlackSmith_Evo_Mod, false))
+        {
+            this.EvolutionLock.SetActive(false);
+            this.TabLock.SetActive(false);
+        }
     }
 
     private void Init(long blacksmithLevelId)
