@@ -124,7 +124,7 @@ public class HeroLaborEventParty
 	{
 		HeroData terminatedHero = terminatedHeroActor.HeroData;
 		int doorIndex = terminatedHero.WorkingDungeonPartyInfo.WorkingDoorIndex;
-		if (workerControl.WorkingReadyHeroes.Count == 0)
+		if (workerControl.WorkingReadyHeroes.Count == 0 || !workerControl.WorkingReadyHeroes.Exists((HeroData x) => x.Actor == null || x.Actor.ContainingLevel == level))
 		{
 			terminatedHeroActor.Tactics.RestartTactics();
 			yield break;
