@@ -81,9 +81,12 @@ public class AtlasLoader
         yield return GameInstance.Instance.ResourceManager.StartCoroutine(
                 GameInstance.Instance.PrefabResourceManager.GetPrefab(atlasName, atlasName, prefabContainer, prefabPathForEditer)
             );
-        UIAtlas atlas = CommonProcedure.CreateInstance<UIAtlas>(prefabContainer.Prefab);
+        UIAtlas atlas = prefabContainer.Prefab != null ? CommonProcedure.CreateInstance<UIAtlas>(prefabContainer.Prefab) : null;
         AtlasAssetsMap[name] = atlas;
-        yield return GameInstance.Instance.ResourceManager.StartCoroutine(LoadAtlasMaterialThroughAssetBundle(atlas, name));
+        if (atlas != null)
+        {
+            yield return GameInstance.Instance.ResourceManager.StartCoroutine(LoadAtlasMaterialThroughAssetBundle(atlas, name));
+        }
 
         if (atlas != null)
         {
