@@ -166,7 +166,16 @@ public class ResourceManager : MonoBehaviour
                     break;
                 case BestHTTP.HTTPRequestStates.Finished:
                 {
-                    lines.AddRange(response.DataAsText.Split('\n'));
+                    if (!response.IsSuccess)
+                    {
+                        DebugLath.LogWarning("Cannot Load Patch File : " + path);
+                        UiWinErrorNotification.Create("Error:" + response.StatusCode.ToString(), "Download PatchList Failed, Please Restart the game");
+                        GameInstance.TerminateApplication();
+                    }
+                    else
+                    {
+                        lines.AddRange(response.DataAsText.Split('\n'));
+                    }
                 }
                     break;
             }
@@ -354,7 +363,7 @@ public class ResourceManager : MonoBehaviour
                     currentRequest.Send();
 
                     yield return StartCoroutine(currentRequest);
-                    if (currentRequest.State == BestHTTP.HTTPRequestStates.Finished)
+                    if (currentRequest.State == BestHTTP.HTTPRequestStates.Finished && currentRequest.Response.IsSuccess)
                     {
                         break;
                     }
@@ -434,9 +443,19 @@ public class ResourceManager : MonoBehaviour
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.DoWork += delegate(object o, DoWorkEventArgs a)
                 {
-                    UnzipFile(utf8Path, utf8Name);
-                    curFileIndex++;
-                    isUnzipping = false;
+                    try
+                    {
+                        UnzipFile(utf8Path, utf8Name);
+                    }
+                    catch (Exception e)
+                    {
+                        DebugLath.LogWarning("[UNZIP PATCH] FAILED : " + utf8Name + " " + e.ToString());
+                    }
+                    finally
+                    {
+                        curFileIndex++;
+                        isUnzipping = false;
+                    }
                 };
                 worker.RunWorkerAsync();
             }
