@@ -31,7 +31,10 @@ public class LangSpecManager
     {
       LangSpec nameLang = this.NameLangList[index];
       if (nameLang.UniqueName == null)
+      {
         gartaVel.Engine.Log.LoggerLT.Error("name lang spec UniqueName is Null! Korean Content : " + nameLang.Korean);
+        continue;
+      }
       if (this.NameLangMap.ContainsKey(nameLang.UniqueName))
         gartaVel.Engine.Log.LoggerLT.Error("[" + specFileName + "] Duplicated Row name : '" + nameLang.UniqueName.ToString() + "'");
       else
