@@ -571,6 +571,7 @@ public class UICashShopItem : BaseListItem
                 }
                 break;
             case CashShopProductType.SINGLE_SUMMON_STONE:
+            case CashShopProductType.MULTI_SUMMON_STONE:
                 {
                     if (GameInstance.Instance.PlayerData.InventoryData.IsUsingTemporarySlots(InventoryType.ARMY))
                     {
