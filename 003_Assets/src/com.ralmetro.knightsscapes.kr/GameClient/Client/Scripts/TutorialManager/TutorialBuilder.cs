@@ -735,6 +735,11 @@ public class TutorialIntroBuilder
 			MainViewTargetGroupController.Instance.ChangeViewTo(ScreenType.Inn);
 		}
 		LevelData levelData = GameInstance.Instance.PlayerData.LevelManager.FindLevel(dstLevelType);
+		if (levelData == null)
+		{
+			DebugLath.LogWarning("Failed to find level for Tutorial camera position.");
+			return;
+		}
 		Camera viewCamera = GameInstance.Instance.CameraManager.GetViewCamera(ScreenType.Inn);
 		Transform transform = viewCamera.transform;
 		transform.position = new Vector3(transform.position.x, levelData.LvRendering.transform.position.y + offsetY, transform.position.z);
