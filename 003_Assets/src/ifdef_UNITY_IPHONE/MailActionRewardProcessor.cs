@@ -100,7 +100,7 @@ namespace Assets._02.Scripts.MailBox
         {
             UIWinPopUpGetHeroItemMailBox retView = null;
             var data = result.Where(r => r.ActionType == MailActionTypes.TakeEquipItem).ToArray();
-            if (data.Length == 1 && result.Length != 1)
+            if (data.Length > 1)
             {
                 throw new Exception("현재 장비 아이템 결과창은 한번에 하나의 결과만 뿌릴 수 있게 만들어짐.");
             }
@@ -117,7 +117,7 @@ namespace Assets._02.Scripts.MailBox
         {
             UIWinPopUpGetHeroItemMailBox retView = null;
             var data = result.Where(r => r.ActionType == MailActionTypes.TakeMiscItem).ToArray();
-            if (data.Length == 1 && result.Length != 1)
+            if (data.Length > 1)
             {
                 throw new Exception("현재 소모성 아이템 결과창은 한번에 하나의 결과만 뿌릴 수 있게 만들어짐.");
             }
@@ -143,7 +143,7 @@ namespace Assets._02.Scripts.MailBox
         {
             UIWinPopUpGetHeroItemMailBox retView = null;
             var data = result.Where(r => r.ActionType == MailActionTypes.TakeHero).ToArray();
-            if (data.Length == 1 && result.Length != 1)
+            if (data.Length > 1)
             {
                 throw new Exception("현재 히어로 결과창은 한번에 하나의 결과만 뿌릴 수 있게 만들어짐.");
             }
