@@ -112,6 +112,11 @@ namespace Inn.Client.Network.RawClients
                                     if (status == 200)
                                     {
                                         OnClientProcessFailed(e);
+                                        if (PacketIndex == packetIndex)
+                                        {
+                                            currentRequest = null;
+                                            TryNextRequest();
+                                        }
                                     }
                                     else
                                     {
@@ -123,6 +128,8 @@ namespace Inn.Client.Network.RawClients
                         catch (Exception e)
                         {
                             OnClientProcessFailed(e);
+                            currentRequest = null;
+                            TryNextRequest();
                         }
                     }));
                 }
@@ -151,10 +158,19 @@ namespace Inn.Client.Network.RawClients
 
             if (header.TryGetValue("failuretype", out values))
             {
-                Object o = Enum.Parse(typeof(ServerFailureType), values);
-                if (o != null)
+                try
                 {
-                    type = (ServerFailureType)o;
+                    Object o = Enum.Parse(typeof(ServerFailureType), values);
+                    if (o != null)
+                    {
+                        type = (ServerFailureType)o;
+                    }
+                }
+                catch (ArgumentException)
+                {
+                }
+                catch (OverflowException)
+                {
                 }
             }
             else
