@@ -18,7 +18,7 @@ namespace gartaVel.Engine.SwearFilters
             for (int i = 0; i < orderDeterminedSwearList.Length; ++i)
             {
                 string swear = orderDeterminedSwearList[i];
-                pattern += swear;
+                pattern += Regex.Escape(swear);
 
                 if (i < orderDeterminedSwearList.Length - 1)
                 {
