@@ -152,7 +152,7 @@ namespace Example
                 return false;
             Collider picked = PickingCollider(target);
             if (picked != null)
-                return TapInView(picked);
+                return DragInView(picked, dx, dy);
             Deliver(() =>
             {
                 UICamera.Notify(target, "OnPress", true);
@@ -162,6 +162,33 @@ namespace Example
                     Frame();
                 }
                 UICamera.Notify(target, "OnPress", false);
+            });
+            Wait();
+            return true;
+        }
+
+        // A swipe from where the view shows that collider, through the view's drag handler, as TapInView places a tap.
+        private bool DragInView(Collider target, float dx, float dy)
+        {
+            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
+            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
+            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
+            float width = Screen.height * texture.x / texture.y;
+            var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
+            if (viewport.z <= 0f || screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+                return false;
+            GameObject handler = MainUiConnector.Instance.CameraDragHandler.gameObject;
+            Deliver(() =>
+            {
+                UICamera.lastEventPosition = screen;
+                UICamera.Notify(handler, "OnPress", true);
+                for (int i = 0; i < 10; ++i)
+                {
+                    UICamera.lastEventPosition = screen + new Vector2(dx, dy) * (i + 1) / 10f;
+                    UICamera.Notify(handler, "OnDrag", new Vector2(dx / 10, dy / 10));
+                    Frame();
+                }
+                UICamera.Notify(handler, "OnPress", false);
             });
             Wait();
             return true;
