@@ -32,8 +32,8 @@ public class ActionProcDoRestaurantLabor : ActionProcBase
         doorFeature = context.OwnerActor.ContainingLevel.LvRendering.GetFeature<LevelFeatureDoor>(Inn.Network.API.Definitions.Types.LevelFeatureType.EventStatic);
         workAniName = ClientConstants.CharacterAnimationNames[49];
         doorIndex = context.OwnerActor.HeroData.WorkingDungeonPartyInfo.WorkingDoorIndex;
-        targetDoor = doorFeature.EventInits[doorIndex];
-        CurrentState = State.HoldBox;
+        targetDoor = doorFeature != null ? doorFeature.EventInits[doorIndex] : null;
+        CurrentState = doorFeature != null ? State.HoldBox : State.SearchDoorToOut;
     }
 
     internal override TacticsActionProcessor.Return DoTickNormal(TacticsContext context)
