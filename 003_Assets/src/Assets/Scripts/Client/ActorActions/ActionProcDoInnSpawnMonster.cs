@@ -28,7 +28,7 @@ public class ActionProcDoInnSpawnMonster : ActionProcBase
         doorIndex = context.OwnerActor.DoorIndex;
         level = context.OwnerActor.ContainingLevel;
         CurrentState = State.InitState;
-        targetDoor = doorFeature.EventInits[doorIndex];
+        targetDoor = doorFeature != null ? doorFeature.EventInits[doorIndex] : null;
     }
 
     internal override TacticsActionProcessor.Return DoTickNormal(TacticsContext context)
