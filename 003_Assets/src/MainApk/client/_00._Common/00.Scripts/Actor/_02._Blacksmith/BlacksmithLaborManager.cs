@@ -41,7 +41,7 @@ public class BlacksmithLaborManager
             var hero = GameInstance.Instance.PlayerData.HeroManager.FindById(info.WorkersID[workerIndex]);
             hero.ActionType.AddActionType(HeroActionType.ItemModifying);
             workers.Add(hero);
-            hero.OwnerPartyID = hero.InstanceID;
+            hero.OwnerPartyID = info.InstanceID;
         }
         ItemGenModifySpec modifySpec = GameInstance.Instance.ItemGenSpec.GetModifySpec(info.BlacksmithLevel, info.Rarity);
         return new BlacksmithLabor(info.InstanceID, workers, item, modifySpec, info.StartTime, info.FinishTime, info.WorkbenchIndex, info.WorkDurationInSecond);
