@@ -91,7 +91,8 @@ public class UiAlchemyItem : BaseListItem
         }
 
         // 드래그 처리
-        TargetItemHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
+        if (TargetItemHolder.Icon.gameObject.GetComponent<UIDragScrollView>() == null)
+            TargetItemHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
 
         this.window = FindObjectOfType<UiWinAlchemyRoom>();
     }
