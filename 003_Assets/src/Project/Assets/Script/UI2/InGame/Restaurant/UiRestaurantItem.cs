@@ -95,7 +95,8 @@ public class UiRestaurantItem : BaseListItem
             }
         }
 
-        TargetItemHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
+        if (TargetItemHolder.Icon.gameObject.GetComponent<UIDragScrollView>() == null)
+            TargetItemHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
         window = FindObjectOfType<UiWinRestaurant>();
     }
 
