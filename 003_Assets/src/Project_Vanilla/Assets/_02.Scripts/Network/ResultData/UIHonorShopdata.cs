@@ -48,7 +48,8 @@ public class UIHonorShopItem : BaseListItem
             UpdateFrom(connectedData.RuneSpec);
         }
 
-        IconHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
+        if (IconHolder.Icon.gameObject.GetComponent<UIDragScrollView>() == null)
+            IconHolder.Icon.gameObject.AddComponent<UIDragScrollView>();
     }
 
     private void Update()
