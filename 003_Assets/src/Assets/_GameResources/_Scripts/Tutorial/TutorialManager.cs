@@ -615,6 +615,8 @@ public class TutorialManager : MonoBehaviour
         if (pubLvData == null)
         {
             DebugLath.LogError("Failed to create Ellicksana Actor");
+            CurrentSequenceActionCompleted();
+            yield break;
         }
 
         pubLvData.AddEnteringHeroFromDoor(ellicksana, ActorFoeType.Enemy, "TutorialEllicksanaScene7", 0, false);
