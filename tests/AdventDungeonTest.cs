@@ -84,6 +84,49 @@ namespace Program.Tests
             }
         }
 
+        // A new player clears the first stage ten times, 10 advent points each (the stamina refilled once with the new
+        // player's gems), over the only reward's 100: the stage window still opens, with no next reward to show.
+        [Test]
+        public void TheStageWindowOpensOnceEveryAdventRewardIsReached()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                Assert.IsTrue(game.Tap("ConfirmButton"), "the summon's result");
+                Assert.IsTrue(game.Tap("CloseButton"), "the shop");
+                game.AddComponent(typeof(AdventDungeonOpens).FullName);
+                Assert.IsTrue(game.Tap("AdventDungeon"));
+                Assert.IsTrue(game.Tap("DungeonFlags/0"));
+                Assert.IsTrue(game.Tap("BattleButton"));
+                Assert.IsTrue(game.Tap("PartySettingButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                for (int clear = 1; clear <= 10; ++clear)
+                {
+                    if (clear > 1)
+                        TapUntilTheLabelShows(game, "RetryButton", "WinPopUpAdventDungeonPartySelection(Clone): StageNameLabel: Goblin Road");
+                    Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                    if (clear == 7)
+                    {
+                        Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Not enough stamina. Refill it?"));
+                        Assert.IsTrue(game.Tap("OKButton"));
+                        Assert.IsTrue(game.Tap("OKButton"), "with gems");
+                        Assert.IsTrue(game.Tap("OKButton"), "the stamina full again");
+                        Assert.IsTrue(game.Tap("StaminaEnterButton"));
+                    }
+                    WaitForLabel(game, "Title: GetRewardLabel: Get reward", 40);
+                    Assert.IsTrue(game.Tap("GetRewardButton"));
+                    for (int i = 0; i < 40 && account.Info.adventpoint < 10 * clear; ++i)
+                        game.Wait(10);
+                }
+                Assert.AreEqual(100, account.Info.adventpoint);
+
+                TapUntilTheLabelShows(game, "ReturnButton", "WinAdventDungeonStageSelection(Clone): AdventPointValueLabel: 100");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // A returning player with a party who has cleared those stages, the advent's dungeon open; the advent's map
         // from the inn menu's button, then the second dungeon's flag.
         private static ServerAccount StartAtTheAdventStages(ServerStandIn s, IsolatedGame game, System.Action<ServerAccount> seed, params string[] cleared)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using gartaVel.Engine.Time;
 using GameServer;
 using Inn.Network.API.Definitions.PacketInfo;
@@ -111,6 +112,45 @@ namespace Program.Tests
                 WaitForLabel(game, "Title: MonsterMaxCountLabel: 1");
                 Assert.That(game.Labels(), Has.Member("Title: MonsterMaxCountLabel: 1"), "in the dungeon");
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
+        // Under a culture that writes decimals with a comma, the battle tactics still reevaluate every 0.1 s.
+        [Test]
+        public void TheBattleTacticsKeepTheirIntervalUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.AreEqual(0.1f, TacticsSpecManager.Create().FindByName("Battle").ReevaluationInS, "Battle.txt's >ReevaluationInS 0.1");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        // The last open stage cleared: the window it returns to says none is open, asking the server once.
+        [Test]
+        public void AGuerrillaWindowWithNoStageLeftSaysSoAndAsksOnlyOnce()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = StartBackInADungeon(s, game, StageType.Guerrilla, "Guerrilla_01", a =>
+                    a.Info.GuerrillaDungeonOpenInfo["Guerrilla_01"] = new GuerrillaDungeonOpenInfo { StageSpecName = "Guerrilla_01", OpenTime = UTCDateTime.Now.AddMinutes(-1), DurationInMinute = 60 });
+                WinAndTakeTheRewards(game);
+                CollectionAssert.IsEmpty(account.Info.GuerrillaDungeonOpenInfo.Keys, "the cleared stage closes");
+
+                const string empty = "WinGuerrillaDungeon(Clone): StageEmptyLabel: No guerrilla dungeon is open. Explore to find one.";
+                string log = LobbyTest.LogOf(() =>
+                {
+                    Assert.IsTrue(game.Tap("ReturnButton"));
+                    WaitForLabel(game, empty);
+                });
+                Assert.That(game.Labels(), Has.Member(empty), "the window says no stage is open");
+                Assert.AreEqual(1, log.Split("/guerrilladungeon/retrieve").Length - 1, "the open stages are asked for once");
             }
         }
 

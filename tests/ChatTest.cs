@@ -131,6 +131,27 @@ namespace Program.Tests
         }
 
         [Test]
+        public void AMessageThatCameWhileAPopupHidTheChatShowsOnceItCloses()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                OpenChat(game, "Innkeeper");
+                var bob = new OtherPlayer(s, "Bob");
+                // The guild button's notice stacks over the chat window, which hides.
+                Assert.IsTrue(game.Tap("GuildChatButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Coming soon."));
+                Assert.That(game.Labels(), Has.No.Member(Window + "ChannelTextLabel: Channel 1"), "the chat window hidden");
+                bob.Say(s, "are you there?");
+                bob.WaitFor(s, game, 1);
+                game.Wait();    // the game takes its poll's answer and polls again
+
+                Assert.IsTrue(game.Tap("OKButton"));
+                WaitForLabel(s, game, Window + "MessageText: Bob: are you there?");
+            }
+        }
+
+        [Test]
         public void AHighGradeHeroDrawnInTheCashShopIsAnnouncedInAnotherPlayersChat()
         {
             using (var s = new ServerStandIn())

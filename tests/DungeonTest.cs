@@ -160,6 +160,38 @@ namespace Program.Tests
             }
         }
 
+        // A new player's hero clears the two Normal stages, which opens the Hard one. The stage window, opened on the last stage
+        // entered, switched to Hard shows and enters the Hard stage, not the Normal stage it opened on.
+        [Test]
+        public void SwitchingTheStageWindowToHardShowsAndEntersTheHardStage()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = HeroUiTest.NewUserWithAHero(s, game);
+                HeroUiTest.OpenThePartyModification(game);
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("RightButton"));
+                Assert.IsTrue(game.Tap("EnterButton"));
+                WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                TapUntilTheLabelShows(game, "NextButton", "WinPopUpDungeonPartySelection(Clone): StageNameLabel: Deep Shaft");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                WaitForLabel(game, "Title: GetRewardLabel: Get the rewards", 40);
+                Assert.That(account.Info.ClearedScenarioDungeonStageNames, Has.Member("Scenario_1_02"), "the second stage cleared");
+                Assert.IsTrue(game.Tap("GetRewardButton"));
+                TapUntilTheLabelShows(game, "ExitButton", "Title: DungeonLabels: Gold Mine");
+
+                Assert.IsTrue(game.Tap("Flag1"));
+                Assert.IsTrue(game.Tap("HardButton"));
+                Assert.That(game.Labels(), Has.Member("WinScenarioDungeon(Clone): StageNameLabel: Collapsed Vein"));
+                Assert.That(game.Labels(), Has.No.Member("WinScenarioDungeon(Clone): StageNameLabel: Deep Shaft"), "the Normal stage no longer shown");
+                Assert.IsTrue(game.Tap("EnterButton"));
+                Assert.That(game.Labels(), Has.Member("WinPopUpDungeonPartySelection(Clone): StageNameLabel: Collapsed Vein"), "the Hard stage's party selection");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         // Taps the button until that label shows (the result's buttons answer once its rewards are shown, the hero detail's
         // once its hero's picture is loaded).
         internal static void TapUntilTheLabelShows(IsolatedGame game, string button, string label)
@@ -347,6 +379,23 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("OKButton"));
                 CollectionAssert.IsEmpty(account.Info.PartiesInExploration);
                 Assert.That(game.Labels(), Has.Member("Title: SpotName_Ready: Hidden Spring"));
+            }
+        }
+
+        // The hero taken out of the party again: the window shows an empty party's power and time, not the hero's.
+        [Test]
+        public void AHeroTakenOutOfTheExplorationPartyTakesItsPowerWithIt()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                StartAtTheExplorationMap(s, game, 500);
+                ReadyAndChooseTheHero(game);
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"), "the hero deselected");
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinPopUpExplorationReady(Clone): PartyPowerText: [ff3c3c]0[-]/10",
+                    "WinPopUpExplorationReady(Clone): DurationText: 01:00:00" }), "the empty party's power (in red) and the area's full time");
             }
         }
 

@@ -171,6 +171,32 @@ namespace Program.Tests
         }
 
         [Test]
+        public void ARequestToASearchedUserReloadsTheRecommendedListOnceAfterTheTabIsReopened()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                NewUser.Start(game, s);
+                SignIn(s, "Bob");
+                OpenFriends(game);
+                game.Tap("TabList/1");
+                game.Type("FindFriendValueLabel", "Bob");
+                game.Tap("SearchButton");
+                // Coming back to the tab hides the result; the name is looked up again.
+                game.Tap("TabList/0");
+                game.Tap("TabList/1");
+                game.Type("FindFriendValueLabel", "Bob");
+                game.Tap("SearchButton");
+
+                Assert.IsTrue(game.Tap("SearchingFriendInfo/RequestButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleConfirm(Clone): MessageLabel: Send a friend request to Bob?"));
+                string log = LobbyTest.LogOf(() => game.Tap("OKButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: The friend request was sent."));
+                Assert.AreEqual(1, log.Split("POST /friend/getrecommendfriendlist ").Length - 1, "the recommended list asked for once");
+            }
+        }
+
+        [Test]
         public void RequestsAreDeclinedAndLookingUpOneselfOrAnUnknownNameIsRefused()
         {
             using (var s = new ServerStandIn())

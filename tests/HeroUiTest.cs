@@ -431,5 +431,33 @@ namespace Program.Tests
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
+
+        // The skill enhancement confirmed with no hero picked: the notification, closed, refreshes the window, whose hero
+        // list then still picks the second Paladin.
+        [Test]
+        public void AHeroIsPickedForTheSkillEnhancementAfterTheNotificationThatNoneWas()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithSummonedHeroes(s, game, 2);
+                for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
+                    game.Wait(10);
+                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
+                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
+                Assert.IsTrue(game.Tap("TabList/2"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."));
+                Assert.IsTrue(game.Tap("OKButton"));
+                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                Assert.That(game.Labels(), Has.No.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."), "the hero picked");
+                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Paladin", 120);
+                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
     }
 }

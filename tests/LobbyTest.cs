@@ -29,7 +29,7 @@ namespace Program.Tests
         }
 
         // What the game prints (its log, with the stack of an exception) while the action runs.
-        private static string LogOf(Action action)
+        internal static string LogOf(Action action)
         {
             TextWriter stdout = Console.Out;
             var log = new StringWriter();

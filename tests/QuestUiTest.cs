@@ -312,6 +312,39 @@ namespace Program.Tests
             }
         }
 
+        // The pub's request for three Timber taken, two explorations each find two: the second's are stacked on the first's,
+        // and the pub's menu item then shows its point (the request met), as after the first it does not.
+        [Test]
+        public void TheTimberOfASecondExplorationMeetsThePubsRequestAndThePubShowsIt()
+        {
+            using (var s = new ServerStandIn())
+            using (var game = new IsolatedGame())
+            {
+                ServerAccount account = NewUserWithAHero(s, game);
+                TheFirstTwoMainQuestsOpenTheExploration(game, account);
+                Assert.IsTrue(game.Tap("MenuItem_Pub"));
+                Assert.IsTrue(game.Tap("AREA/item(Clone)/ReceiveButton#1"), "the list's first, by its spec: Timber for the Roof");
+                Assert.AreEqual(101, account.Info.PubRequestInfo.PurchasedCommissionList.Values.Single().RequestSpecIndex);
+                Assert.IsTrue(game.Tap("WinPub(Clone)/CloseButton"));
+                Assert.IsTrue(game.Drag("CameraDragHandler", 400, 0));
+                Assert.IsTrue(game.Tap("SpotButton"));
+                Assert.IsTrue(game.Tap("PartyModifyButton"));
+                Assert.IsTrue(game.Tap("Icons/0/StandardIcon(Clone)"));
+                Assert.IsTrue(game.Tap("ConfirmButton"));
+                for (int i = 0; i < 2; ++i)
+                {
+                    Assert.IsTrue(i == 0 || game.Tap("OKButton"), "explore again");
+                    Assert.IsTrue(game.Tap("EnterButton"));
+                    s.Server.BattleAndShopSeed = 2;     // its finds: Timber, then Fodder twice
+                    Assert.IsTrue(game.Tap("ImmediatelyCompleteButton"));
+                    Assert.IsTrue(game.Tap("ConfirmButton"));
+                    Assert.AreEqual(2 * (i + 1), GameServer.Server.MiscItemCount(account, 300001));
+                    Assert.AreEqual(i == 1, game.Find("MenuItem_Pub/NewEventPoint") != null, i == 0 ? "2 of 3 Timber: not met" : "4 of 3 Timber: the pub's point shows");
+                }
+                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
+            }
+        }
+
         [Test]
         public void AnAdventQuestIsTakenThenCompletedWithTheItemsItAsks()
         {
