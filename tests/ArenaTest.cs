@@ -7,7 +7,7 @@ using Server.Logic.Arena;
 namespace Program.Tests
 {
     /// <summary>
-    /// Area O from the start: the arena and the honor arena (the world map's PvP menu, a swipe from the inn), the honor shop
+    /// The arena and the honor arena from the start (the world map's PvP menu, a swipe from the inn), the honor shop
     /// (the shop menu's honor shop item).
     /// </summary>
     [TestFixture]

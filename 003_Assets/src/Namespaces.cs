@@ -1,4 +1,4 @@
-// Namespaces that files of the first commit name in a using but take no type from.
+// Namespaces that files name in a using but take no type from.
 namespace AccountDataRenewal { }
 namespace MainQuestCore { }
 namespace Assets.UI { }

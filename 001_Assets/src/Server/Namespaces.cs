@@ -1,4 +1,4 @@
-// Namespaces that files of the first commit name in a using but take no type from.
+// Namespaces that files name in a using but take no type from.
 namespace Inn.Base.Common.Struct { }
 namespace Server.Common { }
 namespace Server.Common.Spec { }

@@ -1,4 +1,4 @@
-// Namespaces that files of the first commit name in a using but take no type from.
+// Namespaces that files name in a using but take no type from.
 namespace Inn.Network.API.Definitions.Network.Datas { }
 namespace Inn.Network.API.Definitions.Network.Datas.Account { }
 namespace Inn.Network.API.Definitions.Network.Datas.AdventQuest { }

@@ -1,3 +1,3 @@
-// Namespaces that files of the first commit name in a using but take no type from.
+// Namespaces that files name in a using but take no type from.
 namespace gartaVel.Engine.DataTypes { }
 namespace gartaVel.Engine.Extension { }
