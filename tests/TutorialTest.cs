@@ -5,7 +5,7 @@ using NUnit.Framework;
 
 namespace Program.Tests
 {
-    /// <summary>The new account's tutorial (TutorialBuilder's steps), with the server stand-in starting new accounts in it.</summary>
+    /// <summary>The new account's tutorial (TutorialIntroBuilder's steps), with the server stand-in starting new accounts in it.</summary>
     [TestFixture]
     public class TutorialTest
     {

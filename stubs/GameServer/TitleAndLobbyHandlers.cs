@@ -30,7 +30,7 @@ namespace GameServer
         public const int PubTutorialRewardGems = 100;
 
         /// <summary>The heroes a new account in the tutorial has: the scenario tutorial sets up a party of four of them
-        /// (TutorialBuilder.cs:459-472).</summary>
+        /// (TutorialIntroBuilder.cs:459-472).</summary>
         public static readonly string[] TutorialHeroes = { "Archer_01", "Knight1", "Knight2", "Mage1" };
 
         /// <summary>Whether a new account starts in the first tutorial, as the real server started it (INN_NEW_ACCOUNT_TUTORIAL=1).</summary>
