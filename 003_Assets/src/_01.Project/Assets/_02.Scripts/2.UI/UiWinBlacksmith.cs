@@ -157,19 +157,7 @@ public class UiWinBlacksmith : UiWindow
         this.TabController.SetTabNameLabel(5, ConstString.UI_LayerTab_ItemReclassify);
         this.TabController.SetTabNameLabel(6, string.Empty);
         this.TabController.SetTabNameLabel(7, ConstString.UI_LayerTab_TabBackward);
-        SetNotiIcon();
-
-        LevelType type = LevelType.BlacksmithInn;
-        targetLevel = GameInstance.Instance.PlayerData.LevelManager.FindLevel(type);
-        InnManagementSpec innManagementSpec = GameInstance.Instance.InnManagementSpecManager.TryGet(targetLevel.Level, type);
-
-        this.MainTitleLabel.text = GameInstance.Instance.InnManagementLang.FindByName(innManagementSpec.ClassNameId) + " " +
-                                   GameInstance.Instance.LevelActorNameLang.FindByName(targetLevel.Spec.UiId);
-        if (!ContentUnlockConditionChecker.IsContentLocked(MainQuestLockContentType.BlackSmith_Evo_Mod, false))
-        {
-            this.EvolutionLock.SetActive(false);
-            this.TabLock.SetActive(false);
-        }
+        InitLevelInfo();
     }
 
     private void SetNotiIcon()
