@@ -125,12 +125,8 @@ namespace Example
         /// </summary>
         private bool TapInView(Collider target)
         {
-            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
-            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
-            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
-            float width = Screen.height * texture.x / texture.y;
-            var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
-            if (viewport.z <= 0f || screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+            Vector2 screen;
+            if (!ScreenPointInView(target, out screen))
                 return false;
             GameObject handler = MainUiConnector.Instance.CameraDragHandler.gameObject;
             Deliver(() =>
@@ -142,6 +138,17 @@ namespace Example
             });
             Wait();
             return true;
+        }
+
+        // Where on the screen the view shows that collider's centre; false when that is off the screen.
+        private static bool ScreenPointInView(Collider target, out Vector2 screen)
+        {
+            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
+            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
+            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
+            float width = Screen.height * texture.x / texture.y;
+            screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
+            return viewport.z > 0f && screen.x >= 0f && screen.x <= Screen.width && screen.y >= 0f && screen.y <= Screen.height;
         }
 
         /// <summary>A swipe on that object: a press, a drag by (dx, dy) screen pixels in ten steps, a release (NGUI's OnPress, OnDrag).</summary>
@@ -170,12 +177,8 @@ namespace Example
         // A swipe from where the view shows that collider, through the view's drag handler, as TapInView places a tap.
         private bool DragInView(Collider target, float dx, float dy)
         {
-            Camera view = GameInstance.Instance.CameraManager.GetCurrentViewCamera();
-            Vector3 viewport = view.WorldToViewportPoint(target.bounds.center);
-            Vector2 texture = ResolutionSetting.ToScreenResolution(ResolutionSetting.ResolutionOption.Res_800x1280);
-            float width = Screen.height * texture.x / texture.y;
-            var screen = new Vector2(viewport.x * width - (width - Screen.width) / 2f, viewport.y * Screen.height);
-            if (viewport.z <= 0f || screen.x < 0f || screen.x > Screen.width || screen.y < 0f || screen.y > Screen.height)
+            Vector2 screen;
+            if (!ScreenPointInView(target, out screen))
                 return false;
             GameObject handler = MainUiConnector.Instance.CameraDragHandler.gameObject;
             Deliver(() =>
