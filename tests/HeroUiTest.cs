@@ -406,7 +406,8 @@ namespace Program.Tests
             }
         }
 
-        // A new player's two Paladins, the free summon's and the next for gems: one's skill is enhanced with the other.
+        // A new player's two Paladins, the free summon's and the next for gems: one's skill is enhanced with the other,
+        // picked after the notification that none was (closed, it refreshes the window).
         [Test]
         public void APaladinsSkillIsEnhancedWithTheSecondPaladinDrawn()
         {
@@ -422,32 +423,6 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("TabList/2"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
                 Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
-                Assert.IsTrue(game.Tap("HeroController/ListContents/AREA/InventoryRowHero(Clone)/Icons/0/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("ConfirmButton"));
-                DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Paladin", 120);
-                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Paladin", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
-                Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
-                Assert.AreEqual(gold - 1000, account.Info.gold);
-                Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
-            }
-        }
-
-        // The skill enhancement confirmed with no hero picked: the notification, closed, refreshes the window, whose hero
-        // list then still picks the second Paladin.
-        [Test]
-        public void AHeroIsPickedForTheSkillEnhancementAfterTheNotificationThatNoneWas()
-        {
-            using (var s = new ServerStandIn())
-            using (var game = new IsolatedGame())
-            {
-                ServerAccount account = NewUserWithSummonedHeroes(s, game, 2);
-                for (int i = 0; i < 240 && !(StandsInALevel(game.Find("PickingHitBox#1")) && StandsInALevel(game.Find("PickingHitBox#2"))); ++i)
-                    game.Wait(10);
-                Assert.IsTrue(game.Tap("MenuCategory_Inn"));
-                Assert.IsTrue(game.Tap("MenuItem_TrainingRoom"));
-                Assert.IsTrue(game.Tap("TabList/2"));
-                Assert.IsTrue(game.Tap("SkillEnhanceTab/CandidateHeroList/ListScroll/ListContents/AREA/item(Clone)/Icons/0/StandardIcon(Clone)"));
-                Assert.IsTrue(game.Tap("SkillEnhanceTab/ConfirmButton"));
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."));
                 Assert.IsTrue(game.Tap("OKButton"));
@@ -455,7 +430,9 @@ namespace Program.Tests
                 Assert.IsTrue(game.Tap("ConfirmButton"));
                 Assert.That(game.Labels(), Has.No.Member("WinSimpleNotification(Clone): MessageLabel: Choose the heroes of the party first."), "the hero picked");
                 DungeonTest.WaitForLabel(game, "WinPopUpSkillEnhanceResult(Clone): HeroNameLabel: Lv.1 Paladin", 120);
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "HeroNameLabel: Lv.1 Paladin", "0: 2" }.Select(l => "WinPopUpSkillEnhanceResult(Clone): " + l)));
                 Assert.AreEqual(2, account.Info.HeroInventory.Values.Single().HeroSkill.SkillLevel, "the other one consumed");
+                Assert.AreEqual(gold - 1000, account.Info.gold);
                 Assert.AreEqual(1f, game.TimeScale, "no exception on the way");
             }
         }
