@@ -49,11 +49,11 @@ namespace Assets._02.Scripts.Chat
 			var defaultChannel = GameInstance.Instance.GlobalObjects.ChatDefaultChannel;
 			var longPollingChannel = GameInstance.Instance.GlobalObjects.ChatLongPollingChannel;
 
-			string serverEndPoint = "http://stage-chatserver.example:8880";
+			string serverEndPoint = "https://stage-chatserver.example:8880";
 
 			if (GameInstance.Instance.IsAppleReview == true)
 			{
-				serverEndPoint = "http://qa-chatserver.example:8880";
+				serverEndPoint = "https://qa-chatserver.example:8880";
 			}
 			
 			defaultChannel.ServerUrl = serverEndPoint;
