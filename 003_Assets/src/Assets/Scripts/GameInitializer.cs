@@ -260,8 +260,8 @@ public class GameInitializer : MonoBehaviour
         if (InitializeCoroutineEnd != null)
         {
             InitializeCoroutineEnd();
-            IsInitializeCoroutineEnd = true;
         }
+        IsInitializeCoroutineEnd = true;
 
         Assets._02.Scripts.CashShops.CashShopCostProcedure.GetAllProductsCost();
         GameInstance.Instance.GlobalObjects.Purchaser.InitializePurchasing();
