@@ -86,10 +86,10 @@ public class UiWinModifyItemOptionTargetSelection : UiWindow
         var levelData = GameInstance.Instance.PlayerData.LevelManager.FindLevel(Inn.Network.API.Definitions.Types.LevelType.Blacksmith);
         modifySpec = GameInstance.Instance.ItemGenSpec.GetModifySpec(levelData.Level, item.ItemRarity);
         ItemOptionControl.Init(item, modifySpec);
+        ClearHeroes();
         SetDurationLabel(TimeSpan.FromSeconds(modifySpec.RunningTime), false);
         SetRequiredBlacksmithPointLabel(0, modifySpec.BlacksmithPoint);
         EnableHeroSelectButton();
-        ClearHeroes();
         Materials.Clear();
         foreach (var material in modifySpec.Materials)
         {
