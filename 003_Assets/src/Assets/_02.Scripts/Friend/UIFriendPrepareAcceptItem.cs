@@ -197,15 +197,14 @@ namespace Assets._02.Scripts.Friend
                                 GameInstance.Instance.PlayerData.MailBox.UpdateNow(
                                 ( ) =>
                                 {
+                                    if ( OnInvalidUserFound != null )
+                                    {
+                                        OnInvalidUserFound.Invoke( );
+                                    }
                                 }
                             );
                             }
                         );
-
-                        if ( OnInvalidUserFound != null )
-                        {
-                            OnInvalidUserFound.Invoke( );
-                        }
                     }
                     else
                     {
