@@ -5,17 +5,24 @@ public class UiWinPopUpDailyStageSelectionRemainTimeControl
 {
     private gartaVel.Engine.Time.UTCDateTime midNight;
     private UILabel remainTimeLabel;
+    private long eventIndex;
 
     public UiWinPopUpDailyStageSelectionRemainTimeControl(UILabel timeLabel)
     {
         remainTimeLabel = timeLabel;
         midNight = TimeManager.GetMidnightOfToday();
 
-        GameInstance.Instance.RealTimeEventManager.RegisterPermanentEvent(TimeManager.Now(), TimeSpan.FromSeconds(1), SetRemainTimeUI);
+        eventIndex = GameInstance.Instance.RealTimeEventManager.RegisterPermanentEvent(TimeManager.Now(), TimeSpan.FromSeconds(1), SetRemainTimeUI);
     }
 
     private void SetRemainTimeUI()
     {
+        if (remainTimeLabel == null)
+        {
+            GameInstance.Instance.RealTimeEventManager.DeregisterEvent(eventIndex);
+            return;
+        }
+
         gartaVel.Engine.Time.UTCDateTime _now = TimeManager.Now();
         TimeSpan remainTime = midNight - _now;
 
