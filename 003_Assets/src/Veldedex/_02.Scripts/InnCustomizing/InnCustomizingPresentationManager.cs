@@ -27,12 +27,16 @@ public class InnCustomizingPresentationManager : MonoBehaviour
             }
 
             newLevel.LvRendering.SwingLevelFlagImmediately();
-            yield return new WaitForSeconds(PresentationDurationInS);
         }
 
         if (onLevelShown != null)
         {
             onLevelShown();
+        }
+
+        if (!skipPresentation)
+        {
+            yield return new WaitForSeconds(PresentationDurationInS);
         }
 
         if (onFinished != null)
