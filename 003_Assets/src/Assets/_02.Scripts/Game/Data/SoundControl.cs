@@ -28,7 +28,7 @@ public class SoundControl : MonoBehaviour
     }
 
     /// <summary>
-    /// A screen has swiped in: its level sounds are heard, the others are not.
+    /// A screen has swiped in: its level sounds follow the effect sound setting.
     /// </summary>
     public void OnSwipeInEnd(ScreenType screenType)
     {
