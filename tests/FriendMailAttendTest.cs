@@ -203,14 +203,20 @@ namespace Program.Tests
             using (var game = new IsolatedGame())
             {
                 ServerAccount account = NewUser.Start(game, s);
-                foreach (string name in new[] { "Bob", "Carol" })
+                AccountInfo dave = null;
+                foreach (string name in new[] { "Bob", "Carol", "Dave" })
                 {
-                    SignIn(s, name);
+                    dave = SignIn(s, name);
                     Assert.IsTrue(Do(s, done => s.Network.Friend.SendFriendRequest(account.Info.userId, done, f => Inn.Client.Network.RawClients.FailoverActions.NONE)));
                 }
+                // Dave's account is gone: his request is deleted once, the list then shows the others
+                s.Server.Accounts.Remove(s.Server.Accounts.Single(a => a.Value.Info == dave).Key);
 
                 OpenFriends(game);
-                game.Tap("TabList/2");
+                string log = LobbyTest.LogOf(() => game.Tap("TabList/2"));
+                Assert.AreEqual(1, log.Split("POST /mailbox/delete ").Length - 1, "Dave's request deleted once");
+                Assert.AreEqual(2, account.Mails.Count(m => m.Action == MailActionTypes.FriendRequest));
+                Assert.That(game.Labels(), Is.SupersetOf(new[] { "WinFriend(Clone): UserNameLabel: Bob", "WinFriend(Clone): UserNameLabel: Carol" }));
                 game.Tap("DeleteAllRequestsButton");
                 Assert.That(game.Labels(), Has.Member("WinSimpleNotification(Clone): MessageLabel: All friend requests were declined."));
                 Assert.IsFalse(account.Mails.Any(m => m.Action == MailActionTypes.FriendRequest));

@@ -357,8 +357,8 @@ namespace Program.Tests
                 game.Tap("MenuItem_Blacksmith");
                 game.Tap("TabList/3");
 
-                // begin on the first workbench: the sword, a knight with the blacksmith points it needs
-                BeginModify(game, 1, 0, 0);
+                // begin on the first workbench: the sword, whose blacksmith points show before a worker is picked, a knight with them
+                BeginModify(game, 1, 0, 0, "RequiredBlacksmithPointLabel: [ff3c3c]0[-]/10");
                 Assert.IsTrue(sword.IsModifying);
                 Assert.AreEqual(gold - 100, account.Info.gold);
                 Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 302));
@@ -543,13 +543,16 @@ namespace Program.Tests
             game.Tap("ConfirmButton");
         }
 
-        // A modify work on the free workbench of that order: that item of the list, that hero of the list.
-        private static void BeginModify(IsolatedGame game, int workbench, int item, int hero)
+        // A modify work on the free workbench of that order: that item of the list, that hero of the list; the window's label
+        // the item shows, if given.
+        private static void BeginModify(IsolatedGame game, int workbench, int item, int hero, string itemLabel = null)
         {
             game.Tap(string.Format(WorkbenchStart, workbench));
             game.Tap("SelectEquipmentButton");
             game.Tap(string.Format(InventoryIcon, item));
             game.Tap("ConfirmButton");
+            if (itemLabel != null)
+                Assert.That(game.Labels(), Has.Member("WinModifyItemOptionTargetSelection(Clone): " + itemLabel));
             game.Tap("SelectHeroButton");
             game.Tap(string.Format("HeroCandidates/ListContents/AREA/InventoryRowHero(Clone)/Icons/{0}/StandardIcon(Clone)#1", hero));
             game.Tap("ConfirmButton");
