@@ -34,7 +34,7 @@ public class BattleProcedure {
 
         int finalDamage = (int)value;
         int lowestHP = heroData.Parameters.CurHP;
-        int result = lowestHP - finalDamage;
+        int result = lowestHP + (int)ownerActor.GetShield() - finalDamage;
         if (result < 0) { result = 0; }
 
         HeroProcedure.DamageTo(heroData, finalDamage);
@@ -441,7 +441,7 @@ public class BattleProcedure {
     static void ProcessDefender(HeroData attacker, HeroData defender, SkillSpec skill, DamageContext Result)
     {
         int lowestHP = defender.Parameters.CurHP;
-        int result = lowestHP - Result.FinalDamageValue;
+        int result = lowestHP + (int)defender.Actor.GetShield() - Result.FinalDamageValue;
         if (result < 0) { result = 0; }
 
         ActorHitBox box = defender.Actor.actionControl.boxConnector.HitBoxes[0];
