@@ -348,6 +348,7 @@ namespace Program.Tests
                     s.Server.GiveMisc(a, 302, 2);
                     s.Server.HireHero(a, "Knight1");
                     s.Server.HireHero(a, "Knight1");
+                    s.Server.HireHero(a, "Mage1");
                 }))
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
@@ -356,6 +357,23 @@ namespace Program.Tests
                 game.Tap("MenuCategory_Inn");
                 game.Tap("MenuItem_Blacksmith");
                 game.Tap("TabList/3");
+
+                // a knight and the mage picked (the second knight, of the first one's line, is not taken), then the knight alone: the
+                // window shows one worker
+                game.Tap(string.Format(WorkbenchStart, 1));
+                game.Tap("SelectEquipmentButton");
+                game.Tap(string.Format(InventoryIcon, 0));
+                game.Tap("ConfirmButton");
+                foreach (int[] heroes in new[] { new[] { 0, 1, 2 }, new[] { 0 } })
+                {
+                    game.Tap("SelectHeroButton");
+                    foreach (int hero in heroes)
+                        game.Tap(string.Format("HeroCandidates/ListContents/AREA/InventoryRowHero(Clone)/Icons/{0}/StandardIcon(Clone)#1", hero));
+                    game.Tap("ConfirmButton");
+                }
+                Assert.IsNotNull(game.Find("HeroIcons/IconHolders/0/Icon/HeroIconControl/FaceIconTexture"));
+                Assert.IsNull(game.Find("HeroIcons/IconHolders/1/Icon/HeroIconControl/FaceIconTexture"));
+                game.Tap("CancelButton");
 
                 // begin on the first workbench: the sword, whose blacksmith points show before a worker is picked, a knight with them
                 BeginModify(game, 1, 0, 0, "RequiredBlacksmithPointLabel: [ff3c3c]0[-]/10");

@@ -103,6 +103,7 @@ public class UiWinModifyItemOptionTargetSelection : UiWindow
         SetDurationLabel(duration, curBlacksmithPoint >= requiredBlacksmithPoint);
         SetRequiredBlacksmithPointLabel(curBlacksmithPoint, requiredBlacksmithPoint);
 
+        HeroIcons.Clear();
         for (int i = 0; i < heroes.Count; ++i)
         {
             HeroIcons.Icons[i].UpdateFrom(heroes[i]);
