@@ -348,6 +348,7 @@ namespace Program.Tests
                     s.Server.GiveMisc(a, 302, 2);
                     s.Server.HireHero(a, "Knight1");
                     s.Server.HireHero(a, "Knight1");
+                    s.Server.HireHero(a, "Mage1");
                 }))
             {
                 ServerAccount account = s.Server.Accounts.Values.Single();
@@ -357,8 +358,25 @@ namespace Program.Tests
                 game.Tap("MenuItem_Blacksmith");
                 game.Tap("TabList/3");
 
-                // begin on the first workbench: the sword, a knight with the blacksmith points it needs
-                BeginModify(game, 1, 0, 0);
+                // a knight and the mage picked (the second knight, of the first one's line, is not taken), then the knight alone: the
+                // window shows one worker
+                game.Tap(string.Format(WorkbenchStart, 1));
+                game.Tap("SelectEquipmentButton");
+                game.Tap(string.Format(InventoryIcon, 0));
+                game.Tap("ConfirmButton");
+                foreach (int[] heroes in new[] { new[] { 0, 1, 2 }, new[] { 0 } })
+                {
+                    game.Tap("SelectHeroButton");
+                    foreach (int hero in heroes)
+                        game.Tap(string.Format("HeroCandidates/ListContents/AREA/InventoryRowHero(Clone)/Icons/{0}/StandardIcon(Clone)#1", hero));
+                    game.Tap("ConfirmButton");
+                }
+                Assert.IsNotNull(game.Find("HeroIcons/IconHolders/0/Icon/HeroIconControl/FaceIconTexture"));
+                Assert.IsNull(game.Find("HeroIcons/IconHolders/1/Icon/HeroIconControl/FaceIconTexture"));
+                game.Tap("CancelButton");
+
+                // begin on the first workbench: the sword, whose blacksmith points show before a worker is picked, a knight with them
+                BeginModify(game, 1, 0, 0, "RequiredBlacksmithPointLabel: [ff3c3c]0[-]/10");
                 Assert.IsTrue(sword.IsModifying);
                 Assert.AreEqual(gold - 100, account.Info.gold);
                 Assert.AreEqual(1, GameServer.Server.MiscItemCount(account, 302));
@@ -543,13 +561,16 @@ namespace Program.Tests
             game.Tap("ConfirmButton");
         }
 
-        // A modify work on the free workbench of that order: that item of the list, that hero of the list.
-        private static void BeginModify(IsolatedGame game, int workbench, int item, int hero)
+        // A modify work on the free workbench of that order: that item of the list, that hero of the list; the window's label
+        // the item shows, if given.
+        private static void BeginModify(IsolatedGame game, int workbench, int item, int hero, string itemLabel = null)
         {
             game.Tap(string.Format(WorkbenchStart, workbench));
             game.Tap("SelectEquipmentButton");
             game.Tap(string.Format(InventoryIcon, item));
             game.Tap("ConfirmButton");
+            if (itemLabel != null)
+                Assert.That(game.Labels(), Has.Member("WinModifyItemOptionTargetSelection(Clone): " + itemLabel));
             game.Tap("SelectHeroButton");
             game.Tap(string.Format("HeroCandidates/ListContents/AREA/InventoryRowHero(Clone)/Icons/{0}/StandardIcon(Clone)#1", hero));
             game.Tap("ConfirmButton");
